@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds an Actor reference and has no behaviour.
+/// </summary>
+public class BureauReceptionistBell : MonoBehaviour {
+	
+	Actor bellActor;
+	
+}

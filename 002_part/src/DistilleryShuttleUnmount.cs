@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DistilleryShuttleUnmount : ActorAction {
+	public override void OnActionStart() {
+		Debug.Log(Time.time);
+		Release();
+	}
+}
