@@ -1,0 +1,291 @@
+// Part of the headless stand-in for the Unity engine (UnityEngine.dll): the legacy Animation
+// component, its states and clips. Nothing is posed; states keep their times, weights and wrap
+// behaviour and advance with the frames.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Default = 0,
+		Once = 1,
+		Clamp = 1,
+		Loop = 2,
+		PingPong = 4,
+		ClampForever = 8
+	}
+
+	public class AnimationClip : Object
+	{
+		// The stand-in has no animation assets: a scene builder or a test sets the length.
+		public AnimationClip() { name = ""; }
+
+		public float length { get; set; }
+		public WrapMode wrapMode { get; set; }
+	}
+
+	public class AnimationEvent
+	{
+		public string stringParameter;
+	}
+
+	public class AnimationState
+	{
+		internal Animation owner;
+		internal readonly List<Transform> mixingTransforms = new List<Transform>();
+		internal bool fading;
+		internal float fadeTarget;
+		internal float fadeRate;
+		private float weightValue;
+		private readonly string stateName;
+
+		internal AnimationState(Animation owner, string name, AnimationClip clip)
+		{
+			this.owner = owner;
+			this.stateName = name;
+			this.clip = clip;
+			this.speed = 1f;
+			this.wrapMode = clip != null ? clip.wrapMode : WrapMode.Default;
+		}
+
+		internal AnimationState CopyFor(Animation newOwner)
+		{
+			var s = new AnimationState(newOwner, stateName, clip);
+			s.enabled = enabled; s.layer = layer; s.speed = speed; s.time = time;
+			s.weightValue = weightValue; s.wrapMode = wrapMode;
+			s.fading = fading; s.fadeTarget = fadeTarget; s.fadeRate = fadeRate;
+			s.mixingTransforms.AddRange(mixingTransforms);
+			return s;
+		}
+
+		public AnimationClip clip { get; private set; }
+		internal void SetClip(AnimationClip c) { clip = c; }
+
+		public bool enabled { get; set; }
+		public int layer { get; set; }
+		public float length { get { return clip != null ? clip.length : 0f; } }
+		public string name { get { return stateName; } }
+		public float speed { get; set; }
+		public float time { get; set; }
+		public WrapMode wrapMode { get; set; }
+
+		public float weight
+		{
+			get { return weightValue; }
+			set { weightValue = value; fading = false; }
+		}
+
+		public float normalizedTime
+		{
+			get { return length > 0f ? time / length : 0f; }
+			set { time = value * length; }
+		}
+
+		public float normalizedSpeed
+		{
+			get { return length > 0f ? speed / length : 0f; }
+			set { speed = value * length; }
+		}
+
+		public void AddMixingTransform(Transform mix)
+		{
+			mixingTransforms.Add(mix);
+		}
+
+		internal WrapMode EffectiveWrap()
+		{
+			if (wrapMode != WrapMode.Default) return wrapMode;
+			if (owner != null && owner.wrapMode != WrapMode.Default) return owner.wrapMode;
+			return WrapMode.Once;
+		}
+
+		internal void Advance(float dt)
+		{
+			if (fading)
+			{
+				weightValue = Mathf.MoveTowards(weightValue, fadeTarget, fadeRate * dt);
+				if (weightValue == fadeTarget) fading = false;
+			}
+			if (!enabled) return;
+			time += dt * speed;
+			float len = length;
+			switch (EffectiveWrap())
+			{
+				case WrapMode.Loop:
+				case WrapMode.PingPong:
+					// As in Unity, time keeps running past the clip's end; sampling would repeat.
+					break;
+				case WrapMode.ClampForever:
+					if (time > len) time = len;
+					if (time < 0f) time = 0f;
+					break;
+				default: // Once / Clamp: stop at the end and rewind, as Unity's Once does.
+					if ((speed >= 0f && time >= len) || (speed < 0f && time <= 0f))
+					{
+						enabled = false;
+						time = 0f;
+					}
+					break;
+			}
+		}
+	}
+
+	public class Animation : Behaviour, IEnumerable
+	{
+		private List<AnimationState> states = new List<AnimationState>();
+		private WrapMode wrap = WrapMode.Default;
+
+		public bool playAutomatically = true;
+
+		public WrapMode wrapMode
+		{
+			get { return wrap; }
+			set
+			{
+				wrap = value;
+				foreach (var s in states) s.wrapMode = value;
+			}
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				foreach (var s in states) if (s.enabled) return true;
+				return false;
+			}
+		}
+
+		private AnimationState Find(string name)
+		{
+			foreach (var s in states) if (s.name == name) return s;
+			return null;
+		}
+
+		// Unity returns null for a name with no clip. The scene assets that would hold this game's
+		// clips are not part of the stand-in, so an unknown name gets a new state of length 1.
+		public AnimationState this[string name]
+		{
+			get
+			{
+				var s = Find(name);
+				if (s == null)
+				{
+					var clip = new AnimationClip();
+					clip.name = name;
+					clip.length = 1f;
+					s = new AnimationState(this, name, clip);
+					if (wrap != WrapMode.Default) s.wrapMode = wrap;
+					states.Add(s);
+				}
+				return s;
+			}
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return new List<AnimationState>(states).GetEnumerator();
+		}
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			var s = Find(newName);
+			if (s != null)
+			{
+				s.SetClip(clip);
+				return;
+			}
+			states.Add(new AnimationState(this, newName, clip));
+		}
+
+		public void RemoveClip(string clipName)
+		{
+			states.RemoveAll(s => s.name == clipName);
+		}
+
+		public bool Play()
+		{
+			if (states.Count == 0) return false;
+			return Play(states[0].name);
+		}
+
+		public bool Play(string animation)
+		{
+			var s = this[animation];
+			foreach (var o in states)
+			{
+				if (o != s && o.layer == s.layer && o.enabled)
+				{
+					o.enabled = false;
+					o.time = 0f;
+				}
+			}
+			s.enabled = true;
+			s.weight = 1f;
+			return true;
+		}
+
+		public void Blend(string animation, float targetWeight, float fadeLength = 0.3f)
+		{
+			var s = this[animation];
+			s.enabled = true;
+			if (fadeLength <= 0f)
+			{
+				s.weight = targetWeight;
+				return;
+			}
+			s.fading = true;
+			s.fadeTarget = targetWeight;
+			s.fadeRate = 1f / fadeLength;
+		}
+
+		public void Stop()
+		{
+			foreach (var s in states)
+			{
+				s.enabled = false;
+				s.time = 0f;
+				s.fading = false;
+			}
+		}
+
+		public void Stop(string name)
+		{
+			var s = Find(name);
+			if (s == null) return;
+			s.enabled = false;
+			s.time = 0f;
+			s.fading = false;
+		}
+
+		public void Rewind()
+		{
+			foreach (var s in states) s.time = 0f;
+		}
+
+		// Nothing is posed in the stand-in: sampling only keeps the states' times.
+		public void Sample() { }
+
+		public void SyncLayer(int layer) { }
+
+		private void Start()
+		{
+			if (playAutomatically && states.Count > 0 && !isPlaying) Play();
+		}
+
+		private void Update()
+		{
+			float dt = Time.deltaTime;
+			foreach (var s in states.ToArray()) s.Advance(dt);
+		}
+
+		// Called by the engine on a clone made by Instantiate: the clone gets its own states.
+		internal void AfterClone()
+		{
+			var copy = new List<AnimationState>();
+			foreach (var s in states) copy.Add(s.CopyFor(this));
+			states = copy;
+		}
+	}
+}

@@ -1,0 +1,225 @@
+// Part of the headless stand-in for the Unity engine (UnityEngine.dll): navigation. There is no
+// navigation mesh: the ground counts as open everywhere, an agent walks straight toward its
+// destination at its speed, and NavMesh queries answer accordingly.
+namespace UnityEngine
+{
+	public enum ObstacleAvoidanceType
+	{
+		NoObstacleAvoidance = 0,
+		LowQualityObstacleAvoidance = 1,
+		MedQualityObstacleAvoidance = 2,
+		GoodQualityObstacleAvoidance = 3,
+		HighQualityObstacleAvoidance = 4
+	}
+
+	public enum OffMeshLinkType
+	{
+		LinkTypeManual = 0,
+		LinkTypeDropDown = 1,
+		LinkTypeJumpAcross = 2
+	}
+
+	public class OffMeshLink : Component
+	{
+	}
+
+	public struct OffMeshLinkData
+	{
+		private Vector3 start, end;
+		private OffMeshLinkType type;
+		private OffMeshLink link;
+
+		public Vector3 startPos { get { return start; } }
+		public Vector3 endPos { get { return end; } }
+		public OffMeshLinkType linkType { get { return type; } }
+		public OffMeshLink offMeshLink { get { return link; } }
+	}
+
+	public struct NavMeshHit
+	{
+		public Vector3 position { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public bool hit { get; set; }
+	}
+
+	public sealed class NavMeshPath
+	{
+		internal Vector3[] points = new Vector3[0];
+
+		public Vector3[] corners { get { return (Vector3[])points.Clone(); } }
+	}
+
+	public static class NavMesh
+	{
+		public const int AllAreas = -1;
+
+		// Open ground: nothing blocks the way.
+		public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
+		{
+			hit = new NavMeshHit();
+			hit.position = targetPosition;
+			hit.distance = Vector3.Distance(sourcePosition, targetPosition);
+			hit.hit = false;
+			return false;
+		}
+
+		// Open ground: every point is on the mesh.
+		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+		{
+			hit = new NavMeshHit();
+			hit.position = sourcePosition;
+			hit.distance = 0f;
+			hit.normal = Vector3.up;
+			hit.hit = true;
+			return true;
+		}
+	}
+
+	public class NavMeshObstacle : Behaviour
+	{
+	}
+
+	public class NavMeshAgent : Behaviour
+	{
+		private Vector3 target;
+		private bool hasTarget;
+		private bool stopped;
+		private bool updatePositionValue = true;
+		private Vector3 simPosition; // the agent's own position while updatePosition is off
+		private Vector3 currentVelocity;
+
+		public float speed = 3.5f;
+		public float acceleration = 8f;
+		public float angularSpeed = 120f;
+		public float stoppingDistance;
+		public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+		public bool updateRotation = true;
+		public int walkableMask = -1;
+
+		public bool updatePosition
+		{
+			get { return updatePositionValue; }
+			set
+			{
+				if (updatePositionValue && !value) simPosition = transform.position;
+				updatePositionValue = value;
+			}
+		}
+
+		private Vector3 agentPosition
+		{
+			get { return updatePositionValue ? transform.position : simPosition; }
+		}
+
+		public Vector3 destination
+		{
+			get { return hasTarget ? target : agentPosition; }
+			set { SetDestination(value); }
+		}
+
+		public bool SetDestination(Vector3 target)
+		{
+			this.target = target;
+			hasTarget = true;
+			stopped = false;
+			return true;
+		}
+
+		public bool hasPath { get { return hasTarget; } }
+		public bool pathPending { get { return false; } }
+		public bool isOnOffMeshLink { get { return false; } }
+		public OffMeshLinkData currentOffMeshLinkData { get { return new OffMeshLinkData(); } }
+		public void CompleteOffMeshLink() { }
+
+		public float remainingDistance
+		{
+			get { return hasTarget ? Vector3.Distance(agentPosition, target) : 0f; }
+		}
+
+		public NavMeshPath path
+		{
+			get
+			{
+				var p = new NavMeshPath();
+				if (hasTarget) p.points = new Vector3[] { agentPosition, target };
+				return p;
+			}
+		}
+
+		public Vector3 steeringTarget { get { return hasTarget ? target : agentPosition; } }
+
+		public Vector3 velocity { get { return currentVelocity; } }
+
+		public Vector3 desiredVelocity
+		{
+			get
+			{
+				if (!hasTarget || stopped) return Vector3.zero;
+				Vector3 to = target - agentPosition;
+				float arrive = Mathf.Max(stoppingDistance, 0.01f);
+				return to.magnitude <= arrive ? Vector3.zero : to.normalized * speed;
+			}
+		}
+
+		public void Stop()
+		{
+			stopped = true;
+			currentVelocity = Vector3.zero;
+		}
+
+		public void Resume()
+		{
+			stopped = false;
+		}
+
+		public bool Raycast(Vector3 targetPosition, out NavMeshHit hit)
+		{
+			return NavMesh.Raycast(agentPosition, targetPosition, out hit, walkableMask);
+		}
+
+		public bool Warp(Vector3 newPosition)
+		{
+			simPosition = newPosition;
+			if (updatePositionValue) transform.position = newPosition;
+			hasTarget = false;
+			currentVelocity = Vector3.zero;
+			return true;
+		}
+
+		private void Update()
+		{
+			if (!hasTarget || stopped) return;
+			float dt = Time.deltaTime;
+			Vector3 pos = agentPosition;
+			Vector3 to = target - pos;
+			float dist = to.magnitude;
+			float arrive = Mathf.Max(stoppingDistance, 0.01f);
+			if (dist <= arrive)
+			{
+				currentVelocity = Vector3.zero;
+				hasTarget = false;
+				return;
+			}
+			Vector3 dir = to / dist;
+			float step = Mathf.Min(speed * dt, dist);
+			currentVelocity = dir * speed;
+			pos = pos + dir * step;
+			if (updatePositionValue) transform.position = pos;
+			else simPosition = pos;
+
+			if (updateRotation)
+			{
+				var flat = new Vector3(dir.x, 0f, dir.z);
+				if (flat.sqrMagnitude > 1e-8f)
+					transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * dt);
+			}
+
+			if (dist - step <= arrive)
+			{
+				currentVelocity = Vector3.zero;
+				hasTarget = false;
+			}
+		}
+	}
+}
