@@ -22,7 +22,7 @@ public class Actor : MonoBehaviour {
 	public GameObject modalPrefab;
 	
 	// Modal settings
-	public ModalLocking modalLocking = ModalLocking.InWorld;
+	public ModalLocking modalLocking = ModalLocking.Free;
 	public ModalPlacement modalPlacement = ModalPlacement.Center;
 	public float modalDepthBias = 0f;
 	public Transform modalAlignment = null;

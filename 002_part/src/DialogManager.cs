@@ -454,7 +454,7 @@ public class DialogManager : MonoBehaviour
 	public static void LoadAndStartConversation(
 		TextAsset conversationXmlFile,
 		Vector3 focalPoint,
-		int dialogLineCount,
+		int dialogLineCount = 0,
 		bool positionInScreenSpace = false,
 		bool hideArrow = false)
 	{

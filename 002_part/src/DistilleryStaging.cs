@@ -364,12 +364,12 @@ public class DistilleryStaging : MonoBehaviour {
 	public MeshTrail[] conwayMeshTrails;
 
 	/// <summary>
-	/// Only raises the target, never lowers it, and saves it without firing game-var listeners.
+	/// Only raises the target, never lowers it, and stores it in the distillery-darkness game variable.
 	/// </summary>
 	public void IncreaseDarknessTo (float v) {
 		darknessTarget = Mathf.Max(darknessTarget, v);
 
-		GameStateManager.main.SetGameVar("distillery-darkness", ((int)(darknessTarget*100)).ToString(), dontTrigger:true);
+		GameStateManager.main.SetGameVar("distillery-darkness", ((int)(darknessTarget*100)).ToString());
 	}
 
 	/// <summary>
@@ -378,7 +378,7 @@ public class DistilleryStaging : MonoBehaviour {
 	public void IncrementDarkness (float v) {
 		darknessTarget = Mathf.Clamp01(darknessTarget + v);
 
-		GameStateManager.main.SetGameVar("distillery-darkness", ((int)(darknessTarget*100)).ToString(), dontTrigger:true);
+		GameStateManager.main.SetGameVar("distillery-darkness", ((int)(darknessTarget*100)).ToString());
 	}
 
 	// This is called when you dismount the pew after an event that assumes you could have entered the tape event

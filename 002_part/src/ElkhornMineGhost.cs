@@ -2,13 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum ElkhornMineGhostType
-{
-	Default = 0,
-	Observer,
-	Walker,
-};
-
 public class ElkhornMineGhost : MonoBehaviour {
 
 	#region public members

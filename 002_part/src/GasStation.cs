@@ -13,9 +13,9 @@ public class GasStation : MonoBehaviour {
 
 	public bool isDusk {
 		get {
-			// Dusk holds only during the intro act and until the circuit breaker has been reset;
+			// Dusk holds only during act one and until the circuit breaker has been reset;
 			// any other act, or a reset breaker, gives night.
-			return GameStateManager.main.currentAct != Act.Intro || GameStateManager.main.CheckCondition("reset-circuit-breaker") ? false : true;
+			return GameStateManager.main.currentAct != GameStateManager.Act.ActOne || GameStateManager.main.CheckCondition("reset-circuit-breaker") ? false : true;
 		}
 	}
 

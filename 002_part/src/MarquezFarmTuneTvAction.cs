@@ -43,7 +43,7 @@ public class MarquezFarmTuneTvAction : ActorAction
         MarquezFarm.main.SetTime(endTime);
         EventManager.TriggerEvent("marquez-farm-tunetv");
         EventManager.TriggerEvent("disable-save");
-        GameStateManager.main.SetGameVar("marquez-farm-tunetv", "true", refreshWatchers: true);
+        GameStateManager.main.SetGameVar("marquez-farm-tunetv", "true");
         transitionEnabled = true;
         shannonTuningLight.gameObject.SetActive(true);
     }

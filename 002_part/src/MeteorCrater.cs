@@ -9,6 +9,6 @@ public class MeteorCrater : MonoBehaviour
     {
         conway.agent.SetDestination(conwayInitialPosition.position);
         // The flag is set on the first frame the crater scene starts.
-        GameStateManager.main.SetGameVar("overworld-saw-crater", "true", refreshWatchers: true);
+        GameStateManager.main.SetGameVar("overworld-saw-crater", "true");
     }
 }

@@ -30,7 +30,7 @@ public class MeteorSightingDialog : MonoBehaviour
                 StartCoroutine(TimeUtils.Delay(delegate
                 {
                     // Marks the impact as seen 5 seconds after entering the meteor.
-                    GameStateManager.main.SetGameVar("meteor-saw-impact", "true", refreshWatchers: true);
+                    GameStateManager.main.SetGameVar("meteor-saw-impact", "true");
                 }, 5f));
             });
         }

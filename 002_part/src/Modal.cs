@@ -4,7 +4,8 @@ public enum ModalPlacement {
   Above,
   Below,
   Right,
-  Left
+  Left,
+  Center
 }
 
 public enum ModalLocking {

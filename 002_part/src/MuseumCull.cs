@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// In OnExit mode, target is hidden at start and shown only while the camera is inside the trigger.
+/// In Hide mode, target is hidden at start and shown only while the camera is inside the trigger.
 /// Otherwise this is reversed. Only colliders tagged MainCamera count.
 /// </summary>
 public class MuseumCull : MonoBehaviour
@@ -11,7 +11,7 @@ public class MuseumCull : MonoBehaviour
 	
 	public void Start()
 	{
-		if(mode == MuseumCullMode.OnExit) {
+		if(mode == MuseumCullMode.Hide) {
 			target.SetActive(false);
 		}
 	}
@@ -19,7 +19,7 @@ public class MuseumCull : MonoBehaviour
 	public void OnTriggerEnter(Collider other)
 	{
 		if(other.tag == "MainCamera") {
-			bool a = (mode == MuseumCullMode.OnExit) ? true : false;
+			bool a = (mode == MuseumCullMode.Hide) ? true : false;
 			target.SetActive(a);
 		}
 	}
@@ -27,7 +27,7 @@ public class MuseumCull : MonoBehaviour
 	public void OnTriggerExit(Collider other)
 	{
 		if(other.tag == "MainCamera") {
-			bool a = (mode == MuseumCullMode.OnExit) ? true : false;
+			bool a = (mode == MuseumCullMode.Hide) ? true : false;
 			target.SetActive(!a);
 		}
 	}

@@ -1,16 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Leading heads for the bar, Idling waits until the player drifts too far, Following chases the
-/// player until close enough.
-/// </summary>
-public enum OverworldBikeFollowerState
-{
-	Leading,
-	Idling,
-	Following
-}
-
 public class OverworldBikeFollower : MonoBehaviour { 
 	public NavMeshAgent followAgent;
 	public float minFollowRange;

@@ -216,6 +216,7 @@ namespace UnityEngine
 			Broadcast("Update");
 			ResumeCoroutines();
 			Broadcast("LateUpdate");
+			Render();
 			GUI.BeginFrame();
 			Broadcast("OnGUI");
 			GUI.EndFrame();
@@ -227,6 +228,34 @@ namespace UnityEngine
 				pendingLevel = null;
 				LoadLevelNow(level);
 			}
+		}
+
+		static HashSet<Renderer> visible = new HashSet<Renderer>();
+
+		// No pixels: the render messages go out as Unity sends them around drawing the main camera's view.
+		static void Render()
+		{
+			Camera cam = Camera.main;
+			if (cam) SendToBehaviours(cam.gameObject, "OnPreRender");
+			var now = new HashSet<Renderer>();
+			foreach (var go in LiveObjects())
+			{
+				if (!go.activeInHierarchy) continue;
+				foreach (var r in go.GetComponents<Renderer>())
+					if (r.enabled && r.isVisible) { now.Add(r); SendToBehaviours(go, "OnWillRenderObject"); }
+			}
+			foreach (var r in now)
+				if (!visible.Contains(r)) SendToBehaviours(r.gameObject, "OnBecameVisible");
+			foreach (var r in visible)
+				if (!now.Contains(r) && r) SendToBehaviours(r.gameObject, "OnBecameInvisible");
+			visible = now;
+			if (cam) SendToBehaviours(cam.gameObject, "OnPostRender");
+		}
+
+		static void SendToBehaviours(GameObject go, string message)
+		{
+			foreach (var c in go.components.ToArray())
+				if (c is MonoBehaviour b && b.enabled && b.started && !b.destroyed) Call(b, message);
 		}
 
 		internal static void FlushDestroyed()
@@ -424,6 +453,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
+			visible.Clear();
 			GUI.Reset();
 			Shader.ResetGlobals();
 		}

@@ -52,6 +52,7 @@ namespace UnityEngine
 			lastButtons = new List<string>();
 			pendingClick = null;
 			tint = new Color(1f, 1f, 1f, 1f);
+			TextOutput.Reset();
 		}
 
 		internal static void BeginFrame()
@@ -70,6 +71,7 @@ namespace UnityEngine
 				foreach (var line in drawn) Console.Out.WriteLine(line);
 				Console.Out.Flush();
 			}
+			TextOutput.PrintSettled();
 			previous = drawn;
 			lastButtons = drawnButtons;
 			drawn = new List<string>();
@@ -179,7 +181,7 @@ namespace UnityEngine
 			set
 			{
 				string v = value ?? "";
-				if (v != textValue && v.Length > 0) Console.Out.WriteLine("text: " + v);
+				if (v != textValue) TextOutput.Changed(this, "text: ");
 				textValue = v;
 			}
 		}
@@ -225,6 +227,40 @@ namespace UnityEngine
 		}
 	}
 
+	// A GUIText's or TextMesh's text is printed once it has settled (unchanged for a whole frame), so a
+	// text typed out letter by letter prints once, whole.
+	internal static class TextOutput
+	{
+		static Dictionary<Component, (string prefix, int frame)> changed = new Dictionary<Component, (string, int)>();
+		static Dictionary<Component, string> printed = new Dictionary<Component, string>();
+
+		internal static void Changed(Component c, string prefix)
+		{
+			changed[c] = (prefix, Time.frameCount);
+		}
+
+		internal static void PrintSettled()
+		{
+			foreach (var entry in new List<KeyValuePair<Component, (string prefix, int frame)>>(changed))
+			{
+				if (entry.Value.frame >= Time.frameCount) continue;
+				changed.Remove(entry.Key);
+				var c = entry.Key;
+				string text = c is GUIText g ? g.text : ((TextMesh)c).text;
+				string last;
+				printed.TryGetValue(c, out last);
+				if (text.Trim().Length > 0 && text != last) Console.Out.WriteLine(entry.Value.prefix + text);
+				printed[c] = text;
+			}
+		}
+
+		internal static void Reset()
+		{
+			changed.Clear();
+			printed.Clear();
+		}
+	}
+
 	public class TextMesh : Component
 	{
 		private string textValue = "";
@@ -235,7 +271,7 @@ namespace UnityEngine
 			set
 			{
 				string v = value ?? "";
-				if (v != textValue && v.Length > 0) Console.Out.WriteLine("text3d: " + v);
+				if (v != textValue) TextOutput.Changed(this, "text3d: ");
 				textValue = v;
 			}
 		}

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Companion that alternates between following the player character and wandering near it while
 /// that character stands still.
 /// </summary>
-public class EzraPlayTest : MonoBehaviour
+public class MuseumParkingEzraPlay : MonoBehaviour
 {
 	public CharacterManager conway;
 	

@@ -1,0 +1,36 @@
+// The start: a console program that plays the Unity player's part. It registers what each scene holds
+// (Scenes.cs), loads InitialScene, then runs frames and reads typed commands between them.
+using System;
+using System.Globalization;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+		Scenes.RegisterAll();
+		EngineHost.LoadScene("InitialScene");
+		EngineHost.RunFrames(1);
+		Console.WriteLine("(commands: click TEXT, key NAME, wait SECONDS, console COMMAND, quit)");
+		string line;
+		while (!EngineHost.quitRequested && (line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0) continue;
+			if (line == "quit") break;
+			try
+			{
+				Console.WriteLine(Commands.Run(line));
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+				Console.Error.WriteLine(e);
+			}
+		}
+		Console.WriteLine(EngineHost.quitRequested ? "(the game quit)" : "(bye)");
+		return 0;
+	}
+}

@@ -1,0 +1,10 @@
+// What the Road levels hold beyond the managers (Scenes.cs): their staging scripts and console, built as
+// the scene would hold them.
+using UnityEngine;
+
+public static class ScenesRoad
+{
+	public static void Register()
+	{
+	}
+}

@@ -1,0 +1,78 @@
+// Finds where on screen (viewport coordinates) the clickable text or object showing a text is, as a player
+// would find it by looking: a TextRenderer's text, a GUIText or TextMesh, an action menu's icon, or a named
+// object with a collider.
+using System;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Targets
+{
+	static bool Shows(string shown, string text)
+	{
+		return shown != null && shown.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0;
+	}
+
+	/// <summary>The text of a layered TextRenderer: each layer holds the whole text, with spaces where
+	/// another layer draws the glyph.</summary>
+	public static string TextOf(TextRenderer renderer)
+	{
+		var texts = renderer.layers.Where(l => l.guiText != null).Select(l => l.guiText.text ?? "").ToList();
+		if (texts.Count == 0) return "";
+		var sb = new StringBuilder();
+		for (int i = 0; i < texts.Max(t => t.Length); i++)
+		{
+			char c = ' ';
+			foreach (var t in texts)
+				if (i < t.Length && t[i] != ' ') { c = t[i]; break; }
+			sb.Append(c);
+		}
+		return sb.ToString();
+	}
+
+	static Vector3? ColliderPoint(GameObject go)
+	{
+		var col = go.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled);
+		if (col == null) return null;
+		return Camera.main.WorldToViewportPoint(col.bounds.center);
+	}
+
+	public static Vector3? FindViewportPoint(string text)
+	{
+		if (!Camera.main) return null;
+		foreach (TextRenderer tr in UnityEngine.Object.FindObjectsOfType(typeof(TextRenderer)))
+			if (Shows(TextOf(tr), text))
+			{
+				var p = ColliderPoint(tr.gameObject);
+				if (p != null) return p;
+			}
+		foreach (ActionModal modal in UnityEngine.Object.FindObjectsOfType(typeof(ActionModal)))
+		{
+			if (!modal.visible) continue;
+			var icon = modal.icons.FirstOrDefault(i => i && Shows(i.name, text));
+			if (icon == null) continue;
+			var line = icon.GetComponent<GUILine>();
+			Vector3 p = Camera.main.WorldToViewportPoint(icon.transform.position);
+			if (line != null) p += (Vector3)line.screenOffset;
+			return p;
+		}
+		foreach (GUIText gt in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
+			if (Shows(gt.text, text))
+			{
+				var p = ColliderPoint(gt.gameObject);
+				if (p != null) return p;
+				Rect r = gt.GetScreenRect();
+				return new Vector3((r.x + r.width / 2) / Screen.width, (r.y + r.height / 2) / Screen.height, 1);
+			}
+		foreach (TextMesh tm in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
+			if (Shows(tm.text, text))
+				return ColliderPoint(tm.gameObject) ?? Camera.main.WorldToViewportPoint(tm.transform.position);
+		foreach (var go in EngineHost.Objects())
+			if (go.activeInHierarchy && string.Equals(go.name, text, StringComparison.OrdinalIgnoreCase))
+			{
+				var p = ColliderPoint(go);
+				if (p != null) return p;
+			}
+		return null;
+	}
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J6 (events) and J5 (settings): the parts that every scene rests on.</summary>
+public class CoreTests : GameTest
+{
+	[Fact]
+	public void EventsReachEachListenerOfACommaSeparatedName()
+	{
+		Level();
+		var heard = new List<string>();
+		EventManager.AddEventListener("a", () => heard.Add("a"));
+		EventManager.AddEventListener("b", () => heard.Add("b"), true);
+		EventManager.TriggerEvent("a,b");
+		EventManager.TriggerEvent("b");
+		Assert.Equal(new[] { "a", "b" }, heard);
+	}
+
+	[Fact]
+	public void SettingsAreWrittenAndReadBack()
+	{
+		var settings = GameSettings.main;
+		settings.textSpeed = "Sudden";
+		settings.volume = 0.25f;
+		settings.invertMouse = true;
+		settings.vSyncCount = 0;
+		settings.SaveSettings();
+		GameSettings._main = null;
+		Assert.Equal("Sudden", GameSettings.main.textSpeed);
+		Assert.Equal(0.25f, GameSettings.main.volume);
+		Assert.True(GameSettings.main.invertMouse);
+		Assert.Equal(0, GameSettings.main.vSyncCount);
+	}
+}
