@@ -86,19 +86,6 @@ namespace UnityEngine
 			Vector3 through = ViewportToWorldPoint(new Vector3(position.x, position.y, 1f));
 			return new Ray(transform.position, (through - transform.position).normalized);
 		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-		}
-
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			float w = pixelWidth > 0f ? pixelWidth : 1f;
-			float h = pixelHeight > 0f ? pixelHeight : 1f;
-			return ViewportPointToRay(new Vector3(position.x / w, position.y / h, position.z));
-		}
 	}
 
 	public static partial class GeometryUtility

@@ -487,7 +487,7 @@ namespace UnityEngine
 
 		public static bool quitRequested { get { return Engine.quitRequested; } }
 
-		public static int frameCount { get { return Engine.frameCount; } }
+		internal static int frameCount { get { return Engine.frameCount; } }
 
 		public static void RunFrames(int count)
 		{
@@ -524,10 +524,10 @@ namespace UnityEngine
 
 		public static float time { get { return scaledTime; } }
 		public static float deltaTime { get { return delta; } }
-		public static float unscaledTime { get { return unscaled; } }
+		internal static float unscaledTime { get { return unscaled; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = frameTime;
-		public static int frameCount { get { return Engine.frameCount; } }
+		internal static int frameCount { get { return Engine.frameCount; } }
 
 		internal static void Advance()
 		{
@@ -550,7 +550,6 @@ namespace UnityEngine
 	{
 		public static bool isEditor { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static string loadedLevelName { get { return Engine.loadedLevel; } }
 
 		public static void LoadLevel(string name)
 		{

@@ -126,8 +126,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool hasPath { get { return hasTarget; } }
-		public bool pathPending { get { return false; } }
 		public bool isOnOffMeshLink { get { return false; } }
 		public OffMeshLinkData currentOffMeshLinkData { get { return new OffMeshLinkData(); } }
 		public void CompleteOffMeshLink() { }
