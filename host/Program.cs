@@ -2,6 +2,7 @@
 // (Scenes.cs), loads InitialScene, then runs frames and reads typed commands between them.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 
@@ -10,6 +11,9 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+		// .NET names no MyDocuments folder (an empty path: the save would land in the working folder)
+		// until HOME/Documents exists, so the player's documents folder is made first.
+		Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
 		Scenes.RegisterAll();
 		EngineHost.LoadScene("InitialScene");
 		EngineHost.RunFrames(1);

@@ -14,7 +14,7 @@ public class BureauConsoleShortcuts : MonoBehaviour
 		// Must be assigned before AddAlias, which appends to its alias list.
 		console = GetComponent<DeveloperConsole>();
 
-		AddAlias("TriggerEvent", "_Console.MuseumConsoleShortcuts.TriggerEvent");
+		AddAlias("TriggerEvent", "_Console.BureauConsoleShortcuts.TriggerEvent");
 		AddAlias("ToggleLights", "_Console.BureauConsoleShortcuts.ToggleLights");
 		AddAlias("JumpToFloor", "_Console.BureauConsoleShortcuts.JumpToFloor");
 		AddAlias("ResetElevator", "_Console.BureauConsoleShortcuts.ResetElevator");

@@ -18,6 +18,8 @@ public abstract class GameTest : IDisposable
 		home = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(home);
 		Environment.SetEnvironmentVariable("HOME", home);
+		// MyDocuments is an empty path (the working folder) until HOME/Documents exists.
+		Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
 		EngineHost.Reset();
 		GameSettings._main = null;
 		Actor.suppressAll = false;
