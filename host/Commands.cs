@@ -45,7 +45,12 @@ public static class Commands
 		if (!Cursor.main || !Cursor.main.enabled) return "(the cursor is hidden now)";
 		AimCursor(viewport.Value);
 		EngineHost.RunFrames(2);
-		EngineHost.PressMouseButton(0);
+		// The button is held a few frames, as a player's click lasts longer than one frame.
+		for (int i = 0; i < 4; i++)
+		{
+			EngineHost.PressMouseButton(0);
+			EngineHost.RunFrames(1);
+		}
 		EngineHost.RunFrames(3);
 		return "(clicked " + text + ")";
 	}

@@ -52,6 +52,10 @@ public static class Prefabs
 		return Text<TextRenderer>(go);
 	}
 
+	/// <summary>The style tokens that DialogLineStyle writes into dialog text (speaker labels, the
+	/// computer game's styles), each drawn by its own layer.</summary>
+	public static readonly string[] DialogTokens = { "*", "~", "^", "|", "@", "$" };
+
 	public static GameObject DialogBox()
 	{
 		return EngineHost.Prefab(() => {
@@ -69,7 +73,7 @@ public static class Prefabs
 	{
 		return EngineHost.Prefab(() => {
 			var go = Scenes.Make("DialogText");
-			Text(go);
+			Text<TextRenderer>(go, DialogTokens);
 			go.SetActive(true);
 			return go;
 		});
@@ -81,7 +85,7 @@ public static class Prefabs
 			var go = Scenes.Make("DialogButton");
 			var trigger = go.AddComponent<GUITrigger>();
 			trigger.screenSpace = true;
-			Text<TextRendererButton>(go);
+			Text<TextRendererButton>(go, DialogTokens);
 			go.SetActive(true);
 			return go;
 		});
@@ -100,7 +104,10 @@ public static class Prefabs
 				child.AddComponent<GUIMesh>();
 			}
 			Scenes.Make("Label", go).AddComponent<TextMesh>();
-			go.AddComponent<ActionModal>();
+			var modal = go.AddComponent<ActionModal>();
+			modal.boxSize = new Vector2(0.1f, 0.1f);
+			modal.triangleSize = 0.02f;
+			modal.padding = 0.01f;
 			go.SetActive(true);
 			return go;
 		});

@@ -41,6 +41,7 @@ public class CameraRig : MonoBehaviour
 	protected Dictionary<CameraControl, Blending> blends = new Dictionary<CameraControl, Blending>();
 
 	protected bool haveRest = false;
+	protected bool mixed = false;
 	protected Vector3 restPosition;
 	protected Quaternion restRotation;
 	protected float restFieldOfView;
@@ -196,6 +197,20 @@ public class CameraRig : MonoBehaviour
 				break;
 			}
 		}
+
+		// The frame the last control reaches 0, the camera goes back to the rest pose it was mixed over.
+		if (!any && mixed)
+		{
+			mover.position = restPosition;
+			mover.rotation = restRotation;
+
+			if (cam != null)
+			{
+				cam.fieldOfView = restFieldOfView;
+			}
+		}
+
+		mixed = any;
 
 		if (!any || !haveRest)
 		{

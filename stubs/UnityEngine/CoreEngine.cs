@@ -211,8 +211,9 @@ namespace UnityEngine
 			Input.BeginFrame();
 			foreach (var b in ActiveBehaviours())
 				if (!b.started && !b.destroyed && b.enabled && b.owner.activeInHierarchy) { b.started = true; Call(b, "Start"); }
-			Physics.UpdateTriggers();
+			// As in Unity: FixedUpdate first, then the physics step sends the trigger messages.
 			Broadcast("FixedUpdate");
+			Physics.UpdateTriggers();
 			Broadcast("Update");
 			ResumeCoroutines();
 			Broadcast("LateUpdate");
@@ -387,6 +388,8 @@ namespace UnityEngine
 			to.name = from.name;
 		}
 
+		static int serialDepth;
+
 		static object Remap(object v, Dictionary<Object, Object> map)
 		{
 			if (v == null) return null;
@@ -411,6 +414,22 @@ namespace UnityEngine
 				var dict = (IDictionary)Activator.CreateInstance(type);
 				foreach (DictionaryEntry e in (IDictionary)v) dict[e.Key] = Remap(e.Value, map);
 				return dict;
+			}
+			// A serializable class of the scripts (e.g. a list entry in the inspector) is stored by value:
+			// the clone gets its own copy, its references remapped (nested at most 7 deep, as in Unity).
+			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type)
+				&& type.Assembly != typeof(object).Assembly && type.Assembly != typeof(Engine).Assembly && serialDepth < 7)
+			{
+				object copy = Activator.CreateInstance(type, true);
+				serialDepth++;
+				try
+				{
+					for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+						foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+							f.SetValue(copy, Remap(f.GetValue(v), map));
+				}
+				finally { serialDepth--; }
+				return copy;
 			}
 			return v;
 		}

@@ -233,6 +233,7 @@ namespace UnityEngine
 	{
 		static Dictionary<Component, (string prefix, int frame)> changed = new Dictionary<Component, (string, int)>();
 		static Dictionary<Component, string> printed = new Dictionary<Component, string>();
+		static Dictionary<Component, string> seen = new Dictionary<Component, string>();
 
 		internal static void Changed(Component c, string prefix)
 		{
@@ -243,10 +244,16 @@ namespace UnityEngine
 		{
 			foreach (var entry in new List<KeyValuePair<Component, (string prefix, int frame)>>(changed))
 			{
-				if (entry.Value.frame >= Time.frameCount) continue;
-				changed.Remove(entry.Key);
 				var c = entry.Key;
 				string text = c is GUIText g ? g.text : ((TextMesh)c).text;
+				// Settled: the same text at the end of two frames (a text set and put back within a
+				// frame, as a measurement does, does not hold it back).
+				string seenText;
+				bool same = seen.TryGetValue(c, out seenText) && seenText == text;
+				seen[c] = text;
+				if (entry.Value.frame >= Time.frameCount && !same) continue;
+				changed.Remove(entry.Key);
+				seen.Remove(c);
 				string last;
 				printed.TryGetValue(c, out last);
 				if (text.Trim().Length > 0 && text != last) Console.Out.WriteLine(entry.Value.prefix + text);
@@ -258,6 +265,7 @@ namespace UnityEngine
 		{
 			changed.Clear();
 			printed.Clear();
+			seen.Clear();
 		}
 	}
 
