@@ -1,10 +1,324 @@
-// What the Road levels hold beyond the managers (Scenes.cs): their staging scripts and console, built as
-// the scene would hold them.
+// What the Road levels hold beyond the managers (Scenes.cs): the road map of each act (truck, marker, map
+// trigger, locations, labels, radio, tree event), the underworld maps and their exits, the bird's flight
+// map, and the barricade, built as the scene would hold them.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class ScenesRoad
 {
+	/// <summary>Each act's road map places: the overworld-location name and the level its action travels to
+	/// (null: a place the truck can stand at, with no action).</summary>
+	public static readonly Dictionary<string, string[][]> Places = new Dictionary<string, string[][]>
+	{
+		{ "Overworld", new[] { new[] { "GasStation", "GasStation" }, new[] { "MarquezFarm", "MarquezFarm" }, new[] { "ElkhornValley", "ElkhornValleyIntro" } } },
+		{ "OverworldActTwo", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" }, new[] { "Museum", "MuseumParking" }, new[] { "Forest", "Forest" } } },
+		{ "OverworldActThree", new[] { new[] { "LysettesKitchen", "LysettesKitchen" }, new[] { "Tavern", "TavernActThree" }, new[] { "Distillery", "Distillery" },
+			new[] { "Bureau", "BureauActThree" }, new[] { "GasStation", "GasStationActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "Theater", null } } },
+		{ "Underworld", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" } } },
+		{ "UnderworldActThree", new[] { new[] { "Bureau", "BureauActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "GasStation", "GasStationActThree" } } },
+	};
+
+	public const string BreakdownConversation = "<conversation endingEvent=\"end-breakdown-conversation\"><scene name=\"intro\">"
+		+ "<line speaker=\"Conway\">That sound isn't good.</line></scene></conversation>";
+	public const string ZeroStationConversation = "<conversation endingEvent=\"end-magic-station-conversation\"><scene name=\"intro\">"
+		+ "<setGameVar name=\"overworld-heard-zero-station\" value=\"true\"/><line speaker=\"Radio\">...keep driving...</line></scene></conversation>";
+	public const string WrongStationConversation = "<conversation endingEvent=\"end-station-hint-conversation\"><scene name=\"intro\">"
+		+ "<line speaker=\"Conway\">This isn't the station Harry meant.</line></scene></conversation>";
+
 	public static void Register()
 	{
+		foreach (string level in new[] { "Overworld", "OverworldActTwo", "OverworldActThree" })
+		{
+			string name = level;
+			Scenes.LevelContents[name] = () => Overworld(name);
+		}
+		foreach (string level in new[] { "Underworld", "UnderworldActThree" })
+		{
+			string name = level;
+			Scenes.LevelContents[name] = () => Underworld(name);
+		}
+		Scenes.LevelContents["JulianOverworld"] = () => JulianOverworld();
+		Scenes.LevelContents["Barricade"] = () => Barricade();
+	}
+
+	static GameObject Solid(string name, GameObject parent, Vector3 position, Vector3 size, bool trigger = false)
+	{
+		var go = Scenes.Make(name, parent);
+		go.transform.position = position;
+		var box = go.AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = trigger;
+		return go;
+	}
+
+	/// <summary>The road map's ground: a flat mesh with a collider, the nav mesh the clicks land on.</summary>
+	static GameObject Ground(GameObject parent)
+	{
+		var ground = Solid("Ground", parent, Vector3.zero, new Vector3(60, 0.02f, 60));
+		var mesh = new Mesh();
+		mesh.vertices = new[] { new Vector3(-30, 0, -30), new Vector3(30, 0, -30), new Vector3(30, 0, 30), new Vector3(-30, 0, 30) };
+		mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+		mesh.RecalculateBounds();
+		ground.AddComponent<MeshFilter>().mesh = mesh;
+		ground.AddComponent<MeshRenderer>().material = new Material("ground");
+		return ground;
+	}
+
+	/// <summary>The truck the player drives: the Player-tagged nav mesh agent, out of the cursor's way.</summary>
+	public static OverworldTruck Truck(GameObject parent)
+	{
+		var truck = Solid("Truck", parent, Vector3.zero, new Vector3(1, 1, 1));
+		truck.tag = "Player";
+		truck.layer = 2;
+		truck.AddComponent<NavMeshAgent>();
+		return truck.AddComponent<OverworldTruck>();
+	}
+
+	/// <summary>The click-to-move marker: stake and ring art, its two clips, and the follower it leads.</summary>
+	public static Marker Marker(GameObject parent, NavMeshAgent follower)
+	{
+		var go = Solid("Marker", parent, Vector3.zero, new Vector3(0.5f, 1, 0.5f), true);
+		go.tag = "Marker";
+		go.layer = 2;
+		go.AddComponent<Animation>();
+		go.AddComponent<AudioSource>();
+		Prefabs.Blank("StakeHalo", go);
+		Prefabs.Blank("Ring", go);
+		var marker = go.AddComponent<Marker>();
+		marker.follower = follower;
+		return marker;
+	}
+
+	/// <summary>A title box: a GUIText and the box sized behind it.</summary>
+	static GUIText LabelText(GameObject go, out Transform box)
+	{
+		var text = Scenes.Make("LabelText", go).AddComponent<GUIText>();
+		text.transform.position = new Vector3(0.5f, 0.9f, 0);
+		box = Prefabs.Blank("LabelBox", go).transform;
+		return text;
+	}
+
+	/// <summary>The radio: dead-air sources on the tuner, its stations as children, and the tuning buttons.</summary>
+	public static OverworldRadioTuner Radio(GameObject parent, bool magic)
+	{
+		var radio = Scenes.Make("Radio", parent);
+		radio.AddComponent<AudioSource>().volume = 0.5f;
+		radio.AddComponent<AudioSource>().volume = 0.5f;
+		var tuner = radio.AddComponent<OverworldRadioTuner>();
+		tuner.doMagicRadioStationStuff = magic;
+		tuner.zeroStationConversation = new TextAsset(ZeroStationConversation);
+		tuner.wrongStationConversation = new TextAsset(WrongStationConversation);
+		Station(radio, "KRZ", 640, 30, false, "");
+		Station(radio, "Gospel", 1270, 30, false, "");
+		if (magic) Station(radio, "Zero", 1000, 30, true, "lower-depths-harry-gave-zero-directions");
+
+		var controls = Scenes.Make("RadioControls", parent).AddComponent<OverworldRadioControls>();
+		// The buttons' click boxes are 25 times their scale in viewport units, so their scale stays small.
+		controls.pixelHeight = 0.75f; controls.verticalPixelOffset = 60; controls.numberPixelOffset = 120;
+		controls.buttonPixelOffset = 100; controls.boxPixelWidth = 300; controls.boxPixelHeight = 50;
+		controls.transform.position = new Vector3(0.5f, 0, 0);
+		controls.number = Scenes.Make("Frequency", controls.gameObject).AddComponent<GUIText>();
+		controls.box = Prefabs.Blank("Box", controls.gameObject).transform;
+		controls.increaseButton = TuneButton(controls.gameObject, "TuneUp", false, 1);
+		controls.decreaseButton = TuneButton(controls.gameObject, "TuneDown", false, -1);
+		controls.seekIncreaseButton = TuneButton(controls.gameObject, "SeekUp", true, 1);
+		controls.seekDecreaseButton = TuneButton(controls.gameObject, "SeekDown", true, -1);
+		return tuner;
+	}
+
+	static void Station(GameObject radio, string name, float frequency, float bandwidth, bool magic, string condition)
+	{
+		var go = Scenes.Make(name, radio);
+		go.AddComponent<AudioSource>().volume = 1f;
+		var station = go.AddComponent<OverworldRadioStation>();
+		station.frequency = frequency;
+		station.bandwidth = bandwidth;
+		station.magic = magic;
+		station.condition = condition;
+	}
+
+	static Transform TuneButton(GameObject parent, string name, bool seek, int direction)
+	{
+		var go = Prefabs.Blank(name, parent);
+		var trigger = go.AddComponent<GUITrigger>();
+		trigger.screenSpace = true;
+		var button = go.AddComponent<OverworldRadioTuneButton>();
+		button.seek = seek;
+		button.direction = direction;
+		return go.transform;
+	}
+
+	/// <summary>What every road map holds: ground with the map trigger, truck, marker, the camera that follows
+	/// the truck, the road-name label and one road, and the act's places as actors.</summary>
+	public static GameObject RoadMap(string level, out OverworldTruck truck)
+	{
+		var root = Scenes.Make("_Roadmap");
+		root.AddComponent<OverworldRoadmap>();
+		var ground = Ground(root);
+		truck = Truck(root);
+		var agent = truck.GetComponent<NavMeshAgent>();
+		Marker(root, agent);
+		var trigger = ground.AddComponent<OverworldTrigger>();
+		trigger.navMeshObject = ground;
+		trigger.agent = agent;
+
+		var road = Scenes.Make("Collider_Main_St", root);
+		road.layer = 2;
+		var roadMesh = new Mesh();
+		roadMesh.vertices = new[] { new Vector3(-30, 0, -1), new Vector3(30, 0, -1), new Vector3(30, 0, 1), new Vector3(-30, 0, 1) };
+		roadMesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+		roadMesh.RecalculateBounds();
+		road.AddComponent<MeshFilter>().sharedMesh = roadMesh;
+		road.AddComponent<MeshRenderer>().material = new Material("road");
+		road.AddComponent<OverworldRoadTitleTrigger>();
+
+		var label = Scenes.Make("RoadLabel", root).AddComponent<OverworldLabel>();
+		label.labelText = LabelText(label.gameObject, out label.labelBox);
+
+		var cam = GameObject.FindWithTag("MainCamera");
+		cam.transform.position = new Vector3(0, 20, 0);
+		cam.transform.eulerAngles = new Vector3(90, 0, 0);
+		var follow = cam.AddComponent<OverworldRoadmapCameraControl>();
+		follow.target = truck.transform;
+		follow.agent = agent;
+
+		string[][] places = Places[level];
+		for (int i = 0; i < places.Length; i++)
+		{
+			var place = Solid(places[i][0], root, new Vector3(-18 + i * 6, 0, 4), new Vector3(2, 2, 2), true);
+			place.layer = 2;
+		}
+		return root;
+	}
+
+	static Actor PlaceActor(GameObject place, string text)
+	{
+		var actor = place.AddComponent<Actor>();
+		actor.labels = new List<ActorLabel> { new ActorLabel { condition = "", text = text } };
+		// The menu lies on the map, so it is drawn nearer the camera than the ground it stands on.
+		actor.modalDepthBias = -2f;
+		return actor;
+	}
+
+	public static void Overworld(string level)
+	{
+		OverworldTruck truck;
+		var root = RoadMap(level, out truck);
+		var list = Scenes.Make("_Locations", root).AddComponent<OverworldLocationList>();
+		list.truck = truck.transform;
+		list.locations = new List<OverworldLocation>();
+		foreach (string[] place in Places[level])
+		{
+			var go = root.transform.Find(place[0]).gameObject;
+			list.locations.Add(new OverworldLocation { name = place[0], transform = go.transform });
+			if (place[1] == null) continue;
+			PlaceActor(go, place[0]);
+			var action = go.AddComponent<OverworldLoadSceneAction>();
+			action.action = "Travel";
+			action.movePlayer = false;
+			action.destinationSceneName = place[1];
+		}
+		if (level != "Overworld") Radio(root, level == "OverworldActThree");
+		if (level == "OverworldActThree")
+		{
+			var bike = Solid("Bike", root, Vector3.zero, new Vector3(0.5f, 0.5f, 0.5f));
+			bike.layer = 2;
+			bike.AddComponent<NavMeshAgent>();
+			var follower = bike.AddComponent<OverworldBikeFollower>();
+			follower.followAgent = truck.GetComponent<NavMeshAgent>();
+			follower.minFollowRange = 1.5f; follower.maxFollowRange = 3f; follower.stoppingDistance = 0.5f;
+			follower.condition = "breakdown-happened";
+			follower.barLocation = root.transform.Find("Tavern");
+			bike.AddComponent<OverworldBikeMovement>();
+			list.bike = bike.transform;
+			var tree = Scenes.Make("_TreeEvent", root).AddComponent<OverworldTreeEvent>();
+			tree.truck = truck.transform;
+			tree.breakdownConversation = new TextAsset(BreakdownConversation);
+		}
+		root.SetActive(true);
+	}
+
+	public static void Underworld(string level)
+	{
+		OverworldTruck truck;
+		var root = RoadMap(level, out truck);
+		foreach (string[] place in Places[level])
+		{
+			var go = root.transform.Find(place[0]).gameObject;
+			PlaceActor(go, place[0]);
+			var action = go.AddComponent<UnderworldLoadSceneAction>();
+			action.action = "Travel";
+			action.movePlayer = false;
+			action.destinationSceneName = place[1];
+		}
+		Radio(root, false);
+		Scenes.Make("_UnderworldSounds", root).AddComponent<UnderworldSounds>();
+		root.SetActive(true);
+	}
+
+	/// <summary>The bird's flight map: the ground trigger that sets the bird's target, the bird and its marker,
+	/// the agent that carries the bird's position down to the landmarks, two landmarks and their label.</summary>
+	public static void JulianOverworld()
+	{
+		var root = Scenes.Make("_JulianOverworld");
+		var ground = Solid("Ground", root, Vector3.zero, new Vector3(200, 0.02f, 200));
+		var target = Scenes.Make("Target", root).transform;
+		var birdGo = Scenes.Make("Julian", root);
+		birdGo.tag = "Companion";
+		birdGo.layer = 2;
+		var bird = birdGo.AddComponent<JulianOverworldBird>();
+		bird.target = target;
+		bird.groundSpeed = 6; bird.angularSpeed = 90; bird.elevationSpeed = 2; bird.orbitRadius = 4;
+		bird.smoothTime = 0.5f; bird.rollMultiplier = 1; bird.elevationRange = new Vector2(2, 6);
+		bird.wings = Prefabs.Blank("Wings", birdGo).transform;
+
+		var markerGo = Scenes.Make("TargetMarker", root);
+		var marker = markerGo.AddComponent<JulianOverworldMarker>();
+		marker.julian = bird;
+		marker.scaleFactor = 0.5f;
+		marker.lines = Prefabs.Blank("Lines", markerGo).transform;
+
+		var trigger = ground.AddComponent<JulianOverworldTrigger>();
+		trigger.target = target;
+		trigger.bird = bird;
+		trigger.marker = marker;
+		trigger.forceScreenSpace = true;
+
+		var agent = Solid("LandmarkAgent", root, new Vector3(0, -20, 0), new Vector3(1, 1, 1));
+		agent.tag = "Companion";
+		agent.layer = 2;
+		agent.AddComponent<JulianOverworldLandmarkAgent>().bird = birdGo.transform;
+
+		var label = Scenes.Make("_Label", root).AddComponent<JulianOverworldLabel>();
+		label.labelText = LabelText(label.gameObject, out label.labelBox);
+
+		foreach (var landmark in new[] { new { name = "Museum of Dwellings", at = new Vector3(20, -20, 0) }, new { name = "The Forest", at = new Vector3(-20, -20, 20) } })
+		{
+			var go = Solid(landmark.name, root, landmark.at, new Vector3(8, 4, 8), true);
+			go.layer = 2;
+			go.AddComponent<JulianOverworldLandmark>().label = landmark.name;
+		}
+
+		var cam = GameObject.FindWithTag("MainCamera");
+		cam.transform.position = new Vector3(0, 60, 0);
+		cam.transform.eulerAngles = new Vector3(90, 0, 0);
+		root.SetActive(true);
+	}
+
+	/// <summary>The barricade: the truck's stop clip playing, the motorcycle the shake leaves alone.</summary>
+	public static void Barricade()
+	{
+		var root = Scenes.Make("_Barricade");
+		var anim = Scenes.Make("BarricadeAnimation", root).AddComponent<Animation>();
+		anim.AddClip(new AnimationClip { name = "BarricadeTruckStop", length = 10f }, "BarricadeTruckStop");
+		var staging = Scenes.Make("_Staging", root).AddComponent<BarricadeStaging>();
+		staging.barricadeAnimation = anim;
+		staging.motorcycleBody = Scenes.Make("MotorcycleBody", root).transform;
+		staging.motorcycleShadow = Scenes.Make("MotorcycleShadow", root).transform;
+		var truck = Scenes.Make("Truck", root).AddComponent<BarricadeTruck>();
+		truck.body = Scenes.Make("Body", truck.gameObject).transform;
+		Scenes.Make("_AudioFade", root).AddComponent<BarricadeTruckAudioFade>();
+		root.SetActive(true);
+		anim.Play("BarricadeTruckStop");
 	}
 }

@@ -14,7 +14,7 @@ public class OverworldDiscoverableLocationIcon : MonoBehaviour {
 	
 	private IEnumerator Start () {
 		while(true) {
-			if(discoverableCondition == string.Empty || GameStateManager.main.CheckCondition(discoveredCondition)) {
+			if(discoverableCondition == string.Empty || GameStateManager.main.CheckCondition(discoverableCondition)) {
 				if(discoveredCondition == string.Empty || GameStateManager.main.CheckCondition(discoveredCondition)) {
 					discovered = true;
 				}

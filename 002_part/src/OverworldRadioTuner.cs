@@ -258,7 +258,7 @@ public class OverworldRadioTuner : MonoBehaviour {
           Marker.main.Lock();
           Actor.suppressAll = true;
           StartCoroutine(TimeUtils.Delay(delegate() {
-            SceneChangeManager.main.TravelToScene("Barricade");
+            SceneChangeManager.main.TravelToScene("Barricade", false, false);
           }, 1f));
         }
 
