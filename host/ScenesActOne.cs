@@ -1,10 +1,569 @@
 // What the ActOne levels hold beyond the managers (Scenes.cs): their staging scripts and console, built as
 // the scene would hold them.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class ScenesActOne
 {
 	public static void Register()
 	{
+		Scenes.LevelContents["GasStation"] = GasStation;
+		Scenes.LevelContents["MarquezFarm"] = MarquezFarm;
+		Scenes.LevelContents["ElkhornMinePortal"] = ElkhornMinePortal;
+		Scenes.LevelContents["ElkhornMine"] = ElkhornMine;
+		Scenes.LevelContents["DemoRoomA"] = DemoRoomA;
+		EngineHost.RegisterScene("IGFDemoEndingScene", IGFDemoEndingScene);
+	}
+
+	// ---- pieces the levels share ----
+
+	static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
+	{
+		var go = Scenes.Make(name, parent);
+		go.transform.position = new Vector3(x, y, z);
+		return go;
+	}
+
+	/// <summary>An empty marker object where characters stand or go; places are active from the start.</summary>
+	static Transform Place(string name, float x, float y, float z)
+	{
+		var go = Obj(name, null, x, y, z);
+		go.SetActive(true);
+		return go.transform;
+	}
+
+	static GameObject Art(string name, GameObject parent = null)
+	{
+		return Prefabs.Blank(name, parent);
+	}
+
+	/// <summary>An Animation holding the named states, each a clip of the given length.</summary>
+	static Animation Anim(GameObject go, float length, params string[] states)
+	{
+		var animation = go.AddComponent<Animation>();
+		foreach (var state in states) animation.AddClip(new AnimationClip { length = length, name = state }, state);
+		return animation;
+	}
+
+	static T Trigger<T>(GameObject go) where T : Collider
+	{
+		var c = go.AddComponent<T>();
+		c.isTrigger = true;
+		return c;
+	}
+
+	static Actor ActorOn(GameObject go)
+	{
+		var actor = go.AddComponent<Actor>();
+		actor.labels = new List<ActorLabel>();
+		return actor;
+	}
+
+	/// <summary>A walking character: agent, idle/walk/run states, platform movement, point of interest.</summary>
+	public static CharacterManager Character(string name, string prefix, float x = 0, float y = 0, float z = 0)
+	{
+		var go = Obj(name, null, x, y, z);
+		go.AddComponent<NavMeshAgent>();
+		go.AddComponent<BoxCollider>();
+		Anim(go, 1f, prefix + "Idle", prefix + "Walk", prefix + "Run");
+		go.AddComponent<CharacterPlatformMovement>();
+		go.AddComponent<CharacterPointOfInterest>();
+		var manager = go.AddComponent<CharacterManager>();
+		manager.focus = Obj("Focus", go, x, y + 1.5f, z).transform;
+		return manager;
+	}
+
+	/// <summary>The click-to-move marker following the given agent.</summary>
+	public static Marker Marker(NavMeshAgent follower)
+	{
+		var go = Obj("Marker");
+		go.tag = "Marker";
+		Art("StakeHalo", go);
+		Art("Ring", go);
+		Anim(go, 1f, "Marker", "MarkerHit");
+		Trigger<BoxCollider>(go);
+		go.AddComponent<AudioSource>();
+		var marker = go.AddComponent<Marker>();
+		marker.follower = follower;
+		return marker;
+	}
+
+	static CameraRig Rig(GameObject go, params string[] controls)
+	{
+		foreach (var control in controls) Obj(control, go).AddComponent<CameraControl>();
+		return go.AddComponent<CameraRig>();
+	}
+
+	static void Activate(params GameObject[] objects)
+	{
+		foreach (var go in objects) go.SetActive(true);
+	}
+
+	// ---- GasStation ----
+
+	public static void GasStation()
+	{
+		var station = Obj("GasStation");
+		foreach (var part in new[] { "Underground", "UndergroundLights", "UndergroundLines", "Horsehead", "HorseheadBase",
+			"NeonsignLines", "EntranceGlow", "DuskSun", "DuskSunGlow", "DuskSky", "DuskTrees", "DuskClouds", "NightTrees",
+			"ComputerGlow", "Tv", "TvAntenna", "WarpGlow" })
+			Art(part, station);
+		Obj("CanopyLight", station).AddComponent<Light>();
+		Anim(station, 5f, "GasStationDusk", "GasStationNight", "GasStationBasement", "GasStationDuskBasement",
+			"GasStationNightBasement", "GasStationDialog", "GasStationPower");
+		station.AddComponent<GasStation>();
+
+		var traffic = Obj("GasStationTraffic");
+		Art("VehicleShadow", traffic);
+		Obj("Vehicle", traffic).AddComponent<AudioSource>();
+		Anim(traffic, 4f, "GasStationTrafficLeftToRight", "GasStationTrafficRightToLeft");
+		traffic.AddComponent<GasStationTraffic>().vehicles = new[] {
+			new GasStationVehicle { body = Art("Car", traffic), wheels = Art("CarWheels", traffic), glare = Art("CarGlare", traffic) }
+		};
+
+		var truck = Obj("GasStationTruck");
+		var truckTop = Obj("TruckTop", Obj("Truck", truck));
+		Art("TruckBody", truckTop);
+		Art("TruckLights", truckTop);
+		Art("TruckLines", truckTop);
+		Art("TruckWheels", truck.transform.Find("Truck").gameObject);
+		Anim(truck, 10f, "GasStationTruckEnter");
+		truck.AddComponent<GasStationTruck>();
+
+		var joseph = Obj("GasStationJoseph");
+		var josephModel = Obj("Joseph", joseph);
+		Art("JosephBody", josephModel);
+		var bone = Obj("JosephArmature", josephModel);
+		foreach (var b in new[] { "root", "hip", "torso", "chest", "head" }) bone = Obj(b, bone);
+		Art("glasses", bone);
+		joseph.AddComponent<GasStationJoseph>();
+
+		var josephLamp = Obj("JosephLamp");
+		Art("Lamp", josephLamp);
+		Art("LampFlare", josephLamp);
+		Art("LampLines", josephLamp);
+		Obj("LampLight", josephLamp).AddComponent<Light>();
+		josephLamp.AddComponent<JosephLamp>();
+
+		var lampButton = Art("LampAction");
+		lampButton.AddComponent<GUITrigger>();
+		var lampAction = lampButton.AddComponent<GasStationLampAction>();
+
+		var rig = Obj("GasStationCameraRig");
+		Obj("Actor", rig).AddComponent<CameraActor>();
+		Obj("IntroHint", rig).AddComponent<BoxCollider>();
+		Anim(rig, 5f, "GasStationCameraRigSky", "GasStationCameraRigBasement");
+		Rig(rig, "Sky");
+		rig.AddComponent<GasStationCameraRig>();
+
+		var conway = Obj("GasStationConway");
+		conway.tag = "Player";
+		var agent = conway.AddComponent<NavMeshAgent>();
+		conway.AddComponent<BoxCollider>();
+		Anim(conway, 1f, "GasStationConwayLamp");
+		var hand = Obj("ConwayHand", conway).AddComponent<Rigidbody>();
+		var conwayLamp = Obj("ConwayLamp", conway);
+		conwayLamp.AddComponent<CharacterJoint>().connectedBody = hand;
+		Obj("LampLight", conwayLamp).AddComponent<Light>();
+		Art("LampFlare", conwayLamp);
+		conwayLamp.AddComponent<GasStationConwayLamp>();
+		conway.AddComponent<GasStationConway>();
+
+		var lineLight = Obj("LineLightGlobal");
+		lineLight.AddComponent<LineLightGlobal>();
+		var marker = Marker(agent).gameObject;
+
+		var basement = Place("WaypointBasement", 0, -6, 4);
+		var entrance = Obj("ActorEntrance", null, 2, 0, 0);
+		ActorOn(entrance);
+		var stairs = entrance.AddComponent<GasStationStaircaseAction>();
+		stairs.action = "Go downstairs";
+		stairs.movePlayer = false;
+		stairs.waypointBasement = basement;
+		stairs.lampAction = lampAction;
+
+		// The gamers' die lies at the foot of the basement stairs.
+		var die = Obj("ActorD20", null, 0, -6, 4);
+		Trigger<BoxCollider>(die).size = new Vector3(3, 3, 3);
+		var d20 = die.AddComponent<GasStationD20>();
+		d20.actor = ActorOn(die);
+		d20.die = Art("Die", die).transform;
+
+		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, entrance, die);
+	}
+
+	// ---- MarquezFarm ----
+
+	/// <summary>Conway as every act one level has him: walking, limping, with footsteps on two grounds.</summary>
+	static CharacterManager Conway(string name, float x = 0, float y = 0, float z = 0)
+	{
+		var conway = Character(name, "Conway", x, y, z);
+		conway.tag = "Player";
+		conway.gameObject.AddComponent<ConwayLimp>();
+		conway.gameObject.AddComponent<AudioSource>();
+		conway.gameObject.AddComponent<CharacterFootsteps>().footstepCollections = new List<CharacterFootstepCollection> {
+			new CharacterFootstepCollection { name = "Grass", sounds = new[] { new AudioClip("step-grass", 0.3f) } },
+			new CharacterFootstepCollection { name = "Wood", sounds = new[] { new AudioClip("step-wood", 0.3f) } },
+		};
+		return conway;
+	}
+
+	static TextAsset Conversation(string name, string xml)
+	{
+		return new TextAsset(xml) { name = name };
+	}
+
+	public static void MarquezFarm()
+	{
+		var farm = Obj("MarquezFarm");
+		var house = Obj("MarquezFarmHouse", farm);
+		Obj("RockingChair", house);
+		Obj("Car", house);
+		Art("TvImageDetail", house);
+		var backdrop = Obj("MarquezFarmBackdrop", farm);
+		Obj("WindmillBladesLines", Obj("WindmillPivot", Obj("WindmillTowerLines", backdrop)));
+		Art("Mist", backdrop);
+		var farmTruck = Obj("Truck", Obj("MarquezFarmForeground", farm));
+		Obj("TruckBody", farmTruck);
+		Obj("TruckGlow", farmTruck);
+		Anim(farmTruck, 8f, "MarquezFarmTruckEnteringCave");
+		Obj("MarquezFarmCameraBackdrop", farm).AddComponent<Camera>();
+		// The scene clip is scrubbed, never played: it holds at its ends.
+		Anim(farm, 1f, "MarquezFarm", "MarquezFarmLightswitch", "MarquezFarmHouseTv")["MarquezFarm"].wrapMode = WrapMode.ClampForever;
+		farm.AddComponent<MarquezFarm>();
+
+		var conway = Conway("Conway", 0, 0, 10);
+		var farmConway = conway.gameObject.AddComponent<MarquezFarmConway>();
+		farmConway.tv = Art("ConwayTv", conway.gameObject).transform;
+		farmConway.tvLines = Art("ConwayTvLines", conway.gameObject).transform;
+		var marker = Marker(conway.GetComponent<NavMeshAgent>()).gameObject;
+
+		// The porch: walking onto it brings the clip toward the house.
+		var porch = Obj("CameraTriggerPorch", null, 0, 0, 10);
+		Trigger<BoxCollider>(porch).size = new Vector3(4, 4, 4);
+		porch.AddComponent<MarquezFarmCameraTrigger>().time = 0.7f;
+
+		var weaver = Obj("Weaver", null, 3, 0, 12);
+		weaver.AddComponent<CharacterPointOfInterest>();
+		var actorWeaver = Obj("ActorWeaver", null, 3, 0, 12);
+		ActorOn(actorWeaver);
+		var actorTv = Obj("ActorTv", null, 1, 0, 14);
+		actorTv.AddComponent<BoxCollider>();
+
+		var setup = Obj("ActorSetupTv", null, 1, 0, 16);
+		ActorOn(setup);
+		var setupTv = setup.AddComponent<MarquezFarmSetupTvAction>();
+		setupTv.action = "Set up the TV";
+		setupTv.movePlayer = false;
+		setupTv.endTime = 0.78f;
+		setupTv.conwayTvPosition = Place("ConwayTvPosition", 1, 0, 16);
+		setupTv.weaverTvPosition = Place("WeaverTvPosition", 2, 0, 16);
+
+		var shannon = Character("ShannonCompanion", "Shannon", -1, 0, 10).gameObject;
+		shannon.AddComponent<CharacterCompanion>().condition = "shannon-companion";
+		Place("ActorLightswitchPosition", 2, 0, 15);
+		Place("TopOfHill", 0, 0, 0);
+		var tuning = Obj("ShannonTuningTv", null, 1, 0, 13);
+		Anim(tuning, 1f, "MarquezFarmShannonTuningTvStop");
+		var tuningLight = Obj("ShannonTuningTvLight", null, 1, 1, 13).AddComponent<Light>();
+		var tune = Obj("ActorTuneTv", null, 1, 0, 13);
+		ActorOn(tune);
+		var tuneTv = tune.AddComponent<MarquezFarmTuneTvAction>();
+		tuneTv.action = "Tune the TV";
+		tuneTv.movePlayer = false;
+		tuneTv.endTime = 0.8f;
+		tuneTv.conwayTvPosition = setupTv.conwayTvPosition;
+		tuneTv.shannonCompanion = shannon.GetComponent<CharacterCompanion>();
+		tuneTv.shannonTuning = tuning.transform;
+		tuneTv.shannonTuningLight = tuningLight;
+		tuneTv.tuneTvDialogPosition = tuning.transform;
+		tuneTv.tuneTvDialog = Conversation("MarquezFarmTuneTv",
+			"<conversation endingEvent=\"marquez-farm-enter-krz\"><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Shannon\">There.</line></scene></conversation>");
+
+		var signal = Obj("MarquezFarmSignal");
+		var farmSignal = signal.AddComponent<MarquezFarmSignal>();
+		farmSignal.barnGameObjects = new List<GameObject> { Art("Barn", signal) };
+		farmSignal.caveGameObjects = new List<GameObject> { Art("Cave", signal) };
+		farmSignal.materialReplacements = new List<MarquezFarmSignalMaterialReplacement>();
+		farmSignal.backdropLeaves = Art("BackdropLeaves", signal).renderer;
+		farmSignal.backdropBranches = Art("BackdropBranches", signal).renderer;
+
+		var ending = Obj("MarquezFarmEnding");
+		var sounds = ending.AddComponent<MarquezFarmEndingSounds>();
+		sounds.tvChangeBackdropSound = new AudioClip("tv-change-backdrop", 10f);
+		sounds.tvZoomBeginSound = new AudioClip("tv-zoom-begin", 5f);
+		sounds.tvZoomBackgroundWhileTuningSound = new AudioClip("tv-zoom-tuning", 10f);
+		sounds.tvBackgroundAfterTuningSound = new AudioClip("tv-after-tuning", 10f);
+		var krz = ending.AddComponent<MarquezFarmEnterKrz>();
+		krz.endTime = 0.9f;
+		krz.shannonTuningTv = tuning.transform;
+		krz.truck = farmTruck.transform;
+
+		Activate(farm, conway.gameObject, marker, porch, weaver, actorWeaver, actorTv, setup, shannon, tuning,
+			tuningLight.gameObject, tune, signal, ending);
+	}
+
+	// ---- ElkhornMinePortal ----
+
+	public static void ElkhornMinePortal()
+	{
+		var conway = Conway("Conway", 20, 0, 0);
+		var portalConway = conway.gameObject.AddComponent<ElkhornMinePortalConway>();
+		var shannon = Character("Shannon", "Shannon", 0, 0, 2);
+		var portalShannon = shannon.gameObject.AddComponent<ElkhornMinePortalShannon>();
+		portalShannon.cellphone = Obj("Cellphone", shannon.gameObject).transform;
+		var marker = Marker(conway.GetComponent<NavMeshAgent>()).gameObject;
+		Place("ConwayEnterPosition", 6, 0, 0);
+		Place("ShannonLookAtStrangerPosition", 2, 0, 1);
+		Place("ShannonArchPosition", 0, 0, 4);
+		Place("ShannonCollapsePosition", -2, 0, 4);
+
+		var rig = Obj("CameraRig");
+		Obj("Actor", rig).AddComponent<CameraActor>();
+		Rig(rig, "Initial", "Encounter", "Arch");
+		var lineLight = Obj("LineLightGlobal");
+		lineLight.AddComponent<LineLightGlobal>();
+
+		var portal = Obj("ElkhornMinePortal");
+		var paSounds = portal.AddComponent<ElkhornMinePortalPASounds>();
+		var lights = portal.AddComponent<ElkhornMinePortalLights>();
+		lights.player = conway.transform;
+		lights.outside = Art("Outside", portal).transform;
+		lights.outsideLight = Obj("OutsideLight", portal).AddComponent<Light>();
+		lights.insideForegroundLight = Obj("InsideForegroundLight", portal).AddComponent<Light>();
+		lights.insideBackgroundLight = Obj("InsideBackgroundLight", portal).AddComponent<Light>();
+		lights.outsideInsideRange = new Vector2(10, 0);
+		lights.sounds = paSounds;
+		var lantern = Obj("ConwayLantern", conway.gameObject).AddComponent<CharacterLantern>();
+		lantern.lamp = Art("Lamp", lantern.gameObject).transform;
+		lantern.lampFlare = Art("LampFlare", lantern.gameObject).transform;
+		lantern.lampLines = Art("LampLines", lantern.gameObject).transform;
+		lantern.attachment = conway.transform;
+		lantern.intensity = 1;
+		lights.conwayLantern = lantern;
+
+		Anim(portal, 10f, "ElkhornMinePortalCollapse");
+		var p = portal.AddComponent<ElkhornMinePortal>();
+		p.rubble = Obj("Rubble", portal).transform;
+		p.rubbleShake = Obj("RubbleShake", portal).transform;
+		p.mist = Art("Mist", portal).transform;
+		p.loudspeaker1 = Obj("Loudspeaker1", portal).transform;
+		p.loudspeaker2 = Obj("Loudspeaker2", portal).transform;
+		p.conway = conway;
+		p.shannon = shannon;
+		p.conwayUsingPA = Obj("ConwayUsingPA", null, 1, 0, 5);
+		p.portalLights = lights;
+		p.portalSounds = paSounds;
+		p.elkhornConway = portalConway;
+		p.elkhornShannon = portalShannon;
+		p.introConversation = Conversation("ElkhornMinePortalIntro",
+			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Shannon\">Hello? Can you hear me?</line></scene></conversation>");
+		p.introConversationPosition = shannon.focus;
+
+		Activate(conway.gameObject, shannon.gameObject, marker, rig, lineLight, p.conwayUsingPA, portal);
+	}
+
+	// ---- ElkhornMine ----
+
+	public static void ElkhornMine()
+	{
+		var lineLight = Obj("LineLightGlobal");
+		lineLight.AddComponent<LineLightGlobal>();
+
+		// The rail runs along x; the tram body faces along it.
+		var rig = Obj("ElkhornMineTram");
+		var body = Obj("Tram", rig);
+		body.transform.localEulerAngles = new Vector3(0, 90, 0);
+		Obj("Chassis", rig);
+		Obj("SpokesLeft", Obj("AxleLeft", rig));
+		Obj("SpokesRight", Obj("AxleRight", rig));
+		var mount = Obj("ShannonMount", body);
+		var contact = Obj("Contact", body);
+		var rails = Anim(rig, 1f, "ElkhornMineTramRailAB", "ElkhornMineTramRailCD", "ElkhornMineTramRailEF");
+		foreach (AnimationState rail in rails) rail.wrapMode = WrapMode.ClampForever;
+		rig.AddComponent<AudioSource>();
+		var tram = rig.AddComponent<ElkhornMineTram>();
+		tram.railLengthAB = tram.railLengthCD = tram.railLengthEF = 20;
+		tram.railRangeAB = new Vector2(-5, 5);
+		tram.railRangeCD = new Vector2(-8, 2);
+		tram.railRangeEF = new Vector2(-2, 8);
+		tram.cameraTransform = Camera.main.transform;
+		var tramSounds = rig.AddComponent<ElkhornMineTramSounds>();
+		tramSounds.tramStartSound = new AudioClip("tram-start", 1f);
+		tramSounds.tramStopSound = new AudioClip("tram-stop", 1f);
+		tramSounds.turntableSound = new AudioClip("turntable", 2f);
+
+		var lamp = Obj("ElkhornMineTramLight", body);
+		lamp.AddComponent<Light>();
+		Anim(lamp, 1f, "ElkhornMineTramLightDuck");
+		var tramLight = lamp.AddComponent<ElkhornMineTramLight>();
+		tramLight.tram = tram;
+		tramLight.backlight = Art("Backlight", lamp).transform;
+		tramLight.secondaryLight = Obj("SecondaryLight", lamp).AddComponent<Light>();
+		var lampButton = Art("TramLightAction");
+		var lightAction = lampButton.AddComponent<ElkhornMineTramLightAction>();
+		lightAction.tramLight = tramLight;
+
+		var tramMarker = Obj("TramMarker");
+		tramMarker.AddComponent<ElkhornMineTramMarker>().tramLight = tramLight;
+		var track = Obj("TramTrigger");
+		track.AddComponent<BoxCollider>().size = new Vector3(40, 1, 4);
+		var trigger = track.AddComponent<ElkhornMineTramTrigger>();
+		trigger.tram = tram;
+		trigger.marker = tramMarker.GetComponent<ElkhornMineTramMarker>();
+
+		var sparks = Art("TramSparks");
+		var sparkEmitter = sparks.AddComponent<ElkhornMineTramSparkEmitter>();
+		sparkEmitter.contact = contact.transform;
+		sparkEmitter.sparkGlow = Art("SparkGlow", sparks).transform;
+		sparkEmitter.sparkLight = Obj("SparkLight", sparks).AddComponent<Light>();
+		sparkEmitter.sparkSound = new AudioClip("spark", 0.5f);
+		sparkEmitter.tramComponent = tram;
+		sparkEmitter.tramLightComponent = tramLight;
+
+		// The turntable sits at the middle of the rails.
+		var turntableObject = Obj("Turntable");
+		Anim(turntableObject, 1f, "ElkhornMineTurntableWobble");
+		var turntable = turntableObject.AddComponent<ElkhornMineTurntable>();
+		turntable.tram = tram;
+		turntable.trigger = trigger;
+		turntable.lightAction = lightAction;
+		turntable.turntable = Obj("TurntableDisc", turntableObject).transform;
+		turntable.turntableWobble = Obj("TurntableWobble", turntableObject).transform;
+		turntable.tramWobble = Obj("TramWobble", turntableObject).transform;
+		turntable.rotateSpeed = 0.5f;
+
+		// Conway rides the tram and is the player the section triggers feel.
+		var conway = Conway("Conway");
+		conway.transform.parent = body.transform;
+		var shannon = Character("Shannon", "Shannon", 0, 0, -3);
+		var rider = shannon.gameObject.AddComponent<ElkhornMineTramCharacter>();
+		rider.tram = tram;
+		rider.animationForwardName = "ElkhornMineShannonTiltForward";
+		rider.animationBackwardName = "ElkhornMineShannonTiltBackward";
+		var mineShannon = shannon.gameObject.AddComponent<ElkhornMineShannon>();
+		mineShannon.tramMountTransform = mount.transform;
+		mineShannon.tramUnmountTransform = Place("ShannonUnmountPosition", 0, 0, -2);
+		mineShannon.tram = tram;
+		mineShannon.shadow = Obj("Shadow", shannon.gameObject).transform;
+
+		var ending = Obj("ConwayEnding");
+		var endingSequence = ending.AddComponent<ElkhornMineConwayEndingSequence>();
+		endingSequence.actorTimerList = new List<ElkhornMineConwayEndingActorTimer>();
+
+		var mineObject = Obj("ElkhornMine");
+		var mine = mineObject.AddComponent<ElkhornMine>();
+		mine.tram = tram;
+		mine.tramLight = tramLight;
+		mine.tramLightAction = lightAction;
+		mine.tramTrigger = trigger;
+		mine.tramSounds = tramSounds;
+		mine.tramSparks = sparkEmitter;
+		mine.elkhornShannon = mineShannon;
+		mine.shannonOpeningPosition = Place("ShannonOpeningPosition", 2, 0, -3);
+		mine.shannonExplorePosition = Place("ShannonExplorePosition", 0, 0, -8);
+		mine.shannonHelmetsPosition = Place("ShannonHelmetsPosition", -2, 0, -3);
+		mine.openingDialogPosition = shannon.focus;
+		mine.openingConversation = Conversation("ElkhornMineOpening",
+			"<conversation endingEvent=\"complete-mine-collapse-intro-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Shannon\" pause=\"false\" event=\"activate-tram-power\">The power still runs.</line></scene></conversation>");
+		mine.shannon = shannon;
+		mine.conwayPoi = conway.GetComponent<CharacterPointOfInterest>();
+		mine.conwayEndingSequence = endingSequence;
+
+		Activate(lineLight, conway.gameObject, rig, lampButton, tramMarker, track, sparks, turntableObject, shannon.gameObject, ending, mineObject);
+	}
+
+	// ---- DemoRoomA ----
+
+	public static void DemoRoomA()
+	{
+		var room = Obj("DemoRoomA");
+		room.AddComponent<DemoSceneControl>();
+		var audio = room.AddComponent<DemoAudioCYOA>();
+		foreach (var field in typeof(DemoAudioCYOA).GetFields())
+			if (field.FieldType == typeof(AudioClip)) field.SetValue(audio, new AudioClip(field.Name, 10f));
+		Art("Fader", room).AddComponent<DemoFader>();
+		var coya = Art("Coya", room).AddComponent<DemoCoya>();
+		coya.coyaLight = Obj("CoyaLight", room).AddComponent<Light>();
+
+		// The visitor looks around from the middle of the room; the camera turns with the pivot.
+		var pivot = Obj("CameraPivot", room);
+		var camera = Camera.main.transform;
+		camera.parent = pivot.transform;
+		camera.localPosition = Vector3.zero;
+		camera.localRotation = Quaternion.identity;
+		Trigger<BoxCollider>(Obj("MainCameraCollider", pivot, 0, 0, 3));
+		var cameraPivot = pivot.AddComponent<DemoCameraPivot>();
+		cameraPivot.target = Obj("LookTarget", room, 0, 0, 10).transform;
+		cameraPivot.dialogFocalPoint = Obj("DialogFocalPoint", room, 0, 1, 5).transform;
+		cameraPivot.cyoaDialogFocalPoint = Obj("CyoaDialogFocalPoint", room, 0, 1, 4).transform;
+
+		// The choose-your-own-adventure computer stands ahead, another exhibit behind the visitor.
+		foreach (var exhibit in new[] { "ActorCyoa", "ActorNetart" })
+		{
+			var go = Obj(exhibit, room, 0, 0, exhibit == "ActorCyoa" ? 3 : -3);
+			Trigger<BoxCollider>(go).size = new Vector3(2, 2, 2);
+			ActorOn(go);
+			go.AddComponent<DemoActor>();
+		}
+		cameraPivot.cyoaActor = room.transform.Find("ActorCyoa").GetComponent<Actor>();
+
+		var painting = Obj("Painting", room, 0, 1, 10);
+		var fade = painting.AddComponent<DemoRotaryFade>();
+		fade.art = Art("PaintingArt", painting);
+		fade.target = pivot.transform;
+		fade.fadeProperty = "_Alpha";
+		fade.fadeThreshold = 60;
+		fade.activeThreshold = 45;
+		var visage = Art("Visage", room).AddComponent<DemoVisage>();
+		visage.glow = Art("VisageGlow", room).transform;
+		Obj("Reader", room).AddComponent<DemoReader>().shadow = Obj("ReaderShadow", room).transform;
+
+		room.SetActive(true);
+	}
+
+	// ---- the mine-entrance demo and its end cards ----
+
+	public static void MineEntrance()
+	{
+		var conway = Conway("Conway", 0, 0, 0);
+		var shannon = Character("Shannon", "Shannon", 2, 0, 0);
+		var entrance = Obj("MineEntrance");
+		Art("Mist", Obj("MineEntranceScenery", entrance));
+		var scene = entrance.AddComponent<MineEntrance>();
+		scene.conway = conway.GetComponent<NavMeshAgent>();
+		scene.shannon = shannon.GetComponent<NavMeshAgent>();
+		scene.shannonEnterPosition = Place("ShannonEnterPosition", 2, 0, 3);
+		scene.entranceTarget = Place("EntranceTarget", 0, 0, 20);
+		scene.mineMusic = new AudioClip("mine-music", 90f);
+		var sounds = entrance.AddComponent<MineEntranceSounds>();
+		sounds.introSound = new AudioClip("mine-intro", 5f);
+		sounds.environmentalSound = new AudioClip("mine-environment", 30f);
+
+		var cartObject = Obj("MineEntranceCart");
+		Obj("Cart", cartObject);
+		Anim(cartObject, 30f, "MineEntranceCart");
+		cartObject.AddComponent<MineEntranceCart>().bandPosition = Obj("BandPosition").transform;
+
+		var talk = Obj("ActorShannon", null, 2, 0, 0);
+		ActorOn(talk);
+		var action = talk.AddComponent<MineEntranceDialogAction>();
+		action.action = "Talk";
+		action.movePlayer = false;
+		action.positionDialogInScreenSpace = true;
+		action.conversation = Conversation("MineEntrance",
+			"<conversation><scene name=\"intro\"><line pause=\"false\">Shall we?</line><option goto=\"end\">Go in</option></scene></conversation>");
+
+		Activate(conway.gameObject, shannon.gameObject, entrance, cartObject, talk);
+	}
+
+	/// <summary>The card scene the mine-entrance demo ends on.</summary>
+	public static void IGFDemoEndingScene()
+	{
+		var root = Obj("IGFDemoEndingScene");
+		Scenes.Camera(root);
+		Obj("_Title", root).AddComponent<IGFDemoEnd>().headingTextRenderer = Prefabs.Text(Obj("HeadingText", root));
+		root.SetActive(true);
 	}
 }

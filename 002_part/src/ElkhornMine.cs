@@ -181,7 +181,7 @@ public class ElkhornMine : MonoBehaviour
 		{
 			shannon.MoveTo(shannonExplorePosition, delegate()
 			{
-				SceneChangeManager.main.TravelToScene("ElkhornMineRemains");
+				SceneChangeManager.main.TravelToScene("ElkhornMineRemains", false, false, true);
 			});	
 		});
 	}

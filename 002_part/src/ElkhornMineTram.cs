@@ -106,6 +106,10 @@ public class ElkhornMineTram : MonoBehaviour {
 		});
 	}
 	
+	public void LateUpdate() {
+		CascadeLateUpdate();
+	}
+	
 	public void CascadeLateUpdate() {
 		UpdatePivot();
 		UpdatePosition();

@@ -283,7 +283,10 @@ namespace UnityEngine
 			{
 				foreach (var child in go.transform.children.ToArray()) DestroyNow(child.owner);
 				bool active = go.live && go.activeInHierarchy;
-				foreach (var c in go.components.ToArray()) DestroyComponent(c, active);
+				var components = go.components.ToArray();
+				// As in Unity, every component is disabled before any of the object's components is destroyed.
+				if (active) foreach (var c in components) if (!c.destroyed && c.awoken && c is Behaviour b && b.enabled) Call(c, "OnDisable");
+				foreach (var c in components) DestroyComponent(c, false);
 				go.destroyed = true;
 				if (go.transform.parentTransform != null) go.transform.parentTransform.children.Remove(go.transform);
 				objects.Remove(go);

@@ -127,6 +127,16 @@ namespace UnityEngine
 		public Transform Find(string path)
 		{
 			Transform t = this;
+			if (path.StartsWith("/"))
+			{
+				// A leading slash starts from the scene's top-level objects, whether active or not.
+				string[] parts = path.Substring(1).Split(new[] { '/' }, 2);
+				t = null;
+				foreach (var go in Engine.LiveObjects())
+					if (go.transform.parentTransform == null && go.name == parts[0]) { t = go.transform; break; }
+				if (t == null || parts.Length == 1) return t;
+				path = parts[1];
+			}
 			foreach (var part in path.Split('/'))
 			{
 				Transform next = null;

@@ -1,0 +1,261 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J25–J28, J39: the act one levels and the demo scenes, through their own staging scripts.</summary>
+public class ActOneTests : GameTest
+{
+	static T Find<T>() where T : Object
+	{
+		return (T)Object.FindObjectsOfType(typeof(T)).First();
+	}
+
+	static bool Var(string name)
+	{
+		return GameStateManager.main.CheckCondition(name);
+	}
+
+	[Fact]
+	public void GasStationBasementBreakerAndDie()
+	{
+		EngineHost.LoadScene("GasStation");
+		EngineHost.RunFrames(2);
+		Assert.True(GasStation.main.isDusk);
+
+		// Joseph hands Conway the light, then the staircase takes the party down.
+		EventManager.TriggerEvent("joseph-hands-light-to-conway");
+		Assert.True(GasStationConway.main.lampEnabled);
+		GameObject.Find("ActorEntrance").GetComponent<Actor>().Trigger("Go downstairs");
+		Wait(4);
+		Vector3 basement = GameObject.Find("WaypointBasement").transform.position;
+		Assert.Equal(basement, GasStationConway.main.transform.position);
+		Assert.Equal(basement, Marker.main.transform.position);
+
+		// The breaker conversation: night falls, the act has begun and saving comes back.
+		GameStateManager.main.SetGameVar("met-gamers", "true");
+		EventManager.TriggerEvent("reset-circuit-breaker");
+		Assert.True(Var("reset-circuit-breaker"));
+		Assert.True(Var("act-one-started"));
+		Assert.True(GasStation.main.isNight);
+
+		// The gamers met, the lamp out: the die at the foot of the stairs shows and can be taken.
+		var d20 = Find<GasStationD20>();
+		Assert.True(d20.actor.enabled);
+		Assert.True(d20.die.renderer.enabled);
+		EventManager.TriggerEvent("grab-d20");
+		Assert.True(Var("picked-up-d20"));
+		Assert.False(d20.die.renderer.enabled);
+	}
+
+	[Fact]
+	public void MarquezFarmTvTuningEndsTheAct()
+	{
+		Level();
+		GameStateManager.main.SetGameVar("shannon-companion", "true");
+		ScenesActOne.MarquezFarm();
+
+		// Conway stands on the porch: the scene clip runs toward the porch's time.
+		Wait(5);
+		float early = MarquezFarm.main.time;
+		Assert.InRange(early, 0.01f, 0.7f);
+		Wait(40);
+		Assert.InRange(MarquezFarm.main.time, 0.69f, 0.7f);
+
+		// Into the house, then setting up the TV carries the clip past the window, where the set leaves Conway's arms.
+		Marker.main.Drop(GameObject.Find("ConwayTvPosition").transform.position);
+		Wait(5);
+		GameObject.Find("ActorSetupTv").GetComponent<Actor>().Trigger("Set up the TV");
+		Wait(25);
+		Assert.True(Var("marquez-farm-setuptv"));
+		Assert.False(MarquezFarmConway.main.carryTv);
+
+		// Shannon tunes it; her conversation's ending event takes the signal to the cave.
+		GameObject.Find("ActorTuneTv").GetComponent<Actor>().Trigger("Tune the TV");
+		Wait(15);
+		Assert.True(Var("marquez-farm-tunetv"));
+		Assert.Equal("(clicked " + DialogManager.DEFAULT_END_BUTTON_TEXT + ")", Commands.Click(DialogManager.DEFAULT_END_BUTTON_TEXT));
+		Wait(15);
+		Assert.Equal(MarquezFarmSignalState.Cave, MarquezFarmSignal.main.state);
+
+		Wait(45);
+		Assert.Contains("act-one-finished\" value=\"true", SaveFileText());
+		Assert.Equal("EndScene", EngineHost.loadedLevel);
+	}
+
+	[Fact]
+	public void ElkhornMinePortalMeetingAndCollapse()
+	{
+		EngineHost.LoadScene("ElkhornMinePortal");
+		var portal = Find<ElkhornMinePortal>();
+		var cameras = CameraRig.main.controls;
+		Wait(4);
+
+		// Shannon ends her call and turns to the stranger: the camera blends to the encounter.
+		EventManager.TriggerEvent("elkhorn-mine-portal-shannon-ends-call");
+		EventManager.TriggerEvent("elkhorn-mine-portal-shannon-pockets-phone");
+		Wait(5);
+		Assert.Equal(1f, cameras["Encounter"].weight);
+		Assert.Equal(0f, cameras["Initial"].weight);
+
+		// The meeting conversation sets met-shannon; she walks to the arch and the encounter blends out.
+		GameStateManager.main.SetGameVar("met-shannon", "true");
+		EventManager.TriggerEvent("elkhorn-mine-portal-met-shannon");
+		EventManager.TriggerEvent("elkhorn-mine-portal-conway-engages-pa");
+		Wait(4);
+		Assert.Equal(0f, cameras["Encounter"].weight);
+		Assert.Equal(1f, cameras["Arch"].weight);
+		Assert.True(Var("met-shannon"));
+
+		// Lights out, then the collapse (its clip's events) travels on to the mine.
+		EventManager.TriggerEvent("elkhorn-mine-portal-lights-off");
+		Wait(2);
+		Assert.True(portal.conwayUsingPA.activeSelf);
+		Assert.Equal(0f, portal.portalLights.lightMultiplier);
+		EventManager.TriggerEvent("elkhorn-mine-portal-collapse");
+		Assert.True(portal.rubble.gameObject.activeSelf);
+		portal.OnCollapseStart();
+		portal.OnCollapseKillLantern();
+		portal.OnCollapseEnd();
+		Wait(11);
+		Assert.Equal("TitleScene", EngineHost.loadedLevel);
+		Assert.Equal("ElkhornMine", GlobalPersistentState.Get().sceneNameToLoad);
+	}
+
+	[Fact]
+	public void ElkhornMineTramTurntableSectionAndShannonsEnding()
+	{
+		Level();
+		GameStateManager.main.SetGameVar("elkhorn-mine-collapse-happened", "true");
+		GameStateManager.main.SetGameVar("elkhorn-mine-section", "d");
+		ScenesActOne.ElkhornMine();
+		EngineHost.RunFrames(2);
+
+		// The saved section puts the tram back at the end of rail CD.
+		var tram = ElkhornMineTram.main;
+		Assert.True(Var("elkhorn-mine-rail-cd"));
+		Assert.Equal(-1f, tram.pivot);
+		Assert.Equal(2f * 2 / 20, tram.normalizedPosition, 3);
+		Assert.Equal(tram.transform.TransformPoint(new Vector3(0, 1, 20)), Camera.main.transform.position);
+
+		// A click 60 units down the track: the tram heads for the rail's end (8 units on), not the click.
+		Cursor.main.position = new Vector3(-60, 0, 0);
+		Find<ElkhornMineTramTrigger>().OnCursorDown();
+		Wait(1);
+		Assert.Equal(-8f, tram.idealVelocity, 3);
+		Assert.True(tram.normalizedPosition < 0.2f);
+
+		// At the turntable its conversation picks rail AB and commits; the table turns the tram to it.
+		EventManager.TriggerEvent("actor-lock");
+		Wait(3);
+		GameStateManager.main.SetGameVar("elkhorn-mine-rail-cd", "false");
+		GameStateManager.main.SetGameVar("elkhorn-mine-rail-ab", "true");
+		EventManager.TriggerEvent("elkhorn-mine-commit-turntable");
+		Wait(8);
+		Assert.Equal(0f, tram.pivot);
+		Assert.Equal(20f, tram.railLength);
+		Assert.False(Find<ElkhornMineTurntable>().trigger.disableInput);
+
+		// Riding into a section trigger notes the section; the exit decision saves it and Shannon's ending leaves.
+		var section = Add<BoxCollider>("SectionTriggerE");
+		section.isTrigger = true;
+		section.gameObject.AddComponent<ElkhornMineSectionTrigger>().sectionName = "e";
+		section.gameObject.SetActive(true);
+		EngineHost.RunFrames(2);
+		Assert.Equal("e", GameStateManager.main.GetGameVar("elkhorn-mine-section").ToString());
+		GameStateManager.main.SetGameVar("elkhorn-mine-shannon-end", "true");
+		EventManager.TriggerEvent("elkhorn-mine-exit-decision");
+		Assert.Contains("elkhorn-mine-section\" value=\"e", SaveFileText());
+		Wait(15);
+		Assert.Equal("ElkhornMineRemains", EngineHost.loadedLevel);
+	}
+
+	static string Heading()
+	{
+		return Targets.TextOf(GameObject.Find("HeadingText").GetComponent<TextRenderer>()).Trim();
+	}
+
+	[Fact]
+	public void DemoGalleryTitleCardExhibitsAndEnd()
+	{
+		Level(GameStateManager.Act.LimitsAndDemonstrations);
+		var title = Add<DemoInitialSceneTitleText>("_Title");
+		title.headingTextRenderer = Prefabs.Text(Scenes.Make("HeadingText"));
+		title.headingTextRenderer.gameObject.SetActive(true);
+		title.gameObject.SetActive(true);
+		Wait(3);
+		Assert.Equal("LIMITS\n&\nDEMONSTRATIONS", Heading());
+		Wait(7);
+		Assert.Equal("DemoRoomA", EngineHost.loadedLevel);
+
+		// The exhibit in front of the visitor offers itself, the one behind does not.
+		Wait(1);
+		Assert.False(GameObject.Find("ActorCyoa").GetComponent<Actor>().suppress);
+		Assert.True(GameObject.Find("ActorNetart").GetComponent<Actor>().suppress);
+
+		// The CYOA story darkens the room and lightens it again.
+		EventManager.TriggerEvent("cyoa-darken");
+		Wait(10);
+		Assert.InRange(DemoFader.opacity, 0.15f, 0.25f);
+		Assert.True(GameObject.Find("Fader").renderer.enabled);
+		EventManager.TriggerEvent("cyoa-lighten");
+		Wait(3);
+		Assert.Equal(0f, DemoFader.opacity);
+		Assert.False(GameObject.Find("Fader").renderer.enabled);
+
+		EventManager.TriggerEvent("end-demo");
+		Wait(14);
+		Assert.False(EngineHost.quitRequested);
+		Wait(2);
+		Assert.True(EngineHost.quitRequested);
+	}
+
+	[Fact]
+	public void MineEntranceDemoEndsOnItsCardsThenQuits()
+	{
+		Level();
+		ScenesActOne.MineEntrance();
+		Wait(1);
+		Assert.True(Actor.suppressAll);
+		MineEntrance.main.OnShowActors();
+
+		// Shannon's last question; going in starts the walk, the cart and the music.
+		GameObject.Find("ActorShannon").GetComponent<Actor>().Trigger("Talk");
+		Wait(3);
+		Commands.Click("Go in");
+		Wait(1);
+		Commands.Click(DialogManager.DEFAULT_END_BUTTON_TEXT);
+		Wait(4);
+		var target = GameObject.Find("EntranceTarget").transform.position;
+		Assert.Equal(target, GameObject.Find("Shannon").GetComponent<NavMeshAgent>().destination);
+		Assert.Equal(target, GameObject.Find("Conway").GetComponent<NavMeshAgent>().destination);
+
+		Wait(94);
+		Assert.Equal("IGFDemoEndingScene", EngineHost.loadedLevel);
+		Wait(1);
+		Assert.Equal("THIS IS THE\nEND OF\nTHE DEMO", Heading());
+		Wait(6);
+		Assert.Equal("THANK YOU\nFOR PLAYING", Heading());
+		Wait(17);
+		Assert.True(EngineHost.quitRequested);
+	}
+
+	[Fact]
+	public void ElkhornMineOpeningPowersTheTramThenShannonBoards()
+	{
+		// A fresh visit starts at A with the tram dead and input off; Shannon's first line powers it.
+		EngineHost.LoadScene("ElkhornMine");
+		Wait(3);
+		var trigger = Find<ElkhornMineTramTrigger>();
+		Assert.True(Var("elkhorn-mine-rail-ab"));
+		Assert.True(trigger.disableInput);
+		Assert.True(Find<ElkhornMineTramSounds>().enabled);
+		Assert.True(Find<ElkhornMineTramLight>().lightEnabled);
+
+		// The conversation's end sends her aboard, and then the track takes clicks.
+		Commands.Click(DialogManager.DEFAULT_END_BUTTON_TEXT);
+		Wait(8);
+		Assert.True(Find<ElkhornMineShannon>().onTram);
+		Assert.False(trigger.disableInput);
+		Assert.False(Actor.suppressAll);
+	}
+}
