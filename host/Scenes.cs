@@ -55,6 +55,7 @@ public static class Scenes
 		ScenesActThree.Register();
 		ScenesRoad.Register();
 		ScenesExtras.Register();
+		ScenesXanadu.Register();
 		EngineHost.RegisterScene("InitialScene", BuildInitialScene);
 		EngineHost.RegisterScene("ActSelectionScreen", BuildActSelectionScreen);
 		EngineHost.RegisterScene("TitleScene", BuildTitleScene);

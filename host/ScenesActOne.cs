@@ -45,6 +45,13 @@ public static class ScenesActOne
 		return animation;
 	}
 
+	/// <summary>The clip's animation events, as the asset holds them: function names at times in the clip.</summary>
+	static void Events(Animation animation, string state, params object[] functionsAndTimes)
+	{
+		for (int i = 0; i < functionsAndTimes.Length; i += 2)
+			animation[state].clip.AddEvent(new AnimationEvent { functionName = (string)functionsAndTimes[i], time = (float)functionsAndTimes[i + 1] });
+	}
+
 	static T Trigger<T>(GameObject go) where T : Collider
 	{
 		var c = go.AddComponent<T>();
@@ -109,8 +116,13 @@ public static class ScenesActOne
 			"ComputerGlow", "Tv", "TvAntenna", "WarpGlow" })
 			Art(part, station);
 		Obj("CanopyLight", station).AddComponent<Light>();
-		Anim(station, 5f, "GasStationDusk", "GasStationNight", "GasStationBasement", "GasStationDuskBasement",
+		var stationAnimation = Anim(station, 5f, "GasStationDusk", "GasStationNight", "GasStationBasement", "GasStationDuskBasement",
 			"GasStationNightBasement", "GasStationDialog", "GasStationPower");
+		Events(stationAnimation, "GasStationDusk", "OnDusk", 5f);
+		Events(stationAnimation, "GasStationNight", "OnNight", 5f);
+		Events(stationAnimation, "GasStationBasement", "OnBasement", 0f);
+		foreach (var part in new[] { "DuskBasement", "NightBasement", "Dialog", "Power" })
+			Events(stationAnimation, "GasStation" + part, "On" + part + "Start", 0f, "On" + part + "End", 5f);
 		station.AddComponent<GasStation>();
 
 		var traffic = Obj("GasStationTraffic");
@@ -127,7 +139,7 @@ public static class ScenesActOne
 		Art("TruckLights", truckTop);
 		Art("TruckLines", truckTop);
 		Art("TruckWheels", truck.transform.Find("Truck").gameObject);
-		Anim(truck, 10f, "GasStationTruckEnter");
+		Events(Anim(truck, 6f, "GasStationTruckEnter"), "GasStationTruckEnter", "OnTruckStart", 0f, "OnTruckStop", 5.5f);
 		truck.AddComponent<GasStationTruck>();
 
 		var joseph = Obj("GasStationJoseph");
@@ -152,7 +164,10 @@ public static class ScenesActOne
 		var rig = Obj("GasStationCameraRig");
 		Obj("Actor", rig).AddComponent<CameraActor>();
 		Obj("IntroHint", rig).AddComponent<BoxCollider>();
-		Anim(rig, 5f, "GasStationCameraRigSky", "GasStationCameraRigBasement");
+		var rigAnimation = Anim(rig, 5f, "GasStationCameraRigSky", "GasStationCameraRigBasement");
+		rigAnimation["GasStationCameraRigSky"].clip.length = 1f;
+		Events(rigAnimation, "GasStationCameraRigSky", "OnSky", 0f, "OnTruck", 0.5f, "OnLand", 1f);
+		Events(rigAnimation, "GasStationCameraRigBasement", "OnSurface", 0f, "OnBasement", 5f);
 		Rig(rig, "Sky");
 		rig.AddComponent<GasStationCameraRig>();
 
@@ -160,7 +175,8 @@ public static class ScenesActOne
 		conway.tag = "Player";
 		var agent = conway.AddComponent<NavMeshAgent>();
 		conway.AddComponent<BoxCollider>();
-		Anim(conway, 1f, "GasStationConwayLamp");
+		Anim(conway, 1f, "GasStationConwayLamp", "ConwayIdle", "ConwayWalk", "ConwayRun");
+		conway.AddComponent<CharacterPlatformMovement>();
 		var hand = Obj("ConwayHand", conway).AddComponent<Rigidbody>();
 		var conwayLamp = Obj("ConwayLamp", conway);
 		conwayLamp.AddComponent<CharacterJoint>().connectedBody = hand;
@@ -174,6 +190,12 @@ public static class ScenesActOne
 		var marker = Marker(agent).gameObject;
 
 		var basement = Place("WaypointBasement", 0, -6, 4);
+		Place("WaypointTruck", -6, 0, -2);
+		Place("WaypointInitial", -4, 0, 0);
+		Place("WaypointDogInitial", -5, 0, 1);
+		var hound = Obj("Hound", null, -5, 0, 1);
+		hound.AddComponent<NavMeshAgent>();
+		hound.AddComponent<Hound>();
 		var entrance = Obj("ActorEntrance", null, 2, 0, 0);
 		ActorOn(entrance);
 		var stairs = entrance.AddComponent<GasStationStaircaseAction>();
@@ -189,7 +211,7 @@ public static class ScenesActOne
 		d20.actor = ActorOn(die);
 		d20.die = Art("Die", die).transform;
 
-		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, entrance, die);
+		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, entrance, die, hound);
 	}
 
 	// ---- MarquezFarm ----

@@ -1,10 +1,555 @@
 // What the ActTwo levels hold beyond the managers (Scenes.cs): their staging scripts and console, built as
-// the scene would hold them.
+// the scene would hold them. The clips' own events (a cab's arrival at the top, a camera reaching the
+// couch) are not in the stand-in: ClipEvents below sends them when a state's time passes their mark.
+// The conversations are small placeholders that fire the events the scenes' conversations would.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class ScenesActTwo
 {
 	public static void Register()
 	{
+		Scenes.LevelContents["Bureau"] = Bureau;
+		Scenes.LevelContents["Storage"] = Storage;
+		Scenes.LevelContents["Museum"] = Museum;
+		Scenes.LevelContents["MuseumParking"] = MuseumParking;
+		Scenes.LevelContents["Forest"] = Forest;
+	}
+
+	// Helpers: points, characters, the marker, actors, conversations.
+
+	static readonly List<GameObject> roots = new List<GameObject>();
+
+	static GameObject Root(string name, Vector3 position)
+	{
+		var go = Scenes.Make(name);
+		go.transform.position = position;
+		roots.Add(go);
+		return go;
+	}
+
+	/// <summary>Activates the roots made since the last call, in the order they were made.</summary>
+	static void ActivateRoots()
+	{
+		var made = new List<GameObject>(roots);
+		roots.Clear();
+		foreach (var go in made) go.SetActive(true);
+	}
+
+	public static Transform Point(string name, GameObject parent, Vector3 localPosition)
+	{
+		var go = Scenes.Make(name, parent);
+		go.transform.localPosition = localPosition;
+		return go.transform;
+	}
+
+	/// <summary>A walking character: agent, animation states, platform movement, head, trigger body.</summary>
+	public static CharacterManager Character(string name, Vector3 position, string tag = "Untagged")
+	{
+		var go = Root(name, position);
+		go.tag = tag;
+		go.AddComponent<NavMeshAgent>();
+		var animation = go.AddComponent<Animation>();
+		foreach (var clip in new[] { "Idle", "Walk", "Run" }) animation[name + clip].wrapMode = WrapMode.Loop;
+		go.AddComponent<CharacterPlatformMovement>();
+		go.AddComponent<CharacterPointOfInterest>().head = Point("Head", go, Vector3.up * 1.8f);
+		var body = go.AddComponent<BoxCollider>();
+		body.center = Vector3.up;
+		body.size = new Vector3(0.6f, 2f, 0.6f);
+		var manager = go.AddComponent<CharacterManager>();
+		manager.focus = Point("Focus", go, Vector3.up * 1.6f);
+		return manager;
+	}
+
+	static CharacterCompanion Companion(CharacterManager character, CharacterManager leader)
+	{
+		var companion = character.gameObject.AddComponent<CharacterCompanion>();
+		companion.condition = "";
+		companion.target = leader;
+		return companion;
+	}
+
+	static Marker MarkerFor(CharacterManager follower)
+	{
+		var go = Root("Marker", follower.transform.position);
+		go.tag = "Marker";
+		go.AddComponent<Animation>();
+		go.AddComponent<BoxCollider>().isTrigger = true;
+		go.AddComponent<AudioSource>();
+		Prefabs.Blank("StakeHalo", go);
+		Prefabs.Blank("Ring", go);
+		var marker = go.AddComponent<Marker>();
+		marker.follower = follower.GetComponent<NavMeshAgent>();
+		return marker;
+	}
+
+	/// <summary>An actor with a label and a trigger that the player stands in, with event actions.</summary>
+	public static Actor ActorOn(GameObject go, string label, params string[] actionEvents)
+	{
+		var trigger = go.AddComponent<BoxCollider>();
+		trigger.isTrigger = true;
+		trigger.size = Vector3.one * 3f;
+		var actor = go.AddComponent<Actor>();
+		actor.labels = new List<ActorLabel> { new ActorLabel { condition = "", text = label } };
+		for (int i = 0; i + 1 < actionEvents.Length; i += 2)
+		{
+			var action = go.AddComponent<EventAction>();
+			action.action = actionEvents[i];
+			action.eventName = actionEvents[i + 1];
+			action.condition = "";
+			action.movePlayer = false;
+		}
+		return actor;
+	}
+
+	static Actor ActorAt(string name, Vector3 position, string label, params string[] actionEvents)
+	{
+		return ActorOn(Root(name, position), label, actionEvents);
+	}
+
+	/// <summary>One line, then the conversation ends and fires endingEvent.</summary>
+	public static TextAsset Conversation(string endingEvent, string speaker, string text)
+	{
+		return new TextAsset("<conversation endingEvent=\"" + endingEvent + "\"><scene name=\"intro\"><line speaker=\""
+			+ speaker + "\">" + text + "</line></scene></conversation>");
+	}
+
+	static GameObject Console<T>() where T : Component
+	{
+		var go = Root("_Console", Vector3.zero);
+		go.AddComponent<DeveloperConsole>();
+		go.AddComponent<T>();
+		return go;
+	}
+
+	/// <summary>Stands in for a clip's animation events: when the named state's normalized time passes a
+	/// mark while it plays, the message is sent to this object.</summary>
+	public class ClipEvents : MonoBehaviour
+	{
+		public string state;
+		public float[] marks = new float[0];
+		public string[] messages = new string[0];
+
+		bool wasPlaying;
+		float last;
+
+		public void LateUpdate()
+		{
+			AnimationState s = animation[state];
+			if (!wasPlaying)
+			{
+				// Marks are counted from where the clip starts playing.
+				wasPlaying = s.enabled;
+				last = s.normalizedTime;
+				return;
+			}
+			float now = s.normalizedTime;
+			if (!s.enabled)
+			{
+				// A clip that played out to its end has rewound: it is taken to have reached that end.
+				// One stopped or paused by a script stays where it was.
+				float step = s.normalizedSpeed * Time.deltaTime * 1.01f;
+				if (s.time == 0f && (step > 0f ? last + step >= 1f : last + step <= 0f)) now = step > 0f ? 1f : 0f;
+				else if (s.time == 0f) now = last;
+			}
+			for (int i = 0; i < marks.Length; i++)
+			{
+				bool passed = last < now ? (marks[i] > last && marks[i] <= now) : (marks[i] < last && marks[i] >= now);
+				if (passed) SendMessage(messages[i], SendMessageOptions.DontRequireReceiver);
+			}
+			wasPlaying = s.enabled;
+			last = now;
+		}
+	}
+
+	// Bureau (J29): the elevator with its floors, cab and call/ride actors, the stuck-reset icon, the
+	// runaround's clerks, the receptionist, the record player, the musician, the lights, the console.
+
+	public static readonly float BureauFloorHeight = 6f;
+
+	public static void Bureau()
+	{
+		var conway = Character("Conway", new Vector3(0, 0, -5), "Player");
+		var shannon = Character("Shannon", new Vector3(1, 0, -5));
+		Companion(shannon, conway);
+		MarkerFor(conway);
+
+		var rig = Root("CameraRig", new Vector3(0, 0, -12));
+		rig.AddComponent<CameraRig>();
+		Scenes.Make("Actor", rig).AddComponent<CameraActor>();
+
+		var elevatorObject = Root("BureauElevator", Vector3.zero);
+		var elevator = elevatorObject.AddComponent<BureauElevator>();
+		var bureau = Root("Bureau", Vector3.zero);
+		elevator.floors = new BureauElevatorFloor[6];
+		for (int n = 0; n < 6; n++)
+		{
+			var door = Scenes.Make("ElevatorDoor" + (n + 1), bureau);
+			door.transform.localPosition = new Vector3(0, n * BureauFloorHeight, 0);
+			elevator.floors[n] = new BureauElevatorFloor {
+				leftDoor = Point("LeftDoor", door, Vector3.zero), rightDoor = Point("RightDoor", door, Vector3.zero),
+				upButton = Point("UpButton", door, new Vector3(2, 1, -1)), downButton = Point("DownButton", door, new Vector3(2, 0.8f, -1)),
+				navTarget = Point("NavTarget", door, new Vector3(0, 0, -3)),
+			};
+		}
+		elevator.elevatorLight = Prefabs.Blank("ElevatorLight", elevatorObject).transform;
+		var cab = Root("BureauElevatorCab", Vector3.zero);
+		elevator.elevatorCab = cab.transform;
+		elevator.cameraTransform = rig.transform;
+		elevator.collectTransforms = new Transform[6];
+		elevator.depositTransforms = new Transform[6];
+		for (int i = 0; i < 6; i++)
+		{
+			elevator.collectTransforms[i] = Point("CollectPosition" + (i + 1), cab, new Vector3(i * 0.7f - 1.75f, 0, 1 + (i % 2) * 0.7f));
+			elevator.depositTransforms[i] = Point("DepositPosition" + (i + 1), cab, new Vector3(i * 0.8f - 2f, 0, -3));
+		}
+
+		var buttons = Root("BureauElevatorInteraction", new Vector3(0, 0, -3));
+		var interaction = buttons.AddComponent<BureauElevatorInteraction>();
+		interaction.callActor = ActorOn(Scenes.Make("ElevatorCall", buttons), "Elevator", "CallUp", "elevator-call-up", "CallDown", "elevator-call-down");
+		interaction.rideActor = ActorOn(Scenes.Make("ElevatorRide", buttons), "Elevator", "Ride", "elevator-board");
+		interaction.selectionDialog = new TextAsset("<conversation><scene name=\"intro\"><line speaker=\"Conway\">Which floor?</line>"
+			+ "<option goto=\"end\" event=\"elevator-select-ground,elevator-select-commit\">Ground</option>"
+			+ "<option goto=\"end\" event=\"elevator-select-one,elevator-select-commit\">One</option>"
+			+ "<option goto=\"end\" event=\"elevator-select-two,elevator-select-commit\">Two</option>"
+			+ "<option goto=\"end\" event=\"elevator-select-three,elevator-select-commit\">Three</option>"
+			+ "<option goto=\"end\" event=\"elevator-select-four,elevator-select-commit\">Four</option>"
+			+ "<option goto=\"end\" event=\"elevator-select-five,elevator-select-commit\">Five</option>"
+			+ "</scene></conversation>");
+		interaction.selectionDialogPosition = Point("SelectionDialogPosition", buttons, Vector3.up * 3);
+		interaction.cameraTransform = rig.transform;
+		interaction.workaroundDepositTransform = Point("WorkaroundDeposit", cab, new Vector3(0, 0, -3));
+
+		var fixObject = Root("BureauElevatorFix", Vector3.zero);
+		var fixTrigger = fixObject.AddComponent<BoxCollider>();
+		fixTrigger.isTrigger = true;
+		fixTrigger.size = new Vector3(6, 40, 4);
+		fixTrigger.center = new Vector3(0, 15, 0);
+		var fix = fixObject.AddComponent<BureauElevatorFix>();
+		fix.conway = conway;
+		fix.shannon = shannon;
+		fix.conwayStand = Point("ConwayStand", bureau, new Vector3(0, 0, -5));
+		fix.shannonStand = Point("ShannonStand", bureau, new Vector3(1, 0, -5));
+		fix.actor = ActorOn(Scenes.Make("ShannonTalk", shannon.gameObject), "Shannon");
+		var camera = GameObject.Find("Main Camera");
+		var icon = Prefabs.Blank("EmergencyIcon", camera);
+		icon.AddComponent<BoxCollider>();
+		icon.AddComponent<GUITrigger>().screenSpace = true;
+		icon.AddComponent<BureauEmergencyIcon>();
+		fix.icon = icon.transform;
+
+		// The runaround: Rick's interception at the entrance, then one clerk at a time.
+		var rickZone = Root("BureauRickInterception", new Vector3(0, 0, -20));
+		var rickTrigger = rickZone.AddComponent<BoxCollider>();
+		rickTrigger.isTrigger = true;
+		rickTrigger.size = new Vector3(4, 4, 2);
+		var interception = rickZone.AddComponent<BureauRickInterception>();
+		var rick = Root("BureauStandingWorkerRick", new Vector3(3, 0, -20));
+		rick.AddComponent<Animation>();
+		rick.AddComponent<CharacterPointOfInterest>();
+		var rickWorker = rick.AddComponent<BureauStandingWorker>();
+		rickWorker.torso = Point("Torso", rick, Vector3.up);
+		rickWorker.defaultTarget = Point("DefaultTarget", rick, new Vector3(0, 1.5f, 2));
+		interception.rickWorker = rickWorker;
+		interception.conversationXmlFile = Conversation("end-rick-interception-conversation", "Rick", "(Rick sends you to Rebecca.)");
+		interception.rebeccaActor = ActorAt("RebeccaActor", new Vector3(-8, 0, 0), "Rebecca");
+		interception.edActor = ActorAt("EdActor", new Vector3(-8, 0, 4), "Ed");
+		interception.ellenActor = ActorAt("EllenActor", new Vector3(-8, 0, 8), "Ellen");
+		interception.lulaActor = ActorAt("LulaActor", new Vector3(-8, 0, 12), "Lula");
+		var lula = Root("BureauDeskWorkerLula", new Vector3(-9, 0, 12));
+		lula.AddComponent<Animation>();
+		lula.AddComponent<CharacterPointOfInterest>();
+		var lulaWorker = lula.AddComponent<BureauDeskWorker>();
+		lulaWorker.root = Point("Root", lula, Vector3.zero);
+		lulaWorker.head = Point("Head", lula, Vector3.up * 1.5f);
+		interception.lulaWorker = lulaWorker;
+		interception.conwayLookTarget = conway.focus;
+		var watch = Root("LulaWatchTrigger", new Vector3(-7, 0, 12));
+		var watchTrigger = watch.AddComponent<BureauWorkerTrigger>();
+		watchTrigger.workers = new BureauWorker[] { lulaWorker };
+		watchTrigger.watchEvent = "";
+		watchTrigger.unwatchEvent = "";
+		interception.watchTrigger = watchTrigger;
+
+		// The receptionist, her bell, the record player, the musician, the lights.
+		var receptionist = Character("BureauReceptionist", new Vector3(10, 0, 0));
+		var reception = receptionist.gameObject.AddComponent<BureauReceptionist>();
+		reception.enterEndpoint = Point("ReceptionDesk", bureau, new Vector3(6, 0, 0));
+		reception.exitEndpoint = Point("ReceptionExit", bureau, new Vector3(10, 0, 0));
+		reception.player = conway;
+		reception.receptionistActor = ActorOn(Scenes.Make("ReceptionistTalk", receptionist.gameObject), "Receptionist");
+		reception.bellActor = ActorAt("ReceptionBell", new Vector3(5, 0, -1), "Bell", "Ring", "reception-ring-bell");
+		reception.grotesques = new List<Actor>();
+		reception.bellSound = receptionist.gameObject.AddComponent<AudioSource>();
+
+		var recordPlayerObject = Root("BureauRecordPlayer", new Vector3(-4, 5 * BureauFloorHeight, 0));
+		var recordPlayer = recordPlayerObject.AddComponent<BureauRecordPlayer>();
+		recordPlayer.normalRecordPlayerClip = new AudioClip("record-player", 98f);
+		recordPlayer.skippingRecordPlayerClip = new AudioClip("record-player-skipping", 2f);
+		recordPlayer.recordPlayerActor = ActorOn(Scenes.Make("RecordPlayerActor", recordPlayerObject), "Record player", "Reset", "reset-record-player");
+
+		var musician = Character("BureauMusician", new Vector3(12, 0, 4));
+		var musicianScript = musician.gameObject.AddComponent<BureauMusician>();
+		musicianScript.enterEndpoint = Point("Organ", bureau, new Vector3(8, 0, 4));
+		musicianScript.exitEndpoint = Point("MusicianExit", bureau, new Vector3(12, 0, 4));
+
+		var lighting = Root("BureauLighting", Vector3.up * 10);
+		lighting.AddComponent<Light>();
+		lighting.AddComponent<BureauLighting>().lights = new[] { lighting.GetComponent<Light>() };
+
+		Console<BureauConsoleShortcuts>();
+		ActivateRoots();
+	}
+
+	// Storage (J30): Conway and Shannon, the lights, the janitors, the collapse cutscene.
+
+	public static void Storage()
+	{
+		var conway = Character("Conway", new Vector3(0, 0, 0), "Player");
+		var shannon = Character("Shannon", new Vector3(1, 0, 0));
+		Companion(shannon, conway);
+		MarkerFor(conway);
+
+		var lighting = Root("StorageLighting", Vector3.up * 6);
+		Scenes.Make("Directional", lighting).AddComponent<Light>();
+		Scenes.Make("Nave", lighting).AddComponent<Light>();
+		var storageLighting = lighting.AddComponent<StorageLighting>();
+
+		var stage = Root("Storage", Vector3.zero);
+		var cutscene = Root("StorageCutscene", Vector3.zero).AddComponent<StorageCutscene>();
+		cutscene.shannon = shannon;
+		cutscene.conway = conway;
+		cutscene.lightingControl = storageLighting;
+		cutscene.recordsPosition = Point("Records", stage, new Vector3(-6, 0, 4));
+		cutscene.returnPosition = Point("Return", stage, new Vector3(1, 0, 1));
+		cutscene.conwayAfterCollapsePosition = Point("ConwayAfterCollapse", stage, new Vector3(0, 0, 2));
+		cutscene.shannonAfterCollapsePosition = Point("ShannonAfterCollapse", stage, new Vector3(1, 0, 3));
+		cutscene.janitorInChurch = Root("JanitorInChurch", new Vector3(-3, 0, 6));
+		cutscene.janitorByConway = Root("JanitorByConway", new Vector3(0, 0, 3));
+		cutscene.collapseConversation = Conversation("end-collapse-conversation", "Janitor", "(Conway comes to.)");
+
+		Console<StorageConsoleShortcuts>();
+		ActivateRoots();
+		cutscene.janitorByConway.SetActive(false);
+	}
+
+	// Museum (J31): the party, the camera rig, the party elevator and its clip, the weather, the
+	// umbrella button, the floors, the bird's pick-up.
+
+	public static void Museum()
+	{
+		var conway = Character("Conway", new Vector3(0, 0, -4), "Player");
+		var shannon = Character("Shannon", new Vector3(1, 0, -4));
+		var hound = Character("Hound", new Vector3(-1, 0, -4));
+		var ezra = Character("Ezra", new Vector3(2, 0, -5));
+		Companion(shannon, conway);
+		Companion(hound, conway);
+		foreach (var character in new[] { conway, shannon })
+		{
+			var umbrella = character.gameObject.AddComponent<MuseumCharacterUmbrella>();
+			var canopy = Scenes.Make("Umbrella", character.gameObject);
+			canopy.AddComponent<Animation>();
+			umbrella.umbrella = canopy.transform;
+			umbrella.umbrellaShadow = Scenes.Make("UmbrellaShadow", character.gameObject).AddComponent<Projector>();
+			umbrella.idleAnimationName = character.name + "UmbrellaIdle";
+			umbrella.walkAnimationName = character.name + "UmbrellaWalk";
+			if (character == shannon)
+			{
+				umbrella.openEventName = "companion-umbrella-open";
+				umbrella.closeEventName = "companion-umbrella-close";
+			}
+		}
+		MarkerFor(conway);
+
+		var rig = Root("CameraRig", Vector3.zero);
+		rig.AddComponent<CameraRig>();
+		var museumRig = rig.AddComponent<MuseumCameraRig>();
+		foreach (var control in new[] { "Elevator", "Top" }) Scenes.Make(control, rig).AddComponent<CameraControl>();
+		var center = Point("Center", rig, Vector3.zero);
+		var playerPivot = Point("PlayerPivot", rig, new Vector3(0, 0, -4)).gameObject.AddComponent<MuseumRadialClamp>();
+		playerPivot.center = center;
+		playerPivot.target = conway.transform;
+		playerPivot.range = new Vector2(2, 12);
+		foreach (var name in new[] { "ActorPivot", "ActorPivotTop" }) Scenes.Make(name, rig).AddComponent<CameraActor>();
+		foreach (var name in new[] { "MuseumCameraPivot", "MuseumCameraPivotTop" })
+		{
+			var pivot = Scenes.Make(name, rig);
+			pivot.transform.localPosition = new Vector3(0, 3, -14);
+			pivot.AddComponent<MuseumCameraPivot>().target = playerPivot.transform;
+		}
+		var central = Scenes.Make("Central", rig.transform.Find("MuseumCameraPivot").gameObject);
+		var elevation = Scenes.Make("Elevation", central).AddComponent<MuseumCameraElevation>();
+		elevation.target = playerPivot.transform;
+		elevation.limits = new Vector2(-30, 60);
+		elevation.threshold = new Vector2(-0.5f, 0.5f);
+
+		var weather = Root("MuseumWeather", Vector3.zero).AddComponent<MuseumWeather>();
+		weather.sky = Prefabs.Blank("Sky", weather.gameObject).transform;
+		weather.backlight = Prefabs.Blank("Backlight", weather.gameObject).transform;
+		weather.entranceTruck = Prefabs.Blank("EntranceTruck", weather.gameObject).transform;
+		weather.entranceOutside = Prefabs.Blank("EntranceOutside", weather.gameObject).transform;
+
+		// The platform rides its clip from the ground (time 0) to the top (time 1); the clip's events
+		// set the floor halfway and end the ride at either end.
+		var elevatorObject = Root("MuseumElevator", new Vector3(6, 0, 0));
+		var elevatorAnimation = elevatorObject.AddComponent<Animation>();
+		elevatorAnimation.playAutomatically = false;
+		elevatorAnimation.AddClip(new AnimationClip { name = "MuseumElevatorPlatform", length = 1f }, "MuseumElevatorPlatform");
+		var elevator = elevatorObject.AddComponent<MuseumElevator>();
+		elevator.travelDuration = 8f;
+		elevator.spots = new Transform[4];
+		for (int i = 0; i < 4; i++) elevator.spots[i] = Point("Spot" + i, elevatorObject, new Vector3(i * 0.8f - 1.2f, 0, 0));
+		elevator.upActor = ActorOn(Scenes.Make("ElevatorUp", elevatorObject), "Elevator", "Up", "elevator-up");
+		elevator.upActor.GetComponent<EventAction>().lockEvent = "elevator-up-lock";
+		elevator.downActor = ActorOn(Scenes.Make("ElevatorDown", elevatorObject), "Elevator", "Down", "elevator-down");
+		elevator.downActor.GetComponent<EventAction>().lockEvent = "elevator-down-lock";
+		elevator.platform = Point("Platform", elevatorObject, Vector3.zero);
+		elevator.cameraControl = Point("CameraControl", elevatorObject, new Vector3(0, 35, -20));
+		elevator.exitTop = Point("ExitTop", elevatorObject, new Vector3(0, 0, -3));
+		elevator.exitBottom = Point("ExitBottom", elevatorObject, new Vector3(0, 0, -3));
+		elevator.backlight = Prefabs.Blank("Backlight", elevatorObject).transform;
+		elevator.backdrop = Prefabs.Blank("Backdrop", elevatorObject).transform;
+		elevator.shadow = Prefabs.Blank("Shadow", elevatorObject).transform;
+		elevator.cabLight = Scenes.Make("CabLight", elevatorObject).AddComponent<Light>();
+		elevator.elevationOffset = Point("ElevationOffset", elevatorObject, Vector3.zero);
+		var clipEvents = elevatorObject.AddComponent<ClipEvents>();
+		clipEvents.state = "MuseumElevatorPlatform";
+		clipEvents.marks = new[] { 0.5f, 1f, 0f };
+		clipEvents.messages = new[] { "OnElevatorThreshold", "OnElevatorTop", "OnElevatorGround" };
+
+		var museum = Root("Museum", Vector3.zero).AddComponent<Museum>();
+		museum.lower = new[] { Point("LowerDwellings", museum.gameObject, Vector3.zero) };
+		museum.upper = new[] { Point("UpperDwellings", museum.gameObject, Vector3.up * 30) };
+
+		var umbrellaButton = Prefabs.Blank("UmbrellaButton", Root("UmbrellaIcon", Vector3.zero));
+		umbrellaButton.AddComponent<BoxCollider>();
+		umbrellaButton.AddComponent<GUITrigger>().screenSpace = true;
+		umbrellaButton.AddComponent<MuseumUmbrellaAction>().umbrella = conway.GetComponent<MuseumCharacterUmbrella>();
+
+		// The bird's pick-up: the circling bird, the swooping one, the tossed umbrellas.
+		var circlingObject = Root("MuseumJulianCircling", Vector3.up * 40);
+		var circling = circlingObject.AddComponent<MuseumJulianCircling>();
+		var circlingBird = Scenes.Make("Julian", circlingObject);
+		circlingBird.AddComponent<Animation>();
+		circling.julian = circlingBird.transform;
+		circling.cameraPivot = rig.transform.Find("MuseumCameraPivot");
+		circling.payloads = new[] { Point("Payload", circlingObject, Vector3.zero) };
+		var pickupObject = Root("MuseumJulianPickup", new Vector3(0, 0, 6));
+		var pickup = pickupObject.AddComponent<MuseumJulianPickup>();
+		pickup.circling = circling;
+		var julian = Scenes.Make("JulianPickup", pickupObject);
+		julian.AddComponent<Animation>().AddClip(new AnimationClip { name = "MuseumJulianPickup", length = 6f }, "MuseumJulianPickup");
+		julian.AddComponent<MuseumJulianPickupEvents>().pickup = pickup;
+		var swoop = julian.AddComponent<ClipEvents>();
+		swoop.state = "MuseumJulianPickup";
+		swoop.marks = new[] { 0.2f, 0.4f, 0.5f, 0.6f, 0.7f, 1f };
+		swoop.messages = new[] { "OnLightning", "OnPickupHound", "OnPickupConway", "OnPickupShannon", "OnPickupEzra", "OnPickupEnd" };
+		pickup.julian = julian.transform;
+		var umbrellas = Scenes.Make("Umbrellas", pickupObject);
+		umbrellas.AddComponent<Animation>();
+		Prefabs.Blank("Umbrella1", umbrellas);
+		pickup.umbrellas = umbrellas.transform;
+		pickup.conway = conway;
+		pickup.ezra = ezra;
+		pickup.shannon = shannon;
+		pickup.hound = hound;
+		pickup.conwayPosition = Point("ConwayPickup", pickupObject, new Vector3(0, 0, 0));
+		pickup.shannonPosition = Point("ShannonPickup", pickupObject, new Vector3(1, 0, 0));
+		pickup.houndPosition = Point("HoundPickup", pickupObject, new Vector3(-1, 0, 0));
+		pickup.ezraPosition = Point("EzraPickup", pickupObject, new Vector3(2, 0, 0));
+		pickup.delayUntilPickup = 2f;
+
+		Console<MuseumConsoleShortcuts>();
+		ActivateRoots();
+	}
+
+	// MuseumParking (J31): Ezra playing about the lot, Conway, the two switch zones.
+
+	public static void MuseumParking()
+	{
+		// Ezra comes out of the museum as the player; Conway waits by the truck.
+		var conway = Character("Conway", new Vector3(-10, 0, 6));
+		var ezra = Character("Ezra", new Vector3(0, 0, 0), "Player");
+		MarkerFor(ezra);
+		var cameraActor = Root("CameraActor", Vector3.zero);
+		cameraActor.AddComponent<CameraActor>();
+
+		// Ezra plays about Conway only while Conway is the player.
+		var play = ezra.gameObject.AddComponent<MuseumParkingEzraPlay>();
+		play.conway = conway;
+		play.enabled = false;
+
+		var toEzra = Root("EzraSwitchZone", new Vector3(10, 0, 0));
+		var toEzraTrigger = toEzra.AddComponent<BoxCollider>();
+		toEzraTrigger.isTrigger = true;
+		toEzraTrigger.size = new Vector3(4, 4, 4);
+		var ezraZone = toEzra.AddComponent<MuseumParkingEzraSwitchZone>();
+		ezraZone.conway = conway;
+		ezraZone.ezra = ezra;
+		ezraZone.ezraPlay = play;
+		ezraZone.cameraActor = cameraActor.transform;
+
+		var toConway = Root("ConwaySwitchZone", new Vector3(-10, 0, 0));
+		var toConwayTrigger = toConway.AddComponent<BoxCollider>();
+		toConwayTrigger.isTrigger = true;
+		toConwayTrigger.size = new Vector3(4, 4, 4);
+		var conwayZone = toConway.AddComponent<MuseumParkingConwaySwitchZone>();
+		conwayZone.conway = conway;
+		conwayZone.ezra = ezra;
+		conwayZone.ezraPlay = play;
+		conwayZone.cameraActor = cameraActor.transform;
+		conwayZone.conwayTruckPosition = Point("ConwayTruck", toConway, Vector3.zero);
+
+		ActivateRoots();
+	}
+
+	// Forest (J32): the kitchen's camera and its clips, Shannon and Ezra, the hypnosis, the ending.
+
+	public static void Forest()
+	{
+		var shannon = Character("Shannon", new Vector3(2, 0, 0));
+		var ezra = Character("Ezra", new Vector3(3, 0, 0));
+
+		var cameraObject = Root("ForestKitchenCamera", new Vector3(0, 2, -6));
+		// Its first clip plays by itself from the start, as the Animation's default clip.
+		var cameraAnimation = cameraObject.AddComponent<Animation>();
+		cameraAnimation.AddClip(new AnimationClip { name = "ForestKitchenCamera", length = 10f }, "ForestKitchenCamera");
+		cameraAnimation.AddClip(new AnimationClip { name = "ForestKitchenCameraHypnotize", length = 6f }, "ForestKitchenCameraHypnotize");
+		var kitchenCamera = cameraObject.AddComponent<ForestKitchenCamera>();
+		kitchenCamera.shannon = shannon;
+		kitchenCamera.ezra = ezra;
+		var stage = Root("ForestKitchen", Vector3.zero);
+		kitchenCamera.shannonStop = Point("ShannonStop", stage, new Vector3(2, 0, 2));
+		kitchenCamera.ezraStop = Point("EzraStop", stage, new Vector3(3, 0, 2));
+		kitchenCamera.doctorConversationOne = Conversation("advance-camera", "Doctor", "(The doctor asks them to sit.)");
+		kitchenCamera.shannonEzraConversation = Conversation("advance-camera", "Shannon", "(Shannon and Ezra talk on the couch.)");
+		kitchenCamera.doctorConversationTwo = Conversation("doctor-complete,hypnotize,hypnotize-camera", "Doctor", "(The doctor begins.)");
+		kitchenCamera.tableConversationPosition = new Vector3(0.5f, 0.6f, 0);
+		kitchenCamera.couchConversationPosition = new Vector3(0.5f, 0.4f, 0);
+		var cameraClip = cameraObject.AddComponent<ClipEvents>();
+		cameraClip.state = "ForestKitchenCamera";
+		cameraClip.marks = new[] { 0.3f, 0.6f, 0.9f };
+		cameraClip.messages = new[] { "OnTable", "OnCouch", "OnTable" };
+		var hypnotizeClip = cameraObject.AddComponent<ClipEvents>();
+		hypnotizeClip.state = "ForestKitchenCameraHypnotize";
+		hypnotizeClip.marks = new[] { 1f };
+		hypnotizeClip.messages = new[] { "OnHypnotizeComplete" };
+		foreach (var couch in new[] { "ShannonCouch", "EzraCouch" })
+		{
+			var body = Prefabs.Blank(couch.Replace("Couch", "Body"), Root(couch, new Vector3(0, 0, 3)));
+			body.GetComponent<MeshRenderer>().enabled = false;
+		}
+
+		var hypnosis = Root("ForestKitchenHypnosis", Vector3.zero).AddComponent<ForestKitchenHypnosis>();
+		hypnosis.speed = 0.25f;
+		hypnosis.trumanDisappearTime = 0.2f;
+		hypnosis.knockoutObjects = new[] { Prefabs.Blank("Table", hypnosis.gameObject).transform };
+		hypnosis.trees = Prefabs.Blank("Trees", hypnosis.gameObject).transform;
+		hypnosis.truman = Point("Truman", hypnosis.gameObject, new Vector3(0, 0, 2));
+		hypnosis.curtains = Point("Curtains", hypnosis.gameObject, new Vector3(0, 2, 5));
+
+		Root("ForestKitchenEnding", Vector3.zero).AddComponent<ForestKitchenEnding>();
+		Console<ForestKitchenConsoleShortcuts>();
+		ActivateRoots();
 	}
 }

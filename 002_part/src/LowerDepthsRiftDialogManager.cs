@@ -62,9 +62,13 @@ public class LowerDepthsRiftDialogManager : MonoBehaviour
 		if (lineTime == 0.0f)
 		{
 			// The conversation is asked for its line again, since an event of the last line may
-			// have changed it; past the last line it has ended and gives null.
+			// have changed it; past the last line it has ended and gives null. An end-act fired by
+			// its ending has already stopped it.
 			conversation.AdvanceLine();
-			StartLine(conversation.GetLine());
+			if (conversation != null)
+			{
+				StartLine(conversation.GetLine());
+			}
 		}
 	}
 

@@ -98,7 +98,7 @@ public class MuseumJulianPickup : MonoBehaviour {
 	}
 	
 	public void OnPickupEnd() {
-		StartCoroutine(TimeUtils.Delay(delegate() { SceneChangeManager.main.TravelToScene("JulianOverworld"); }, 4f));
+		StartCoroutine(TimeUtils.Delay(delegate() { SceneChangeManager.main.TravelToScene("JulianOverworld", false, false); }, 4f));
 	}
 	
 	public void OnLightning() {

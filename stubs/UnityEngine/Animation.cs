@@ -23,14 +23,21 @@ namespace UnityEngine
 
 		public float length { get; set; }
 		public WrapMode wrapMode { get; set; }
+
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+
+		// The clip's events are part of the asset: the host's scene builders add them.
+		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
 	}
 
 	public class AnimationEvent
 	{
 		public string stringParameter;
+		public string functionName;
+		public float time;
 	}
 
-	public class AnimationState
+	public partial class AnimationState
 	{
 		internal Animation owner;
 		internal readonly List<Transform> mixingTransforms = new List<Transform>();
@@ -108,8 +115,10 @@ namespace UnityEngine
 				if (weightValue == fadeTarget) fading = false;
 			}
 			if (!enabled) return;
+			float from = time;
 			time += dt * speed;
 			float len = length;
+			FireEvents(from, time, len);
 			switch (EffectiveWrap())
 			{
 				case WrapMode.Loop:
@@ -127,6 +136,41 @@ namespace UnityEngine
 						time = 0f;
 					}
 					break;
+			}
+		}
+	}
+
+	public partial class AnimationState
+	{
+		// An event fires when the state's time passes it (each cycle for a looping clip), calling the
+		// function by name on the object's scripts, with the event or its string when they take one.
+		void FireEvents(float from, float to, float len)
+		{
+			if (clip == null || clip.events.Count == 0 || from == to) return;
+			float lo = Mathf.Min(from, to), hi = Mathf.Max(from, to);
+			bool loop = EffectiveWrap() == WrapMode.Loop || EffectiveWrap() == WrapMode.PingPong;
+			foreach (var ev in clip.events.ToArray())
+			{
+				int first = loop && len > 0 ? Mathf.FloorToInt(lo / len) : 0, last = loop && len > 0 ? Mathf.FloorToInt(hi / len) : 0;
+				for (int k = first; k <= last; k++)
+				{
+					float t = ev.time + k * len;
+					bool crossed = to > from ? (t > from || (t == 0f && from == 0f)) && t <= to : t >= to && t < from;
+					if (crossed) Send(ev);
+				}
+			}
+		}
+
+		void Send(AnimationEvent ev)
+		{
+			foreach (var c in owner.gameObject.GetComponents<MonoBehaviour>())
+			{
+				var m = Engine.FindMethod(c.GetType(), ev.functionName);
+				if (m == null) continue;
+				var ps = m.GetParameters();
+				object arg = ps.Length == 0 ? null : ps[0].ParameterType == typeof(AnimationEvent) ? (object)ev : ev.stringParameter;
+				try { m.Invoke(c, ps.Length == 0 ? null : new[] { arg }); }
+				catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 			}
 		}
 	}

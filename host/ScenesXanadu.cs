@@ -1,0 +1,169 @@
+// What the Xanadu level (the computer game inside the game) and the LowerDepthsRift level (the VR act) hold
+// beyond the managers (Scenes.cs), built as the scenes would hold them: blank art, the real components.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class ScenesXanadu
+{
+	public static void Register()
+	{
+		Scenes.LevelContents["Xanadu"] = () => Xanadu();
+		Scenes.LevelContents["LowerDepthsRift"] = () => LowerDepthsRift();
+	}
+
+	static Transform Child(string name, GameObject parent)
+	{
+		return Scenes.Make(name, parent).transform;
+	}
+
+	/// <summary>The dialog text for the Xanadu screen: the typewriter's layers, whose glyphs fire key events.</summary>
+	public static GameObject XanaduDialogText()
+	{
+		return EngineHost.Prefab(() => {
+			var go = Scenes.Make("XanaduDialogText");
+			var text = Prefabs.Text(go);
+			foreach (var token in new[] { "~", "^", "|", "@", "$" })
+			{
+				var layer = Scenes.Make("Layer" + token, go);
+				text.layers.Add(new TextRendererLayer { token = token, guiText = layer.AddComponent<GUIText>(), keyEvent = "typewriter-on-key-unbuffered" });
+			}
+			go.SetActive(true);
+			return go;
+		});
+	}
+
+	/// <summary>
+	/// The Xanadu room: the vector display with its simulation scenes, the noise, the staging and the
+	/// typewriter, the assistants game, and the opening conversation whose first line shows the pdp:
+	/// the scripts load no simulation scene when the level loads (only the debug keys do), so what the
+	/// screen first shows comes from the conversation's events (display-pdp, display-resources) and from
+	/// a title's nextScene. researchResults and opening default to the data files.
+	/// </summary>
+	public static GameObject Xanadu(TextAsset researchResults = null, TextAsset opening = null)
+	{
+		GUIManager.main.dialogTextRendererPrefab = XanaduDialogText();
+
+		var root = Scenes.Make("_Xanadu");
+		root.AddComponent<XanaduDisplay>();
+
+		var noise = root.AddComponent<XanaduNoise>();
+		noise.vectorTransform = Child("Vector", root);
+		noise.clicks = new[] { new AudioClip("xanadu-click", 0.1f) };
+		noise.baseClickVolume = 0.2f;
+
+		var simulationCamera = Scenes.Make("SimulationCamera", root).AddComponent<Camera>();
+		var simulation = root.AddComponent<XanaduSimulation>();
+		simulation.simulationCamera = simulationCamera;
+		simulation.glitchedSuffix = "-glitched";
+		simulation.defaultBeamScale = 1;
+		simulation.defaultBeamSpeed = 1;
+		simulation.defaultNoiseLevel = 0.1f;
+		simulation.defaultNoiseScale = 1;
+		simulation.defaultNoiseSpeed = 1;
+		var scenes = new List<XanaduScene>();
+		System.Func<string, GameObject> scene = name => {
+			var sceneRoot = Scenes.Make("Scene " + name, noise.vectorTransform.gameObject);
+			sceneRoot.SetActive(false);
+			scenes.Add(new XanaduScene { name = name, root = sceneRoot });
+			return sceneRoot;
+		};
+
+		var title = scene("title-xanadu").AddComponent<XanaduTitleXanadu>();
+		title.frames = new[] { Child("Frame1", title.gameObject), Child("Frame2", title.gameObject) };
+		scene("title-road").AddComponent<XanaduTitle>().nextScene = "road";
+		var pdp = scene("pdp");
+		pdp.AddComponent<XanaduPdp>().skeletons = Child("Skeletons", pdp);
+		Prefabs.Blank("PdpLight", pdp).AddComponent<XanaduPdpLight>().rate = 1;
+		Prefabs.Blank("PdpLines", pdp).AddComponent<XanaduVectorLines>();
+		scene("rip").AddComponent<XanaduRip>();
+		var resourcesRoot = scene("resources");
+		var resources = resourcesRoot.AddComponent<XanaduResources>();
+		resources.gridLine1 = Child("Grid1", resourcesRoot);
+		resources.gridLine2 = Child("Grid2", resourcesRoot);
+		resources.gridLine3 = Child("Grid3", resourcesRoot);
+		resources.pieLines = new[] { Child("Pie1", resourcesRoot), Child("Pie2", resourcesRoot) };
+		resources.barLines = new[] { Child("Bar1", resourcesRoot), Child("Bar2", resourcesRoot) };
+		resources.screens = new[] { Scenes.Make("Screen1", resourcesRoot), Scenes.Make("Screen2", resourcesRoot) };
+		scene("road").AddComponent<XanaduRoad>();
+		scene("tunnel").AddComponent<XanaduTunnel>();
+		var skeletonRoot = scene("skeleton");
+		var walk = new AnimationClip { name = "walk", length = 2 };
+		skeletonRoot.AddComponent<Animation>().AddClip(walk, "walk");
+		Prefabs.Blank("Bones", skeletonRoot);
+		var skeleton = skeletonRoot.AddComponent<XanaduSkeleton>();
+		skeleton.animationName = "walk";
+		skeleton.animationDelay = 1;
+		skeleton.speed = 1;
+		simulation.scenes = scenes.ToArray();
+
+		var staging = root.AddComponent<XanaduStaging>();
+		staging.backdropFire = Child("BackdropFire", root);
+		staging.backdropTransform = Child("Backdrop", root);
+
+		var lighting = root.AddComponent<XanaduLighting>();
+		lighting.mainLight = Scenes.Make("MainLight", root).AddComponent<Light>();
+		lighting.lowLight = Scenes.Make("LowLight", root).AddComponent<Light>();
+		lighting.lowLightColor = Color.black;
+		lighting.highLightColor = Color.white;
+		lighting.backdrop = Prefabs.Blank("BackdropArt", root).transform;
+		lighting.backdropLines = Prefabs.Blank("BackdropLines", root).transform;
+		lighting.backdropFire = Prefabs.Blank("BackdropFireArt", root).transform;
+
+		var typewriterRoot = Scenes.Make("Typewriter", root);
+		var typewriter = typewriterRoot.AddComponent<XanaduTypewriter>();
+		typewriter.typewriter = typewriterRoot.transform;
+		typewriter.carriage = Child("Carriage", typewriterRoot);
+		typewriter.paper = Prefabs.Blank("Paper", typewriterRoot).transform;
+		typewriter.keys = Child("Keys", typewriterRoot);
+		Child("Key1", typewriter.keys.gameObject);
+		Child("Key2", typewriter.keys.gameObject);
+		typewriter.carriageExtent = 1;
+		typewriterRoot.AddComponent<XanaduTypewriterBuffer>();
+		typewriterRoot.AddComponent<AudioSource>();
+		var sound = typewriterRoot.AddComponent<XanaduTypewriterSound>();
+		sound.keySounds = new List<AudioClip> { new AudioClip("key1", 0.1f), new AudioClip("key2", 0.1f) };
+		sound.glitchKeySounds = new List<AudioClip> { new AudioClip("glitch-key1", 0.1f), new AudioClip("glitch-key2", 0.1f) };
+		sound.newlineSound = new AudioClip("newline", 0.5f);
+		sound.glitchNewlineSound = new AudioClip("glitch-newline", 0.5f);
+		sound.keyVolume = sound.newlineVolume = 1;
+
+		root.AddComponent<XanaduResourcesMetaGame>().researchResultsXml = researchResults ?? Scenes.Data("XanaduResearchResults.xml");
+		root.AddComponent<DisplayTestDialog>().dialogFile = opening ?? Scenes.Data("XanaduOpening.xml");
+
+		root.SetActive(true);
+		return root;
+	}
+
+	/// <summary>
+	/// The VR act: the headset rig (two eye cameras under the camera controller) with the sightline and
+	/// the gaze cursor, the dialog manager with its text, and one character to look at whose lines
+	/// end the act. The character stands 5 units ahead of the rig.
+	/// </summary>
+	public static GameObject LowerDepthsRift(TextAsset conversation = null)
+	{
+		var root = Scenes.Make("_LowerDepthsRift");
+
+		var rig = Scenes.Make("Rift", root);
+		rig.AddComponent<OVRCameraController>();
+		Scenes.Make("CameraLeft", rig).AddComponent<Camera>().transform.localPosition = new Vector3(-0.03f, 0, 0);
+		Scenes.Make("CameraRight", rig).AddComponent<Camera>().transform.localPosition = new Vector3(0.03f, 0, 0);
+		var sightline = Scenes.Make("Sightline", root).AddComponent<RiftSightline>();
+		sightline.riftTransform = rig.transform;
+		var cursor = Scenes.Make("RiftCursor", root).AddComponent<RiftCursor>();
+		cursor.lockToCenter = true;
+		cursor.gameObject.layer = 2;
+
+		var manager = Scenes.Make("_RiftDialog", root).AddComponent<LowerDepthsRiftDialogManager>();
+		manager.textMesh = Scenes.Make("RiftText", root).AddComponent<TextMesh>();
+
+		var character = Prefabs.Blank("Junebug", root);
+		character.transform.position = new Vector3(0, 0, 5);
+		character.AddComponent<BoxCollider>();
+		var lines = character.AddComponent<LowerDepthsRiftConversation>();
+		lines.conversationXML = conversation ?? Scenes.Data("LowerDepthsRiftConversation.xml");
+		lines.triggerActEndingWhenDone = true;
+
+		root.SetActive(true);
+		return root;
+	}
+}

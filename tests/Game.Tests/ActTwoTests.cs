@@ -1,0 +1,252 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J29 Bureau, J30 Storage, J31 Museum and MuseumParking, J32 ForestKitchen: each level as the host
+/// builds it (host/ScenesActTwo.cs), driven by the events its conversations and clips would fire.</summary>
+public class ActTwoTests : GameTest
+{
+	public ActTwoTests()
+	{
+		// The My Documents path is empty unless HOME/Documents exists, and the save would then go to
+		// the working folder and outlive the test.
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(home, "Documents"));
+	}
+
+	List<string> Heard(params string[] names)
+	{
+		var heard = new List<string>();
+		foreach (var name in names)
+		{
+			string n = name;
+			EventManager.AddEventListener(n, () => heard.Add(n));
+		}
+		return heard;
+	}
+
+	static GameObject Find(string name)
+	{
+		return GameObject.Find(name);
+	}
+
+	/// <summary>Runs frames until the condition holds or the seconds are up.</summary>
+	static void WaitFor(System.Func<bool> condition, float seconds)
+	{
+		for (float t = 0; t < seconds && !condition(); t += 0.1f) Wait(0.1f);
+	}
+
+	void Load(string level)
+	{
+		EngineHost.LoadScene(level);
+		EngineHost.RunFrames(2);
+	}
+
+	[Fact]
+	public void BureauElevatorTakesThePartyToTheChosenFloor()
+	{
+		Load("Bureau");
+		var heard = Heard("elevator-arrive-3", "elevator-select");
+		EventManager.TriggerEvent("activate-elevator");
+		EventManager.TriggerEvent("elevator-call-up");
+		WaitFor(() => BureauElevator.main.floors[0].isDoorOpen, 5);
+		EventManager.TriggerEvent("elevator-board");
+		WaitFor(() => heard.Contains("elevator-select"), 5);
+		Assert.Contains("elevator-select", heard);
+		// The floor conversation's choice.
+		EventManager.TriggerEvent("elevator-select-three,elevator-select-commit");
+		WaitFor(() => heard.Contains("elevator-arrive-3"), 30);
+		Assert.Contains("elevator-arrive-3", heard);
+		Assert.Equal(3 * ScenesActTwo.BureauFloorHeight, BureauElevator.main.elevation, 2);
+		Assert.Equal(3 * ScenesActTwo.BureauFloorHeight, Find("BureauElevatorCab").transform.position.y, 2);
+		Assert.Equal(3 * ScenesActTwo.BureauFloorHeight, Find("Conway").transform.position.y, 2);
+		Assert.Equal(3 * ScenesActTwo.BureauFloorHeight, Find("Shannon").transform.position.y, 2);
+	}
+
+	[Fact]
+	public void BureauRunaroundLeavesOneClerkToTalkToAtATime()
+	{
+		Load("Bureau");
+		var clerks = new[] { "RebeccaActor", "EdActor", "EllenActor", "LulaActor" };
+		System.Func<string[]> open = () => System.Array.FindAll(clerks, c => !Find(c).GetComponent<Actor>().suppress);
+		Assert.Empty(open());
+		// Conway walks in at the entrance and Rick stops him.
+		Find("Conway").transform.position = Find("BureauRickInterception").transform.position;
+		EngineHost.RunFrames(2);
+		Assert.True(Actor.suppressAll);
+		EventManager.TriggerEvent("end-rick-interception-conversation");
+		Assert.Equal(new[] { "RebeccaActor" }, open());
+		Assert.False(PauseMenu.main.canSave);
+		// The clerks' conversations send the party on, here through the Bureau console's alias.
+		Find("_Console").GetComponent<DeveloperConsole>().Execute("TriggerEvent bureau-runaround-ed");
+		Assert.Equal(new[] { "EdActor" }, open());
+		EventManager.TriggerEvent("bureau-runaround-lula");
+		Assert.Equal(new[] { "LulaActor" }, open());
+	}
+
+	[Fact]
+	public void BureauStuckResetIconResetsTheElevatorAndThePartysPlaces()
+	{
+		Load("Bureau");
+		var icon = Find("EmergencyIcon").transform;
+		var conway = Find("Conway").transform;
+		Assert.Equal(-1f, icon.localPosition.y);
+		// Conway stands still at the elevator for longer than the timeout.
+		conway.position = new Vector3(0, 0, 1);
+		Wait(10.5f);
+		Assert.Equal(0.1f, icon.localPosition.y);
+		var heard = Heard("elevator-reset");
+		icon.gameObject.SendMessage("OnCursorUp", SendMessageOptions.RequireReceiver);
+		EngineHost.RunFrames(2);
+		Assert.Single(heard);
+		Assert.Equal(new Vector3(0, 0, -5), conway.position);
+		Assert.Equal(-1f, icon.localPosition.y);
+	}
+
+	[Fact]
+	public void BureauReceptionistAndMusicianTakeTheirPlaces()
+	{
+		Load("Bureau");
+		var receptionist = Find("ReceptionistTalk").GetComponent<Actor>();
+		Assert.True(receptionist.suppress);
+		// The bell's Ring action: she sets off 5.5 s later and can be talked to at the desk.
+		EventManager.TriggerEvent("reception-ring-bell");
+		Wait(5.4f);
+		Assert.True(receptionist.suppress);
+		WaitFor(() => !receptionist.suppress, 10);
+		Assert.False(receptionist.suppress);
+		Assert.True(Vector3.Distance(Find("ReceptionDesk").transform.position, Find("BureauReceptionist").transform.position) < 0.6f);
+		EventManager.TriggerEvent("musician-enter");
+		WaitFor(() => BureauMusician.main.isPerforming, 10);
+		Assert.True(BureauMusician.main.isPerforming);
+		EventManager.TriggerEvent("musician-exit");
+		Assert.False(BureauMusician.main.isPerforming);
+	}
+
+	[Fact]
+	public void BureauRecordPlayerSkipsAtTheTopFloorUntilReset()
+	{
+		Load("Bureau");
+		EventManager.TriggerEvent("elevator-arrive-5");
+		Assert.Equal("true", Var("bureau-record-is-skipping"));
+		EventManager.TriggerEvent("reset-record-player");
+		Wait(1.1f);
+		Assert.Equal("false", Var("bureau-record-is-skipping"));
+	}
+
+	[Fact]
+	public void BureauLightsFadeDownAndUpFromTheConsole()
+	{
+		Load("Bureau");
+		var console = Find("_Console").GetComponent<DeveloperConsole>();
+		var light = Find("BureauLighting").GetComponent<Light>();
+		console.Execute("ToggleLights");
+		Wait(1);
+		Assert.InRange(BureauLighting.main.blend, 0.4f, 0.6f);
+		Assert.InRange(light.intensity, 0.4f, 0.6f);
+		Wait(1.2f);
+		Assert.Equal(1f, BureauLighting.main.blend);
+		Assert.False(light.enabled);
+		console.Execute("ToggleLights");
+		Wait(2.2f);
+		Assert.Equal(0f, BureauLighting.main.blend);
+		Assert.True(light.enabled);
+		Assert.Equal(1f, light.intensity);
+	}
+
+	[Fact]
+	public void StorageCollapseDisablesSavingTalksAfterTwelveSecondsAndLoadsTheUnderworld()
+	{
+		Load("Storage");
+		var heard = Heard("start-conversation");
+		EventManager.TriggerEvent("conway-collapses");
+		Assert.False(PauseMenu.main.canSave);
+		Assert.All(Find("StorageLighting").GetComponentsInChildren<Light>(), l => Assert.False(l.enabled));
+		Wait(11.8f);
+		Assert.Empty(heard);
+		Wait(1.5f);
+		Assert.Single(heard);
+		EventManager.TriggerEvent("end-collapse-conversation");
+		Wait(5);
+		Assert.Equal("Underworld", EngineHost.loadedLevel);
+		Assert.Contains("name=\"current-scene-name\" value=\"Underworld\"", SaveFileText());
+	}
+
+	static string Var(string name)
+	{
+		return GameStateManager.main.GetGameVar(name).ToString();
+	}
+
+	[Fact]
+	public void MuseumElevatorSetsTheFloorAndTheUmbrellaToggles()
+	{
+		Load("Museum");
+		Assert.Equal("lower", Var("museum-floor"));
+		// The elevator's Up action: its lock event, then its event.
+		EventManager.TriggerEvent("elevator-up-lock");
+		EventManager.TriggerEvent("elevator-up");
+		var button = Find("UmbrellaButton");
+		var action = button.GetComponent<MuseumUmbrellaAction>();
+		Assert.False(action.enabled);
+		// The ride ends when the party has stepped off at the top and the umbrella button is back.
+		WaitFor(() => action.enabled, 20);
+		Assert.Equal("upper", Var("museum-floor"));
+		Assert.True(Find("UpperDwellings").activeSelf);
+		var umbrella = Find("Conway").GetComponent<MuseumCharacterUmbrella>();
+		button.SendMessage("OnCursorUp", SendMessageOptions.RequireReceiver);
+		Assert.Equal("true", Var("museum-umbrella-is-open"));
+		Assert.True(umbrella.umbrellaEnabled);
+		button.SendMessage("OnCursorUp", SendMessageOptions.RequireReceiver);
+		Assert.Equal("false", Var("museum-umbrella-is-open"));
+		Assert.False(umbrella.umbrellaEnabled);
+	}
+
+	[Fact]
+	public void MuseumPickUpByTheBirdTravelsToTheFlight()
+	{
+		Load("Museum");
+		var heard = Heard("julian-lightning");
+		EventManager.TriggerEvent("julian-pickup");
+		WaitFor(() => EngineHost.loadedLevel == "JulianOverworld", 40);
+		Assert.Equal("JulianOverworld", EngineHost.loadedLevel);
+		Assert.Single(heard);
+	}
+
+	[Fact]
+	public void MuseumParkingSwitchZonesHandThePlayerBetweenEzraAndConway()
+	{
+		Load("MuseumParking");
+		Assert.True(MuseumParkingEzraSwitchZone.isEzra);
+		var heard = Heard("switch-player");
+		var conway = Find("Conway");
+		Find("Ezra").transform.position = Find("ConwaySwitchZone").transform.position;
+		Wait(2.5f);
+		Assert.Single(heard);
+		Assert.False(MuseumParkingEzraSwitchZone.isEzra);
+		Assert.Equal("Player", conway.tag);
+		Assert.Same(conway.GetComponent<NavMeshAgent>(), Marker.main.follower);
+		var play = Find("Ezra").GetComponent<MuseumParkingEzraPlay>();
+		Assert.True(play.enabled);
+		// And back: Conway walks into the zone at the other end of the lot.
+		conway.transform.position = Find("EzraSwitchZone").transform.position;
+		Wait(2.5f);
+		Assert.Equal(2, heard.Count);
+		Assert.True(MuseumParkingEzraSwitchZone.isEzra);
+		Assert.Equal("Player", Find("Ezra").tag);
+		Assert.False(play.enabled);
+	}
+
+	[Fact]
+	public void ForestKitchenHypnosisAndDoctorEndTheAct()
+	{
+		Load("Forest");
+		var truman = Find("Truman");
+		// The doctor's last conversation.
+		EventManager.TriggerEvent("doctor-complete,hypnotize,hypnotize-camera");
+		Wait(2);
+		Assert.False(truman.activeSelf);
+		Assert.Equal("false", Var("act-two-finished"));
+		WaitFor(() => EngineHost.loadedLevel == "EndSceneActTwo", 25);
+		Assert.Equal("EndSceneActTwo", EngineHost.loadedLevel);
+		Assert.Contains("name=\"act-two-finished\" value=\"true\"", SaveFileText());
+	}
+}
