@@ -55,6 +55,14 @@ public static class Commands
 		return "(clicked " + text + ")";
 	}
 
+	/// <summary>The action icons that the shown action menus offer, named as `click` takes them (a player
+	/// sees the icons).</summary>
+	public static string VisibleActions()
+	{
+		return string.Join(", ", UnityEngine.Object.FindObjectsOfType(typeof(ActionModal)).Cast<ActionModal>()
+			.Where(m => m.visible).SelectMany(m => m.icons).Where(i => i).Select(i => i.name));
+	}
+
 	/// <summary>Moves the game's cursor to a viewport point through the mouse axes it reads.</summary>
 	public static void AimCursor(Vector3 viewport)
 	{

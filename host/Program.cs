@@ -27,6 +27,8 @@ public static class Program
 			try
 			{
 				Console.WriteLine(Commands.Run(line));
+				string actions = Commands.VisibleActions();
+				if (actions.Length > 0) Console.WriteLine("actions: " + actions);
 			}
 			catch (Exception e)
 			{

@@ -139,7 +139,9 @@ public static class ScenesActOne
 		Art("TruckLights", truckTop);
 		Art("TruckLines", truckTop);
 		Art("TruckWheels", truck.transform.Find("Truck").gameObject);
-		Events(Anim(truck, 6f, "GasStationTruckEnter"), "GasStationTruckEnter", "OnTruckStart", 0f, "OnTruckStop", 5.5f);
+		var truckAnimation = Anim(truck, 6f, "GasStationTruckEnter");
+		truckAnimation.playAutomatically = false;
+		Events(truckAnimation, "GasStationTruckEnter", "OnTruckStart", 0f, "OnTruckStop", 5.5f);
 		truck.AddComponent<GasStationTruck>();
 
 		var joseph = Obj("GasStationJoseph");
@@ -165,6 +167,7 @@ public static class ScenesActOne
 		Obj("Actor", rig).AddComponent<CameraActor>();
 		Obj("IntroHint", rig).AddComponent<BoxCollider>();
 		var rigAnimation = Anim(rig, 5f, "GasStationCameraRigSky", "GasStationCameraRigBasement");
+		rigAnimation.playAutomatically = false;
 		rigAnimation["GasStationCameraRigSky"].clip.length = 1f;
 		Events(rigAnimation, "GasStationCameraRigSky", "OnSky", 0f, "OnTruck", 0.5f, "OnLand", 1f);
 		Events(rigAnimation, "GasStationCameraRigBasement", "OnSurface", 0f, "OnBasement", 5f);
@@ -196,8 +199,16 @@ public static class ScenesActOne
 		var hound = Obj("Hound", null, -5, 0, 1);
 		hound.AddComponent<NavMeshAgent>();
 		hound.AddComponent<Hound>();
+		var ground = Obj("Ground");
+		var groundBox = ground.AddComponent<BoxCollider>();
+		groundBox.size = new Vector3(60, 1, 60);
+		groundBox.center = new Vector3(0, -0.5f, 0);
+		ground.AddComponent<MarkerTrigger>();
+
 		var entrance = Obj("ActorEntrance", null, 2, 0, 0);
-		ActorOn(entrance);
+		entrance.layer = 2;
+		Trigger<BoxCollider>(entrance).size = new Vector3(3, 2, 3);
+		ActorOn(entrance).labels.Add(new ActorLabel { condition = "", text = "Entrance" });
 		var stairs = entrance.AddComponent<GasStationStaircaseAction>();
 		stairs.action = "Go downstairs";
 		stairs.movePlayer = false;
@@ -211,7 +222,7 @@ public static class ScenesActOne
 		d20.actor = ActorOn(die);
 		d20.die = Art("Die", die).transform;
 
-		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, entrance, die, hound);
+		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, ground, entrance, die, hound);
 	}
 
 	// ---- MarquezFarm ----
