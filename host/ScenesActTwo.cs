@@ -1,6 +1,6 @@
 // What the ActTwo levels hold beyond the managers (Scenes.cs): their staging scripts and console, built as
-// the scene would hold them. The clips' own events (a cab's arrival at the top, a camera reaching the
-// couch) are not in the stand-in: ClipEvents below sends them when a state's time passes their mark.
+// the scene would hold them, with the clips' own events (a cab's arrival at the top, a camera reaching the
+// couch).
 // The conversations are small placeholders that fire the events the scenes' conversations would.
 using System.Collections.Generic;
 using UnityEngine;
@@ -122,44 +122,12 @@ public static class ScenesActTwo
 		return go;
 	}
 
-	/// <summary>Stands in for a clip's animation events: when the named state's normalized time passes a
-	/// mark while it plays, the message is sent to this object.</summary>
-	public class ClipEvents : MonoBehaviour
+	/// <summary>A clip's animation events, as the asset holds them: the messages at marks of its length.</summary>
+	static void ClipEvents(GameObject go, string state, float[] marks, string[] messages)
 	{
-		public string state;
-		public float[] marks = new float[0];
-		public string[] messages = new string[0];
-
-		bool wasPlaying;
-		float last;
-
-		public void LateUpdate()
-		{
-			AnimationState s = animation[state];
-			if (!wasPlaying)
-			{
-				// Marks are counted from where the clip starts playing.
-				wasPlaying = s.enabled;
-				last = s.normalizedTime;
-				return;
-			}
-			float now = s.normalizedTime;
-			if (!s.enabled)
-			{
-				// A clip that played out to its end has rewound: it is taken to have reached that end.
-				// One stopped or paused by a script stays where it was.
-				float step = s.normalizedSpeed * Time.deltaTime * 1.01f;
-				if (s.time == 0f && (step > 0f ? last + step >= 1f : last + step <= 0f)) now = step > 0f ? 1f : 0f;
-				else if (s.time == 0f) now = last;
-			}
-			for (int i = 0; i < marks.Length; i++)
-			{
-				bool passed = last < now ? (marks[i] > last && marks[i] <= now) : (marks[i] < last && marks[i] >= now);
-				if (passed) SendMessage(messages[i], SendMessageOptions.DontRequireReceiver);
-			}
-			wasPlaying = s.enabled;
-			last = now;
-		}
+		var clip = go.GetComponent<Animation>()[state].clip;
+		for (int i = 0; i < marks.Length; i++)
+			clip.AddEvent(new AnimationEvent { functionName = messages[i], time = marks[i] * clip.length });
 	}
 
 	// Bureau (J29): the elevator with its floors, cab and call/ride actors, the stuck-reset icon, the
@@ -412,10 +380,7 @@ public static class ScenesActTwo
 		elevator.shadow = Prefabs.Blank("Shadow", elevatorObject).transform;
 		elevator.cabLight = Scenes.Make("CabLight", elevatorObject).AddComponent<Light>();
 		elevator.elevationOffset = Point("ElevationOffset", elevatorObject, Vector3.zero);
-		var clipEvents = elevatorObject.AddComponent<ClipEvents>();
-		clipEvents.state = "MuseumElevatorPlatform";
-		clipEvents.marks = new[] { 0.5f, 1f, 0f };
-		clipEvents.messages = new[] { "OnElevatorThreshold", "OnElevatorTop", "OnElevatorGround" };
+		ClipEvents(elevatorObject, "MuseumElevatorPlatform", new[] { 0.5f, 1f, 0f }, new[] { "OnElevatorThreshold", "OnElevatorTop", "OnElevatorGround" });
 
 		var museum = Root("Museum", Vector3.zero).AddComponent<Museum>();
 		museum.lower = new[] { Point("LowerDwellings", museum.gameObject, Vector3.zero) };
@@ -440,10 +405,7 @@ public static class ScenesActTwo
 		var julian = Scenes.Make("JulianPickup", pickupObject);
 		julian.AddComponent<Animation>().AddClip(new AnimationClip { name = "MuseumJulianPickup", length = 6f }, "MuseumJulianPickup");
 		julian.AddComponent<MuseumJulianPickupEvents>().pickup = pickup;
-		var swoop = julian.AddComponent<ClipEvents>();
-		swoop.state = "MuseumJulianPickup";
-		swoop.marks = new[] { 0.2f, 0.4f, 0.5f, 0.6f, 0.7f, 1f };
-		swoop.messages = new[] { "OnLightning", "OnPickupHound", "OnPickupConway", "OnPickupShannon", "OnPickupEzra", "OnPickupEnd" };
+		ClipEvents(julian, "MuseumJulianPickup", new[] { 0.2f, 0.4f, 0.5f, 0.6f, 0.7f, 1f }, new[] { "OnLightning", "OnPickupHound", "OnPickupConway", "OnPickupShannon", "OnPickupEzra", "OnPickupEnd" });
 		pickup.julian = julian.transform;
 		var umbrellas = Scenes.Make("Umbrellas", pickupObject);
 		umbrellas.AddComponent<Animation>();
@@ -526,14 +488,8 @@ public static class ScenesActTwo
 		kitchenCamera.doctorConversationTwo = Conversation("doctor-complete,hypnotize,hypnotize-camera", "Doctor", "(The doctor begins.)");
 		kitchenCamera.tableConversationPosition = new Vector3(0.5f, 0.6f, 0);
 		kitchenCamera.couchConversationPosition = new Vector3(0.5f, 0.4f, 0);
-		var cameraClip = cameraObject.AddComponent<ClipEvents>();
-		cameraClip.state = "ForestKitchenCamera";
-		cameraClip.marks = new[] { 0.3f, 0.6f, 0.9f };
-		cameraClip.messages = new[] { "OnTable", "OnCouch", "OnTable" };
-		var hypnotizeClip = cameraObject.AddComponent<ClipEvents>();
-		hypnotizeClip.state = "ForestKitchenCameraHypnotize";
-		hypnotizeClip.marks = new[] { 1f };
-		hypnotizeClip.messages = new[] { "OnHypnotizeComplete" };
+		ClipEvents(cameraObject, "ForestKitchenCamera", new[] { 0.3f, 0.6f, 0.9f }, new[] { "OnTable", "OnCouch", "OnTable" });
+		ClipEvents(cameraObject, "ForestKitchenCameraHypnotize", new[] { 1f }, new[] { "OnHypnotizeComplete" });
 		foreach (var couch in new[] { "ShannonCouch", "EzraCouch" })
 		{
 			var body = Prefabs.Blank(couch.Replace("Couch", "Body"), Root(couch, new Vector3(0, 0, 3)));
