@@ -43,7 +43,7 @@ public class MusicControllerJunebugTest : MonoBehaviour {
 			// final value.
 			var verseNumber = verse;
 			for (int idx = 1; idx <= 3; ++idx) {
-				var eventName = "play-verse-" + verse + "-" + verse;
+				var eventName = "play-verse-" + verse + "-" + idx;
 				EventManager.AddEventListener(eventName, () => {
 					QueueChunkByName("verse-" + verseNumber);
 					QueueChunkByName("chorus-" + verseNumber);

@@ -610,7 +610,7 @@ public class MiscTests : GameTest
 		var junebugSources = junebug.GetComponents<AudioSource>();
 		Wait(1);
 		Assert.Equal(hold, junebugSources[0].clip);
-		EventManager.TriggerEvent("play-verse-2-2");
+		EventManager.TriggerEvent("play-verse-2-3");
 		Wait(2);
 		Assert.Equal(hold, junebugSources[0].clip);
 		Assert.Equal(verse, junebugSources[1].clip);
