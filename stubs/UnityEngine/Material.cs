@@ -81,12 +81,6 @@ namespace UnityEngine
 			return textures.TryGetValue(propertyName, out t) ? t : null;
 		}
 
-		// Unity API; scene builders use it to hand a material the textures its inspector would hold.
-		public void SetTexture(string propertyName, Texture texture)
-		{
-			textures[propertyName] = texture;
-		}
-
 		public void SetMatrix(string propertyName, Matrix4x4 matrix)
 		{
 			matrices[propertyName] = matrix;
