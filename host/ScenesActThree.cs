@@ -6,5 +6,636 @@ public static class ScenesActThree
 {
 	public static void Register()
 	{
+		Scenes.LevelContents["LysettesKitchen"] = () => LysettesKitchen();
+		Scenes.LevelContents["Hotmk"] = () => Hotmk();
+		Scenes.LevelContents["Breakdown"] = () => Breakdown();
+		Scenes.LevelContents["Bar"] = () => Bar();
+		Scenes.LevelContents["Distillery"] = () => Distillery();
+	}
+
+	static Transform Part(string name, GameObject parent)
+	{
+		return Prefabs.Blank(name, parent).transform;
+	}
+
+	static Light Lamp(string name, GameObject parent, float intensity)
+	{
+		var light = Scenes.Make(name, parent).AddComponent<Light>();
+		light.intensity = intensity;
+		return light;
+	}
+
+	/// <summary>The kitchen: the memory camera and the overview camera, the lights and glows the staging fades,
+	/// and Lysette, who turns to Conway when her dialog starts.</summary>
+	public static LysettesKitchenStaging LysettesKitchen()
+	{
+		var root = Scenes.Make("LysettesKitchen");
+		var staging = Scenes.Make("_Staging", root).AddComponent<LysettesKitchenStaging>();
+		staging.mainCamera = Camera.main;
+		// Both cameras are tagged MainCamera, so Camera.main is whichever of them the staging has enabled.
+		var overview = Scenes.Make("OverviewCamera", root);
+		overview.tag = "MainCamera";
+		staging.overviewCamera = overview.AddComponent<Camera>();
+		staging.mainLight = Lamp("MainLight", root, 1f);
+		staging.windowLight = Lamp("WindowLight", root, 0.8f);
+		staging.ghostLight = Lamp("GhostLight", root, 0.6f);
+		staging.ghostLightOverview = Lamp("GhostLightOverview", root, 0f);
+		staging.overviewLight1 = Lamp("OverviewLight1", root, 0.75f);
+		staging.overviewLight2 = Lamp("OverviewLight2", root, 0f);
+		staging.outside = Scenes.Make("Outside", root).transform;
+		staging.windowGlow = Part("WindowGlow", root);
+		staging.windowLightTransform = staging.windowLight.transform;
+		staging.coffeeVapor1 = Part("CoffeeVapor1", root);
+		staging.coffeeVapor2 = Part("CoffeeVapor2", root);
+		staging.skeletonGlow = Part("SkeletonGlow", root);
+		staging.skeletonGlowOverview = Part("SkeletonGlowOverview", root);
+		staging.windowLightEndColor = new Color(0.2f, 0.2f, 0.4f, 1f);
+		var conway = Scenes.Make("Conway", root);
+		conway.transform.position = new Vector3(2f, 0f, 0f);
+		var lysette = Scenes.Make("Lysette", root).AddComponent<LysettesKitchenLysette>();
+		lysette.conway = conway.transform;
+		root.SetActive(true);
+		return staging;
+	}
+
+	/// <summary>The click-to-move marker: stake and ring children, its clips and a collider.</summary>
+	public static Marker Marker(GameObject parent, NavMeshAgent follower)
+	{
+		var go = Scenes.Make("Marker");
+		go.AddComponent<Animation>();
+		go.AddComponent<BoxCollider>().isTrigger = true;
+		Scenes.Make("StakeHalo", go);
+		Part("Ring", go);
+		var marker = go.AddComponent<Marker>();
+		marker.follower = follower;
+		go.transform.parent = parent.transform;
+		go.SetActive(true);
+		return marker;
+	}
+
+	/// <summary>A walking character: its agent, its idle, walk and run clips and platform movement, manager, follower and companion, and a collider to be
+	/// found in trigger zones.</summary>
+	public static CharacterManager Character(string name, GameObject parent, Vector3 position, params string[] moreClips)
+	{
+		var go = Scenes.Make(name);
+		go.transform.position = position;
+		go.AddComponent<NavMeshAgent>();
+		go.AddComponent<BoxCollider>();
+		var clips = go.AddComponent<Animation>();
+		foreach (var clip in new[] { "Idle", "Walk", "Run" }) clips.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
+		foreach (var clip in moreClips) clips.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
+		go.AddComponent<CharacterPlatformMovement>();
+		go.AddComponent<CharacterPointOfInterest>();
+		go.AddComponent<CharacterFollower>();
+		var manager = go.AddComponent<CharacterManager>();
+		go.AddComponent<CharacterCompanion>();
+		go.transform.parent = parent.transform;
+		go.SetActive(true);
+		return manager;
+	}
+
+	static System.Collections.Generic.List<Transform> Spots(string name, GameObject parent, Vector3 at)
+	{
+		var spots = new System.Collections.Generic.List<Transform>();
+		for (int i = 0; i < 2; i++)
+		{
+			var spot = Scenes.Make(name + i, parent).transform;
+			spot.position = at + Vector3.right * 2f * i;
+			spots.Add(spot);
+		}
+		return spots;
+	}
+
+	/// <summary>The mountain: the orbiting camera, Conway and Shannon placed by the entry variables, the
+	/// gate, the music, the PDP and the warp back to the distillery.</summary>
+	public static HotmkCharacterPositioner Hotmk()
+	{
+		var root = Scenes.Make("Hotmk");
+		var conway = Character("Conway", root, Vector3.zero);
+		conway.tag = "Player";
+		var shannon = Character("Shannon", root, Vector3.right);
+		Marker(root, conway.agent);
+
+		var rig = Scenes.Make("HotmkCamera", root);
+		var camera = rig.AddComponent<HotmkCamera>();
+		camera.player = conway;
+		camera.orbitTransform = Scenes.Make("Orbit", root).transform;
+		camera.cameraTransform = Camera.main.transform;
+		camera.orbitImmediateTransform = Scenes.Make("OrbitImmediate", root).transform;
+		camera.tiltTransform = Scenes.Make("Tilt", root).transform;
+		camera.orbitHintLeft = Scenes.Make("OrbitHintLeft", root);
+		camera.orbitHintRight = Scenes.Make("OrbitHintRight", root);
+		camera.panSmoothing = camera.orbitSmoothing = camera.orbitFactorSmoothing = camera.fovSmoothing = 0.5f;
+		camera.panMaxSpeed = camera.orbitMaxSpeed = camera.orbitFactorMaxSpeed = camera.fovMaxSpeed = 10f;
+
+		var positioner = Scenes.Make("_Positioner", root).AddComponent<HotmkCharacterPositioner>();
+		positioner.conwayLeaderParty = new System.Collections.Generic.List<CharacterManager> { conway, shannon };
+		positioner.shannonLeaderParty = new System.Collections.Generic.List<CharacterManager> { shannon, conway };
+		positioner.brokenBridge = Spots("BrokenBridge", root, new Vector3(0f, 0f, -20f));
+		positioner.fixedBridge = Spots("FixedBridge", root, new Vector3(0f, -20f, 0f));
+		positioner.donald = Spots("Donald", root, new Vector3(10f, -30f, 5f));
+		positioner.xanadu = Spots("Xanadu", root, new Vector3(-10f, -50f, 5f));
+		positioner.xanaduEnding = Spots("XanaduEnding", root, new Vector3(-12f, -50f, 8f));
+
+		var gate = Scenes.Make("Gates", root);
+		gate.transform.position = new Vector3(0f, -10f, 0f);
+		var gateZone = gate.AddComponent<BoxCollider>();
+		gateZone.isTrigger = true;
+		gateZone.size = new Vector3(4f, 4f, 4f);
+		var gates = gate.AddComponent<HotmkGates>();
+		gates.door = Scenes.Make("Door", gate).transform;
+		gates.doorLeft = Scenes.Make("DoorLeft", gate).transform;
+		gates.doorRight = Scenes.Make("DoorRight", gate).transform;
+		gates.doorLeftAngle = 90f;
+		gates.doorRightAngle = -90f;
+		gates.fromGateTrigger = Scenes.Make("FromGate", root).AddComponent<MarkerTrigger>();
+		gates.fromOpeningTrigger = Scenes.Make("FromOpening", root).AddComponent<MarkerTrigger>();
+		gates.gateHint = Scenes.Make("GateHint", root).AddComponent<BoxCollider>();
+
+		Scenes.Make("_Music", root).AddComponent<HotmkMusic>();
+		Scenes.Make("_UsePdp", root).AddComponent<HotmkUsePdp>();
+		Scenes.Make("_WarpToDistillery", root).AddComponent<HotmkWarpToDistillery>();
+		root.SetActive(true);
+		return positioner;
+	}
+
+	/// <summary>An actor with its label, as the inspector holds it.</summary>
+	public static Actor Actor(GameObject go, string label)
+	{
+		var actor = go.AddComponent<Actor>();
+		actor.labels = new System.Collections.Generic.List<ActorLabel> { new ActorLabel { condition = "", text = label } };
+		return actor;
+	}
+
+	static BreakdownBikeDetailActorAngleRange Range(Transform follow, float min, float max)
+	{
+		return new BreakdownBikeDetailActorAngleRange { followTransform = follow, minAngle = min, maxAngle = max };
+	}
+
+	/// <summary>The breakdown: the tree camera (the main one) and the bike camera on the spinning origin, the
+	/// bike with Junebug in its seat and the hound, and the bike's details, each shown from its side.</summary>
+	public static Breakdown Breakdown()
+	{
+		var root = Scenes.Make("Breakdown");
+		var origin = Scenes.Make("BikeCameraOrigin");
+		origin.AddComponent<Animation>();
+		origin.AddComponent<BreakdownSpinClip>();
+		origin.AddComponent<BreakdownBikeCameraOrigin>();
+		var arm = Scenes.Make("BikeCameraArm", origin);
+		var bikeCamera = Scenes.Make("BikeCamera", arm);
+		bikeCamera.tag = "MainCamera";
+		bikeCamera.transform.localPosition = new Vector3(0f, 1.5f, -6f);
+		bikeCamera.AddComponent<Camera>();
+		bikeCamera.AddComponent<CameraFader>();
+		origin.transform.parent = root.transform;
+		origin.SetActive(true);
+
+		var breakdown = Scenes.Make("_Breakdown", root).AddComponent<Breakdown>();
+		breakdown.mainCamera = Camera.main;
+		breakdown.bikeCamera = bikeCamera.GetComponent<Camera>();
+
+		var rig = Scenes.Make("BikeRig", root);
+		rig.AddComponent<Animation>();
+		var bikeObject = Scenes.Make("Bike", rig);
+		var bike = bikeObject.AddComponent<BreakdownBike>();
+		bike.body = Scenes.Make("Body", bikeObject).transform;
+		var seat = Scenes.Make("Seat", bikeObject).transform;
+		seat.localPosition = new Vector3(0f, 1f, 0f);
+		bike.hound = Character("Hound", root, new Vector3(5f, 0f, 0f));
+		bike.houndStand = Scenes.Make("HoundStand", root).transform;
+		bike.houndStandJohnny = Scenes.Make("HoundStandJohnny", root).transform;
+		var junebug = Scenes.Make("Junebug");
+		junebug.AddComponent<NavMeshAgent>();
+		junebug.AddComponent<BreakdownJunebug>().seat = seat;
+		junebug.transform.parent = root.transform;
+		junebug.SetActive(true);
+
+		var details = Scenes.Make("Details", root);
+		foreach (var side in new[] { "Headlight", "Sidecar", "Exhaust" }) Scenes.Make(side, details);
+		var front = Scenes.Make("FrontDetail", details);
+		Actor(front, "Headlight");
+		front.AddComponent<BreakdownBikeDetailActor>().actorAngleRanges = new[] {
+			Range(details.transform.Find("Headlight"), 135f, 225f) };
+		var side2 = Scenes.Make("SideDetail", details);
+		Actor(side2, "Sidecar");
+		side2.AddComponent<BreakdownBikeDetailActor>().actorAngleRanges = new[] {
+			Range(details.transform.Find("Sidecar"), 45f, 135f), Range(details.transform.Find("Exhaust"), 225f, 315f) };
+		root.SetActive(true);
+		return breakdown;
+	}
+
+	static JunebugMusicClip Music(string name, float length, string endingEvent = "", bool lyrics = false, bool hold = false)
+	{
+		return new JunebugMusicClip { name = name, clip = new AudioClip(name, length), clipEvents = new System.Collections.Generic.List<JunebugMusicClipEvent>(),
+			danceCues = new System.Collections.Generic.List<JunebugMusicClipDanceCue>(), endingEvent = endingEvent, hasLyrics = lyrics, getsReplaced = hold };
+	}
+
+	/// <summary>The song's words, what is offered for each verse, and when each word is sung.</summary>
+	public const string SongData = "<song><verse name=\"verse-1\"><option name=\"verse-1-1\" hint=\"The river\"/>" +
+		"<option name=\"verse-1-2\" hint=\"The mountain\"/><option name=\"verse-1-3\" hint=\"The road\"/></verse>" +
+		"<verse name=\"verse-1-1\">down by the river</verse><verse name=\"verse-1-2\">up on the mountain</verse>" +
+		"<verse name=\"verse-1-3\">out on the road</verse><verse name=\"chorus-1\">sing it low</verse>" +
+		"<verse name=\"verse-2\"><option name=\"verse-2-1\" hint=\"The well\"/><option name=\"verse-2-2\" hint=\"The mine\"/></verse></song>";
+	public const string LyricsTiming = "<lyrics><verse name=\"verse-1-2\"><word word=\"up\" start=\"0.5\" end=\"1\"/>" +
+		"<word word=\"on\" start=\"1\" end=\"1.5\"/><word word=\"the\" start=\"1.5\" end=\"2\"/>" +
+		"<word word=\"mountain\" start=\"2\" end=\"3\"/></verse></lyrics>";
+
+	/// <summary>The bar: the stage camera rig, the ceiling of tiles over the sky, the band's song with its
+	/// lyrics and verse choices, and the party at their seats.</summary>
+	public static JunebugMusicController Bar()
+	{
+		var root = Scenes.Make("Bar");
+		var rig = Scenes.Make("CameraRig", root);
+		var pivot = Scenes.Make("StagePivot", rig);
+		Scenes.Make("Stage", pivot).AddComponent<CameraControl>();
+		rig.AddComponent<CameraRig>();
+		var barRig = rig.AddComponent<BarCameraRig>();
+		barRig.pivotSpeed = 0.1f;
+		barRig.pivotAmount = 2f;
+
+		var ceiling = Scenes.Make("Ceiling", root).AddComponent<BarCeiling>();
+		ceiling.origin = Scenes.Make("CeilingOrigin", root).transform;
+		ceiling.offsetFactor = 0.05f;
+		ceiling.randomOffsetFactor = 1f;
+		ceiling.tiles = new System.Collections.Generic.List<BarCeilingTile>();
+		for (int i = 0; i < 4; i++)
+		{
+			var tile = Prefabs.Blank("Tile" + i, ceiling.gameObject);
+			tile.transform.position = new Vector3(i * 2f, 5f, 0f);
+			tile.AddComponent<BarCeilingTile>();
+		}
+		var sky = Scenes.Make("Sky", root).AddComponent<BarSky>();
+		sky.yaw = Scenes.Make("SkyYaw", sky.gameObject).transform;
+		sky.moon = Scenes.Make("Moon", sky.gameObject).transform;
+
+		var blocking = Scenes.Make("_Blocking", root).AddComponent<BarBlocking>();
+		blocking.conway = Character("Conway", root, Vector3.zero, "ConwaySitDown", "ConwaySitLoop", "ConwayStandUp");
+		blocking.conway.tag = "Player";
+		blocking.conway.gameObject.AddComponent<BarCharacter>();
+		blocking.shannon = Character("Shannon", root, Vector3.right, "ShannonSitDown", "ShannonSitLoop", "ShannonStandUp");
+		blocking.shannon.gameObject.AddComponent<BarCharacter>();
+		blocking.junebug = Character("Junebug", root, new Vector3(0f, 0f, 6f));
+		blocking.johnny = Character("Johnny", root, new Vector3(2f, 0f, 6f));
+		blocking.ezra = Character("Ezra", root, new Vector3(-2f, 0f, 2f));
+		blocking.ezraJukeboxPosition = Scenes.Make("Jukebox", root).transform;
+		Marker(root, blocking.conway.agent);
+
+		var music = Scenes.Make("_Music", root);
+		music.AddComponent<AudioSource>();
+		music.AddComponent<AudioSource>();
+		var controller = music.AddComponent<JunebugMusicController>();
+		// Dances are picked by the performance on stage, which this scene does not stage.
+		controller.danceAtRandom = false;
+		controller.lyricsTimingXml = new TextAsset(LyricsTiming);
+		controller.musicClips = new System.Collections.Generic.List<JunebugMusicClip> {
+			Music("intro", 4f, "end-intro"), Music("hold-1", 2f, hold: true), Music("hold-2", 2f, hold: true),
+			Music("hold-3", 2f, hold: true), Music("verse-1-1", 4f, "end-verse", true), Music("verse-1-2", 4f, "end-verse", true),
+			Music("verse-1-3", 4f, "end-verse", true), Music("chorus-1", 4f, "end-chorus-1", true) };
+		var lyrics = music.AddComponent<JunebugLyricsPresentation>();
+		lyrics.songDataXml = new TextAsset(SongData);
+		lyrics.textRendererPrefab = Prefabs.DialogText();
+		lyrics.textRendererButtonPrefab = Prefabs.DialogButton();
+		root.SetActive(true);
+		return controller;
+	}
+
+	static DistilleryBottlingStop Stop(string name, float location, string eventNamePrefix = "")
+	{
+		return new DistilleryBottlingStop { name = name, location = location, eventNamePrefix = eventNamePrefix };
+	}
+
+	/// <summary>A set of five bottles on their armature, with the skinned art that shows fill and label.</summary>
+	static GameObject BottlePrefab()
+	{
+		return EngineHost.Prefab(() => {
+			var go = Scenes.Make("BottleSet");
+			Scenes.Make("BottleSet", go).AddComponent<SkinnedMeshRenderer>().material = new Material("bottle");
+			var armature = Scenes.Make("Armature", go);
+			for (int i = 0; i < 5; i++) Scenes.Make("Bottle" + i, armature);
+			go.AddComponent<DistilleryBottle>();
+			go.SetActive(true);
+			return go;
+		});
+	}
+
+	static T Station<T>(string name, GameObject parent, int stop, string eventName) where T : DistilleryBottlingStation
+	{
+		var station = Scenes.Make(name, parent).AddComponent<T>();
+		station.stop = stop;
+		station.track = 0;
+		station.eventName = eventName;
+		return station;
+	}
+
+	/// <summary>The bottling line in view of the camera: its stops from the barrel stack round to the return,
+	/// and the rinser, filler, capper and labeler on track 0, each started by the bottles arriving at it.</summary>
+	public static DistilleryBottling BottlingLine(GameObject parent)
+	{
+		var line = Prefabs.Blank("BottlingLine", null);
+		var bottling = line.AddComponent<DistilleryBottling>();
+		bottling.autoStart = true;
+		bottling.bottlePrefab = BottlePrefab();
+		bottling.stops = new[] { Stop("BarrelStack", 0f), Stop("Rinser", 3f, "rinse-"), Stop("Filler", 6f, "fill-"),
+			Stop("Cooling", 9f), Stop("Capper", 12f, "cap-"), Stop("Labeler", 15f, "label-"), Stop("Return", 18f) };
+		var rinser = Station<DistilleryBottlingRinser>("Rinser", line, 1, "rinse-0");
+		rinser.arm = Scenes.Make("Arm", rinser.gameObject).transform;
+		rinser.clamp = Scenes.Make("Clamp", rinser.gameObject).transform;
+		rinser.water = Part("Water", rinser.gameObject);
+		rinser.nozzles = Scenes.Make("Nozzles", rinser.gameObject).transform;
+		var filler = Station<DistilleryBottlingFiller>("Filler", line, 2, "fill-0");
+		filler.nozzles = Scenes.Make("Nozzles", filler.gameObject).transform;
+		filler.streams = Scenes.Make("Streams", filler.gameObject).transform;
+		Station<DistilleryBottlingCapper>("Capper", line, 4, "cap-0").arm = Scenes.Make("Arm", line).transform;
+		Station<DistilleryBottlingLabeler>("Labeler", line, 5, "label-0").arm = Scenes.Make("Arm", line).transform;
+		line.transform.parent = parent.transform;
+		line.SetActive(true);
+		return bottling;
+	}
+
+	/// <summary>A wandering skeleton: its glitch with trail manager and shadow, and the actor that can be talked
+	/// to once its magnetism is low.</summary>
+	public static SkeletonGlitch Skeleton(string name, GameObject parent, Vector3 position)
+	{
+		var go = Scenes.Make(name);
+		go.transform.position = position;
+		var trails = go.AddComponent<MeshTrailManager>();
+		trails.motionPoints = new Transform[0];
+		trails.motionRange = new Vector2(0f, 1f);
+		Scenes.Make("Shadow", go).AddComponent<Projector>().material = new Material("shadow");
+		var glitch = go.AddComponent<SkeletonGlitch>();
+		Actor(go, name);
+		go.AddComponent<DistillerySkeletonModal>().glitch = glitch;
+		go.transform.parent = parent.transform;
+		go.SetActive(true);
+		return glitch;
+	}
+
+	static Transform Spot(string name, GameObject parent, Vector3 position)
+	{
+		var spot = Scenes.Make(name, parent).transform;
+		spot.position = position;
+		return spot;
+	}
+
+	static GameObject Top(string name, Vector3 position)
+	{
+		var go = Scenes.Make(name);
+		go.transform.position = position;
+		go.SetActive(true);
+		return go;
+	}
+
+	/// <summary>A distillery character: a walker who can sit (the pew) and ride the shuttle on its seat.</summary>
+	static CharacterManager Rider<T>(string name, GameObject seat, Vector3 position) where T : DistilleryShuttleRider
+	{
+		var go = Scenes.Make(name);
+		go.transform.position = position;
+		go.AddComponent<NavMeshAgent>();
+		go.AddComponent<BoxCollider>();
+		var clips = go.AddComponent<Animation>();
+		foreach (var clip in new[] { "Idle", "Walk", "Run", "SitDown", "SitLoop", "StandUp" })
+			clips.AddClip(new AnimationClip { name = name + clip, length = 1f }, name + clip);
+		go.AddComponent<CharacterPlatformMovement>();
+		go.AddComponent<CharacterPointOfInterest>();
+		go.AddComponent<CharacterFollower>();
+		var manager = go.AddComponent<CharacterManager>();
+		manager.focus = Spot("Focus", go, position + Vector3.up * 1.6f);
+		go.AddComponent<CharacterCompanion>();
+		go.AddComponent<CharacterSitMovement>();
+		var shadow = Scenes.Make("CharacterShadow", go);
+		shadow.AddComponent<Projector>().material = new Material("shadow");
+		shadow.AddComponent<CharacterShadow>();
+		go.AddComponent<T>().attachment = seat.transform;
+		go.SetActive(true);
+		return manager;
+	}
+
+	static CameraControl Control(string name, GameObject rig)
+	{
+		return Scenes.Make(name, Scenes.Make(name + "Offset", rig)).AddComponent<CameraControl>();
+	}
+
+	static T Do<T>(string action, GameObject actor, string lockEvent = "") where T : ActorAction
+	{
+		var a = actor.AddComponent<T>();
+		a.action = action;
+		a.lockEvent = lockEvent;
+		a.movePlayer = false;
+		return a;
+	}
+
+	/// <summary>A shuttle stop: its trigger, the actor that sends the shuttle there, its shadow.</summary>
+	public static DistilleryWaypoint ShuttleStop(string name, GameObject parent, Vector3 position)
+	{
+		var go = Scenes.Make(name);
+		go.transform.position = position;
+		var zone = go.AddComponent<BoxCollider>();
+		zone.isTrigger = true;
+		zone.size = new Vector3(6f, 4f, 6f);
+		Actor(go, name);
+		Do<DistilleryWaypointAction>("Drive", go);
+		var shadow = Scenes.Make("CharacterShadow", go);
+		shadow.AddComponent<Projector>().material = new Material("shadow");
+		shadow.AddComponent<CharacterShadow>();
+		var waypoint = go.AddComponent<DistilleryWaypoint>();
+		go.AddComponent<DistilleryShuttleWaypoint>();
+		go.transform.parent = parent.transform;
+		go.SetActive(true);
+		return waypoint;
+	}
+
+	/// <summary>The distillery: Shannon and Conway on the surface by the church, Doolittle at the altar below,
+	/// the pew lift between them, the shuttle with its stops, the camera rig, the staging of lights and
+	/// sounds, the truck, the bottling line, skeletons, and the ending at the altar. The characters, warps
+	/// and shuttle sit at the top of the hierarchy, where the blocking finds them by path.</summary>
+	public static DistilleryShuttleInteraction Distillery()
+	{
+		var root = Scenes.Make("Distillery");
+		foreach (var clip in new[] { "inside", "outside", "periphery", "drink-music", "ominous-church" })
+			AudioEventManager.main.clips.Add(new AudioClip(clip, 10f));
+		float surface = 50f;
+		var warpChurch = Top("WarpChurch", new Vector3(0f, surface, 0f));
+		Top("WarpAltar", new Vector3(0f, 0f, 5f));
+		Top("WarpShuttle", new Vector3(20f, 0f, 0f));
+		var altar = Top("BlockingAltar", new Vector3(0f, 0f, 8f));
+
+		var shuttleGo = Scenes.Make("DistilleryShuttle");
+		shuttleGo.transform.position = new Vector3(20f, 0f, 5f);
+		shuttleGo.AddComponent<NavMeshAgent>();
+		shuttleGo.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 3f);
+		Scenes.Make("Warp", shuttleGo).transform.localPosition = new Vector3(3f, 0f, 0f);
+		var shuttle = shuttleGo.AddComponent<DistilleryShuttle>();
+		shuttle.axleExtent = 0.8f; shuttle.wheelExtent = 1.2f; shuttle.wheelRadius = 0.3f; shuttle.maxSteeringAngle = 35f;
+		shuttle.minSpeed = 0.5f; shuttle.maxSpeed = 4f; shuttle.cautiousSpeed = 1f; shuttle.maxSpeedReverse = 2f;
+		shuttle.acceleration = 2f; shuttle.stoppingDistance = 0.1f; shuttle.reverseAngle = 45f; shuttle.reverseDistance = 3f;
+		shuttle.turnRadius = 3f; shuttle.steeringWheelFactor = 90f; shuttle.springFactor = 0.5f; shuttle.springDamping = 0.5f;
+		shuttle.springTimescale = 0.5f; shuttle.suspensionFactor = 1f; shuttle.jamWorkaroundTimeout = 30f;
+		var suspensionFrame = Scenes.Make("SuspensionFrame", shuttleGo);
+		shuttle.suspension = Scenes.Make("Suspension", suspensionFrame).transform;
+		shuttle.body = Scenes.Make("Body", shuttle.suspension.gameObject).transform;
+		shuttle.frontWheelLeft = Scenes.Make("FrontWheelLeft", shuttleGo).transform;
+		shuttle.frontWheelRight = Scenes.Make("FrontWheelRight", shuttleGo).transform;
+		shuttle.backWheelLeft = Scenes.Make("BackWheelLeft", shuttleGo).transform;
+		shuttle.backWheelRight = Scenes.Make("BackWheelRight", shuttleGo).transform;
+		shuttle.steeringWheel = Scenes.Make("SteeringWheel", shuttle.body.gameObject).transform;
+		shuttle.headlights = Scenes.Make("Headlights", shuttleGo).AddComponent<Light>();
+		shuttle.headlightsAmbient = Scenes.Make("HeadlightsAmbient", shuttleGo).AddComponent<Light>();
+		shuttle.headlightsGeom = Part("HeadlightsGeom", shuttleGo);
+		shuttle.headlightsGlow = Part("HeadlightsGlow", shuttleGo);
+		var driverSeat = Scenes.Make("DriverSeat", shuttle.body.gameObject);
+		driverSeat.transform.localPosition = new Vector3(-0.4f, 0.5f, 0.3f);
+		var frontSeat = Scenes.Make("FrontSeat", shuttle.body.gameObject);
+		frontSeat.transform.localPosition = new Vector3(0.4f, 0.5f, 0.3f);
+		var backSeat = Scenes.Make("BackSeat", shuttle.body.gameObject);
+		backSeat.transform.localPosition = new Vector3(0f, 0.5f, -0.8f);
+		shuttleGo.SetActive(true);
+
+		var shannon = Rider<DistilleryShuttlePassenger>("Shannon", frontSeat, warpChurch.transform.position);
+		var conway = Rider<DistilleryShuttlePassenger>("Conway", backSeat, warpChurch.transform.position - Vector3.forward * 2f);
+		var doolittle = Rider<DistilleryShuttleDriver>("Doolittle", driverSeat, altar.transform.position);
+		var driver = doolittle.GetComponent<DistilleryShuttleDriver>();
+		driver.lookLeft = Scenes.Make("LookLeft", shuttleGo).transform;
+		driver.lookRight = Scenes.Make("LookRight", shuttleGo).transform;
+		driver.lookTransform = Scenes.Make("LookAhead", root).transform;
+		Scenes.Make("SkeletonArmature", doolittle.gameObject);
+		Scenes.Make("root", doolittle.transform.Find("SkeletonArmature").gameObject);
+		Marker(root, shannon.agent);
+
+		// The camera rig and its controls.
+		var rigGo = Scenes.Make("CameraRig");
+		foreach (var control in new[] { "Shuttle", "Doolittle", "Truck", "Shannon", "Pew", "Ending" }) Control(control, rigGo);
+		Scenes.Make("MausoleumHint", rigGo);
+		rigGo.AddComponent<CameraRig>();
+		var cameraRig = rigGo.AddComponent<DistilleryCameraRig>();
+		cameraRig.minFov = 10f;
+		cameraRig.maxFov = 14f;
+		cameraRig.shannonActor = Scenes.Make("ShannonCameraActor", root).AddComponent<CameraActor>();
+		cameraRig.doolittleActor = Scenes.Make("DoolittleCameraActor", root).AddComponent<CameraActor>();
+		cameraRig.shuttleDriver = doolittle;
+		cameraRig.conway = conway;
+		cameraRig.shuttleOrigin = Scenes.Make("ShuttleOrigin", rigGo).transform;
+		cameraRig.shuttleFocus = Scenes.Make("ShuttleFocus", rigGo).transform;
+		cameraRig.shuttleLookAt = Scenes.Make("ShuttleLookAt", rigGo).transform;
+		cameraRig.shuttleHint = Scenes.Make("ShuttleHint", rigGo).transform;
+		cameraRig.shuttleOffset = rigGo.transform.Find("ShuttleOffset");
+		cameraRig.doolittleOffset = rigGo.transform.Find("DoolittleOffset");
+		cameraRig.pewOffset = rigGo.transform.Find("PewOffset");
+		cameraRig.shannonOffset = rigGo.transform.Find("ShannonOffset");
+		cameraRig.truckOffset = rigGo.transform.Find("TruckOffset");
+		cameraRig.shannonOffsetOrigin = Scenes.Make("ShannonOffsetOrigin", rigGo).transform;
+		cameraRig.pewHint = Scenes.Make("PewHint", rigGo).transform;
+		cameraRig.pewLookAt = Scenes.Make("PewLookAt", rigGo).transform;
+		cameraRig.pewLookAtTarget = Scenes.Make("PewLookAtTarget", rigGo).transform;
+		cameraRig.doolittleDialogHint = Scenes.Make("DoolittleDialogHint", rigGo).transform;
+		cameraRig.asideDialogHint = Scenes.Make("AsideDialogHint", rigGo).transform;
+		rigGo.transform.parent = root.transform;
+		rigGo.SetActive(true);
+
+		// The pew lift between the altar below and the church above.
+		var pewGo = Scenes.Make("PewLift", root);
+		var pew = pewGo.AddComponent<DistilleryPew>();
+		pew.pew = Scenes.Make("Pew", pewGo).transform;
+		pew.pewActor = Actor(pew.pew.gameObject, "Pew");
+		pew.conway = conway;
+		pew.shannon = shannon;
+		pew.conwayStand = Spot("ConwayStand", pew.pew.gameObject, new Vector3(-1f, 0f, 0f));
+		pew.shannonStand = Spot("ShannonStand", pew.pew.gameObject, new Vector3(1f, 0f, 0f));
+		pew.cursorPosition = Scenes.Make("PewCursor", pewGo).transform;
+		pew.surfaceElevation = surface;
+
+		var staging = Scenes.Make("_Staging", root).AddComponent<DistilleryStaging>();
+		staging.shannon = shannon; staging.conway = conway; staging.doolittle = doolittle;
+		staging.mainLight = Lamp("MainLight", root, 1f);
+		staging.churchLight = Lamp("ChurchLight", root, 1f);
+		staging.reflectionLight = Lamp("ReflectionLight", root, 1f);
+		staging.specularLight = Lamp("SpecularLight", root, 1f);
+		staging.outsideHaze = Part("OutsideHaze", root);
+		staging.outsideChurch = Part("OutsideChurch", root);
+		staging.outsideChurchPew = Part("OutsideChurchPew", root);
+		staging.outsideChurchLines = Part("OutsideChurchLines", root);
+		staging.insidePew = Part("InsidePew", root);
+		staging.insidePewShadow = Part("InsidePewShadow", root);
+		staging.ceilingKnockout = Part("CeilingKnockout", root);
+		staging.churchShadowFill = Part("ChurchShadowFill", root);
+		staging.conwaySkeletonLight = Scenes.Make("ConwaySkeletonLight", root).transform;
+		staging.reflections = new Transform[0];
+		staging.tintCameras = new Transform[0];
+		staging.tintObjects = new Transform[0];
+		staging.conwayMeshTrails = new MeshTrail[0];
+		staging.mainLightBloomOrigin = Scenes.Make("BloomOrigin", root).transform;
+		staging.mainLightBloomFactor = 1.5f;
+		staging.mainLightBloomMaxDistance = 50f;
+		staging.mainLightBloomMinSpeedFactor = 0.1f;
+		staging.mainLightBloomMaxSpeedFactor = 1f;
+
+		var blocking = Scenes.Make("_Blocking", root).AddComponent<DistilleryBlocking>();
+		blocking.conway = conway; blocking.shannon = shannon; blocking.doolittle = doolittle;
+		blocking.doolittleBlockingGuide = Scenes.Make("DoolittleGuide", root).transform;
+		blocking.conwayBlockingGuide = Scenes.Make("ConwayGuide", root).transform;
+		blocking.shannonBlockingGuide = Scenes.Make("ShannonGuide", root).transform;
+		blocking.skeletonPoi = Scenes.Make("SkeletonPoi", root).transform;
+		blocking.asideDialogHint = cameraRig.asideDialogHint;
+		blocking.altarStand = Spot("AltarStand", root, altar.transform.position + Vector3.right);
+		blocking.doolittleInsideStoragePosition = Spot("StorageInside", root, new Vector3(-20f, 0f, 0f));
+		blocking.doolittleOutsideStoragePosition = Spot("StorageOutside", root, new Vector3(-16f, 0f, 0f));
+
+		var interactionGo = Scenes.Make("ShuttleInteraction", shuttleGo);
+		interactionGo.AddComponent<SphereCollider>().isTrigger = true;
+		Actor(interactionGo, "Shuttle");
+		Do<DistilleryShuttleMount>("Mount", interactionGo, "mount-shuttle");
+		Do<DistilleryShuttleUnmount>("Dismount", interactionGo, "dismount-shuttle");
+		var interaction = interactionGo.AddComponent<DistilleryShuttleInteraction>();
+		interaction.actionDelay = 1f;
+		interaction.doolittle = doolittle; interaction.shannon = shannon; interaction.conway = conway;
+
+		var navigation = Scenes.Make("_Navigation", root).AddComponent<DistilleryNavigation>();
+		navigation.groundMarkerTrigger = Scenes.Make("GroundMarkerTrigger", root).AddComponent<MarkerTrigger>();
+		navigation.controlMarkerTriggers = new[] { Scenes.Make("ControlMarkerTrigger", root).AddComponent<MarkerTrigger>() };
+		navigation.mashingCatwalkTrigger = Scenes.Make("MashingCatwalkTrigger", root).AddComponent<MarkerTrigger>();
+		navigation.graveyardInteriorTrigger = Scenes.Make("GraveyardInteriorTrigger", root).AddComponent<MarkerTrigger>();
+		navigation.graveyardExteriorTrigger = Scenes.Make("GraveyardExteriorTrigger", root).AddComponent<MarkerTrigger>();
+
+		ShuttleStop("Parked", root, shuttleGo.transform.position);
+		ShuttleStop("Still", root, new Vector3(20f, 0f, 35f));
+
+		var truckGo = Scenes.Make("Truck", root);
+		truckGo.transform.position = new Vector3(-30f, 0f, 10f);
+		var truck = truckGo.AddComponent<DistilleryTruckTour>();
+		truck.conway = conway; truck.shannon = shannon; truck.doolittle = doolittle;
+		truck.shuttleInteractionActor = interactionGo.GetComponent<Actor>();
+		truck.body = Scenes.Make("Body", truckGo).transform;
+		foreach (var part in new[] { "hazards", "hazardsGlow1", "hazardsGlow2", "hazardsProjected", "hazardsBulbs", "cab", "door", "glow", "headlights", "wiperLeft", "wiperRight" })
+			typeof(DistilleryTruckTour).GetField(part).SetValue(truck, Part(part, truckGo));
+		foreach (var spot in new[] { "doorStand", "insideStand", "insidePoi", "insideFinishStand", "doolittleInsidePoi", "backOfTruckPosition", "radioPosition", "tiresPosition", "frontOfTruckPosition", "afterTourPosition" })
+			typeof(DistilleryTruckTour).GetField(spot).SetValue(truck, Scenes.Make(spot, truckGo).transform);
+		truck.lightSource = Lamp("TruckLight", truckGo, 1f);
+
+		var endingGo = Scenes.Make("_Ending", root);
+		var ending = endingGo.AddComponent<DistilleryEnding>();
+		ending.doolittle = doolittle; ending.conway = conway; ending.shannon = shannon;
+		foreach (var spot in new[] { "doolittleStand", "doolittleStandInitial", "conwayStand", "conwayStandInitial", "shannonStand", "shannonStandInitial", "poiAddingMachine" })
+			typeof(DistilleryEnding).GetField(spot).SetValue(ending, Spot(spot, endingGo, altar.transform.position - Vector3.forward * 2f));
+		foreach (var part in new[] { "altarCameraHint", "edgeCameraHint", "wall", "cave", "ending", "pew", "distillation", "miscStructures", "endingTrigger", "controlRoomTrigger", "endingObstacles" })
+			typeof(DistilleryEnding).GetField(part).SetValue(ending, Scenes.Make(part, endingGo));
+		ending.altarLight = Lamp("AltarLight", endingGo, 1f);
+		ending.altarLightAmbient = Lamp("AltarLightAmbient", endingGo, 0.5f);
+		ending.endingGlow = Part("EndingGlow", endingGo);
+		ending.drinkActor = Actor(Scenes.Make("Drink", endingGo), "Drink");
+		ending.endTourActor = Actor(Scenes.Make("EndTour", endingGo), "Doolittle");
+
+		BottlingLine(root);
+		Skeleton("Skeleton", root, new Vector3(-5f, 0f, 20f));
+		root.SetActive(true);
+		return interaction;
+	}
+}
+
+/// <summary>Stands in for the BreakdownSpin clip's curve, which is art: the clip turns its object once
+/// about the vertical over its length, so normalizedTime t gives the yaw -360·t.</summary>
+public class BreakdownSpinClip : MonoBehaviour
+{
+	public void LateUpdate()
+	{
+		transform.localEulerAngles = new Vector3(0f, Mathf.Repeat(-360f * animation["BreakdownSpin"].normalizedTime, 360f), 0f);
 	}
 }

@@ -132,11 +132,12 @@ public class DistilleryShuttleInteraction : MonoBehaviour {
 				// set drivable.
 				if (!DistilleryShuttle.main.drivable) {
 					DistilleryShuttle.main.HardReset();
-					// Counters are zeroed before the event so each rider that responds counts
-					// itself back in.
-					DistilleryShuttle.main.totalPassengers = 0;
+					// The loaded count is zeroed and the total set to the riders before the event, so
+					// each rider that responds counts itself back in and the last one reports all
+					// passengers mounted.
+					DistilleryShuttle.main.totalPassengers = FindObjectsOfType(typeof(DistilleryShuttleRider)).Length;
 					DistilleryShuttle.main.loadedPassengers = 0;
-					EventManager.TriggerEvent("shuttle-mountWorkaround");
+					EventManager.TriggerEvent("shuttle-workaround");
 
 					idleTimeout = 0f;
 					mountAction.condition = disabledCondition;

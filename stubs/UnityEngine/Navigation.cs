@@ -86,7 +86,6 @@ namespace UnityEngine
 		private bool hasTarget;
 		private bool stopped;
 		private bool updatePositionValue = true;
-		private Vector3 simPosition; // the agent's own position while updatePosition is off
 		private Vector3 currentVelocity;
 
 		public float speed = 3.5f;
@@ -102,14 +101,15 @@ namespace UnityEngine
 			get { return updatePositionValue; }
 			set
 			{
-				if (updatePositionValue && !value) simPosition = transform.position;
 				updatePositionValue = value;
 			}
 		}
 
 		private Vector3 agentPosition
 		{
-			get { return updatePositionValue ? transform.position : simPosition; }
+			// As in Unity 4: with updatePosition off the agent only plans, from wherever the script that
+			// moves the transform has put it.
+			get { return transform.position; }
 		}
 
 		public Vector3 destination
@@ -178,7 +178,6 @@ namespace UnityEngine
 
 		public bool Warp(Vector3 newPosition)
 		{
-			simPosition = newPosition;
 			if (updatePositionValue) transform.position = newPosition;
 			hasTarget = false;
 			currentVelocity = Vector3.zero;
@@ -204,7 +203,6 @@ namespace UnityEngine
 			currentVelocity = dir * speed;
 			pos = pos + dir * step;
 			if (updatePositionValue) transform.position = pos;
-			else simPosition = pos;
 
 			if (updateRotation)
 			{

@@ -1,0 +1,282 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J33-J37: the Act III scenes run through their own staging scripts.</summary>
+public class ActThreeTests : GameTest
+{
+	// The save file goes under the documents folder, which the game only finds when it exists.
+	public ActThreeTests()
+	{
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(home, "Documents"));
+	}
+
+	static List<string> Heard(params string[] names)
+	{
+		var heard = new List<string>();
+		foreach (var name in names)
+		{
+			string n = name;
+			EventManager.AddEventListener(n, () => heard.Add(n));
+		}
+		return heard;
+	}
+
+	/// <summary>Runs the travel through the title card and returns the level it ends in.</summary>
+	static string Travelled()
+	{
+		for (int i = 0; i < 60 && (EngineHost.loadedLevel == "TitleScene" || i < 10); i++) Wait(1f);
+		return EngineHost.loadedLevel;
+	}
+
+	[Fact]
+	public void KitchenGoesFromWaitingThroughMemoryToOverviewWithItsDialogs()
+	{
+		Level(GameStateManager.Act.ActThree);
+		var staging = ScenesActThree.LysettesKitchen();
+		var heard = Heard("start-lysette-dialog", "start-overview-dialog");
+		Wait(5.9f);
+		Assert.Equal(LysettesKitchenStagingState.Waiting, staging.state);
+		Wait(0.2f);
+		Assert.Equal(LysettesKitchenStagingState.Memory, staging.state);
+		Wait(16.5f);
+		Assert.Empty(heard);
+		Wait(0.3f);
+		Assert.Equal(new[] { "start-lysette-dialog" }, heard);
+		// The memory holds still until the conversation hands over to Truman.
+		Wait(30f);
+		Assert.Equal(LysettesKitchenStagingState.Memory, staging.state);
+		Assert.True(Vector3.Angle(LysettesKitchenLysette.main.transform.forward, Vector3.right) < 1f);
+		EventManager.TriggerEvent("switch-to-truman");
+		Wait(17f);
+		Assert.Equal(LysettesKitchenStagingState.Overview, staging.state);
+		Assert.True(staging.overviewCamera.enabled);
+		Assert.False(staging.mainCamera.enabled);
+		Wait(20.1f);
+		Assert.Equal(new[] { "start-lysette-dialog", "start-overview-dialog" }, heard);
+	}
+
+	[Fact]
+	public void HotmkPlacesTheLeaderAtTheEntryOpensTheGateAndTravelsToXanadu()
+	{
+		Level(GameStateManager.Act.ActThree);
+		GameStateManager.main.SetGameVar("distillery-completed-graveyard", "true");
+		GameStateManager.main.SetGameVar("hotmk-entry-point", "donald");
+		var positioner = ScenesActThree.Hotmk();
+		EngineHost.RunFrames(3);
+		var shannon = positioner.shannonLeaderParty[0];
+		Assert.Same(shannon, HotmkCamera.main.player);
+		Assert.Equal("Player", shannon.tag);
+		Assert.Equal("Untagged", positioner.shannonLeaderParty[1].tag);
+		Assert.Equal(positioner.donald[0].position, shannon.transform.position);
+		Assert.Equal(positioner.donald[1].position, positioner.shannonLeaderParty[1].transform.position);
+
+		// The gate stays shut for a character standing in it until it is unlocked.
+		var gates = GameObject.Find("Gates").GetComponent<HotmkGates>();
+		shannon.SnapTo(gates.transform, false);
+		Wait(15f);
+		Assert.True(gates.doorLeft.localEulerAngles.z > 85f);
+		EventManager.TriggerEvent("unlock-gate");
+		Wait(12f);
+		Assert.True(Mathf.DeltaAngle(0f, gates.doorLeft.localEulerAngles.z) < 5f);
+
+		EventManager.TriggerEvent("use-pdp");
+		Assert.Equal("xanadu", GameStateManager.main.GetGameVar("hotmk-entry-point").ToString());
+		Assert.Equal("Xanadu", Travelled());
+	}
+
+	[Fact]
+	public void BikeCameraTurnsToAQuarterAndShowsTheDetailsOfThatSide()
+	{
+		Level(GameStateManager.Act.ActThree);
+		var breakdown = ScenesActThree.Breakdown();
+		EngineHost.RunFrames(2);
+		var origin = BreakdownBikeCameraOrigin.main;
+		var front = GameObject.Find("FrontDetail").GetComponent<Actor>();
+		var side = GameObject.Find("SideDetail").GetComponent<Actor>();
+		Assert.True(front.suppress);
+		Assert.True(side.suppress);
+
+		origin.JunebugSide();
+		Wait(15f);
+		Assert.Equal(90f, origin.transform.eulerAngles.y, 1);
+		Assert.True(front.suppress);
+		Assert.False(side.suppress);
+		Assert.Equal("Sidecar", side.follow.name);
+		origin.QuarterTurn();
+		Wait(15f);
+		Assert.Equal(180f, origin.transform.eulerAngles.y, 1);
+		Assert.False(front.suppress);
+		Assert.True(side.suppress);
+
+		var heard = Heard("camera-is-bike");
+		breakdown.StartCoroutine(breakdown.FadeToBikeCamera());
+		EngineHost.RunFrames(1);
+		Assert.Same(breakdown.bikeCamera, Camera.main);
+		Assert.Equal(1f, breakdown.bikeCamera.GetComponent<CameraFader>().alpha);
+		Wait(1.1f);
+		Assert.Equal(0f, breakdown.bikeCamera.GetComponent<CameraFader>().alpha);
+		Assert.Equal(new[] { "camera-is-bike" }, heard);
+	}
+
+	[Fact]
+	public void TheSongSetsTheChosenVerseAndTheCeilingRisesAndFalls()
+	{
+		Level(GameStateManager.Act.ActThree);
+		ScenesActThree.Bar();
+		EngineHost.RunFrames(2);
+		EventManager.TriggerEvent("end-stage-banter");
+		Wait(7f);
+		// The intro has ended: the first verse's choices are offered.
+		var buttons = new List<TextRendererButton>(Object.FindObjectsOfType(typeof(TextRendererButton)) as TextRendererButton[]);
+		Assert.Equal(3, buttons.Count);
+		buttons[1].clickAction();
+		Assert.Equal(2, GameStateManager.main.GetGameVar("lower-depths-song-verse-1").ToInteger());
+		Wait(40f);
+		Assert.Equal(1f, BarCeiling.main.time);
+
+		EventManager.TriggerEvent("end-song");
+		Wait(34f);
+		Assert.False(GameStateManager.main.CheckCondition("lower-depths-heard-song"));
+		Wait(1.1f);
+		Assert.True(GameStateManager.main.CheckCondition("lower-depths-heard-song"));
+		Wait(5f);
+		Assert.Equal(0f, BarCeiling.main.time);
+	}
+
+	[Fact]
+	public void DistilleryBottlesStepThroughTheStationsAndDegaussingFreesASkeleton()
+	{
+		Level(GameStateManager.Act.ActThree);
+		var root = Scenes.Make("Distillery");
+		var bottling = ScenesActThree.BottlingLine(root);
+		var near = ScenesActThree.Skeleton("Skeleton", root, new Vector3(3f, 0f, 0f));
+		var far = ScenesActThree.Skeleton("FarSkeleton", root, new Vector3(40f, 0f, 0f));
+		Scenes.Make("Degausser", root).AddComponent<SkeletonDegausser>();
+		var heard = Heard("rinse-0", "fill-0", "cap-0", "label-0");
+		root.SetActive(true);
+		EngineHost.RunFrames(2);
+
+		// Degaussing near a skeleton lowers its magnetism, and after a moment it can be talked to.
+		Assert.True(near.GetComponent<Actor>().suppress);
+		EventManager.TriggerEvent("degauss");
+		Assert.Equal(0f, near.magnetism);
+		Assert.Equal(1f, far.magnetism);
+		Wait(4f);
+		Assert.False(near.GetComponent<Actor>().suppress);
+		Assert.True(far.GetComponent<Actor>().suppress);
+
+		// The line started when it came into view; the first bottle goes once round it.
+		Assert.False(bottling.paused);
+		var bottle = bottling.bottles[0];
+		Assert.Equal(0f, bottle.fill);
+		var stops = new List<string>();
+		for (int i = 0; i < 120 && stops.Count < 6; i++)
+		{
+			Wait(1f);
+			if (bottle.idling && (stops.Count == 0 || stops[stops.Count - 1] != bottle.stop.name)) stops.Add(bottle.stop.name);
+		}
+		Assert.Equal(new[] { "Rinser", "Filler", "Cooling", "Capper", "Labeler", "Return" }, stops);
+		Assert.Subset(new HashSet<string>(heard), new HashSet<string> { "rinse-0", "fill-0", "cap-0", "label-0" });
+		Assert.Equal(1f, bottle.fill);
+		Assert.Equal(2f, bottle.visibility);
+	}
+
+	[Fact]
+	public void DistilleryShuttleIsMountedDrivenToAStopAndDismountedThere()
+	{
+		Level(GameStateManager.Act.ActThree);
+		GameStateManager.main.SetGameVar("distillery-saw-carts", "true");
+		ScenesActThree.Distillery();
+		var heard = Heard("shuttle-passengers-mounted", "dismount-shuttle", "shuttle-passengers-dismounted");
+		Wait(1f);
+		var shuttle = DistilleryShuttle.main;
+		EventManager.TriggerEvent("mount-shuttle");
+		Wait(15f);
+		Assert.Equal(new[] { "shuttle-passengers-mounted" }, heard);
+		Assert.True(shuttle.drivable);
+		Assert.Equal(3, shuttle.loadedPassengers);
+
+		var still = GameObject.Find("Still");
+		still.GetComponent<DistilleryWaypointAction>().OnActionReady();
+		Wait(25f);
+		Assert.True(Vector3.Distance(shuttle.transform.position, still.transform.position) < DistilleryWaypoint.proximity);
+		Assert.Equal(new[] { "shuttle-passengers-mounted", "dismount-shuttle", "shuttle-passengers-dismounted" }, heard);
+		Assert.False(shuttle.drivable);
+
+		// Saving keeps the stop; the scene loaded again puts the shuttle and its riders back there.
+		EventManager.TriggerEvent("pre-save");
+		Assert.Equal("Still", GameStateManager.main.GetGameVar("distillery-shuttle-waypoint").ToString());
+		GameStateManager.main.Save();
+		EngineHost.LoadScene("Distillery");
+		Wait(1f);
+		still = GameObject.Find("Still");
+		Assert.Equal(still.transform.position, DistilleryShuttle.main.transform.position);
+		Assert.True(Vector3.Distance(GameObject.Find("Doolittle").transform.position, still.transform.position) < 5f);
+	}
+
+	[Fact]
+	public void AStalledBoardingIsForcedAfterFifteenSecondsAndTheShuttleStillDrivesAndEmpties()
+	{
+		Level(GameStateManager.Act.ActThree);
+		GameStateManager.main.SetGameVar("distillery-saw-carts", "true");
+		ScenesActThree.Distillery();
+		var heard = Heard("shuttle-passengers-mounted", "shuttle-passengers-dismounted");
+		Wait(1f);
+		var conway = GameObject.Find("Conway").GetComponent<CharacterManager>();
+		EventManager.TriggerEvent("mount-shuttle");
+		// Conway never gets to his seat.
+		conway.enabled = false;
+		Wait(14f);
+		Assert.False(DistilleryShuttle.main.drivable);
+		Wait(1.5f);
+		Assert.Equal(new[] { "shuttle-passengers-mounted" }, heard);
+		Assert.True(DistilleryShuttle.main.drivable);
+		Assert.Equal(DistilleryShuttleState.Riding, conway.GetComponent<DistilleryShuttleRider>().state);
+
+		EventManager.TriggerEvent("dismount-shuttle");
+		Wait(5f);
+		Assert.Equal(new[] { "shuttle-passengers-mounted", "shuttle-passengers-dismounted" }, heard);
+	}
+
+	[Fact]
+	public void ThePewSwitchesThePlayerAtEachEndAndTheEndingTravelsToTheBureau()
+	{
+		EngineHost.LoadScene("Distillery");
+		var heard = Heard("pew-passengers-seated", "pew-reached-bottom", "pew-reached-top", "pew-passengers-standing");
+		Wait(1f);
+		var pew = DistilleryPew.main;
+		var shannon = GameObject.Find("Shannon");
+		var doolittle = GameObject.Find("Doolittle");
+		Assert.True(pew.atTop);
+		Assert.Equal("Player", shannon.tag);
+
+		EventManager.TriggerEvent("pew-collect-passengers");
+		Wait(12f);
+		Assert.Equal(new[] { "pew-passengers-seated" }, heard);
+		EventManager.TriggerEvent("pew-move-to-bottom");
+		Wait(32f);
+		Assert.Equal("pew-reached-bottom", heard[heard.Count - 1]);
+		Assert.True(shannon.transform.position.y < 1f);
+		Assert.Equal("Player", doolittle.tag);
+		Assert.Equal("Untagged", shannon.tag);
+		Assert.Same(doolittle.GetComponent<NavMeshAgent>(), Marker.main.follower);
+
+		pew.ReleasePassengers();
+		Wait(5f);
+		Assert.Equal("pew-passengers-standing", heard[heard.Count - 1]);
+		pew.CollectPassengers();
+		Wait(12f);
+		pew.Dispatch();
+		Wait(32f);
+		Assert.Equal("pew-reached-top", heard[heard.Count - 1]);
+		Assert.Equal("Player", shannon.tag);
+		Assert.Equal("Untagged", doolittle.tag);
+
+		EventManager.TriggerEvent("end-scene");
+		Assert.True(GameStateManager.main.CheckCondition("distillery-scene-completed"));
+		Wait(7.5f);
+		Assert.Equal("Distillery", EngineHost.loadedLevel);
+		Assert.Equal("BureauActThree", Travelled());
+	}
+}
