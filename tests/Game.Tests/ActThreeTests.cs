@@ -5,12 +5,6 @@ using Xunit;
 /// <summary>J33-J37: the Act III scenes run through their own staging scripts.</summary>
 public class ActThreeTests : GameTest
 {
-	// The save file goes under the documents folder, which the game only finds when it exists.
-	public ActThreeTests()
-	{
-		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(home, "Documents"));
-	}
-
 	static List<string> Heard(params string[] names)
 	{
 		var heard = new List<string>();

@@ -6,13 +6,6 @@ using Xunit;
 /// builds it (host/ScenesActTwo.cs), driven by the events its conversations and clips would fire.</summary>
 public class ActTwoTests : GameTest
 {
-	public ActTwoTests()
-	{
-		// The My Documents path is empty unless HOME/Documents exists, and the save would then go to
-		// the working folder and outlive the test.
-		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(home, "Documents"));
-	}
-
 	List<string> Heard(params string[] names)
 	{
 		var heard = new List<string>();
