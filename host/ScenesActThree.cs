@@ -52,10 +52,35 @@ public static class ScenesActThree
 		staging.windowLightEndColor = new Color(0.2f, 0.2f, 0.4f, 1f);
 		var conway = Scenes.Make("Conway", root);
 		conway.transform.position = new Vector3(2f, 0f, 0f);
+		foreach (var clip in new[] { "wind-compressed", "daytime-ambience" })
+			AudioEventManager.main.clips.Add(new AudioClip(clip, 10f));
 		var lysette = Scenes.Make("Lysette", root).AddComponent<LysettesKitchenLysette>();
 		lysette.conway = conway.transform;
+		Talk(lysette.gameObject, "start-lysette-dialog", KitchenMemoryConversation);
+		Talk(Scenes.Make("Truman", root), "start-overview-dialog", KitchenOverviewConversation);
 		root.SetActive(true);
 		return staging;
+	}
+
+	public const string KitchenMemoryConversation = "<conversation endingEvent=\"switch-to-truman\"><scene name=\"intro\">" +
+		"<line speaker=\"Lysette\" pause=\"false\">Coffee's on.</line><option goto=\"end\">Thank you.</option></scene></conversation>";
+	public const string KitchenOverviewConversation = "<conversation><scene name=\"intro\">" +
+		"<line speaker=\"Truman\" pause=\"false\">The rain's letting up.</line><option goto=\"end\">So it is.</option></scene></conversation>";
+
+	/// <summary>A speaker whose conversation an event of the staging starts, in screen space.</summary>
+	static DialogAction Talk(GameObject go, string startEvent, string conversation)
+	{
+		Actor(go, go.name).suppress = true;
+		var talk = go.AddComponent<DialogAction>();
+		talk.action = "Talk";
+		talk.movePlayer = false;
+		talk.positionDialogInScreenSpace = true;
+		talk.conversation = new TextAsset(conversation) { name = go.name };
+		var trigger = go.AddComponent<TriggerActorAction>();
+		trigger.eventName = startEvent;
+		trigger.actionName = "Talk";
+		trigger.condition = "";
+		return talk;
 	}
 
 	/// <summary>The click-to-move marker: stake and ring children, its clips and a collider.</summary>
@@ -152,11 +177,35 @@ public static class ScenesActThree
 		gates.fromOpeningTrigger = Scenes.Make("FromOpening", root).AddComponent<MarkerTrigger>();
 		gates.gateHint = Scenes.Make("GateHint", root).AddComponent<BoxCollider>();
 
+		var band = gate.AddComponent<AudioSource>();
+		band.clip = new AudioClip("band", 200f);
+		band.volume = 0f;
+		gate.AddComponent<HotmkGateMusicTrigger>();
+
+		foreach (var clip in new[] { "hotmk-climb", "hotmk-donald", "hotmk-summit" })
+			AudioEventManager.main.clips.Add(new AudioClip(clip, 60f));
+		MusicCue("MusicCueClimb", root, new Vector3(0f, 0f, -10f), "hotmk-climb", false);
+		MusicCue("MusicCueDonald", root, new Vector3(10f, -30f, 0f), "hotmk-donald", false);
+		MusicCue("MusicCueSummit", root, new Vector3(-10f, -50f, 0f), "hotmk-summit", true);
 		Scenes.Make("_Music", root).AddComponent<HotmkMusic>();
 		Scenes.Make("_UsePdp", root).AddComponent<HotmkUsePdp>();
 		Scenes.Make("_WarpToDistillery", root).AddComponent<HotmkWarpToDistillery>();
 		root.SetActive(true);
 		return positioner;
+	}
+
+	/// <summary>A zone on the path whose music cue the player starts by walking in.</summary>
+	public static HotmkMusicCue MusicCue(string name, GameObject parent, Vector3 position, string clip, bool end)
+	{
+		var zone = Scenes.Make(name, parent);
+		zone.transform.position = position;
+		var box = zone.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(4f, 4f, 4f);
+		var cue = zone.AddComponent<HotmkMusicCue>();
+		cue.clipName = clip;
+		cue.end = end;
+		return cue;
 	}
 
 	/// <summary>An actor with its label, as the inspector holds it.</summary>
@@ -172,8 +221,30 @@ public static class ScenesActThree
 		return new BreakdownBikeDetailActorAngleRange { followTransform = follow, minAngle = min, maxAngle = max };
 	}
 
+	/// <summary>The bike as the bike camera sees it, facing +z: solid and see-through spokes and the blur disc that
+	/// the spoke-blur handle of its clip swaps between, and the glare of its headlight.</summary>
+	public static Motorcycle Motorcycle(GameObject parent, Transform camera)
+	{
+		var go = Scenes.Make("Motorcycle");
+		var bike = go.AddComponent<Motorcycle>();
+		bike.spokesSolid = new[] { Part("SpokesFront", go), Part("SpokesBack", go) };
+		bike.spokesTransparent = new[] { Part("SpokesFrontTransparent", go), Part("SpokesBackTransparent", go) };
+		foreach (var spoke in bike.spokesTransparent) spoke.renderer.enabled = false;
+		bike.blur = Part("SpokeBlur", go);
+		bike.blur.renderer.enabled = false;
+		bike.spokeBlurHandle = Scenes.Make("SpokeBlurHandle", go).transform;
+		bike.glare = Part("Glare", go);
+		bike.headlight = Scenes.Make("Headlight", go).transform;
+		bike.headlight.localPosition = new Vector3(0f, 1f, 1.2f);
+		bike.currentCamera = camera;
+		go.transform.parent = parent.transform;
+		go.SetActive(true);
+		return bike;
+	}
+
 	/// <summary>The breakdown: the tree camera (the main one) and the bike camera on the spinning origin, the
-	/// bike with Junebug in its seat and the hound, and the bike's details, each shown from its side.</summary>
+	/// bike with Junebug in its seat and the hound, the motorcycle as the bike camera sees it, and the bike's details,
+	/// each shown from its side.</summary>
 	public static Breakdown Breakdown()
 	{
 		var root = Scenes.Make("Breakdown");
@@ -209,6 +280,8 @@ public static class ScenesActThree
 		junebug.AddComponent<BreakdownJunebug>().seat = seat;
 		junebug.transform.parent = root.transform;
 		junebug.SetActive(true);
+
+		Motorcycle(root, bikeCamera.transform);
 
 		var details = Scenes.Make("Details", root);
 		foreach (var side in new[] { "Headlight", "Sidecar", "Exhaust" }) Scenes.Make(side, details);
@@ -293,7 +366,12 @@ public static class ScenesActThree
 			Music("verse-1-3", 4f, "end-verse", true), Music("chorus-1", 4f, "end-chorus-1", true) };
 		var lyrics = music.AddComponent<JunebugLyricsPresentation>();
 		lyrics.songDataXml = new TextAsset(SongData);
-		lyrics.textRendererPrefab = Prefabs.DialogText();
+		lyrics.textRendererPrefab = EngineHost.Prefab(() => {
+			var go = Scenes.Make("LyricsText");
+			Prefabs.Text<TextRenderer>(go, "`", "*", "|");
+			go.SetActive(true);
+			return go;
+		});
 		lyrics.textRendererButtonPrefab = Prefabs.DialogButton();
 		root.SetActive(true);
 		return controller;
@@ -443,6 +521,12 @@ public static class ScenesActThree
 		go.SetActive(true);
 		return waypoint;
 	}
+
+	static readonly System.Collections.Generic.Dictionary<string, Vector3> TruckSpots = new System.Collections.Generic.Dictionary<string, Vector3> {
+		{ "doorStand", new Vector3(-2f, 0f, 1f) }, { "insideStand", new Vector3(-0.6f, 0.5f, 1f) }, { "insidePoi", new Vector3(0f, 1.5f, 4f) },
+		{ "insideFinishStand", new Vector3(-3f, 0f, 0f) }, { "doolittleInsidePoi", new Vector3(-0.6f, 1.5f, 1f) },
+		{ "backOfTruckPosition", new Vector3(0f, 0f, -4f) }, { "radioPosition", new Vector3(-2f, 0f, 2f) },
+		{ "tiresPosition", new Vector3(2f, 0f, 2f) }, { "frontOfTruckPosition", new Vector3(0f, 0f, 5f) }, { "afterTourPosition", new Vector3(4f, 0f, 0f) } };
 
 	/// <summary>The distillery: Shannon and Conway on the surface by the church, Doolittle at the altar below,
 	/// the pew lift between them, the shuttle with its stops, the camera rig, the staging of lights and
@@ -607,7 +691,8 @@ public static class ScenesActThree
 		foreach (var part in new[] { "hazards", "hazardsGlow1", "hazardsGlow2", "hazardsProjected", "hazardsBulbs", "cab", "door", "glow", "headlights", "wiperLeft", "wiperRight" })
 			typeof(DistilleryTruckTour).GetField(part).SetValue(truck, Part(part, truckGo));
 		foreach (var spot in new[] { "doorStand", "insideStand", "insidePoi", "insideFinishStand", "doolittleInsidePoi", "backOfTruckPosition", "radioPosition", "tiresPosition", "frontOfTruckPosition", "afterTourPosition" })
-			typeof(DistilleryTruckTour).GetField(spot).SetValue(truck, Scenes.Make(spot, truckGo).transform);
+			typeof(DistilleryTruckTour).GetField(spot).SetValue(truck, Spot(spot, truckGo, truckGo.transform.position + TruckSpots[spot]));
+		truckGo.AddComponent<AudioSource>().clip = new AudioClip("wiper", 1f);
 		truck.lightSource = Lamp("TruckLight", truckGo, 1f);
 
 		var endingGo = Scenes.Make("_Ending", root);

@@ -294,7 +294,7 @@ public class JunebugMusicController : MonoBehaviour {
 	private void PlayNextEvent () {
 		// Seconds left in the current clip, used to swap the lyrics and ending event when the next
 		// clip actually starts.
-		float delayToNextClip = lastPlayedMusicEvent.music.length - sources[flip].time + verseSwitchEventsExtraDelay;
+		float delayToNextClip = lastPlayedMusicEvent.music.GetLength() - sources[flip].time + verseSwitchEventsExtraDelay;
 
 		JunebugMusicEvent nextEvent;
 		if (eventQueue.Count > 0) {

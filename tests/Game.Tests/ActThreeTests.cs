@@ -273,4 +273,172 @@ public class ActThreeTests : GameTest
 		Assert.Equal("Distillery", EngineHost.loadedLevel);
 		Assert.Equal("BureauActThree", Travelled());
 	}
+
+	[Fact]
+	public void TheTruckTourWalksDoolittleIntoTheCabRunsTheTruckAndEndsWithTheSequenceDone()
+	{
+		Level(GameStateManager.Act.ActThree);
+		ScenesActThree.Distillery();
+		var heard = Heard("truck-tour-wiper-stroke", "enable-degauss");
+		Wait(1f);
+		var truck = DistilleryTruckTour.main;
+		var doolittle = GameObject.Find("Doolittle");
+		EventManager.TriggerEvent("start-truck-tour");
+		Assert.True(truck.tourActive);
+		Assert.True(truck.shuttleInteractionActor.suppress);
+		EventManager.TriggerEvent("truck-tour-enter");
+		Wait(30f);
+		Assert.True(truck.doolittleInside);
+		Assert.Equal(1.1f, truck.door.localPosition.y, 2);
+		Assert.True(Vector3.Distance(doolittle.transform.position, truck.insideStand.position) < 0.5f);
+
+		foreach (var e in new[] { "truck-tour-lights-on", "truck-tour-start-engine", "truck-tour-wipers-on" }) EventManager.TriggerEvent(e);
+		Wait(3f);
+		Assert.Equal(2f, truck.lightSource.intensity);
+		Assert.Contains("truck-tour-wiper-stroke", heard);
+		Assert.True(truck.audio.isPlaying);
+
+		EventManager.TriggerEvent("tear-down-truck-tour");
+		Wait(10f);
+		Assert.False(truck.insideTruck);
+		Assert.Equal(0f, truck.door.localPosition.y, 2);
+		Assert.Equal(0f, truck.lightSource.intensity);
+		EventManager.TriggerEvent("end-truck-tour");
+		Assert.True(GameStateManager.main.CheckCondition("distillery-completed-truck-sequence"));
+		Assert.Equal("enable-degauss", heard[heard.Count - 1]);
+		Assert.False(truck.shuttleInteractionActor.suppress);
+	}
+
+	[Fact]
+	public void HotmkMusicCuesFadeInDuckTheEarlierOnesAndTheEndCueEndsThemAll()
+	{
+		Level(GameStateManager.Act.ActThree);
+		var positioner = ScenesActThree.Hotmk();
+		EngineHost.RunFrames(3);
+		var conway = positioner.conwayLeaderParty[0];
+		conway.SnapTo(GameObject.Find("MusicCueClimb").transform, false);
+		Wait(10f);
+		var climb = AudioEventManager.main.GetClip("hotmk-climb");
+		Assert.Equal(1f, climb.volume);
+		conway.SnapTo(GameObject.Find("MusicCueDonald").transform, false);
+		Wait(10f);
+		Assert.Equal(0.25f, climb.volume);
+		Assert.Equal(1f, AudioEventManager.main.GetClip("hotmk-donald").volume);
+
+		conway.SnapTo(GameObject.Find("MusicCueSummit").transform, false);
+		Wait(10f);
+		Assert.True(GameStateManager.main.CheckCondition("hotmk-played-music-cue"));
+		var summit = AudioEventManager.main.GetClip("hotmk-summit");
+		Assert.Equal(1f, summit.volume);
+		Assert.Equal(0f, climb.volume);
+		// Walking back through a cue after the end starts nothing.
+		conway.SnapTo(GameObject.Find("MusicCueClimb").transform, false);
+		Wait(10f);
+		Assert.Equal(0f, climb.volume);
+		Wait(70f);
+		Assert.Equal(0f, summit.volume);
+	}
+
+	[Fact]
+	public void TheBandPlaysAtTheUnlockedGateAndTheWarpTravelsToTheDistillery()
+	{
+		Level(GameStateManager.Act.ActThree);
+		var positioner = ScenesActThree.Hotmk();
+		var heard = Heard("band-start");
+		EngineHost.RunFrames(3);
+		var gate = GameObject.Find("Gates");
+		positioner.conwayLeaderParty[0].SnapTo(gate.transform, false);
+		Wait(2f);
+		Assert.Empty(heard);
+		EventManager.TriggerEvent("unlock-gate");
+		Wait(10f);
+		Assert.Equal(new[] { "band-start" }, heard);
+		var band = gate.GetComponent<AudioSource>();
+		Assert.True(band.isPlaying);
+		Assert.True(band.volume > 0.9f);
+		Assert.True(GameStateManager.main.CheckCondition("hotmk-band-appeared"));
+
+		EventManager.TriggerEvent("warp-to-distillery");
+		EngineHost.RunFrames(2);
+		Assert.Equal("donald", GameStateManager.main.GetGameVar("hotmk-entry-point").ToString());
+		Assert.True(Actor.suppressAll);
+		Assert.Equal("Distillery", Travelled());
+	}
+
+	[Fact]
+	public void TheSungVerseHighlightsItsWordsLetterByLetter()
+	{
+		Level(GameStateManager.Act.ActThree);
+		ScenesActThree.Bar();
+		EngineHost.RunFrames(2);
+		EventManager.TriggerEvent("end-stage-banter");
+		Wait(7f);
+		var buttons = Object.FindObjectsOfType(typeof(TextRendererButton)) as TextRendererButton[];
+		buttons[1].clickAction();
+		var lyrics = GameObject.Find("LyricsText(Clone)").GetComponent<TextRenderer>();
+		string sung = "", singing = "";
+		for (int i = 0; i < 1000 && !singing.Contains("ou"); i++)
+		{
+			EngineHost.RunFrames(1);
+			sung = lyrics.layers.Find(l => l.token == "`").guiText.text;
+			singing = lyrics.layers.Find(l => l.token == "*").guiText.text;
+		}
+		Assert.Equal("up on the", sung.Trim());
+		Assert.StartsWith("mou", singing.Trim());
+	}
+
+	[Fact]
+	public void TheBikeGlareShowsFromTheFrontAndTheSpokesBlurWithTheirHandle()
+	{
+		Level(GameStateManager.Act.ActThree);
+		var breakdown = ScenesActThree.Breakdown();
+		EngineHost.RunFrames(2);
+		var bike = GameObject.Find("Motorcycle").GetComponent<Motorcycle>();
+		breakdown.SetBikeCamera();
+		EngineHost.RunFrames(1);
+		Assert.Equal(0f, bike.glare.renderer.material.GetFloat("_Albedo"));
+		BreakdownBikeCameraOrigin.main.Front();
+		Wait(25f);
+		Assert.Equal(180f, BreakdownBikeCameraOrigin.main.transform.eulerAngles.y, 1);
+		Assert.Equal(1f, bike.glare.renderer.material.GetFloat("_Albedo"));
+
+		bike.spokeBlurHandle.localPosition += Vector3.up * 0.1f;
+		EngineHost.RunFrames(1);
+		Assert.False(bike.spokesSolid[0].renderer.enabled);
+		Assert.True(bike.spokesTransparent[0].renderer.enabled);
+		Assert.Equal(0.5f, bike.blur.renderer.material.GetFloat("_Alpha"), 3);
+		bike.spokeBlurHandle.localPosition -= Vector3.up * 0.1f;
+		EngineHost.RunFrames(1);
+		Assert.True(bike.spokesSolid[0].renderer.enabled);
+		Assert.False(bike.blur.renderer.enabled);
+
+		// Back to the tree: the main camera shows behind its fader for the pause.
+		var heard = Heard("camera-is-tree");
+		breakdown.StartCoroutine(breakdown.FadeToMainCamera());
+		EngineHost.RunFrames(1);
+		Assert.Same(breakdown.mainCamera, Camera.main);
+		Assert.Equal(1f, breakdown.mainCamera.GetComponent<CameraFader>().alpha);
+		Wait(1.1f);
+		Assert.Equal(0f, breakdown.mainCamera.GetComponent<CameraFader>().alpha);
+		Assert.Equal(new[] { "camera-is-tree" }, heard);
+	}
+
+	[Fact]
+	public void AnsweringLysetteLetsTheMemoryGoOnToTheOverviewAndTrumansDialog()
+	{
+		EngineHost.LoadScene("LysettesKitchen");
+		var heard = Heard("switch-to-truman", "start-overview-dialog");
+		var staging = GameObject.Find("_Staging").GetComponent<LysettesKitchenStaging>();
+		Wait(30f);
+		Assert.Equal("(clicked Thank you.)", Commands.Click("Thank you."));
+		Wait(3f);
+		Assert.Empty(heard);
+		Assert.Equal("(clicked ×)", Commands.Click("×"));
+		Wait(3f);
+		Assert.Equal(new[] { "switch-to-truman" }, heard);
+		Wait(40f);
+		Assert.Equal(LysettesKitchenStagingState.Overview, staging.state);
+		Assert.Equal(new[] { "switch-to-truman", "start-overview-dialog" }, heard);
+		Assert.Equal("(clicked So it is.)", Commands.Click("So it is."));
+	}
 }
