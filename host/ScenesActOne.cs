@@ -85,6 +85,7 @@ public static class ScenesActOne
 	{
 		var go = Obj("Marker");
 		go.tag = "Marker";
+		go.layer = 2;
 		Art("StakeHalo", go);
 		Art("Ring", go);
 		Anim(go, 1f, "Marker", "MarkerHit");
@@ -121,8 +122,13 @@ public static class ScenesActOne
 		Events(stationAnimation, "GasStationDusk", "OnDusk", 5f);
 		Events(stationAnimation, "GasStationNight", "OnNight", 5f);
 		Events(stationAnimation, "GasStationBasement", "OnBasement", 0f);
+		// The moves between surface and basement run 1 s clips at a fifth of their speed: 5 s, the staircase's warp time.
 		foreach (var part in new[] { "DuskBasement", "NightBasement", "Dialog", "Power" })
-			Events(stationAnimation, "GasStation" + part, "On" + part + "Start", 0f, "On" + part + "End", 5f);
+		{
+			float length = part.EndsWith("Basement") ? 1f : 5f;
+			stationAnimation["GasStation" + part].clip.length = length;
+			Events(stationAnimation, "GasStation" + part, "On" + part + "Start", 0f, "On" + part + "End", length);
+		}
 		station.AddComponent<GasStation>();
 
 		var traffic = Obj("GasStationTraffic");
@@ -170,12 +176,24 @@ public static class ScenesActOne
 		rigAnimation.playAutomatically = false;
 		rigAnimation["GasStationCameraRigSky"].clip.length = 1f;
 		Events(rigAnimation, "GasStationCameraRigSky", "OnSky", 0f, "OnTruck", 0.5f, "OnLand", 1f);
-		Events(rigAnimation, "GasStationCameraRigBasement", "OnSurface", 0f, "OnBasement", 5f);
-		Rig(rig, "Sky");
+		rigAnimation["GasStationCameraRigBasement"].clip.length = 1f;
+		Events(rigAnimation, "GasStationCameraRigBasement", "OnSurface", 0f, "OnBasement", 1f);
+		Rig(rig, "Sky", "Surface", "Basement");
+		// The clip carries the camera between the surface view and the basement view (its ends cut to them).
+		rigAnimation["GasStationCameraRigBasement"].clip.AddEvent(new AnimationEvent { functionName = "Activate", stringParameter = "Surface", time = 0f });
+		rigAnimation["GasStationCameraRigBasement"].clip.AddEvent(new AnimationEvent { functionName = "Activate", stringParameter = "Basement", time = 1f });
+		var surfaceView = rig.transform.Find("Surface");
+		surfaceView.position = new Vector3(0, 10, -10);
+		surfaceView.LookAt(Vector3.zero);
+		var basementView = rig.transform.Find("Basement");
+		basementView.position = new Vector3(0, -2, -6);
+		basementView.LookAt(new Vector3(0, -6, 5));
 		rig.AddComponent<GasStationCameraRig>();
 
 		var conway = Obj("GasStationConway");
 		conway.tag = "Player";
+		// The cursor's clicks pass through Conway to what he stands at.
+		conway.layer = 2;
 		var agent = conway.AddComponent<NavMeshAgent>();
 		conway.AddComponent<BoxCollider>();
 		Anim(conway, 1f, "GasStationConwayLamp", "ConwayIdle", "ConwayWalk", "ConwayRun");
@@ -215,14 +233,68 @@ public static class ScenesActOne
 		stairs.waypointBasement = basement;
 		stairs.lampAction = lampAction;
 
+		// Joseph by the pumps: his conversation hands Conway the lamp.
+		Place("ActorJosephStand", 0, 0, 3);
+		var talkJoseph = Talker("ActorJoseph", "Joseph", -1, 0, 2, "Talk", Conversation("GasStationJoseph",
+			"<conversation endingEvent=\"joseph-hands-light-to-conway,indicate-basement-door\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Joseph\">The power's out. Breaker's in the basement; take this lamp.</line>" +
+			"<setGameVar name=\"met-joseph\" value=\"true\"/></scene></conversation>"));
+
+		// The basement: its floor, the gamers at their table and the breaker box.
+		var basementFloor = Obj("BasementFloor", null, 0, -6, 4);
+		var basementBox = basementFloor.AddComponent<BoxCollider>();
+		basementBox.size = new Vector3(20, 1, 12);
+		basementBox.center = new Vector3(0, -0.5f, 0);
+		basementFloor.AddComponent<MarkerTrigger>();
+		var gamers = Obj("GasStationGamers");
+		foreach (var gamer in new[] { "BedquiltBen", "BedquiltBob", "BedquiltEmily" }) Art(gamer, gamers);
+		var table = Obj("GasStationGamers", gamers);
+		Art("GamerTable", table).SetActive(false);
+		Art("GamerTableLines", table).SetActive(false);
+		gamers.AddComponent<GasStationGamers>();
+		var talkGamers = Talker("ActorGamers", "Gamers", -4, -6, 6, "Talk", Conversation("GasStationGamers",
+			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Emily\">Want to play? We're missing a die.</line>" +
+			"<setGameVar name=\"met-gamers\" value=\"true\"/></scene></conversation>"));
+		var breaker = Talker("ActorBreaker", "Breaker box", 5, -6, 6, "Reset", Conversation("GasStationBreaker",
+			"<conversation endingEvent=\"reset-circuit-breaker\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Conway\">(Conway flips the breaker. The lights come on upstairs.)</line></scene></conversation>"));
+
 		// The gamers' die lies at the foot of the basement stairs.
 		var die = Obj("ActorD20", null, 0, -6, 4);
+		die.layer = 2;
 		Trigger<BoxCollider>(die).size = new Vector3(3, 3, 3);
 		var d20 = die.AddComponent<GasStationD20>();
 		d20.actor = ActorOn(die);
+		d20.actor.labels.Add(new ActorLabel { condition = "", text = "Die" });
+		var pickUp = die.AddComponent<EventAction>();
+		pickUp.action = "Pick up";
+		pickUp.eventName = "grab-d20";
+		pickUp.movePlayer = false;
+		pickUp.triggerOnce = true;
+		pickUp.condition = "met-gamers";
 		d20.die = Art("Die", die).transform;
 
-		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, ground, entrance, die, hound);
+		var console = Obj("_Console");
+		console.AddComponent<DeveloperConsole>();
+		console.AddComponent<GasStationConsoleShortcuts>();
+
+		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, ground, entrance, die, hound,
+			talkJoseph, basementFloor, gamers, talkGamers, breaker, console);
+	}
+
+	/// <summary>An actor whose trigger the player walks into (clicks pass through it to the ground), with one conversation.</summary>
+	static GameObject Talker(string name, string label, float x, float y, float z, string action, TextAsset conversation)
+	{
+		var go = Obj(name, null, x, y, z);
+		go.layer = 2;
+		Trigger<BoxCollider>(go).size = new Vector3(3, 3, 3);
+		ActorOn(go).labels.Add(new ActorLabel { condition = "", text = label });
+		var talk = go.AddComponent<DialogAction>();
+		talk.action = action;
+		talk.movePlayer = false;
+		talk.oneTimeOnly = true;
+		talk.conversation = conversation;
+		return go;
 	}
 
 	// ---- MarquezFarm ----
@@ -264,12 +336,42 @@ public static class ScenesActOne
 		// The scene clip is scrubbed, never played: it holds at its ends.
 		Anim(farm, 1f, "MarquezFarm", "MarquezFarmLightswitch", "MarquezFarmHouseTv")["MarquezFarm"].wrapMode = WrapMode.ClampForever;
 		farm.AddComponent<MarquezFarm>();
+		var farmSounds = farm.AddComponent<MarquezFarmSounds>();
+		farmSounds.roadClip = new AudioClip("road", 30f);
+		farmSounds.frogsClip = new AudioClip("frogs", 30f);
+		farmSounds.owlsClip = new AudioClip("owls", 30f);
+		farmSounds.droneClip = new AudioClip("drone", 30f);
+		farmSounds.ambientMusic = new AudioClip("farm-music", 120f);
 
 		var conway = Conway("Conway", 0, 0, 10);
 		var farmConway = conway.gameObject.AddComponent<MarquezFarmConway>();
 		farmConway.tv = Art("ConwayTv", conway.gameObject).transform;
 		farmConway.tvLines = Art("ConwayTvLines", conway.gameObject).transform;
+		Obj("root", Obj("ConwayArmature", conway.gameObject, 0, 0, 10), 0, 0, 10);
+		// The stair clips hold their last frame until the action lets them go.
+		foreach (var walk in new[] { "MarquezFarmConwayWalkUp", "MarquezFarmConwayWalkDown", "MarquezFarmConwayWalkUpTv", "MarquezFarmConwayWalkDownTv" })
+			Clamped(conway.animation, walk, 3f);
 		var marker = Marker(conway.GetComponent<NavMeshAgent>()).gameObject;
+
+		// The path down the hill: walking it scrubs the scene clip from its start toward the porch.
+		var rail = Obj("CameraRailHill", null, 0, 0, -12);
+		var railBox = Trigger<BoxCollider>(rail);
+		railBox.size = new Vector3(4, 4, 16);
+		railBox.center = new Vector3(0, 0, 8);
+		var hillRail = rail.AddComponent<MarquezFarmCameraRail>();
+		hillRail.direction = new Vector3(0, 0, 16);
+		hillRail.startTime = 0.1f;
+		hillRail.endTime = 0.5f;
+
+		// The house stairs, west of the porch: up to the room with the window, and down again.
+		var upstairs = Stairs("ActorStairsUp", "Go upstairs", MarquezFarmHouseActionMode.Enter, -6, 0, 12, Place("StairsBottom", -6, 0, 12),
+			Place("UpstairsLanding", -6, 3, 16));
+		upstairs.startTime = 0.72f;
+		upstairs.endTime = 0.76f;
+		var downstairs = Stairs("ActorStairsDown", "Go downstairs", MarquezFarmHouseActionMode.Exit, -6, 3, 16, Place("StairsTop", -6, 3, 15),
+			Place("StairsFoot", -6, 0, 11));
+		downstairs.startTime = 0.76f;
+		downstairs.endTime = 0.72f;
 
 		// The porch: walking onto it brings the clip toward the house.
 		var porch = Obj("CameraTriggerPorch", null, 0, 0, 10);
@@ -294,6 +396,21 @@ public static class ScenesActOne
 
 		var shannon = Character("ShannonCompanion", "Shannon", -1, 0, 10).gameObject;
 		shannon.AddComponent<CharacterCompanion>().condition = "shannon-companion";
+		// Shannon takes the stairs after Conway and goes to stand by the window upstairs.
+		Clamped(shannon.GetComponent<Animation>(), "MarquezFarmShannonWalkUp", 2f);
+		Clamped(shannon.GetComponent<Animation>(), "MarquezFarmShannonWalkDown", 2f);
+		var shannonStairs = shannon.AddComponent<MarquezFarmStaircase>();
+		shannonStairs.walkUpAnimationName = "MarquezFarmShannonWalkUp";
+		shannonStairs.walkDownAnimationName = "MarquezFarmShannonWalkDown";
+		shannonStairs.root = Obj("root", shannon, -1, 0, 10).transform;
+		shannonStairs.upStartPosition = Place("ShannonStairsUpStart", -7, 0, 12);
+		shannonStairs.upEndPosition = Place("ShannonStairsUpEnd", -7, 3, 16);
+		shannonStairs.downStartPosition = Place("ShannonStairsDownStart", -7, 3, 15);
+		shannonStairs.downEndPosition = Place("ShannonStairsDownEnd", -7, 0, 11);
+		var houseShannon = Obj("MarquezFarmHouseShannon").AddComponent<MarquezFarmHouseShannon>();
+		houseShannon.shannon = shannon.GetComponent<CharacterCompanion>();
+		houseShannon.standPosition = Place("ShannonUpstairsStand", -4, 3, 17);
+		houseShannon.tvPoi = Place("UpstairsWindow", -3, 4, 18);
 		Place("ActorLightswitchPosition", 2, 0, 15);
 		Place("TopOfHill", 0, 0, 0);
 		var tuning = Obj("ShannonTuningTv", null, 1, 0, 13);
@@ -333,7 +450,30 @@ public static class ScenesActOne
 		krz.truck = farmTruck.transform;
 
 		Activate(farm, conway.gameObject, marker, porch, weaver, actorWeaver, actorTv, setup, shannon, tuning,
-			tuningLight.gameObject, tune, signal, ending);
+			tuningLight.gameObject, tune, signal, ending, rail, upstairs.gameObject, downstairs.gameObject, houseShannon.gameObject);
+	}
+
+	static void Clamped(Animation animation, string state, float length)
+	{
+		animation.AddClip(new AnimationClip { length = length, name = state }, state);
+		animation[state].wrapMode = WrapMode.ClampForever;
+	}
+
+	/// <summary>A flight of the house stairs: its actor, where the climb starts and where it leaves Conway.</summary>
+	static MarquezFarmHouseAction Stairs(string name, string label, MarquezFarmHouseActionMode mode, float x, float y, float z,
+		Transform start, Transform end)
+	{
+		var go = Obj(name, null, x, y, z);
+		go.layer = 2;
+		Trigger<BoxCollider>(go).size = new Vector3(3, 3, 3);
+		ActorOn(go).labels.Add(new ActorLabel { condition = "", text = "Stairs" });
+		var stairs = go.AddComponent<MarquezFarmHouseAction>();
+		stairs.action = label;
+		stairs.mode = mode;
+		stairs.movePlayer = false;
+		stairs.playerPosition = start;
+		stairs.endTransform = end;
+		return stairs;
 	}
 
 	// ---- ElkhornMinePortal ----
@@ -375,7 +515,9 @@ public static class ScenesActOne
 		lantern.intensity = 1;
 		lights.conwayLantern = lantern;
 
-		Anim(portal, 10f, "ElkhornMinePortalCollapse");
+		var collapse = Anim(portal, 10f, "ElkhornMinePortalCollapse");
+		collapse.playAutomatically = false;
+		Events(collapse, "ElkhornMinePortalCollapse", "OnCollapseStart", 0f, "OnCollapseKillLantern", 4f, "OnCollapseEnd", 9f);
 		var p = portal.AddComponent<ElkhornMinePortal>();
 		p.rubble = Obj("Rubble", portal).transform;
 		p.rubbleShake = Obj("RubbleShake", portal).transform;
@@ -433,9 +575,25 @@ public static class ScenesActOne
 		tramLight.tram = tram;
 		tramLight.backlight = Art("Backlight", lamp).transform;
 		tramLight.secondaryLight = Obj("SecondaryLight", lamp).AddComponent<Light>();
+		var lampSounds = lamp.AddComponent<ElkhornMineTramLightSounds>();
+		lampSounds.tramLightSoundClip = new AudioClip("tram-light-hum", 5f);
+		lampSounds.paDeadAirSound = new AudioClip("pa-dead-air", 5f);
 		var lampButton = Art("TramLightAction");
 		var lightAction = lampButton.AddComponent<ElkhornMineTramLightAction>();
 		lightAction.tramLight = tramLight;
+
+		// The ghosts show in the dark: a cluster that follows the tram through the mine, and one far down the tunnel.
+		var ghosts = Obj("ElkhornMineGhosts");
+		var ghostManager = ghosts.AddComponent<ElkhornMineGhostManager>();
+		ghostManager.tramLight = tramLight;
+		ghostManager.summonDuration = 3f;
+		var followers = Obj("GhostFollowers", ghosts);
+		Trigger<BoxCollider>(followers).size = new Vector3(100, 20, 100);
+		var followerCluster = GhostCluster("GhostClusterFollowers", ghosts, 0, 0, 0, 100);
+		var follow = followers.AddComponent<ElkhornMineGhostFollowers>();
+		follow.tram = tram;
+		follow.cluster = followerCluster;
+		GhostCluster("GhostClusterTunnel", ghosts, 200, 0, 0, 4);
 
 		var tramMarker = Obj("TramMarker");
 		tramMarker.AddComponent<ElkhornMineTramMarker>().tramLight = tramLight;
@@ -504,7 +662,22 @@ public static class ScenesActOne
 		mine.conwayPoi = conway.GetComponent<CharacterPointOfInterest>();
 		mine.conwayEndingSequence = endingSequence;
 
-		Activate(lineLight, conway.gameObject, rig, lampButton, tramMarker, track, sparks, turntableObject, shannon.gameObject, ending, mineObject);
+		Activate(lineLight, conway.gameObject, rig, lampButton, tramMarker, track, sparks, turntableObject, shannon.gameObject, ending, mineObject,
+			ghosts);
+	}
+
+	/// <summary>A cluster of ghosts, felt within its trigger: an observer turning to the tram and a walker going its way, one body each.</summary>
+	static ElkhornMineGhostCluster GhostCluster(string name, GameObject parent, float x, float y, float z, float size)
+	{
+		var go = Obj(name, parent, x, y, z);
+		Trigger<BoxCollider>(go).size = new Vector3(size, 20, size);
+		foreach (var type in new[] { ElkhornMineGhostType.Observer, ElkhornMineGhostType.Walker })
+		{
+			var ghost = Obj("Ghost" + type, go, x + 3, y, z + 3);
+			Art("Body", ghost);
+			ghost.AddComponent<ElkhornMineGhost>().type = type;
+		}
+		return go.AddComponent<ElkhornMineGhostCluster>();
 	}
 
 	// ---- DemoRoomA ----

@@ -83,6 +83,32 @@ public class ActOneTests : GameTest
 	}
 
 	[Fact]
+	public void MarquezFarmRailAndStairsScrubTheSceneClip()
+	{
+		Level();
+		GameStateManager.main.SetGameVar("shannon-companion", "true");
+		ScenesActOne.MarquezFarm();
+		Wait(1);
+
+		// A quarter of the way down the hill path the clip heads for a quarter of the rail's span, 0.1 to 0.5.
+		Marker.main.Warp(new Vector3(0, 0, -8));
+		Wait(30);
+		Assert.InRange(MarquezFarm.main.time, 0.19f, 0.2f);
+
+		// Up the stairs: the climb carries the clip to the stairs' end time, Conway to the landing and Shannon after him.
+		Marker.main.Warp(GameObject.Find("StairsBottom").transform.position);
+		GameObject.Find("ActorStairsUp").GetComponent<Actor>().Trigger("Go upstairs");
+		Wait(10);
+		// (Shannon's climb has him step half a unit aside from the stair top.)
+		Assert.InRange(Vector3.Distance(GameObject.Find("UpstairsLanding").transform.position, MarquezFarmConway.main.transform.position), 0f, 0.51f);
+		Assert.InRange(MarquezFarm.main.time, 0.3f, 0.76f);
+		Wait(30);
+		Assert.InRange(MarquezFarm.main.time, 0.75f, 0.76f);
+		Assert.InRange(Vector3.Distance(GameObject.Find("ShannonUpstairsStand").transform.position, GameObject.Find("ShannonCompanion").transform.position), 0f, 0.6f);
+		Assert.False(Actor.suppressAll);
+	}
+
+	[Fact]
 	public void ElkhornMinePortalMeetingAndCollapse()
 	{
 		EngineHost.LoadScene("ElkhornMinePortal");
@@ -113,10 +139,9 @@ public class ActOneTests : GameTest
 		Assert.Equal(0f, portal.portalLights.lightMultiplier);
 		EventManager.TriggerEvent("elkhorn-mine-portal-collapse");
 		Assert.True(portal.rubble.gameObject.activeSelf);
-		portal.OnCollapseStart();
-		portal.OnCollapseKillLantern();
-		portal.OnCollapseEnd();
-		Wait(11);
+		Wait(6);
+		Assert.Equal(0f, portal.portalLights.conwayLanternTarget);
+		Wait(13);
 		Assert.Equal("TitleScene", EngineHost.loadedLevel);
 		Assert.Equal("ElkhornMine", GlobalPersistentState.Get().sceneNameToLoad);
 	}
@@ -169,6 +194,41 @@ public class ActOneTests : GameTest
 		Assert.Equal("ElkhornMineRemains", EngineHost.loadedLevel);
 	}
 
+	[Fact]
+	public void ElkhornMineGhostsShowInTheDarkNearTheTram()
+	{
+		Level();
+		GameStateManager.main.SetGameVar("elkhorn-mine-collapse-happened", "true");
+		ScenesActOne.ElkhornMine();
+		EngineHost.RunFrames(2);
+		var ghosts = GameObject.Find("ElkhornMineGhosts").transform;
+		var near = ghosts.Find("GhostClusterFollowers/GhostObserver/Body").gameObject;
+		var walker = ghosts.Find("GhostClusterFollowers/GhostWalker/Body").gameObject;
+		var far = ghosts.Find("GhostClusterTunnel/GhostObserver/Body").gameObject;
+
+		// While the lamp burns a spark summons nobody.
+		EventManager.TriggerEvent("elkhorn-mine-spark");
+		Assert.False(near.activeSelf);
+
+		// The lamp switched off and faded out: the next spark brings the ghosts near the tram, facing it, not the far ones.
+		var lamp = Find<ElkhornMineTramLightAction>();
+		lamp.OnCursorUp();
+		Wait(2);
+		Assert.True(ElkhornMineGhostManager.main.darkness);
+		EventManager.TriggerEvent("elkhorn-mine-spark");
+		Assert.True(near.activeSelf);
+		Assert.True(walker.activeSelf);
+		Assert.False(far.activeSelf);
+		Vector3 toTram = ElkhornMineTram.main.position - near.transform.parent.position;
+		toTram.y = 0;
+		Assert.True(Vector3.Angle(near.transform.parent.forward, toTram) < 1f);
+
+		// The lamp back on sends them away at once.
+		lamp.OnCursorUp();
+		Assert.False(near.activeSelf);
+		Assert.False(walker.activeSelf);
+	}
+
 	static string Heading()
 	{
 		return Targets.TextOf(GameObject.Find("HeadingText").GetComponent<TextRenderer>()).Trim();
@@ -207,6 +267,60 @@ public class ActOneTests : GameTest
 		Assert.False(EngineHost.quitRequested);
 		Wait(2);
 		Assert.True(EngineHost.quitRequested);
+	}
+
+	[Fact]
+	public void TrailerTitleCardsShowInTurnThenLeaveTheScreenBlank()
+	{
+		Level();
+		var titles = Add<IGFTrailerTitles>("_Title");
+		titles.headingTextRenderer = Prefabs.Text(Scenes.Make("HeadingText"));
+		titles.headingTextRenderer.gameObject.SetActive(true);
+		titles.gameObject.SetActive(true);
+		Wait(4);
+		Assert.Equal("A\nGAME\nIN\nFIVE\nACTS", Heading());
+		Wait(3);
+		Assert.Equal("BY\nEXAMPLE\nSTUDIO", Heading());
+		Wait(3);
+		Assert.Contains("2012", Heading());
+		Wait(2);
+		Assert.Equal("", Heading());
+	}
+
+	[Fact]
+	public void IndiecadeVideoDarkensTheStationWalksByAndEndsOnBlack()
+	{
+		EngineHost.LoadScene("GasStation");
+		Wait(45);
+		EventManager.TriggerEvent("joseph-hands-light-to-conway");
+		Assert.False(Actor.suppressAll);
+
+		var video = Add<IndiecadeVideo>("IndiecadeVideo");
+		video.black = Prefabs.Blank("Black", video.gameObject).transform;
+		video.character = ScenesActOne.Character("Passerby", "Conway", -10, 0, 5);
+		video.character.gameObject.SetActive(true);
+		video.characterWalkTo = Scenes.Make("PasserbyGoal").transform;
+		video.characterWalkTo.position = new Vector3(10, 0, 5);
+		video.characterWalkByTime = 5;
+		video.cameraDuration = 20;
+		video.cameraZoomRange = new Vector2(40, 20);
+		video.gameObject.SetActive(true);
+
+		// A second in, the actors go and Conway's lamp is put out; the passer-by sets off on cue.
+		Wait(2);
+		Assert.True(Actor.suppressAll);
+		Assert.False(GasStationConway.main.lampEnabled);
+		Wait(4);
+		Assert.Equal(video.characterWalkTo.position, video.character.GetComponent<NavMeshAgent>().destination);
+
+		// Halfway the camera is halfway through its zoom and dolly; at the end the screen goes black.
+		Wait(4);
+		Assert.InRange(Camera.main.fieldOfView, 29.5f, 30.5f);
+		Assert.False(video.black.renderer.enabled);
+		Wait(11);
+		Assert.Equal(20f, Camera.main.fieldOfView);
+		Assert.Equal(new Vector3(0, 0, 5), Camera.main.transform.localPosition);
+		Assert.True(video.black.renderer.enabled);
 	}
 
 	[Fact]
