@@ -1,6 +1,8 @@
 // The host's typed commands: click TEXT, key NAME, wait SECONDS, console COMMAND. A click goes to the IMGUI
 // button showing TEXT, or the mouse axes that the game's own Cursor reads aim it at the clickable text or
-// object showing TEXT and the button is pressed there, so that the Cursor's own raycast finds it.
+// object showing TEXT and the button is pressed there, so that the Cursor's own raycast finds it. A click on
+// an actor's label (the text its action menu shows) clicks the ground beside the actor, so that the player
+// walks there, and waits until its action menu shows.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -40,10 +42,36 @@ public static class Commands
 			EngineHost.RunFrames(2);
 			return "(clicked button " + text + ")";
 		}
+		Actor actor = Targets.FindActor(text);
+		if (actor != null && !actor.modal.visible) return WalkTo(actor, text);
+		var buttons = UnityEngine.Object.FindObjectsOfType(typeof(TextRendererButton)).Cast<TextRendererButton>()
+			.Where(b => b.gameObject.activeInHierarchy && Targets.TextOf(b).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
+		if (buttons.Count > 0 && !buttons.Any(Clickable)) return "('" + text + "' takes no click yet: wait)";
 		Vector3? viewport = Targets.FindViewportPoint(text);
 		if (viewport == null) return "(nothing shows '" + text + "')";
 		if (!Cursor.main || !Cursor.main.enabled) return "(the cursor is hidden now)";
-		AimCursor(viewport.Value);
+		Press(viewport.Value);
+		return "(clicked " + text + ")";
+	}
+
+	/// <summary>Clicks the walkable ground beside the actor and runs the game until its action menu shows
+	/// (or the walk is over).</summary>
+	static string WalkTo(Actor actor, string text)
+	{
+		if (!Cursor.main || !Cursor.main.enabled) return "(the cursor is hidden now)";
+		if (Marker.main && !Marker.main.unlocked) return "(the player can't walk now)";
+		Vector3? viewport = Targets.GroundBeside(actor);
+		if (viewport == null) return "(no ground to walk on beside '" + text + "')";
+		Press(viewport.Value);
+		for (float t = 0; t < 15 && !actor.modal.visible; t += 0.1f) EngineHost.RunSeconds(0.1f);
+		if (!actor.modal.visible) return "(walked toward " + text + "; it offers nothing now)";
+		EngineHost.RunFrames(2);
+		return "(walked to " + text + ")";
+	}
+
+	static void Press(Vector3 viewport)
+	{
+		AimCursor(viewport);
 		EngineHost.RunFrames(2);
 		// The button is held a few frames, as a player's click lasts longer than one frame.
 		for (int i = 0; i < 4; i++)
@@ -52,7 +80,6 @@ public static class Commands
 			EngineHost.RunFrames(1);
 		}
 		EngineHost.RunFrames(3);
-		return "(clicked " + text + ")";
 	}
 
 	/// <summary>The action icons that the shown action menus offer, named as `click` takes them (a player
@@ -61,6 +88,22 @@ public static class Commands
 	{
 		return string.Join(", ", UnityEngine.Object.FindObjectsOfType(typeof(ActionModal)).Cast<ActionModal>()
 			.Where(m => m.visible).SelectMany(m => m.icons).Where(i => i).Select(i => i.name));
+	}
+
+	/// <summary>The clickable texts shown (a conversation's options and its end button, once they take a
+	/// click), as `click` takes them.</summary>
+	public static string VisibleOptions()
+	{
+		return string.Join(" | ", UnityEngine.Object.FindObjectsOfType(typeof(TextRendererButton)).Cast<TextRendererButton>()
+			.Where(b => b.gameObject.activeInHierarchy && Clickable(b) && b.GetComponentsInChildren<Collider>().Any(c => c.enabled))
+			.Select(b => Targets.TextOf(b).Trim().Replace("\n", " ")).Where(t => t.Length > 0));
+	}
+
+	/// <summary>An option takes a click once typed out; the end button, whenever a click anywhere ends the
+	/// conversation.</summary>
+	static bool Clickable(TextRendererButton button)
+	{
+		return button.clickAction != null || (DialogDisplay.main && DialogDisplay.main.clickAnywhereAction != null);
 	}
 
 	/// <summary>Moves the game's cursor to a viewport point through the mouse axes it reads.</summary>

@@ -29,6 +29,8 @@ public static class Program
 				Console.WriteLine(Commands.Run(line));
 				string actions = Commands.VisibleActions();
 				if (actions.Length > 0) Console.WriteLine("actions: " + actions);
+				string options = Commands.VisibleOptions();
+				if (options.Length > 0) Console.WriteLine("options: " + options);
 			}
 			catch (Exception e)
 			{

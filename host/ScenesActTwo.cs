@@ -73,6 +73,7 @@ public static class ScenesActTwo
 	{
 		var go = Root("Marker", follower.transform.position);
 		go.tag = "Marker";
+		go.layer = 2;
 		go.AddComponent<Animation>();
 		go.AddComponent<BoxCollider>().isTrigger = true;
 		go.AddComponent<AudioSource>();
@@ -86,6 +87,9 @@ public static class ScenesActTwo
 	/// <summary>An actor with a label and a trigger that the player stands in, with event actions.</summary>
 	public static Actor ActorOn(GameObject go, string label, params string[] actionEvents)
 	{
+		// At its owner's place, and on the layer the cursor's ray passes through, as actors' triggers are.
+		if (go.transform.parent != null) go.transform.localPosition = Vector3.zero;
+		go.layer = 2;
 		var trigger = go.AddComponent<BoxCollider>();
 		trigger.isTrigger = true;
 		trigger.size = Vector3.one * 3f;
@@ -100,6 +104,18 @@ public static class ScenesActTwo
 			action.movePlayer = false;
 		}
 		return actor;
+	}
+
+	/// <summary>A Talk action on the actor that starts the conversation.</summary>
+	public static DialogAction Talk(Actor actor, TextAsset conversation)
+	{
+		var talk = actor.gameObject.AddComponent<DialogAction>();
+		talk.action = "Talk";
+		talk.condition = "";
+		talk.movePlayer = false;
+		talk.conversation = conversation;
+		talk.dialogLineCount = 4;
+		return talk;
 	}
 
 	static Actor ActorAt(string name, Vector3 position, string label, params string[] actionEvents)
@@ -145,6 +161,7 @@ public static class ScenesActTwo
 		var rig = Root("CameraRig", new Vector3(0, 0, -12));
 		rig.AddComponent<CameraRig>();
 		Scenes.Make("Actor", rig).AddComponent<CameraActor>();
+		var camera = GameObject.Find("Main Camera");
 
 		var elevatorObject = Root("BureauElevator", Vector3.zero);
 		var elevator = elevatorObject.AddComponent<BureauElevator>();
@@ -152,6 +169,13 @@ public static class ScenesActTwo
 		elevator.floors = new BureauElevatorFloor[6];
 		for (int n = 0; n < 6; n++)
 		{
+			// Each floor's walkable ground, where a click drops the marker.
+			var floor = Scenes.Make("Floor" + n, bureau);
+			floor.transform.localPosition = new Vector3(0, n * BureauFloorHeight, 0);
+			var ground = floor.AddComponent<BoxCollider>();
+			ground.size = new Vector3(40, 0.02f, 40);
+			ground.center = new Vector3(0, -0.01f, 0);
+			floor.AddComponent<MarkerTrigger>();
 			var door = Scenes.Make("ElevatorDoor" + (n + 1), bureau);
 			door.transform.localPosition = new Vector3(0, n * BureauFloorHeight, 0);
 			elevator.floors[n] = new BureauElevatorFloor {
@@ -199,7 +223,6 @@ public static class ScenesActTwo
 		fix.conwayStand = Point("ConwayStand", bureau, new Vector3(0, 0, -5));
 		fix.shannonStand = Point("ShannonStand", bureau, new Vector3(1, 0, -5));
 		fix.actor = ActorOn(Scenes.Make("ShannonTalk", shannon.gameObject), "Shannon");
-		var camera = GameObject.Find("Main Camera");
 		var icon = Prefabs.Blank("EmergencyIcon", camera);
 		icon.AddComponent<BoxCollider>();
 		icon.AddComponent<GUITrigger>().screenSpace = true;
@@ -246,6 +269,13 @@ public static class ScenesActTwo
 		reception.exitEndpoint = Point("ReceptionExit", bureau, new Vector3(10, 0, 0));
 		reception.player = conway;
 		reception.receptionistActor = ActorOn(Scenes.Make("ReceptionistTalk", receptionist.gameObject), "Receptionist");
+		// Her conversation starts the act's story (the act menu offers Continue after it), sends the party up to
+		// the offices and opens the elevator to them.
+		Talk(reception.receptionistActor, new TextAsset("<conversation><scene name=\"intro\">"
+			+ "<setGameVar name=\"act-two-started\" value=\"true\"/>"
+			+ "<line speaker=\"Receptionist\">(The receptionist points the way to the elevator.)</line>"
+			+ "<option goto=\"end\" variableChange=\"bureau-elevator-active=true\" event=\"activate-elevator\">Thank you.</option>"
+			+ "</scene></conversation>"));
 		reception.bellActor = ActorAt("ReceptionBell", new Vector3(5, 0, -1), "Bell", "Ring", "reception-ring-bell");
 		reception.grotesques = new List<Actor>();
 		reception.bellSound = receptionist.gameObject.AddComponent<AudioSource>();
@@ -265,8 +295,20 @@ public static class ScenesActTwo
 		lighting.AddComponent<Light>();
 		lighting.AddComponent<BureauLighting>().lights = new[] { lighting.GetComponent<Light>() };
 
+		// The way out to the truck and the road map.
+		var exit = ActorAt("BureauExit", new Vector3(-4, 0, -7), "Exit");
+		var leave = exit.gameObject.AddComponent<SwitchToOverworldAction>();
+		leave.action = "Leave";
+		leave.condition = "";
+		leave.movePlayer = false;
+		leave.currentOverworldLocationName = "Bureau";
+
 		Console<BureauConsoleShortcuts>();
 		ActivateRoots();
+		// The camera rides with the rig, which the elevator lifts to the party's floor.
+		camera.transform.parent = rig.transform;
+		camera.transform.localPosition = new Vector3(0, 5, 0);
+		camera.transform.LookAt(new Vector3(0, 0, 0));
 	}
 
 	// Storage (J30): Conway and Shannon, the lights, the janitors, the collapse cutscene.

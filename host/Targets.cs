@@ -37,6 +37,44 @@ public static class Targets
 		return Camera.main.WorldToViewportPoint(col.bounds.center);
 	}
 
+	/// <summary>The active actor whose label is the text, the nearest to the player first.</summary>
+	public static Actor FindActor(string text)
+	{
+		var player = GameObject.FindWithTag("Player");
+		return UnityEngine.Object.FindObjectsOfType(typeof(Actor)).Cast<Actor>()
+			.Where(a => a.enabled && a.modal != null && string.Equals((a.GetLabelText() ?? "").Trim(), text.Trim(), StringComparison.OrdinalIgnoreCase))
+			.OrderBy(a => a.suppress ? 1 : 0)
+			.ThenBy(a => player ? Vector3.Distance(a.transform.position, player.transform.position) : 0)
+			.FirstOrDefault();
+	}
+
+	/// <summary>A point on walkable ground (a MarkerTrigger the cursor's ray reaches) a step from the actor
+	/// toward the player, or at the actor.</summary>
+	public static Vector3? GroundBeside(Actor actor)
+	{
+		if (!Camera.main || !Cursor.main) return null;
+		var player = GameObject.FindWithTag("Player");
+		Vector3 at = actor.transform.position;
+		var points = new System.Collections.Generic.List<Vector3>();
+		if (player)
+		{
+			Vector3 toward = player.transform.position - at;
+			toward.y = 0;
+			if (toward.magnitude > 0.01f) points.Add(at + toward.normalized * Mathf.Min(1f, toward.magnitude));
+		}
+		points.Add(at);
+		foreach (Vector3 point in points)
+		{
+			Vector3 viewport = Camera.main.WorldToViewportPoint(point);
+			if (viewport.z <= 0 || viewport.x < 0 || viewport.x > 1 || viewport.y < 0 || viewport.y > 1) continue;
+			RaycastHit hit;
+			if (Physics.Raycast(Camera.main.ViewportPointToRay(viewport), out hit, Mathf.Infinity, Cursor.main.mask)
+				&& hit.collider.GetComponent<MarkerTrigger>() != null)
+				return viewport;
+		}
+		return null;
+	}
+
 	public static Vector3? FindViewportPoint(string text)
 	{
 		if (!Camera.main) return null;
