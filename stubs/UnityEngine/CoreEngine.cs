@@ -524,14 +524,10 @@ namespace UnityEngine
 		/// <summary>Destroys every object, forgets scenes and assets, and sets time and input back to the start.</summary>
 		public static void Reset() { Engine.Reset(); }
 
-		/// <summary>Destroys the objects queued for destruction now, as the end of a frame would.</summary>
-		public static void FlushDestroyed() { Engine.FlushDestroyed(); }
-
 		public static void PressKey(KeyCode key) { Input.queuedKeys.Add(key); }
 		public static void HoldKey(KeyCode key, bool held) { if (held) Input.heldKeys.Add(key); else Input.heldKeys.Remove(key); }
 		public static void PressMouseButton(int button) { Input.queuedButtons.Add(button); }
 		public static void SetAxis(string axis, float value) { Input.queuedAxes[axis] = value; }
-		public static void SetMousePosition(Vector3 position) { Input.mousePositionValue = position; }
 
 		/// <summary>Presses the IMGUI button showing this text in the next frame.</summary>
 		public static void ClickButton(string text) { GUI.pendingClick = text; }

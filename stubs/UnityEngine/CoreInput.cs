@@ -63,7 +63,7 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		static Resolution current = new Resolution { width = 1280, height = 720, refreshRate = 60 };
+		static Resolution current = new Resolution { width = 1280, height = 720 };
 
 		public static int width { get { return current.width; } }
 		public static int height { get { return current.height; } }
@@ -77,15 +77,15 @@ namespace UnityEngine
 			get
 			{
 				return new[] {
-					new Resolution { width = 1024, height = 768, refreshRate = 60 },
-					new Resolution { width = 1280, height = 720, refreshRate = 60 },
-					new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
+					new Resolution { width = 1024, height = 768 },
+					new Resolution { width = 1280, height = 720 },
+					new Resolution { width = 1920, height = 1080 } };
 			}
 		}
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
-			current = new Resolution { width = width, height = height, refreshRate = current.refreshRate };
+			current = new Resolution { width = width, height = height };
 			fullScreen = fullscreen;
 		}
 	}

@@ -6,7 +6,6 @@ namespace UnityEngine
 	{
 		public const int LINES = 1;
 		public const int TRIANGLES = 4;
-		public const int QUADS = 7;
 
 		internal static int vertices;
 		internal static int matrixDepth;

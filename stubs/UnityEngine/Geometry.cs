@@ -49,14 +49,6 @@ namespace UnityEngine
 			Encapsulate(bounds.center + bounds.extents);
 		}
 
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 lo = min, hi = max, blo = bounds.min, bhi = bounds.max;
-			return lo.x <= bhi.x && hi.x >= blo.x
-				&& lo.y <= bhi.y && hi.y >= blo.y
-				&& lo.z <= bhi.z && hi.z >= blo.z;
-		}
-
 		// Slab test; distance is 0 when the ray starts inside.
 		public bool IntersectRay(Ray ray, out float distance)
 		{
