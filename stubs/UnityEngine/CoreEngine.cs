@@ -473,6 +473,7 @@ namespace UnityEngine
 			quitRequested = false;
 			frameCount = 0;
 			Time.Reset();
+			Random.seed = 1;
 			Input.Reset();
 			Physics.Reset();
 			visible.Clear();

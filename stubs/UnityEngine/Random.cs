@@ -9,7 +9,7 @@ namespace UnityEngine
 		static int currentSeed = 1;
 		static System.Random rng = new System.Random(1);
 
-		public static int seed
+		internal static int seed
 		{
 			get { return currentSeed; }
 			set
