@@ -34,7 +34,8 @@ public static class Prefabs
 		return go;
 	}
 
-	/// <summary>A TextRenderer with one plain layer (token "") on a child GUIText, on the given object.</summary>
+	/// <summary>A TextRenderer on the given object with a layer (a child GUIText) for each token, then the
+	/// plain layer (token "").</summary>
 	public static T Text<T>(GameObject go, params string[] tokens) where T : TextRenderer
 	{
 		var renderer = go.AddComponent<T>();

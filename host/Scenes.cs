@@ -36,14 +36,9 @@ public static class Scenes
 	/// <summary>Extra objects a level holds beyond the managers (its staging scripts, its console).</summary>
 	public static readonly Dictionary<string, Action> LevelContents = new Dictionary<string, Action>();
 
-	public static string DataPath(string file)
-	{
-		return Path.Combine(AppContext.BaseDirectory, "Data", file);
-	}
-
 	public static TextAsset Data(string file)
 	{
-		return new TextAsset(File.ReadAllText(DataPath(file))) { name = Path.GetFileNameWithoutExtension(file) };
+		return new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
 	}
 
 	public static void RegisterAll()
@@ -72,9 +67,46 @@ public static class Scenes
 	{
 		var go = new GameObject(name);
 		go.SetActive(false);
-		if (parent != null) go.transform.parent = parent.transform;
-		if (parent != null) go.SetActive(true);
+		if (parent != null)
+		{
+			go.transform.parent = parent.transform;
+			go.SetActive(true);
+		}
 		return go;
+	}
+
+	/// <summary>An Animation holding the named states, each a clip of the given length.</summary>
+	public static Animation Anim(GameObject go, float length, params string[] states)
+	{
+		var animation = go.AddComponent<Animation>();
+		foreach (var state in states) animation.AddClip(new AnimationClip { length = length, name = state }, state);
+		return animation;
+	}
+
+	/// <summary>A box collider that is a trigger.</summary>
+	public static BoxCollider Trigger(GameObject go)
+	{
+		var c = go.AddComponent<BoxCollider>();
+		c.isTrigger = true;
+		return c;
+	}
+
+	/// <summary>An empty marker object where characters stand or go, active from the start.</summary>
+	public static Transform Place(string name, Vector3 position)
+	{
+		var go = Make(name);
+		go.transform.position = position;
+		go.SetActive(true);
+		return go.transform;
+	}
+
+	/// <summary>An actor as the inspector holds it: no label, or one shown whatever the variables.</summary>
+	public static Actor Actor(GameObject go, string label = null)
+	{
+		var actor = go.AddComponent<Actor>();
+		actor.labels = new List<ActorLabel>();
+		if (label != null) actor.labels.Add(new ActorLabel { condition = "", text = label });
+		return actor;
 	}
 
 	public static GameObject Camera(GameObject root)

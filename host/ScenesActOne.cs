@@ -1,5 +1,5 @@
-// What the ActOne levels hold beyond the managers (Scenes.cs): their staging scripts and console, built as
-// the scene would hold them.
+// What the ActOne levels hold beyond the managers (Scenes.cs): their staging scripts, built as the scene
+// would hold them (a level's console: ScenesExtras.cs).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,46 +24,11 @@ public static class ScenesActOne
 		return go;
 	}
 
-	/// <summary>An empty marker object where characters stand or go; places are active from the start.</summary>
-	static Transform Place(string name, float x, float y, float z)
-	{
-		var go = Obj(name, null, x, y, z);
-		go.SetActive(true);
-		return go.transform;
-	}
-
-	static GameObject Art(string name, GameObject parent = null)
-	{
-		return Prefabs.Blank(name, parent);
-	}
-
-	/// <summary>An Animation holding the named states, each a clip of the given length.</summary>
-	static Animation Anim(GameObject go, float length, params string[] states)
-	{
-		var animation = go.AddComponent<Animation>();
-		foreach (var state in states) animation.AddClip(new AnimationClip { length = length, name = state }, state);
-		return animation;
-	}
-
 	/// <summary>The clip's animation events, as the asset holds them: function names at times in the clip.</summary>
 	static void Events(Animation animation, string state, params object[] functionsAndTimes)
 	{
 		for (int i = 0; i < functionsAndTimes.Length; i += 2)
 			animation[state].clip.AddEvent(new AnimationEvent { functionName = (string)functionsAndTimes[i], time = (float)functionsAndTimes[i + 1] });
-	}
-
-	static T Trigger<T>(GameObject go) where T : Collider
-	{
-		var c = go.AddComponent<T>();
-		c.isTrigger = true;
-		return c;
-	}
-
-	static Actor ActorOn(GameObject go)
-	{
-		var actor = go.AddComponent<Actor>();
-		actor.labels = new List<ActorLabel>();
-		return actor;
 	}
 
 	/// <summary>A walking character: agent, idle/walk/run states, platform movement, point of interest.</summary>
@@ -72,7 +37,7 @@ public static class ScenesActOne
 		var go = Obj(name, null, x, y, z);
 		go.AddComponent<NavMeshAgent>();
 		go.AddComponent<BoxCollider>();
-		Anim(go, 1f, prefix + "Idle", prefix + "Walk", prefix + "Run");
+		Scenes.Anim(go, 1f, prefix + "Idle", prefix + "Walk", prefix + "Run");
 		go.AddComponent<CharacterPlatformMovement>();
 		go.AddComponent<CharacterPointOfInterest>();
 		var manager = go.AddComponent<CharacterManager>();
@@ -86,10 +51,10 @@ public static class ScenesActOne
 		var go = Obj("Marker");
 		go.tag = "Marker";
 		go.layer = 2;
-		Art("StakeHalo", go);
-		Art("Ring", go);
-		Anim(go, 1f, "Marker", "MarkerHit");
-		Trigger<BoxCollider>(go);
+		Prefabs.Blank("StakeHalo", go);
+		Prefabs.Blank("Ring", go);
+		Scenes.Anim(go, 1f, "Marker", "MarkerHit");
+		Scenes.Trigger(go);
 		go.AddComponent<AudioSource>();
 		var marker = go.AddComponent<Marker>();
 		marker.follower = follower;
@@ -115,9 +80,9 @@ public static class ScenesActOne
 		foreach (var part in new[] { "Underground", "UndergroundLights", "UndergroundLines", "Horsehead", "HorseheadBase",
 			"NeonsignLines", "EntranceGlow", "DuskSun", "DuskSunGlow", "DuskSky", "DuskTrees", "DuskClouds", "NightTrees",
 			"ComputerGlow", "Tv", "TvAntenna", "WarpGlow" })
-			Art(part, station);
+			Prefabs.Blank(part, station);
 		Obj("CanopyLight", station).AddComponent<Light>();
-		var stationAnimation = Anim(station, 5f, "GasStationDusk", "GasStationNight", "GasStationBasement", "GasStationDuskBasement",
+		var stationAnimation = Scenes.Anim(station, 5f, "GasStationDusk", "GasStationNight", "GasStationBasement", "GasStationDuskBasement",
 			"GasStationNightBasement", "GasStationDialog", "GasStationPower");
 		Events(stationAnimation, "GasStationDusk", "OnDusk", 5f);
 		Events(stationAnimation, "GasStationNight", "OnNight", 5f);
@@ -132,47 +97,47 @@ public static class ScenesActOne
 		station.AddComponent<GasStation>();
 
 		var traffic = Obj("GasStationTraffic");
-		Art("VehicleShadow", traffic);
+		Prefabs.Blank("VehicleShadow", traffic);
 		Obj("Vehicle", traffic).AddComponent<AudioSource>();
-		Anim(traffic, 4f, "GasStationTrafficLeftToRight", "GasStationTrafficRightToLeft");
+		Scenes.Anim(traffic, 4f, "GasStationTrafficLeftToRight", "GasStationTrafficRightToLeft");
 		traffic.AddComponent<GasStationTraffic>().vehicles = new[] {
-			new GasStationVehicle { body = Art("Car", traffic), wheels = Art("CarWheels", traffic), glare = Art("CarGlare", traffic) }
+			new GasStationVehicle { body = Prefabs.Blank("Car", traffic), wheels = Prefabs.Blank("CarWheels", traffic), glare = Prefabs.Blank("CarGlare", traffic) }
 		};
 
 		var truck = Obj("GasStationTruck");
 		var truckTop = Obj("TruckTop", Obj("Truck", truck));
-		Art("TruckBody", truckTop);
-		Art("TruckLights", truckTop);
-		Art("TruckLines", truckTop);
-		Art("TruckWheels", truck.transform.Find("Truck").gameObject);
-		var truckAnimation = Anim(truck, 6f, "GasStationTruckEnter");
+		Prefabs.Blank("TruckBody", truckTop);
+		Prefabs.Blank("TruckLights", truckTop);
+		Prefabs.Blank("TruckLines", truckTop);
+		Prefabs.Blank("TruckWheels", truck.transform.Find("Truck").gameObject);
+		var truckAnimation = Scenes.Anim(truck, 6f, "GasStationTruckEnter");
 		truckAnimation.playAutomatically = false;
 		Events(truckAnimation, "GasStationTruckEnter", "OnTruckStart", 0f, "OnTruckStop", 5.5f);
 		truck.AddComponent<GasStationTruck>();
 
 		var joseph = Obj("GasStationJoseph");
 		var josephModel = Obj("Joseph", joseph);
-		Art("JosephBody", josephModel);
+		Prefabs.Blank("JosephBody", josephModel);
 		var bone = Obj("JosephArmature", josephModel);
 		foreach (var b in new[] { "root", "hip", "torso", "chest", "head" }) bone = Obj(b, bone);
-		Art("glasses", bone);
+		Prefabs.Blank("glasses", bone);
 		joseph.AddComponent<GasStationJoseph>();
 
 		var josephLamp = Obj("JosephLamp");
-		Art("Lamp", josephLamp);
-		Art("LampFlare", josephLamp);
-		Art("LampLines", josephLamp);
+		Prefabs.Blank("Lamp", josephLamp);
+		Prefabs.Blank("LampFlare", josephLamp);
+		Prefabs.Blank("LampLines", josephLamp);
 		Obj("LampLight", josephLamp).AddComponent<Light>();
 		josephLamp.AddComponent<JosephLamp>();
 
-		var lampButton = Art("LampAction");
+		var lampButton = Prefabs.Blank("LampAction", null);
 		lampButton.AddComponent<GUITrigger>();
 		var lampAction = lampButton.AddComponent<GasStationLampAction>();
 
 		var rig = Obj("GasStationCameraRig");
 		Obj("Actor", rig).AddComponent<CameraActor>();
 		Obj("IntroHint", rig).AddComponent<BoxCollider>();
-		var rigAnimation = Anim(rig, 5f, "GasStationCameraRigSky", "GasStationCameraRigBasement");
+		var rigAnimation = Scenes.Anim(rig, 5f, "GasStationCameraRigSky", "GasStationCameraRigBasement");
 		rigAnimation.playAutomatically = false;
 		rigAnimation["GasStationCameraRigSky"].clip.length = 1f;
 		Events(rigAnimation, "GasStationCameraRigSky", "OnSky", 0f, "OnTruck", 0.5f, "OnLand", 1f);
@@ -196,13 +161,13 @@ public static class ScenesActOne
 		conway.layer = 2;
 		var agent = conway.AddComponent<NavMeshAgent>();
 		conway.AddComponent<BoxCollider>();
-		Anim(conway, 1f, "GasStationConwayLamp", "ConwayIdle", "ConwayWalk", "ConwayRun");
+		Scenes.Anim(conway, 1f, "GasStationConwayLamp", "ConwayIdle", "ConwayWalk", "ConwayRun");
 		conway.AddComponent<CharacterPlatformMovement>();
 		var hand = Obj("ConwayHand", conway).AddComponent<Rigidbody>();
 		var conwayLamp = Obj("ConwayLamp", conway);
 		conwayLamp.AddComponent<CharacterJoint>().connectedBody = hand;
 		Obj("LampLight", conwayLamp).AddComponent<Light>();
-		Art("LampFlare", conwayLamp);
+		Prefabs.Blank("LampFlare", conwayLamp);
 		conwayLamp.AddComponent<GasStationConwayLamp>();
 		conway.AddComponent<GasStationConway>();
 
@@ -210,10 +175,10 @@ public static class ScenesActOne
 		lineLight.AddComponent<LineLightGlobal>();
 		var marker = Marker(agent).gameObject;
 
-		var basement = Place("WaypointBasement", 0, -6, 4);
-		Place("WaypointTruck", -6, 0, -2);
-		Place("WaypointInitial", -4, 0, 0);
-		Place("WaypointDogInitial", -5, 0, 1);
+		var basement = Scenes.Place("WaypointBasement", new Vector3(0, -6, 4));
+		Scenes.Place("WaypointTruck", new Vector3(-6, 0, -2));
+		Scenes.Place("WaypointInitial", new Vector3(-4, 0, 0));
+		Scenes.Place("WaypointDogInitial", new Vector3(-5, 0, 1));
 		var hound = Obj("Hound", null, -5, 0, 1);
 		hound.AddComponent<NavMeshAgent>();
 		hound.AddComponent<Hound>();
@@ -225,8 +190,8 @@ public static class ScenesActOne
 
 		var entrance = Obj("ActorEntrance", null, 2, 0, 0);
 		entrance.layer = 2;
-		Trigger<BoxCollider>(entrance).size = new Vector3(3, 2, 3);
-		ActorOn(entrance).labels.Add(new ActorLabel { condition = "", text = "Entrance" });
+		Scenes.Trigger(entrance).size = new Vector3(3, 2, 3);
+		Scenes.Actor(entrance, "Entrance");
 		var stairs = entrance.AddComponent<GasStationStaircaseAction>();
 		stairs.action = "Go downstairs";
 		stairs.movePlayer = false;
@@ -234,7 +199,7 @@ public static class ScenesActOne
 		stairs.lampAction = lampAction;
 
 		// Joseph by the pumps: his conversation hands Conway the lamp.
-		Place("ActorJosephStand", 0, 0, 3);
+		Scenes.Place("ActorJosephStand", new Vector3(0, 0, 3));
 		var talkJoseph = Talker("ActorJoseph", "Joseph", -1, 0, 2, "Talk", Conversation("GasStationJoseph",
 			"<conversation endingEvent=\"joseph-hands-light-to-conway,indicate-basement-door\"><scene name=\"intro\" nextScene=\"end\">" +
 			"<line speaker=\"Joseph\">The power's out. Breaker's in the basement; take this lamp.</line>" +
@@ -247,10 +212,10 @@ public static class ScenesActOne
 		basementBox.center = new Vector3(0, -0.5f, 0);
 		basementFloor.AddComponent<MarkerTrigger>();
 		var gamers = Obj("GasStationGamers");
-		foreach (var gamer in new[] { "BedquiltBen", "BedquiltBob", "BedquiltEmily" }) Art(gamer, gamers);
+		foreach (var gamer in new[] { "BedquiltBen", "BedquiltBob", "BedquiltEmily" }) Prefabs.Blank(gamer, gamers);
 		var table = Obj("GasStationGamers", gamers);
-		Art("GamerTable", table).SetActive(false);
-		Art("GamerTableLines", table).SetActive(false);
+		Prefabs.Blank("GamerTable", table).SetActive(false);
+		Prefabs.Blank("GamerTableLines", table).SetActive(false);
 		gamers.AddComponent<GasStationGamers>();
 		var talkGamers = Talker("ActorGamers", "Gamers", -4, -6, 6, "Talk", Conversation("GasStationGamers",
 			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Emily\">Want to play? We're missing a die.</line>" +
@@ -262,24 +227,19 @@ public static class ScenesActOne
 		// The gamers' die lies at the foot of the basement stairs.
 		var die = Obj("ActorD20", null, 0, -6, 4);
 		die.layer = 2;
-		Trigger<BoxCollider>(die).size = new Vector3(3, 3, 3);
+		Scenes.Trigger(die).size = new Vector3(3, 3, 3);
 		var d20 = die.AddComponent<GasStationD20>();
-		d20.actor = ActorOn(die);
-		d20.actor.labels.Add(new ActorLabel { condition = "", text = "Die" });
+		d20.actor = Scenes.Actor(die, "Die");
 		var pickUp = die.AddComponent<EventAction>();
 		pickUp.action = "Pick up";
 		pickUp.eventName = "grab-d20";
 		pickUp.movePlayer = false;
 		pickUp.triggerOnce = true;
 		pickUp.condition = "met-gamers";
-		d20.die = Art("Die", die).transform;
-
-		var console = Obj("_Console");
-		console.AddComponent<DeveloperConsole>();
-		console.AddComponent<GasStationConsoleShortcuts>();
+		d20.die = Prefabs.Blank("Die", die).transform;
 
 		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, ground, entrance, die, hound,
-			talkJoseph, basementFloor, gamers, talkGamers, breaker, console);
+			talkJoseph, basementFloor, gamers, talkGamers, breaker);
 	}
 
 	/// <summary>An actor whose trigger the player walks into (clicks pass through it to the ground), with one conversation.</summary>
@@ -287,8 +247,8 @@ public static class ScenesActOne
 	{
 		var go = Obj(name, null, x, y, z);
 		go.layer = 2;
-		Trigger<BoxCollider>(go).size = new Vector3(3, 3, 3);
-		ActorOn(go).labels.Add(new ActorLabel { condition = "", text = label });
+		Scenes.Trigger(go).size = new Vector3(3, 3, 3);
+		Scenes.Actor(go, label);
 		var talk = go.AddComponent<DialogAction>();
 		talk.action = action;
 		talk.movePlayer = false;
@@ -324,17 +284,17 @@ public static class ScenesActOne
 		var house = Obj("MarquezFarmHouse", farm);
 		Obj("RockingChair", house);
 		Obj("Car", house);
-		Art("TvImageDetail", house);
+		Prefabs.Blank("TvImageDetail", house);
 		var backdrop = Obj("MarquezFarmBackdrop", farm);
 		Obj("WindmillBladesLines", Obj("WindmillPivot", Obj("WindmillTowerLines", backdrop)));
-		Art("Mist", backdrop);
+		Prefabs.Blank("Mist", backdrop);
 		var farmTruck = Obj("Truck", Obj("MarquezFarmForeground", farm));
 		Obj("TruckBody", farmTruck);
 		Obj("TruckGlow", farmTruck);
-		Anim(farmTruck, 8f, "MarquezFarmTruckEnteringCave");
+		Scenes.Anim(farmTruck, 8f, "MarquezFarmTruckEnteringCave");
 		Obj("MarquezFarmCameraBackdrop", farm).AddComponent<Camera>();
 		// The scene clip is scrubbed, never played: it holds at its ends.
-		Anim(farm, 1f, "MarquezFarm", "MarquezFarmLightswitch", "MarquezFarmHouseTv")["MarquezFarm"].wrapMode = WrapMode.ClampForever;
+		Scenes.Anim(farm, 1f, "MarquezFarm", "MarquezFarmLightswitch", "MarquezFarmHouseTv")["MarquezFarm"].wrapMode = WrapMode.ClampForever;
 		farm.AddComponent<MarquezFarm>();
 		var farmSounds = farm.AddComponent<MarquezFarmSounds>();
 		farmSounds.roadClip = new AudioClip("road", 30f);
@@ -345,8 +305,8 @@ public static class ScenesActOne
 
 		var conway = Conway("Conway", 0, 0, 10);
 		var farmConway = conway.gameObject.AddComponent<MarquezFarmConway>();
-		farmConway.tv = Art("ConwayTv", conway.gameObject).transform;
-		farmConway.tvLines = Art("ConwayTvLines", conway.gameObject).transform;
+		farmConway.tv = Prefabs.Blank("ConwayTv", conway.gameObject).transform;
+		farmConway.tvLines = Prefabs.Blank("ConwayTvLines", conway.gameObject).transform;
 		Obj("root", Obj("ConwayArmature", conway.gameObject, 0, 0, 10), 0, 0, 10);
 		// The stair clips hold their last frame until the action lets them go.
 		foreach (var walk in new[] { "MarquezFarmConwayWalkUp", "MarquezFarmConwayWalkDown", "MarquezFarmConwayWalkUpTv", "MarquezFarmConwayWalkDownTv" })
@@ -355,7 +315,7 @@ public static class ScenesActOne
 
 		// The path down the hill: walking it scrubs the scene clip from its start toward the porch.
 		var rail = Obj("CameraRailHill", null, 0, 0, -12);
-		var railBox = Trigger<BoxCollider>(rail);
+		var railBox = Scenes.Trigger(rail);
 		railBox.size = new Vector3(4, 4, 16);
 		railBox.center = new Vector3(0, 0, 8);
 		var hillRail = rail.AddComponent<MarquezFarmCameraRail>();
@@ -364,35 +324,35 @@ public static class ScenesActOne
 		hillRail.endTime = 0.5f;
 
 		// The house stairs, west of the porch: up to the room with the window, and down again.
-		var upstairs = Stairs("ActorStairsUp", "Go upstairs", MarquezFarmHouseActionMode.Enter, -6, 0, 12, Place("StairsBottom", -6, 0, 12),
-			Place("UpstairsLanding", -6, 3, 16));
+		var upstairs = Stairs("ActorStairsUp", "Go upstairs", MarquezFarmHouseActionMode.Enter, -6, 0, 12, Scenes.Place("StairsBottom", new Vector3(-6, 0, 12)),
+			Scenes.Place("UpstairsLanding", new Vector3(-6, 3, 16)));
 		upstairs.startTime = 0.72f;
 		upstairs.endTime = 0.76f;
-		var downstairs = Stairs("ActorStairsDown", "Go downstairs", MarquezFarmHouseActionMode.Exit, -6, 3, 16, Place("StairsTop", -6, 3, 15),
-			Place("StairsFoot", -6, 0, 11));
+		var downstairs = Stairs("ActorStairsDown", "Go downstairs", MarquezFarmHouseActionMode.Exit, -6, 3, 16, Scenes.Place("StairsTop", new Vector3(-6, 3, 15)),
+			Scenes.Place("StairsFoot", new Vector3(-6, 0, 11)));
 		downstairs.startTime = 0.76f;
 		downstairs.endTime = 0.72f;
 
 		// The porch: walking onto it brings the clip toward the house.
 		var porch = Obj("CameraTriggerPorch", null, 0, 0, 10);
-		Trigger<BoxCollider>(porch).size = new Vector3(4, 4, 4);
+		Scenes.Trigger(porch).size = new Vector3(4, 4, 4);
 		porch.AddComponent<MarquezFarmCameraTrigger>().time = 0.7f;
 
 		var weaver = Obj("Weaver", null, 3, 0, 12);
 		weaver.AddComponent<CharacterPointOfInterest>();
 		var actorWeaver = Obj("ActorWeaver", null, 3, 0, 12);
-		ActorOn(actorWeaver);
+		Scenes.Actor(actorWeaver);
 		var actorTv = Obj("ActorTv", null, 1, 0, 14);
 		actorTv.AddComponent<BoxCollider>();
 
 		var setup = Obj("ActorSetupTv", null, 1, 0, 16);
-		ActorOn(setup);
+		Scenes.Actor(setup);
 		var setupTv = setup.AddComponent<MarquezFarmSetupTvAction>();
 		setupTv.action = "Set up the TV";
 		setupTv.movePlayer = false;
 		setupTv.endTime = 0.78f;
-		setupTv.conwayTvPosition = Place("ConwayTvPosition", 1, 0, 16);
-		setupTv.weaverTvPosition = Place("WeaverTvPosition", 2, 0, 16);
+		setupTv.conwayTvPosition = Scenes.Place("ConwayTvPosition", new Vector3(1, 0, 16));
+		setupTv.weaverTvPosition = Scenes.Place("WeaverTvPosition", new Vector3(2, 0, 16));
 
 		var shannon = Character("ShannonCompanion", "Shannon", -1, 0, 10).gameObject;
 		shannon.AddComponent<CharacterCompanion>().condition = "shannon-companion";
@@ -403,21 +363,21 @@ public static class ScenesActOne
 		shannonStairs.walkUpAnimationName = "MarquezFarmShannonWalkUp";
 		shannonStairs.walkDownAnimationName = "MarquezFarmShannonWalkDown";
 		shannonStairs.root = Obj("root", shannon, -1, 0, 10).transform;
-		shannonStairs.upStartPosition = Place("ShannonStairsUpStart", -7, 0, 12);
-		shannonStairs.upEndPosition = Place("ShannonStairsUpEnd", -7, 3, 16);
-		shannonStairs.downStartPosition = Place("ShannonStairsDownStart", -7, 3, 15);
-		shannonStairs.downEndPosition = Place("ShannonStairsDownEnd", -7, 0, 11);
+		shannonStairs.upStartPosition = Scenes.Place("ShannonStairsUpStart", new Vector3(-7, 0, 12));
+		shannonStairs.upEndPosition = Scenes.Place("ShannonStairsUpEnd", new Vector3(-7, 3, 16));
+		shannonStairs.downStartPosition = Scenes.Place("ShannonStairsDownStart", new Vector3(-7, 3, 15));
+		shannonStairs.downEndPosition = Scenes.Place("ShannonStairsDownEnd", new Vector3(-7, 0, 11));
 		var houseShannon = Obj("MarquezFarmHouseShannon").AddComponent<MarquezFarmHouseShannon>();
 		houseShannon.shannon = shannon.GetComponent<CharacterCompanion>();
-		houseShannon.standPosition = Place("ShannonUpstairsStand", -4, 3, 17);
-		houseShannon.tvPoi = Place("UpstairsWindow", -3, 4, 18);
-		Place("ActorLightswitchPosition", 2, 0, 15);
-		Place("TopOfHill", 0, 0, 0);
+		houseShannon.standPosition = Scenes.Place("ShannonUpstairsStand", new Vector3(-4, 3, 17));
+		houseShannon.tvPoi = Scenes.Place("UpstairsWindow", new Vector3(-3, 4, 18));
+		Scenes.Place("ActorLightswitchPosition", new Vector3(2, 0, 15));
+		Scenes.Place("TopOfHill", new Vector3(0, 0, 0));
 		var tuning = Obj("ShannonTuningTv", null, 1, 0, 13);
-		Anim(tuning, 1f, "MarquezFarmShannonTuningTvStop");
+		Scenes.Anim(tuning, 1f, "MarquezFarmShannonTuningTvStop");
 		var tuningLight = Obj("ShannonTuningTvLight", null, 1, 1, 13).AddComponent<Light>();
 		var tune = Obj("ActorTuneTv", null, 1, 0, 13);
-		ActorOn(tune);
+		Scenes.Actor(tune);
 		var tuneTv = tune.AddComponent<MarquezFarmTuneTvAction>();
 		tuneTv.action = "Tune the TV";
 		tuneTv.movePlayer = false;
@@ -432,11 +392,11 @@ public static class ScenesActOne
 
 		var signal = Obj("MarquezFarmSignal");
 		var farmSignal = signal.AddComponent<MarquezFarmSignal>();
-		farmSignal.barnGameObjects = new List<GameObject> { Art("Barn", signal) };
-		farmSignal.caveGameObjects = new List<GameObject> { Art("Cave", signal) };
+		farmSignal.barnGameObjects = new List<GameObject> { Prefabs.Blank("Barn", signal) };
+		farmSignal.caveGameObjects = new List<GameObject> { Prefabs.Blank("Cave", signal) };
 		farmSignal.materialReplacements = new List<MarquezFarmSignalMaterialReplacement>();
-		farmSignal.backdropLeaves = Art("BackdropLeaves", signal).renderer;
-		farmSignal.backdropBranches = Art("BackdropBranches", signal).renderer;
+		farmSignal.backdropLeaves = Prefabs.Blank("BackdropLeaves", signal).renderer;
+		farmSignal.backdropBranches = Prefabs.Blank("BackdropBranches", signal).renderer;
 
 		var ending = Obj("MarquezFarmEnding");
 		var sounds = ending.AddComponent<MarquezFarmEndingSounds>();
@@ -465,8 +425,8 @@ public static class ScenesActOne
 	{
 		var go = Obj(name, null, x, y, z);
 		go.layer = 2;
-		Trigger<BoxCollider>(go).size = new Vector3(3, 3, 3);
-		ActorOn(go).labels.Add(new ActorLabel { condition = "", text = "Stairs" });
+		Scenes.Trigger(go).size = new Vector3(3, 3, 3);
+		Scenes.Actor(go, "Stairs");
 		var stairs = go.AddComponent<MarquezFarmHouseAction>();
 		stairs.action = label;
 		stairs.mode = mode;
@@ -486,10 +446,10 @@ public static class ScenesActOne
 		var portalShannon = shannon.gameObject.AddComponent<ElkhornMinePortalShannon>();
 		portalShannon.cellphone = Obj("Cellphone", shannon.gameObject).transform;
 		var marker = Marker(conway.GetComponent<NavMeshAgent>()).gameObject;
-		Place("ConwayEnterPosition", 6, 0, 0);
-		Place("ShannonLookAtStrangerPosition", 2, 0, 1);
-		Place("ShannonArchPosition", 0, 0, 4);
-		Place("ShannonCollapsePosition", -2, 0, 4);
+		Scenes.Place("ConwayEnterPosition", new Vector3(6, 0, 0));
+		Scenes.Place("ShannonLookAtStrangerPosition", new Vector3(2, 0, 1));
+		Scenes.Place("ShannonArchPosition", new Vector3(0, 0, 4));
+		Scenes.Place("ShannonCollapsePosition", new Vector3(-2, 0, 4));
 
 		var rig = Obj("CameraRig");
 		Obj("Actor", rig).AddComponent<CameraActor>();
@@ -501,27 +461,27 @@ public static class ScenesActOne
 		var paSounds = portal.AddComponent<ElkhornMinePortalPASounds>();
 		var lights = portal.AddComponent<ElkhornMinePortalLights>();
 		lights.player = conway.transform;
-		lights.outside = Art("Outside", portal).transform;
+		lights.outside = Prefabs.Blank("Outside", portal).transform;
 		lights.outsideLight = Obj("OutsideLight", portal).AddComponent<Light>();
 		lights.insideForegroundLight = Obj("InsideForegroundLight", portal).AddComponent<Light>();
 		lights.insideBackgroundLight = Obj("InsideBackgroundLight", portal).AddComponent<Light>();
 		lights.outsideInsideRange = new Vector2(10, 0);
 		lights.sounds = paSounds;
 		var lantern = Obj("ConwayLantern", conway.gameObject).AddComponent<CharacterLantern>();
-		lantern.lamp = Art("Lamp", lantern.gameObject).transform;
-		lantern.lampFlare = Art("LampFlare", lantern.gameObject).transform;
-		lantern.lampLines = Art("LampLines", lantern.gameObject).transform;
+		lantern.lamp = Prefabs.Blank("Lamp", lantern.gameObject).transform;
+		lantern.lampFlare = Prefabs.Blank("LampFlare", lantern.gameObject).transform;
+		lantern.lampLines = Prefabs.Blank("LampLines", lantern.gameObject).transform;
 		lantern.attachment = conway.transform;
 		lantern.intensity = 1;
 		lights.conwayLantern = lantern;
 
-		var collapse = Anim(portal, 10f, "ElkhornMinePortalCollapse");
+		var collapse = Scenes.Anim(portal, 10f, "ElkhornMinePortalCollapse");
 		collapse.playAutomatically = false;
 		Events(collapse, "ElkhornMinePortalCollapse", "OnCollapseStart", 0f, "OnCollapseKillLantern", 4f, "OnCollapseEnd", 9f);
 		var p = portal.AddComponent<ElkhornMinePortal>();
 		p.rubble = Obj("Rubble", portal).transform;
 		p.rubbleShake = Obj("RubbleShake", portal).transform;
-		p.mist = Art("Mist", portal).transform;
+		p.mist = Prefabs.Blank("Mist", portal).transform;
 		p.loudspeaker1 = Obj("Loudspeaker1", portal).transform;
 		p.loudspeaker2 = Obj("Loudspeaker2", portal).transform;
 		p.conway = conway;
@@ -554,7 +514,7 @@ public static class ScenesActOne
 		Obj("SpokesRight", Obj("AxleRight", rig));
 		var mount = Obj("ShannonMount", body);
 		var contact = Obj("Contact", body);
-		var rails = Anim(rig, 1f, "ElkhornMineTramRailAB", "ElkhornMineTramRailCD", "ElkhornMineTramRailEF");
+		var rails = Scenes.Anim(rig, 1f, "ElkhornMineTramRailAB", "ElkhornMineTramRailCD", "ElkhornMineTramRailEF");
 		foreach (AnimationState rail in rails) rail.wrapMode = WrapMode.ClampForever;
 		rig.AddComponent<AudioSource>();
 		var tram = rig.AddComponent<ElkhornMineTram>();
@@ -570,15 +530,15 @@ public static class ScenesActOne
 
 		var lamp = Obj("ElkhornMineTramLight", body);
 		lamp.AddComponent<Light>();
-		Anim(lamp, 1f, "ElkhornMineTramLightDuck");
+		Scenes.Anim(lamp, 1f, "ElkhornMineTramLightDuck");
 		var tramLight = lamp.AddComponent<ElkhornMineTramLight>();
 		tramLight.tram = tram;
-		tramLight.backlight = Art("Backlight", lamp).transform;
+		tramLight.backlight = Prefabs.Blank("Backlight", lamp).transform;
 		tramLight.secondaryLight = Obj("SecondaryLight", lamp).AddComponent<Light>();
 		var lampSounds = lamp.AddComponent<ElkhornMineTramLightSounds>();
 		lampSounds.tramLightSoundClip = new AudioClip("tram-light-hum", 5f);
 		lampSounds.paDeadAirSound = new AudioClip("pa-dead-air", 5f);
-		var lampButton = Art("TramLightAction");
+		var lampButton = Prefabs.Blank("TramLightAction", null);
 		var lightAction = lampButton.AddComponent<ElkhornMineTramLightAction>();
 		lightAction.tramLight = tramLight;
 
@@ -588,7 +548,7 @@ public static class ScenesActOne
 		ghostManager.tramLight = tramLight;
 		ghostManager.summonDuration = 3f;
 		var followers = Obj("GhostFollowers", ghosts);
-		Trigger<BoxCollider>(followers).size = new Vector3(100, 20, 100);
+		Scenes.Trigger(followers).size = new Vector3(100, 20, 100);
 		var followerCluster = GhostCluster("GhostClusterFollowers", ghosts, 0, 0, 0, 100);
 		var follow = followers.AddComponent<ElkhornMineGhostFollowers>();
 		follow.tram = tram;
@@ -603,10 +563,10 @@ public static class ScenesActOne
 		trigger.tram = tram;
 		trigger.marker = tramMarker.GetComponent<ElkhornMineTramMarker>();
 
-		var sparks = Art("TramSparks");
+		var sparks = Prefabs.Blank("TramSparks", null);
 		var sparkEmitter = sparks.AddComponent<ElkhornMineTramSparkEmitter>();
 		sparkEmitter.contact = contact.transform;
-		sparkEmitter.sparkGlow = Art("SparkGlow", sparks).transform;
+		sparkEmitter.sparkGlow = Prefabs.Blank("SparkGlow", sparks).transform;
 		sparkEmitter.sparkLight = Obj("SparkLight", sparks).AddComponent<Light>();
 		sparkEmitter.sparkSound = new AudioClip("spark", 0.5f);
 		sparkEmitter.tramComponent = tram;
@@ -614,7 +574,7 @@ public static class ScenesActOne
 
 		// The turntable sits at the middle of the rails.
 		var turntableObject = Obj("Turntable");
-		Anim(turntableObject, 1f, "ElkhornMineTurntableWobble");
+		Scenes.Anim(turntableObject, 1f, "ElkhornMineTurntableWobble");
 		var turntable = turntableObject.AddComponent<ElkhornMineTurntable>();
 		turntable.tram = tram;
 		turntable.trigger = trigger;
@@ -634,7 +594,7 @@ public static class ScenesActOne
 		rider.animationBackwardName = "ElkhornMineShannonTiltBackward";
 		var mineShannon = shannon.gameObject.AddComponent<ElkhornMineShannon>();
 		mineShannon.tramMountTransform = mount.transform;
-		mineShannon.tramUnmountTransform = Place("ShannonUnmountPosition", 0, 0, -2);
+		mineShannon.tramUnmountTransform = Scenes.Place("ShannonUnmountPosition", new Vector3(0, 0, -2));
 		mineShannon.tram = tram;
 		mineShannon.shadow = Obj("Shadow", shannon.gameObject).transform;
 
@@ -651,9 +611,9 @@ public static class ScenesActOne
 		mine.tramSounds = tramSounds;
 		mine.tramSparks = sparkEmitter;
 		mine.elkhornShannon = mineShannon;
-		mine.shannonOpeningPosition = Place("ShannonOpeningPosition", 2, 0, -3);
-		mine.shannonExplorePosition = Place("ShannonExplorePosition", 0, 0, -8);
-		mine.shannonHelmetsPosition = Place("ShannonHelmetsPosition", -2, 0, -3);
+		mine.shannonOpeningPosition = Scenes.Place("ShannonOpeningPosition", new Vector3(2, 0, -3));
+		mine.shannonExplorePosition = Scenes.Place("ShannonExplorePosition", new Vector3(0, 0, -8));
+		mine.shannonHelmetsPosition = Scenes.Place("ShannonHelmetsPosition", new Vector3(-2, 0, -3));
 		mine.openingDialogPosition = shannon.focus;
 		mine.openingConversation = Conversation("ElkhornMineOpening",
 			"<conversation endingEvent=\"complete-mine-collapse-intro-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
@@ -670,11 +630,11 @@ public static class ScenesActOne
 	static ElkhornMineGhostCluster GhostCluster(string name, GameObject parent, float x, float y, float z, float size)
 	{
 		var go = Obj(name, parent, x, y, z);
-		Trigger<BoxCollider>(go).size = new Vector3(size, 20, size);
+		Scenes.Trigger(go).size = new Vector3(size, 20, size);
 		foreach (var type in new[] { ElkhornMineGhostType.Observer, ElkhornMineGhostType.Walker })
 		{
 			var ghost = Obj("Ghost" + type, go, x + 3, y, z + 3);
-			Art("Body", ghost);
+			Prefabs.Blank("Body", ghost);
 			ghost.AddComponent<ElkhornMineGhost>().type = type;
 		}
 		return go.AddComponent<ElkhornMineGhostCluster>();
@@ -689,8 +649,8 @@ public static class ScenesActOne
 		var audio = room.AddComponent<DemoAudioCYOA>();
 		foreach (var field in typeof(DemoAudioCYOA).GetFields())
 			if (field.FieldType == typeof(AudioClip)) field.SetValue(audio, new AudioClip(field.Name, 10f));
-		Art("Fader", room).AddComponent<DemoFader>();
-		var coya = Art("Coya", room).AddComponent<DemoCoya>();
+		Prefabs.Blank("Fader", room).AddComponent<DemoFader>();
+		var coya = Prefabs.Blank("Coya", room).AddComponent<DemoCoya>();
 		coya.coyaLight = Obj("CoyaLight", room).AddComponent<Light>();
 
 		// The visitor looks around from the middle of the room; the camera turns with the pivot.
@@ -699,7 +659,7 @@ public static class ScenesActOne
 		camera.parent = pivot.transform;
 		camera.localPosition = Vector3.zero;
 		camera.localRotation = Quaternion.identity;
-		Trigger<BoxCollider>(Obj("MainCameraCollider", pivot, 0, 0, 3));
+		Scenes.Trigger(Obj("MainCameraCollider", pivot, 0, 0, 3));
 		var cameraPivot = pivot.AddComponent<DemoCameraPivot>();
 		cameraPivot.target = Obj("LookTarget", room, 0, 0, 10).transform;
 		cameraPivot.dialogFocalPoint = Obj("DialogFocalPoint", room, 0, 1, 5).transform;
@@ -709,21 +669,21 @@ public static class ScenesActOne
 		foreach (var exhibit in new[] { "ActorCyoa", "ActorNetart" })
 		{
 			var go = Obj(exhibit, room, 0, 0, exhibit == "ActorCyoa" ? 3 : -3);
-			Trigger<BoxCollider>(go).size = new Vector3(2, 2, 2);
-			ActorOn(go);
+			Scenes.Trigger(go).size = new Vector3(2, 2, 2);
+			Scenes.Actor(go);
 			go.AddComponent<DemoActor>();
 		}
 		cameraPivot.cyoaActor = room.transform.Find("ActorCyoa").GetComponent<Actor>();
 
 		var painting = Obj("Painting", room, 0, 1, 10);
 		var fade = painting.AddComponent<DemoRotaryFade>();
-		fade.art = Art("PaintingArt", painting);
+		fade.art = Prefabs.Blank("PaintingArt", painting);
 		fade.target = pivot.transform;
 		fade.fadeProperty = "_Alpha";
 		fade.fadeThreshold = 60;
 		fade.activeThreshold = 45;
-		var visage = Art("Visage", room).AddComponent<DemoVisage>();
-		visage.glow = Art("VisageGlow", room).transform;
+		var visage = Prefabs.Blank("Visage", room).AddComponent<DemoVisage>();
+		visage.glow = Prefabs.Blank("VisageGlow", room).transform;
 		Obj("Reader", room).AddComponent<DemoReader>().shadow = Obj("ReaderShadow", room).transform;
 
 		room.SetActive(true);
@@ -736,12 +696,12 @@ public static class ScenesActOne
 		var conway = Conway("Conway", 0, 0, 0);
 		var shannon = Character("Shannon", "Shannon", 2, 0, 0);
 		var entrance = Obj("MineEntrance");
-		Art("Mist", Obj("MineEntranceScenery", entrance));
+		Prefabs.Blank("Mist", Obj("MineEntranceScenery", entrance));
 		var scene = entrance.AddComponent<MineEntrance>();
 		scene.conway = conway.GetComponent<NavMeshAgent>();
 		scene.shannon = shannon.GetComponent<NavMeshAgent>();
-		scene.shannonEnterPosition = Place("ShannonEnterPosition", 2, 0, 3);
-		scene.entranceTarget = Place("EntranceTarget", 0, 0, 20);
+		scene.shannonEnterPosition = Scenes.Place("ShannonEnterPosition", new Vector3(2, 0, 3));
+		scene.entranceTarget = Scenes.Place("EntranceTarget", new Vector3(0, 0, 20));
 		scene.mineMusic = new AudioClip("mine-music", 90f);
 		var sounds = entrance.AddComponent<MineEntranceSounds>();
 		sounds.introSound = new AudioClip("mine-intro", 5f);
@@ -749,11 +709,11 @@ public static class ScenesActOne
 
 		var cartObject = Obj("MineEntranceCart");
 		Obj("Cart", cartObject);
-		Anim(cartObject, 30f, "MineEntranceCart");
+		Scenes.Anim(cartObject, 30f, "MineEntranceCart");
 		cartObject.AddComponent<MineEntranceCart>().bandPosition = Obj("BandPosition").transform;
 
 		var talk = Obj("ActorShannon", null, 2, 0, 0);
-		ActorOn(talk);
+		Scenes.Actor(talk);
 		var action = talk.AddComponent<MineEntranceDialogAction>();
 		action.action = "Talk";
 		action.movePlayer = false;

@@ -1,5 +1,5 @@
-// What the ActThree levels hold beyond the managers (Scenes.cs): their staging scripts and console, built as
-// the scene would hold them.
+// What the ActThree levels hold beyond the managers (Scenes.cs): their staging scripts, built as the scene
+// would hold them (a level's console: ScenesExtras.cs).
 using UnityEngine;
 
 public static class ScenesActThree
@@ -70,7 +70,7 @@ public static class ScenesActThree
 	/// <summary>A speaker whose conversation an event of the staging starts, in screen space.</summary>
 	static DialogAction Talk(GameObject go, string startEvent, string conversation)
 	{
-		Actor(go, go.name).suppress = true;
+		Scenes.Actor(go, go.name).suppress = true;
 		var talk = go.AddComponent<DialogAction>();
 		talk.action = "Talk";
 		talk.movePlayer = false;
@@ -88,7 +88,7 @@ public static class ScenesActThree
 	{
 		var go = Scenes.Make("Marker");
 		go.AddComponent<Animation>();
-		go.AddComponent<BoxCollider>().isTrigger = true;
+		Scenes.Trigger(go);
 		Scenes.Make("StakeHalo", go);
 		Part("Ring", go);
 		var marker = go.AddComponent<Marker>();
@@ -106,8 +106,7 @@ public static class ScenesActThree
 		go.transform.position = position;
 		go.AddComponent<NavMeshAgent>();
 		go.AddComponent<BoxCollider>();
-		var clips = go.AddComponent<Animation>();
-		foreach (var clip in new[] { "Idle", "Walk", "Run" }) clips.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
+		var clips = Scenes.Anim(go, 1f, "Idle", "Walk", "Run");
 		foreach (var clip in moreClips) clips.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
 		go.AddComponent<CharacterPlatformMovement>();
 		go.AddComponent<CharacterPointOfInterest>();
@@ -164,8 +163,7 @@ public static class ScenesActThree
 
 		var gate = Scenes.Make("Gates", root);
 		gate.transform.position = new Vector3(0f, -10f, 0f);
-		var gateZone = gate.AddComponent<BoxCollider>();
-		gateZone.isTrigger = true;
+		var gateZone = Scenes.Trigger(gate);
 		gateZone.size = new Vector3(4f, 4f, 4f);
 		var gates = gate.AddComponent<HotmkGates>();
 		gates.door = Scenes.Make("Door", gate).transform;
@@ -199,21 +197,12 @@ public static class ScenesActThree
 	{
 		var zone = Scenes.Make(name, parent);
 		zone.transform.position = position;
-		var box = zone.AddComponent<BoxCollider>();
-		box.isTrigger = true;
+		var box = Scenes.Trigger(zone);
 		box.size = new Vector3(4f, 4f, 4f);
 		var cue = zone.AddComponent<HotmkMusicCue>();
 		cue.clipName = clip;
 		cue.end = end;
 		return cue;
-	}
-
-	/// <summary>An actor with its label, as the inspector holds it.</summary>
-	public static Actor Actor(GameObject go, string label)
-	{
-		var actor = go.AddComponent<Actor>();
-		actor.labels = new System.Collections.Generic.List<ActorLabel> { new ActorLabel { condition = "", text = label } };
-		return actor;
 	}
 
 	static BreakdownBikeDetailActorAngleRange Range(Transform follow, float min, float max)
@@ -286,11 +275,11 @@ public static class ScenesActThree
 		var details = Scenes.Make("Details", root);
 		foreach (var side in new[] { "Headlight", "Sidecar", "Exhaust" }) Scenes.Make(side, details);
 		var front = Scenes.Make("FrontDetail", details);
-		Actor(front, "Headlight");
+		Scenes.Actor(front, "Headlight");
 		front.AddComponent<BreakdownBikeDetailActor>().actorAngleRanges = new[] {
 			Range(details.transform.Find("Headlight"), 135f, 225f) };
 		var side2 = Scenes.Make("SideDetail", details);
-		Actor(side2, "Sidecar");
+		Scenes.Actor(side2, "Sidecar");
 		side2.AddComponent<BreakdownBikeDetailActor>().actorAngleRanges = new[] {
 			Range(details.transform.Find("Sidecar"), 45f, 135f), Range(details.transform.Find("Exhaust"), 225f, 315f) };
 		root.SetActive(true);
@@ -441,7 +430,7 @@ public static class ScenesActThree
 		trails.motionRange = new Vector2(0f, 1f);
 		Scenes.Make("Shadow", go).AddComponent<Projector>().material = new Material("shadow");
 		var glitch = go.AddComponent<SkeletonGlitch>();
-		Actor(go, name);
+		Scenes.Actor(go, name);
 		go.AddComponent<DistillerySkeletonModal>().glitch = glitch;
 		go.transform.parent = parent.transform;
 		go.SetActive(true);
@@ -453,14 +442,6 @@ public static class ScenesActThree
 		var spot = Scenes.Make(name, parent).transform;
 		spot.position = position;
 		return spot;
-	}
-
-	static GameObject Top(string name, Vector3 position)
-	{
-		var go = Scenes.Make(name);
-		go.transform.position = position;
-		go.SetActive(true);
-		return go;
 	}
 
 	/// <summary>A distillery character: a walker who can sit (the pew) and ride the shuttle on its seat.</summary>
@@ -507,10 +488,9 @@ public static class ScenesActThree
 	{
 		var go = Scenes.Make(name);
 		go.transform.position = position;
-		var zone = go.AddComponent<BoxCollider>();
-		zone.isTrigger = true;
+		var zone = Scenes.Trigger(go);
 		zone.size = new Vector3(6f, 4f, 6f);
-		Actor(go, name);
+		Scenes.Actor(go, name);
 		Do<DistilleryWaypointAction>("Drive", go);
 		var shadow = Scenes.Make("CharacterShadow", go);
 		shadow.AddComponent<Projector>().material = new Material("shadow");
@@ -538,10 +518,10 @@ public static class ScenesActThree
 		foreach (var clip in new[] { "inside", "outside", "periphery", "drink-music", "ominous-church" })
 			AudioEventManager.main.clips.Add(new AudioClip(clip, 10f));
 		float surface = 50f;
-		var warpChurch = Top("WarpChurch", new Vector3(0f, surface, 0f));
-		Top("WarpAltar", new Vector3(0f, 0f, 5f));
-		Top("WarpShuttle", new Vector3(20f, 0f, 0f));
-		var altar = Top("BlockingAltar", new Vector3(0f, 0f, 8f));
+		var warpChurch = Scenes.Place("WarpChurch", new Vector3(0f, surface, 0f));
+		Scenes.Place("WarpAltar", new Vector3(0f, 0f, 5f));
+		Scenes.Place("WarpShuttle", new Vector3(20f, 0f, 0f));
+		var altar = Scenes.Place("BlockingAltar", new Vector3(0f, 0f, 8f));
 
 		var shuttleGo = Scenes.Make("DistilleryShuttle");
 		shuttleGo.transform.position = new Vector3(20f, 0f, 5f);
@@ -619,7 +599,7 @@ public static class ScenesActThree
 		var pewGo = Scenes.Make("PewLift", root);
 		var pew = pewGo.AddComponent<DistilleryPew>();
 		pew.pew = Scenes.Make("Pew", pewGo).transform;
-		pew.pewActor = Actor(pew.pew.gameObject, "Pew");
+		pew.pewActor = Scenes.Actor(pew.pew.gameObject, "Pew");
 		pew.conway = conway;
 		pew.shannon = shannon;
 		pew.conwayStand = Spot("ConwayStand", pew.pew.gameObject, new Vector3(-1f, 0f, 0f));
@@ -665,7 +645,7 @@ public static class ScenesActThree
 
 		var interactionGo = Scenes.Make("ShuttleInteraction", shuttleGo);
 		interactionGo.AddComponent<SphereCollider>().isTrigger = true;
-		Actor(interactionGo, "Shuttle");
+		Scenes.Actor(interactionGo, "Shuttle");
 		Do<DistilleryShuttleMount>("Mount", interactionGo, "mount-shuttle");
 		Do<DistilleryShuttleUnmount>("Dismount", interactionGo, "dismount-shuttle");
 		var interaction = interactionGo.AddComponent<DistilleryShuttleInteraction>();
@@ -705,8 +685,8 @@ public static class ScenesActThree
 		ending.altarLight = Lamp("AltarLight", endingGo, 1f);
 		ending.altarLightAmbient = Lamp("AltarLightAmbient", endingGo, 0.5f);
 		ending.endingGlow = Part("EndingGlow", endingGo);
-		ending.drinkActor = Actor(Scenes.Make("Drink", endingGo), "Drink");
-		ending.endTourActor = Actor(Scenes.Make("EndTour", endingGo), "Doolittle");
+		ending.drinkActor = Scenes.Actor(Scenes.Make("Drink", endingGo), "Drink");
+		ending.endTourActor = Scenes.Actor(Scenes.Make("EndTour", endingGo), "Doolittle");
 
 		BottlingLine(root);
 		Skeleton("Skeleton", root, new Vector3(-5f, 0f, 20f));

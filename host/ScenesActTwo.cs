@@ -1,6 +1,6 @@
-// What the ActTwo levels hold beyond the managers (Scenes.cs): their staging scripts and console, built as
-// the scene would hold them, with the clips' own events (a cab's arrival at the top, a camera reaching the
-// couch).
+// What the ActTwo levels hold beyond the managers (Scenes.cs): their staging scripts, built as the scene
+// would hold them (a level's console: ScenesExtras.cs), with the clips' own events (a cab's arrival at the
+// top, a camera reaching the couch).
 // The conversations are small placeholders that fire the events the scenes' conversations would.
 using System.Collections.Generic;
 using UnityEngine;
@@ -75,7 +75,7 @@ public static class ScenesActTwo
 		go.tag = "Marker";
 		go.layer = 2;
 		go.AddComponent<Animation>();
-		go.AddComponent<BoxCollider>().isTrigger = true;
+		Scenes.Trigger(go);
 		go.AddComponent<AudioSource>();
 		Prefabs.Blank("StakeHalo", go);
 		Prefabs.Blank("Ring", go);
@@ -90,11 +90,9 @@ public static class ScenesActTwo
 		// At its owner's place, and on the layer the cursor's ray passes through, as actors' triggers are.
 		if (go.transform.parent != null) go.transform.localPosition = Vector3.zero;
 		go.layer = 2;
-		var trigger = go.AddComponent<BoxCollider>();
-		trigger.isTrigger = true;
+		var trigger = Scenes.Trigger(go);
 		trigger.size = Vector3.one * 3f;
-		var actor = go.AddComponent<Actor>();
-		actor.labels = new List<ActorLabel> { new ActorLabel { condition = "", text = label } };
+		var actor = Scenes.Actor(go, label);
 		for (int i = 0; i + 1 < actionEvents.Length; i += 2)
 		{
 			var action = go.AddComponent<EventAction>();
@@ -130,14 +128,6 @@ public static class ScenesActTwo
 			+ speaker + "\">" + text + "</line></scene></conversation>");
 	}
 
-	static GameObject Console<T>() where T : Component
-	{
-		var go = Root("_Console", Vector3.zero);
-		go.AddComponent<DeveloperConsole>();
-		go.AddComponent<T>();
-		return go;
-	}
-
 	/// <summary>A clip's animation events, as the asset holds them: the messages at marks of its length.</summary>
 	static void ClipEvents(GameObject go, string state, float[] marks, string[] messages)
 	{
@@ -147,7 +137,7 @@ public static class ScenesActTwo
 	}
 
 	// Bureau (J29): the elevator with its floors, cab and call/ride actors, the stuck-reset icon, the
-	// runaround's clerks, the receptionist, the record player, the musician, the lights, the console.
+	// runaround's clerks, the receptionist, the record player, the musician, the lights.
 
 	public static readonly float BureauFloorHeight = 6f;
 
@@ -213,8 +203,7 @@ public static class ScenesActTwo
 		interaction.workaroundDepositTransform = Point("WorkaroundDeposit", cab, new Vector3(0, 0, -3));
 
 		var fixObject = Root("BureauElevatorFix", Vector3.zero);
-		var fixTrigger = fixObject.AddComponent<BoxCollider>();
-		fixTrigger.isTrigger = true;
+		var fixTrigger = Scenes.Trigger(fixObject);
 		fixTrigger.size = new Vector3(6, 40, 4);
 		fixTrigger.center = new Vector3(0, 15, 0);
 		var fix = fixObject.AddComponent<BureauElevatorFix>();
@@ -231,8 +220,7 @@ public static class ScenesActTwo
 
 		// The runaround: Rick's interception at the entrance, then one clerk at a time.
 		var rickZone = Root("BureauRickInterception", new Vector3(0, 0, -20));
-		var rickTrigger = rickZone.AddComponent<BoxCollider>();
-		rickTrigger.isTrigger = true;
+		var rickTrigger = Scenes.Trigger(rickZone);
 		rickTrigger.size = new Vector3(4, 4, 2);
 		var interception = rickZone.AddComponent<BureauRickInterception>();
 		var rick = Root("BureauStandingWorkerRick", new Vector3(3, 0, -20));
@@ -303,7 +291,6 @@ public static class ScenesActTwo
 		leave.movePlayer = false;
 		leave.currentOverworldLocationName = "Bureau";
 
-		Console<BureauConsoleShortcuts>();
 		ActivateRoots();
 		// The camera rides with the rig, which the elevator lifts to the party's floor.
 		camera.transform.parent = rig.transform;
@@ -338,7 +325,6 @@ public static class ScenesActTwo
 		cutscene.janitorByConway = Root("JanitorByConway", new Vector3(0, 0, 3));
 		cutscene.collapseConversation = Conversation("end-collapse-conversation", "Janitor", "(Conway comes to.)");
 
-		Console<StorageConsoleShortcuts>();
 		ActivateRoots();
 		cutscene.janitorByConway.SetActive(false);
 	}
@@ -402,9 +388,8 @@ public static class ScenesActTwo
 		// The platform rides its clip from the ground (time 0) to the top (time 1); the clip's events
 		// set the floor halfway and end the ride at either end.
 		var elevatorObject = Root("MuseumElevator", new Vector3(6, 0, 0));
-		var elevatorAnimation = elevatorObject.AddComponent<Animation>();
+		var elevatorAnimation = Scenes.Anim(elevatorObject, 1f, "MuseumElevatorPlatform");
 		elevatorAnimation.playAutomatically = false;
-		elevatorAnimation.AddClip(new AnimationClip { name = "MuseumElevatorPlatform", length = 1f }, "MuseumElevatorPlatform");
 		var elevator = elevatorObject.AddComponent<MuseumElevator>();
 		elevator.travelDuration = 8f;
 		elevator.spots = new Transform[4];
@@ -445,7 +430,7 @@ public static class ScenesActTwo
 		var pickup = pickupObject.AddComponent<MuseumJulianPickup>();
 		pickup.circling = circling;
 		var julian = Scenes.Make("JulianPickup", pickupObject);
-		julian.AddComponent<Animation>().AddClip(new AnimationClip { name = "MuseumJulianPickup", length = 6f }, "MuseumJulianPickup");
+		Scenes.Anim(julian, 6f, "MuseumJulianPickup");
 		julian.AddComponent<MuseumJulianPickupEvents>().pickup = pickup;
 		ClipEvents(julian, "MuseumJulianPickup", new[] { 0.2f, 0.4f, 0.5f, 0.6f, 0.7f, 1f }, new[] { "OnLightning", "OnPickupHound", "OnPickupConway", "OnPickupShannon", "OnPickupEzra", "OnPickupEnd" });
 		pickup.julian = julian.transform;
@@ -463,7 +448,6 @@ public static class ScenesActTwo
 		pickup.ezraPosition = Point("EzraPickup", pickupObject, new Vector3(2, 0, 0));
 		pickup.delayUntilPickup = 2f;
 
-		Console<MuseumConsoleShortcuts>();
 		ActivateRoots();
 	}
 
@@ -484,8 +468,7 @@ public static class ScenesActTwo
 		play.enabled = false;
 
 		var toEzra = Root("EzraSwitchZone", new Vector3(10, 0, 0));
-		var toEzraTrigger = toEzra.AddComponent<BoxCollider>();
-		toEzraTrigger.isTrigger = true;
+		var toEzraTrigger = Scenes.Trigger(toEzra);
 		toEzraTrigger.size = new Vector3(4, 4, 4);
 		var ezraZone = toEzra.AddComponent<MuseumParkingEzraSwitchZone>();
 		ezraZone.conway = conway;
@@ -494,8 +477,7 @@ public static class ScenesActTwo
 		ezraZone.cameraActor = cameraActor.transform;
 
 		var toConway = Root("ConwaySwitchZone", new Vector3(-10, 0, 0));
-		var toConwayTrigger = toConway.AddComponent<BoxCollider>();
-		toConwayTrigger.isTrigger = true;
+		var toConwayTrigger = Scenes.Trigger(toConway);
 		toConwayTrigger.size = new Vector3(4, 4, 4);
 		var conwayZone = toConway.AddComponent<MuseumParkingConwaySwitchZone>();
 		conwayZone.conway = conway;
@@ -516,8 +498,7 @@ public static class ScenesActTwo
 
 		var cameraObject = Root("ForestKitchenCamera", new Vector3(0, 2, -6));
 		// Its first clip plays by itself from the start, as the Animation's default clip.
-		var cameraAnimation = cameraObject.AddComponent<Animation>();
-		cameraAnimation.AddClip(new AnimationClip { name = "ForestKitchenCamera", length = 10f }, "ForestKitchenCamera");
+		var cameraAnimation = Scenes.Anim(cameraObject, 10f, "ForestKitchenCamera");
 		cameraAnimation.AddClip(new AnimationClip { name = "ForestKitchenCameraHypnotize", length = 6f }, "ForestKitchenCameraHypnotize");
 		var kitchenCamera = cameraObject.AddComponent<ForestKitchenCamera>();
 		kitchenCamera.shannon = shannon;
@@ -547,7 +528,6 @@ public static class ScenesActTwo
 		hypnosis.curtains = Point("Curtains", hypnosis.gameObject, new Vector3(0, 2, 5));
 
 		Root("ForestKitchenEnding", Vector3.zero).AddComponent<ForestKitchenEnding>();
-		Console<ForestKitchenConsoleShortcuts>();
 		ActivateRoots();
 	}
 }

@@ -1,5 +1,5 @@
-// What the Extras levels hold beyond the managers (Scenes.cs): their staging scripts and console, built as
-// the scene would hold them.
+// The `_Console` object of each level with console shortcuts, built before what the level's other builders
+// (Scenes*.cs) put there.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

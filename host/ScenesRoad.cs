@@ -193,8 +193,7 @@ public static class ScenesRoad
 
 	static Actor PlaceActor(GameObject place, string text)
 	{
-		var actor = place.AddComponent<Actor>();
-		actor.labels = new List<ActorLabel> { new ActorLabel { condition = "", text = text } };
+		var actor = Scenes.Actor(place, text);
 		// The menu lies on the map, so it is drawn nearer the camera than the ground it stands on.
 		actor.modalDepthBias = -2f;
 		return actor;
@@ -309,8 +308,7 @@ public static class ScenesRoad
 	public static void Barricade()
 	{
 		var root = Scenes.Make("_Barricade");
-		var anim = Scenes.Make("BarricadeAnimation", root).AddComponent<Animation>();
-		anim.AddClip(new AnimationClip { name = "BarricadeTruckStop", length = 10f }, "BarricadeTruckStop");
+		var anim = Scenes.Anim(Scenes.Make("BarricadeAnimation", root), 10f, "BarricadeTruckStop");
 		var staging = Scenes.Make("_Staging", root).AddComponent<BarricadeStaging>();
 		staging.barricadeAnimation = anim;
 		staging.motorcycleBody = Scenes.Make("MotorcycleBody", root).transform;

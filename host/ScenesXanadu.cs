@@ -87,8 +87,7 @@ public static class ScenesXanadu
 		scene("road").AddComponent<XanaduRoad>();
 		scene("tunnel").AddComponent<XanaduTunnel>();
 		var skeletonRoot = scene("skeleton");
-		var walk = new AnimationClip { name = "walk", length = 2 };
-		skeletonRoot.AddComponent<Animation>().AddClip(walk, "walk");
+		Scenes.Anim(skeletonRoot, 2, "walk");
 		Prefabs.Blank("Bones", skeletonRoot);
 		var skeleton = skeletonRoot.AddComponent<XanaduSkeleton>();
 		skeleton.animationName = "walk";

@@ -22,16 +22,6 @@ public class AudioEventManager : MonoBehaviour
 	/// </summary>
 	public List<AudioClip> clips = new List<AudioClip>();
 
-	/// <summary>
-	/// Names of clips that start at full level when the scene starts.
-	/// </summary>
-	public List<string> playOnStart = new List<string>();
-
-	/// <summary>
-	/// Whether the clips loop; ambience beds and music cues do.
-	/// </summary>
-	public bool loop = true;
-
 	private Dictionary<string, PlayingAudioEventClip> playing = new Dictionary<string, PlayingAudioEventClip>();
 
 	public void Awake()
@@ -39,14 +29,6 @@ public class AudioEventManager : MonoBehaviour
 		if (main == null)
 		{
 			main = this;
-		}
-	}
-
-	public void Start()
-	{
-		foreach (string clipName in playOnStart)
-		{
-			Play(clipName);
 		}
 	}
 
@@ -187,7 +169,7 @@ public class AudioEventManager : MonoBehaviour
 
 	/// <summary>
 	/// The clip in play under that name, or the clip started at the given level when it is not in
-	/// play. A clip that has run out (a non-looping one) is started again.
+	/// play. A clip whose source has stopped is started again.
 	/// </summary>
 	private PlayingAudioEventClip StartClip(string clipName, float volume)
 	{
@@ -214,7 +196,8 @@ public class AudioEventManager : MonoBehaviour
 		source.playOnAwake = false;
 		source.panLevel = 0.0f;
 		source.clip = audioClip;
-		source.loop = loop;
+		// Ambience beds and music cues alike loop.
+		source.loop = true;
 
 		clip = new PlayingAudioEventClip(clipName, source, volume);
 		playing[clipName] = clip;

@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Junebug rides in on the bike: until she dismounts she sits on the bike's seat and is carried by
 /// it, with her NavMeshAgent off. Dismount (called by BreakdownBike during the pull-up) sets her
-/// down beside the bike over dismountDuration seconds, the way a shuttle rider gets off, then
-/// gives her agent back, sends her to standPosition when one is set and fires junebug-dismounted.
+/// down on the nav mesh nearest to where she sits over dismountDuration seconds, the way a shuttle
+/// rider gets off, then gives her agent back and fires junebug-dismounted.
 /// </summary>
 public class BreakdownJunebug : MonoBehaviour
 {
@@ -15,21 +15,9 @@ public class BreakdownJunebug : MonoBehaviour
 	/// </summary>
 	public Transform seat;
 
-	/// <summary>
-	/// Where her feet land beside the bike; straight below the seat when not set.
-	/// </summary>
-	public Transform dismountPoint;
-
-	/// <summary>
-	/// Where she walks once off the bike; she stays where she landed when not set.
-	/// </summary>
-	public Transform standPosition;
-
 	public float dismountDuration = 1.0f;
 
-	[HideInInspector]
-	public bool riding = true;
-
+	protected bool riding = true;
 	protected bool dismounting;
 	protected float dismountTime;
 	protected Vector3 groundPosition;
@@ -37,7 +25,6 @@ public class BreakdownJunebug : MonoBehaviour
 	protected Vector3 startPosition;
 	protected Quaternion startRotation;
 	protected NavMeshAgent agent;
-	protected CharacterManager manager;
 
 	public void Awake()
 	{
@@ -50,7 +37,6 @@ public class BreakdownJunebug : MonoBehaviour
 	public void Start()
 	{
 		agent = GetComponent<NavMeshAgent>();
-		manager = GetComponent<CharacterManager>();
 
 		if (riding && agent != null)
 		{
@@ -81,10 +67,6 @@ public class BreakdownJunebug : MonoBehaviour
 				{
 					agent.enabled = true;
 				}
-				if (manager != null && standPosition != null)
-				{
-					manager.MoveTo(standPosition);
-				}
 				EventManager.TriggerEvent("junebug-dismounted");
 			}
 		}
@@ -102,7 +84,7 @@ public class BreakdownJunebug : MonoBehaviour
 		startPosition = transform.position;
 		startRotation = transform.rotation;
 
-		Vector3 landing = dismountPoint != null ? dismountPoint.position : startPosition;
+		Vector3 landing = startPosition;
 		NavMeshHit hit;
 		// Snapped to the nav mesh within 5 units, so the agent can take over where she lands.
 		if (NavMesh.SamplePosition(landing, out hit, 5.0f, -1))
@@ -112,7 +94,7 @@ public class BreakdownJunebug : MonoBehaviour
 		groundPosition = landing;
 
 		// She ends upright, facing the way the seat faces, flattened onto the ground.
-		Vector3 forward = dismountPoint != null ? dismountPoint.forward : transform.forward;
+		Vector3 forward = transform.forward;
 		forward.y = 0.0f;
 		if (forward.sqrMagnitude < 0.0001f)
 		{

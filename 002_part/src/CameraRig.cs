@@ -15,12 +15,6 @@ public class CameraRig : MonoBehaviour
 	public static CameraRig main;
 
 	/// <summary>
-	/// The transform the rig moves. Unset, it moves the main camera itself; a scene that tilts or
-	/// sways the camera on its own (BarCameraRig) puts the camera under a mount and sets it here.
-	/// </summary>
-	public Transform mount;
-
-	/// <summary>
 	/// Seconds that a Blend without a time takes across the whole weight range; a blend from 0.5 to
 	/// 1 takes half of it.
 	/// </summary>
@@ -180,12 +174,13 @@ public class CameraRig : MonoBehaviour
 	protected void Apply()
 	{
 		Camera cam = Camera.main;
-		Transform mover = mount != null ? mount : (cam != null ? cam.transform : null);
 
-		if (mover == null)
+		if (cam == null)
 		{
 			return;
 		}
+
+		Transform mover = cam.transform;
 
 		bool any = false;
 
@@ -203,11 +198,7 @@ public class CameraRig : MonoBehaviour
 		{
 			mover.position = restPosition;
 			mover.rotation = restRotation;
-
-			if (cam != null)
-			{
-				cam.fieldOfView = restFieldOfView;
-			}
+			cam.fieldOfView = restFieldOfView;
 		}
 
 		mixed = any;
@@ -216,7 +207,7 @@ public class CameraRig : MonoBehaviour
 		{
 			restPosition = mover.position;
 			restRotation = mover.rotation;
-			restFieldOfView = cam != null ? cam.fieldOfView : 60.0f;
+			restFieldOfView = cam.fieldOfView;
 			haveRest = true;
 		}
 
@@ -244,11 +235,7 @@ public class CameraRig : MonoBehaviour
 
 		mover.position = position;
 		mover.rotation = rotation;
-
-		if (cam != null)
-		{
-			cam.fieldOfView = fieldOfView;
-		}
+		cam.fieldOfView = fieldOfView;
 	}
 
 	protected void Raise(CameraControl control)

@@ -10,12 +10,6 @@ using UnityEngine;
 /// </summary>
 public class CharacterSitMovement : MonoBehaviour
 {
-	/// <summary>
-	/// True from the moment the character has settled on the seat until it has stood up.
-	/// </summary>
-	[HideInInspector]
-	public bool seated;
-
 	// Time to slide from where the walk ended onto the seat, when there is no sit clip to time it.
 	protected float settleDuration = 0.5f;
 
@@ -148,8 +142,6 @@ public class CharacterSitMovement : MonoBehaviour
 			animation.Blend(sitDown.name, 0.0f, 0.25f);
 		}
 
-		seated = true;
-
 		if (seatedCallback != null)
 		{
 			seatedCallback();
@@ -195,8 +187,6 @@ public class CharacterSitMovement : MonoBehaviour
 		{
 			sitLoop.enabled = false;
 		}
-
-		seated = false;
 
 		// The agent walks again before the callback, so the callback may send the character off.
 		if (manager != null && manager.agent != null)

@@ -93,7 +93,8 @@ public class ConwayLimp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Turns the limp poses on or off and caps the speed at a walk, only when limpEnabled changes.
+	/// Turns the limp poses on or off; caps the speed at a walk, or lifts the cap, only when
+	/// limpEnabled changes.
 	/// </summary>
 	protected void ApplyLimp()
 	{

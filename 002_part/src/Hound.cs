@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The hound keeps close to its master (the object tagged Player unless one is set): it runs after
+/// The hound keeps close to its master, the object tagged Player: it runs after
 /// the master once further away than followRange, stops when it has caught up, and while the
 /// master stays put it trots off to sniff at a spot nearby every few seconds. It only steers its
 /// NavMeshAgent, and does nothing while that agent is off (GasStationTruck turns both off while the
@@ -10,7 +10,6 @@ using UnityEngine;
 [RequireComponent(typeof(NavMeshAgent))]
 public class Hound : MonoBehaviour
 {
-	public Transform master;
 	public float catchUpRange = 1.5f;
 	public float followRange = 4.0f;
 	public float sniffRadius = 3.0f;
@@ -32,17 +31,13 @@ public class Hound : MonoBehaviour
 			return;
 		}
 
-		Transform m = master;
-		if (m == null)
+		// Looked up each frame, because the player tag moves between characters.
+		GameObject player = GameObject.FindWithTag("Player");
+		if (player == null)
 		{
-			// Looked up each frame, because the player tag moves between characters.
-			GameObject player = GameObject.FindWithTag("Player");
-			if (player == null)
-			{
-				return;
-			}
-			m = player.transform;
+			return;
 		}
+		Transform m = player.transform;
 
 		float distance = Vector3.Distance(transform.position, m.position);
 

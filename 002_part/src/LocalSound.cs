@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// A sound placed in the scene: this object's AudioSource (or the one named in source), heard from
+/// A sound placed in the scene: this object's AudioSource, heard from
 /// where it stands, handed to the AudioManager so that tag fades reach it. player is its
 /// PlayingSound; it exists from this component's Start, so scripts that use it in their own Start
 /// wait a frame. The base volume that tag fade-ins return to is the source's volume as set in the
@@ -11,11 +11,6 @@ using System.Collections.Generic;
 [RequireComponent(typeof(AudioSource))]
 public class LocalSound : MonoBehaviour
 {
-	/// <summary>
-	/// The source to manage; left empty, this object's first AudioSource.
-	/// </summary>
-	public AudioSource source;
-
 	/// <summary>
 	/// Tags for the AudioManager's tag fades, e.g. "inside" or "tv".
 	/// </summary>
@@ -27,17 +22,12 @@ public class LocalSound : MonoBehaviour
 
 	public void Awake()
 	{
-		if (source == null)
-		{
-			source = audio;
-		}
-
-		sceneVolume = source.volume;
+		sceneVolume = audio.volume;
 	}
 
 	public void Start()
 	{
-		player = AudioManager.RegisterSound(source, sceneVolume);
+		player = AudioManager.RegisterSound(audio, sceneVolume);
 
 		foreach (string tag in tags)
 		{

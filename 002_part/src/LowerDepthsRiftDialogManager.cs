@@ -22,7 +22,6 @@ public class LowerDepthsRiftDialogManager : MonoBehaviour
 	public TextMesh textMesh;
 
 	protected LowerDepthsRiftConversation conversation;
-	protected LowerDepthsRiftConversationLine line;
 	protected float lineTime;
 
 	public void Awake()
@@ -72,10 +71,8 @@ public class LowerDepthsRiftDialogManager : MonoBehaviour
 		}
 	}
 
-	protected void StartLine(LowerDepthsRiftConversationLine next)
+	protected void StartLine(LowerDepthsRiftConversationLine line)
 	{
-		line = next;
-
 		if (line == null)
 		{
 			conversation = null;
@@ -100,7 +97,6 @@ public class LowerDepthsRiftDialogManager : MonoBehaviour
 	{
 		currentAct++;
 		conversation = null;
-		line = null;
 		Show(null);
 	}
 }

@@ -55,7 +55,7 @@ public class LowerDepthsRiftSwig : MonoBehaviour
 		drinker.TakeSwig();
 	}
 
-	public void TakeSwig()
+	protected void TakeSwig()
 	{
 		// A swig under way is finished first; a second one at the same time is dropped.
 		if (swigging)

@@ -143,7 +143,7 @@ public class DeveloperConsole : MonoBehaviour
 	/// The typed words as the method's arguments, with optional parameters left out filled by their
 	/// defaults; null (and why in error) when they do not fit.
 	/// </summary>
-	protected object[] ConvertArguments(ParameterInfo[] parameters, List<string> words, out string error)
+	private object[] ConvertArguments(ParameterInfo[] parameters, List<string> words, out string error)
 	{
 		error = null;
 		if (words.Count > parameters.Length)
@@ -177,7 +177,7 @@ public class DeveloperConsole : MonoBehaviour
 		return arguments;
 	}
 
-	protected bool TryConvert(string word, Type type, out object value)
+	private bool TryConvert(string word, Type type, out object value)
 	{
 		value = null;
 		try
@@ -212,7 +212,7 @@ public class DeveloperConsole : MonoBehaviour
 	/// <summary>
 	/// Splits a line into words at white space; double quotes keep spaces inside one word.
 	/// </summary>
-	protected static List<string> Split(string line)
+	private static List<string> Split(string line)
 	{
 		List<string> words = new List<string>();
 		StringBuilder word = new StringBuilder();
@@ -248,7 +248,7 @@ public class DeveloperConsole : MonoBehaviour
 		return words;
 	}
 
-	protected string Report(string message)
+	private string Report(string message)
 	{
 		Debug.Log("Console: " + message);
 		return message;

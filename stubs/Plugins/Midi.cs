@@ -5,25 +5,19 @@ using System.Collections.Generic;
 
 namespace Midi
 {
+	// The controller number; the script reads it as a number only.
 	public enum Control
 	{
-		ModulationWheel = 1,
-		DataEntryMSB = 6,
-		Volume = 7,
-		Pan = 10,
-		SustainPedal = 64
 	}
 
 	public class ControlChangeMessage
 	{
-		public ControlChangeMessage(InputDevice device, Control control, int value)
+		internal ControlChangeMessage(Control control, int value)
 		{
-			Device = device;
 			Control = control;
 			Value = value;
 		}
 
-		public InputDevice Device { get; private set; }
 		public Control Control { get; private set; }
 		public int Value { get; private set; }
 	}
@@ -34,27 +28,28 @@ namespace Midi
 
 		public static readonly List<InputDevice> InstalledDevices = new List<InputDevice>();
 
+		bool isOpen;
+		bool isReceiving;
+
 		public InputDevice(string name)
 		{
 			Name = name;
 		}
 
 		public string Name { get; private set; }
-		public bool IsOpen { get; private set; }
-		public bool IsReceiving { get; private set; }
 
 		public event ControlChangeHandler ControlChange;
 
-		public void Open() { IsOpen = true; }
-		public void Close() { IsReceiving = false; IsOpen = false; }
-		public void StartReceiving(object clock) { if (IsOpen) IsReceiving = true; }
-		public void StopReceiving() { IsReceiving = false; }
+		public void Open() { isOpen = true; }
+		public void Close() { isReceiving = false; isOpen = false; }
+		public void StartReceiving(object clock) { if (isOpen) isReceiving = true; }
+		public void StopReceiving() { isReceiving = false; }
 
 		/// <summary>What the device would send: a control change with a value of 0..127.</summary>
 		public void Receive(int control, int value)
 		{
-			if (IsReceiving && ControlChange != null)
-				ControlChange(new ControlChangeMessage(this, (Control)control, value));
+			if (isReceiving && ControlChange != null)
+				ControlChange(new ControlChangeMessage((Control)control, value));
 		}
 	}
 }

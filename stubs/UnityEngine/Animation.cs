@@ -10,9 +10,7 @@ namespace UnityEngine
 	{
 		Default = 0,
 		Once = 1,
-		Clamp = 1,
 		Loop = 2,
-		PingPong = 4,
 		ClampForever = 8
 	}
 
@@ -37,10 +35,9 @@ namespace UnityEngine
 		public float time;
 	}
 
-	public partial class AnimationState
+	public class AnimationState
 	{
 		internal Animation owner;
-		internal readonly List<Transform> mixingTransforms = new List<Transform>();
 		internal bool fading;
 		internal float fadeTarget;
 		internal float fadeRate;
@@ -62,7 +59,6 @@ namespace UnityEngine
 			s.enabled = enabled; s.layer = layer; s.speed = speed; s.time = time;
 			s.weightValue = weightValue; s.wrapMode = wrapMode;
 			s.fading = fading; s.fadeTarget = fadeTarget; s.fadeRate = fadeRate;
-			s.mixingTransforms.AddRange(mixingTransforms);
 			return s;
 		}
 
@@ -95,9 +91,9 @@ namespace UnityEngine
 			set { speed = value * length; }
 		}
 
+		// Nothing is posed, so a mixing transform changes nothing.
 		public void AddMixingTransform(Transform mix)
 		{
-			mixingTransforms.Add(mix);
 		}
 
 		internal WrapMode EffectiveWrap()
@@ -122,14 +118,13 @@ namespace UnityEngine
 			switch (EffectiveWrap())
 			{
 				case WrapMode.Loop:
-				case WrapMode.PingPong:
 					// As in Unity, time keeps running past the clip's end; sampling would repeat.
 					break;
 				case WrapMode.ClampForever:
 					if (time > len) time = len;
 					if (time < 0f) time = 0f;
 					break;
-				default: // Once / Clamp: stop at the end and rewind, as Unity's Once does.
+				default: // Once: stop at the end and rewind, as Unity's Once does.
 					if ((speed >= 0f && time >= len) || (speed < 0f && time <= 0f))
 					{
 						enabled = false;
@@ -138,17 +133,14 @@ namespace UnityEngine
 					break;
 			}
 		}
-	}
 
-	public partial class AnimationState
-	{
 		// An event fires when the state's time passes it (each cycle for a looping clip), calling the
 		// function by name on the object's scripts, with the event or its string when they take one.
 		void FireEvents(float from, float to, float len)
 		{
 			if (clip == null || clip.events.Count == 0 || from == to) return;
 			float lo = Mathf.Min(from, to), hi = Mathf.Max(from, to);
-			bool loop = EffectiveWrap() == WrapMode.Loop || EffectiveWrap() == WrapMode.PingPong;
+			bool loop = EffectiveWrap() == WrapMode.Loop;
 			foreach (var ev in clip.events.ToArray())
 			{
 				int first = loop && len > 0 ? Mathf.FloorToInt(lo / len) : 0, last = loop && len > 0 ? Mathf.FloorToInt(hi / len) : 0;
@@ -192,7 +184,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying
+		internal bool isPlaying
 		{
 			get
 			{
@@ -325,7 +317,7 @@ namespace UnityEngine
 		}
 
 		// Called by the engine on a clone made by Instantiate: the clone gets its own states.
-		internal void AfterClone()
+		internal override void AfterClone()
 		{
 			var copy = new List<AnimationState>();
 			foreach (var s in states) copy.Add(s.CopyFor(this));

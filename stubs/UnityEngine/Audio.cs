@@ -158,7 +158,7 @@ namespace UnityEngine
 			if (destroyWhenDone && !isPlaying) Object.Destroy(gameObject);
 		}
 
-		internal void AfterClone()
+		internal override void AfterClone()
 		{
 			oneShotsLeft = new List<float>(oneShotsLeft);
 		}

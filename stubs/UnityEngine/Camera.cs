@@ -5,8 +5,6 @@ namespace UnityEngine
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
 		Nothing = 4
 	}
 
@@ -17,9 +15,6 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public float nearClipPlane = 0.3f;
 		public float fieldOfView = 60f;
-
-		// Set by the engine while a camera renders; Camera.current falls back to Camera.main.
-		internal static Camera currentOverride;
 
 		// The first enabled camera on an active GameObject tagged "MainCamera".
 		public static Camera main
@@ -36,14 +31,15 @@ namespace UnityEngine
 			}
 		}
 
+		// No camera renders on its own here: the current camera is the main one.
 		public static Camera current
 		{
-			get { return currentOverride != null ? currentOverride : main; }
+			get { return main; }
 		}
 
 		public float pixelWidth { get { return (float)Screen.width; } }
 		public float pixelHeight { get { return (float)Screen.height; } }
-		public float aspect { get { return pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; } }
+		private float aspect { get { return pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; } }
 
 		public Matrix4x4 projectionMatrix
 		{
@@ -85,14 +81,6 @@ namespace UnityEngine
 		{
 			Vector3 through = ViewportToWorldPoint(new Vector3(position.x, position.y, 1f));
 			return new Ray(transform.position, (through - transform.position).normalized);
-		}
-	}
-
-	public static partial class GeometryUtility
-	{
-		public static Plane[] CalculateFrustumPlanes(Camera camera)
-		{
-			return CalculateFrustumPlanes(camera.projectionMatrix * camera.worldToCameraMatrix);
 		}
 	}
 }

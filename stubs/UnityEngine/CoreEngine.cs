@@ -11,7 +11,6 @@ namespace UnityEngine
 {
 	public sealed class Coroutine
 	{
-		internal MonoBehaviour owner;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal string methodName;
 		internal bool done;
@@ -142,7 +141,7 @@ namespace UnityEngine
 		// Coroutines run their first step at once, then resume each frame after Update.
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
-			var co = new Coroutine { owner = owner, methodName = methodName };
+			var co = new Coroutine { methodName = methodName };
 			co.stack.Push(routine);
 			owner.coroutines.Add(co);
 			Step(co);
@@ -324,7 +323,6 @@ namespace UnityEngine
 		{
 			if (original is GameObject go) return CloneHierarchy(go);
 			if (original is Component c) return CloneHierarchy(c.owner).GetComponent(c.GetType());
-			if (original is ICloneable cl) return (Object)cl.Clone();
 			return original;
 		}
 
@@ -345,8 +343,7 @@ namespace UnityEngine
 					var s = (Transform)p.Key;
 					t.localPosition = s.localPosition; t.localRotation = s.localRotation; t.localScale = s.localScale;
 				}
-				var after = p.Value is Component ? FindMethod(p.Value.GetType(), "AfterClone") : null;
-				if (after != null && after.DeclaringType.Assembly == typeof(Engine).Assembly) after.Invoke(p.Value, null);
+				if (p.Value is Component c) c.AfterClone();
 			}
 			copy.name = source.name + "(Clone)";
 			copy.transform.parentTransform = null;
@@ -397,8 +394,6 @@ namespace UnityEngine
 		{
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
-			var cloneFor = v.GetType().GetMethod("CloneFor", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-			if (cloneFor != null && v.GetType().Assembly == typeof(Engine).Assembly) return cloneFor.Invoke(v, new object[] { null });
 			var type = v.GetType();
 			if (type.IsArray)
 			{
@@ -473,7 +468,7 @@ namespace UnityEngine
 			quitRequested = false;
 			frameCount = 0;
 			Time.Reset();
-			Random.seed = 1;
+			Random.Reset();
 			Input.Reset();
 			Physics.Reset();
 			visible.Clear();
@@ -510,8 +505,6 @@ namespace UnityEngine
 
 		public static bool quitRequested { get { return Engine.quitRequested; } }
 
-		internal static int frameCount { get { return Engine.frameCount; } }
-
 		public static void RunFrames(int count)
 		{
 			for (int i = 0; i < count && !Engine.quitRequested; i++) Engine.Frame();
@@ -526,7 +519,6 @@ namespace UnityEngine
 		public static void Reset() { Engine.Reset(); }
 
 		public static void PressKey(KeyCode key) { Input.queuedKeys.Add(key); }
-		public static void HoldKey(KeyCode key, bool held) { if (held) Input.heldKeys.Add(key); else Input.heldKeys.Remove(key); }
 		public static void PressMouseButton(int button) { Input.queuedButtons.Add(button); }
 		public static void SetAxis(string axis, float value) { Input.queuedAxes[axis] = value; }
 
@@ -563,7 +555,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13 }
+	public enum RuntimePlatform { OSXEditor = 0, LinuxPlayer = 13 }
 
 	public static class Application
 	{
@@ -613,7 +605,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		int mask;
-		public int value { get { return mask; } set { mask = value; } }
 		public static implicit operator int(LayerMask m) { return m.mask; }
 		public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
 

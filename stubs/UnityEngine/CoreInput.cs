@@ -15,7 +15,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static HashSet<KeyCode> queuedKeys = new HashSet<KeyCode>();
-		internal static HashSet<KeyCode> heldKeys = new HashSet<KeyCode>();
 		internal static HashSet<int> queuedButtons = new HashSet<int>();
 		internal static Dictionary<string, float> queuedAxes = new Dictionary<string, float>();
 		internal static Vector3 mousePositionValue;
@@ -38,7 +37,6 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			up = new HashSet<KeyCode>(down);
-			up.ExceptWith(heldKeys);
 			down.Clear();
 			buttonsDown.Clear();
 			axes.Clear();
@@ -46,13 +44,13 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			queuedKeys.Clear(); heldKeys.Clear(); queuedButtons.Clear(); queuedAxes.Clear();
+			queuedKeys.Clear(); queuedButtons.Clear(); queuedAxes.Clear();
 			down.Clear(); up.Clear(); buttonsDown.Clear(); axes.Clear();
 			mousePositionValue = Vector3.zero;
 		}
 
 		public static Vector3 mousePosition { get { return mousePositionValue; } }
-		public static bool GetKey(KeyCode key) { return down.Contains(key) || heldKeys.Contains(key); }
+		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButton(int button) { return buttonsDown.Contains(button); }

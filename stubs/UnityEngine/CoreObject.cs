@@ -133,13 +133,16 @@ namespace UnityEngine
 		{
 			owner.SendMessage(methodName, value, options);
 		}
+
+		// Called by the engine on a clone made by Instantiate, once the clone's fields are copied.
+		internal virtual void AfterClone() { }
 	}
 
 	public class Behaviour : Component
 	{
 		bool isEnabled = true;
 
-		public virtual bool enabled
+		public bool enabled
 		{
 			get { return isEnabled; }
 			set
@@ -265,8 +268,7 @@ namespace UnityEngine
 		internal Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var needed in new[] { req.m_Type0, req.m_Type1 })
-					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.owner = this;
 			c.name = name;
@@ -292,7 +294,7 @@ namespace UnityEngine
 			return components.Where(c => !c.destroyed).OfType<T>().ToArray();
 		}
 
-		public T GetComponentInChildren<T>() where T : Component
+		internal T GetComponentInChildren<T>() where T : Component
 		{
 			return GetComponentsInChildren<T>(false).FirstOrDefault();
 		}
@@ -349,16 +351,13 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : Attribute
 	{
-		public readonly float min;
-		public readonly float max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0;
-		public Type m_Type1;
+		internal readonly Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
 }

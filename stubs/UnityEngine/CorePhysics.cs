@@ -58,7 +58,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
-		public float distance { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
@@ -102,7 +101,7 @@ namespace UnityEngine
 				best = d;
 				found = true;
 				Vector3 p = ray.GetPoint(d);
-				hitInfo = new RaycastHit { collider = c, point = p, distance = d, normal = FaceNormal(b, p) };
+				hitInfo = new RaycastHit { collider = c, point = p, normal = FaceNormal(b, p) };
 			}
 			return found;
 		}

@@ -43,14 +43,8 @@ namespace UnityEngine
 				new Vector3(Math.Max(hi.x, point.x), Math.Max(hi.y, point.y), Math.Max(hi.z, point.z)));
 		}
 
-		public void Encapsulate(Bounds bounds)
-		{
-			Encapsulate(bounds.center - bounds.extents);
-			Encapsulate(bounds.center + bounds.extents);
-		}
-
 		// Slab test; distance is 0 when the ray starts inside.
-		public bool IntersectRay(Ray ray, out float distance)
+		internal bool IntersectRay(Ray ray, out float distance)
 		{
 			Vector3 o = ray.origin, d = ray.direction, lo = min, hi = max;
 			float tNear = 0f, tFar = float.PositiveInfinity;
@@ -117,42 +111,10 @@ namespace UnityEngine
 		public float width { get { return m_Width; } set { m_Width = value; } }
 		public float height { get { return m_Height; } set { m_Height = value; } }
 
-		public Vector2 center { get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); } }
-
-		public float xMin
-		{
-			get { return m_XMin; }
-			set
-			{
-				float oldMax = xMax;
-				m_XMin = value;
-				m_Width = oldMax - m_XMin;
-			}
-		}
-
-		public float yMin
-		{
-			get { return m_YMin; }
-			set
-			{
-				float oldMax = yMax;
-				m_YMin = value;
-				m_Height = oldMax - m_YMin;
-			}
-		}
-
-		public float xMax { get { return m_Width + m_XMin; } set { m_Width = value - m_XMin; } }
-		public float yMax { get { return m_Height + m_YMin; } set { m_Height = value - m_YMin; } }
-
 		// Minimum edges included, maximum edges excluded.
 		public bool Contains(Vector2 point)
 		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+			return point.x >= m_XMin && point.x < m_XMin + m_Width && point.y >= m_YMin && point.y < m_YMin + m_Height;
 		}
 
 		public override string ToString()
@@ -175,7 +137,7 @@ namespace UnityEngine
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
 
-		public Vector3 GetPoint(float distance)
+		internal Vector3 GetPoint(float distance)
 		{
 			return m_Origin + m_Direction * distance;
 		}
@@ -199,7 +161,7 @@ namespace UnityEngine
 		}
 
 		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
+		internal float distance { get { return m_Distance; } set { m_Distance = value; } }
 
 		public float GetDistanceToPoint(Vector3 inPt)
 		{
@@ -211,30 +173,22 @@ namespace UnityEngine
 			return Vector3.Dot(m_Normal, inPt) + m_Distance > 0f;
 		}
 
-		public bool Raycast(Ray ray, out float enter)
-		{
-			float a = Vector3.Dot(ray.direction, m_Normal);
-			float num = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
-			if (Mathf.Approximately(a, 0f))
-			{
-				enter = 0f;
-				return false;
-			}
-			enter = num / a;
-			return enter > 0f;
-		}
-
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "(normal:({0:F1}, {1:F1}, {2:F1}), distance:{3:F1})", m_Normal.x, m_Normal.y, m_Normal.z, m_Distance);
 		}
 	}
 
-	public static partial class GeometryUtility
+	public static class GeometryUtility
 	{
+		public static Plane[] CalculateFrustumPlanes(Camera camera)
+		{
+			return CalculateFrustumPlanes(camera.projectionMatrix * camera.worldToCameraMatrix);
+		}
+
 		// Planes of the clip volume -w <= x,y,z <= w, in the order left, right, bottom, top, near, far,
 		// each normalized with its normal pointing into the frustum.
-		public static Plane[] CalculateFrustumPlanes(Matrix4x4 worldToProjectionMatrix)
+		static Plane[] CalculateFrustumPlanes(Matrix4x4 worldToProjectionMatrix)
 		{
 			Matrix4x4 m = worldToProjectionMatrix;
 			Plane[] planes = new Plane[6];

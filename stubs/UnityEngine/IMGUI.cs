@@ -27,10 +27,10 @@ namespace UnityEngine
 		private static List<string> drawnButtons = new List<string>();
 		private static List<string> previous = new List<string>();
 
-		// Host handle: the text of an IMGUI button to press. The first GUILayout.Button drawn with
-		// this text (trimmed, case-insensitive) returns true and clears it; an unused click is
-		// dropped at the end of the frame.
-		public static string pendingClick;
+		// The text of an IMGUI button to press, set by EngineHost.ClickButton. The first GUILayout.Button
+		// drawn with this text (trimmed, case-insensitive) returns true and clears it; an unused click
+		// is dropped at the end of the frame.
+		internal static string pendingClick;
 
 		// Host handle: the texts of the buttons drawn in the previous full frame.
 		public static List<string> lastButtons = new List<string>();
@@ -101,8 +101,7 @@ namespace UnityEngine
 
 	public sealed class GUILayoutOption
 	{
-		internal readonly float width;
-		internal GUILayoutOption(float width) { this.width = width; }
+		internal GUILayoutOption() { }
 	}
 
 	public static class GUILayout
@@ -114,11 +113,6 @@ namespace UnityEngine
 		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
 		public static void FlexibleSpace() { }
-
-		public static bool Button(string text, params GUILayoutOption[] options)
-		{
-			return GUI.AddButton(text);
-		}
 
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options)
 		{
@@ -137,7 +131,7 @@ namespace UnityEngine
 
 		public static GUILayoutOption Width(float width)
 		{
-			return new GUILayoutOption(width);
+			return new GUILayoutOption();
 		}
 	}
 
@@ -156,15 +150,7 @@ namespace UnityEngine
 		public bool wordWrap;
 	}
 
-	public class GUIElement : Behaviour
-	{
-		public virtual Rect GetScreenRect()
-		{
-			return new Rect(0f, 0f, 0f, 0f);
-		}
-	}
-
-	public class GUIText : GUIElement
+	public class GUIText : Behaviour
 	{
 		private string textValue = "";
 		private Material ownMaterial;
@@ -173,7 +159,6 @@ namespace UnityEngine
 		public TextAnchor anchor;
 		public float lineSpacing = 1f;
 		public Vector2 pixelOffset;
-		public Font font;
 
 		public string text
 		{
@@ -203,7 +188,7 @@ namespace UnityEngine
 
 		// An approximation, as no font is rasterised: 8 px per character of the longest line,
 		// 16 px per line, placed at the viewport position plus pixelOffset by the anchor.
-		public override Rect GetScreenRect()
+		public Rect GetScreenRect()
 		{
 			string[] lines = textValue.Length > 0 ? textValue.Split('\n') : new string[0];
 			int longest = 0;
@@ -221,7 +206,7 @@ namespace UnityEngine
 			return new Rect(x, y, w, h);
 		}
 
-		internal void AfterClone()
+		internal override void AfterClone()
 		{
 			if (ownMaterial != null) ownMaterial = new Material(ownMaterial);
 		}

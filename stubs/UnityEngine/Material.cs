@@ -10,8 +10,6 @@ namespace UnityEngine
 		// Colors and vectors share one store, as in Unity (a color property is a vector).
 		private Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 		private Dictionary<string, float> floats = new Dictionary<string, float>();
-		private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		private Dictionary<string, Matrix4x4> matrices = new Dictionary<string, Matrix4x4>();
 		private Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
 
 		internal Material() { name = ""; }
@@ -22,8 +20,6 @@ namespace UnityEngine
 			if (source == null) return;
 			vectors = new Dictionary<string, Vector4>(source.vectors);
 			floats = new Dictionary<string, float>(source.floats);
-			textures = new Dictionary<string, Texture>(source.textures);
-			matrices = new Dictionary<string, Matrix4x4>(source.matrices);
 			textureOffsets = new Dictionary<string, Vector2>(source.textureOffsets);
 		}
 
@@ -75,15 +71,15 @@ namespace UnityEngine
 			floats[propertyName] = value;
 		}
 
+		// Nothing sets a texture on a material here.
 		public Texture GetTexture(string propertyName)
 		{
-			Texture t;
-			return textures.TryGetValue(propertyName, out t) ? t : null;
+			return null;
 		}
 
+		// No shader reads it back.
 		public void SetMatrix(string propertyName, Matrix4x4 matrix)
 		{
-			matrices[propertyName] = matrix;
 		}
 
 		// No shader, so no tags: always the default.
@@ -98,18 +94,15 @@ namespace UnityEngine
 		}
 	}
 
+	// Nothing is drawn, so the properties are not kept.
 	public sealed class MaterialPropertyBlock
 	{
-		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-
 		public void AddFloat(string name, float value)
 		{
-			floats[name] = value;
 		}
 
 		public void Clear()
 		{
-			floats.Clear();
 		}
 	}
 
@@ -117,13 +110,11 @@ namespace UnityEngine
 	{
 		private Shader() { }
 
-		private static readonly Dictionary<string, Color> globalColors = new Dictionary<string, Color>();
 		private static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
-		private static readonly Dictionary<string, Matrix4x4> globalMatrices = new Dictionary<string, Matrix4x4>();
 
+		// Only global floats are read back (GetGlobalFloat); colors and matrices are not kept.
 		public static void SetGlobalColor(string propertyName, Color color)
 		{
-			globalColors[propertyName] = color;
 		}
 
 		public static void SetGlobalFloat(string propertyName, float value)
@@ -133,15 +124,12 @@ namespace UnityEngine
 
 		public static void SetGlobalMatrix(string propertyName, Matrix4x4 mat)
 		{
-			globalMatrices[propertyName] = mat;
 		}
 
 		// For the engine's Reset: forget all global properties.
 		internal static void ResetGlobals()
 		{
-			globalColors.Clear();
 			globalFloats.Clear();
-			globalMatrices.Clear();
 		}
 
 		// Unity API; 0 when never set.

@@ -7,16 +7,12 @@ namespace UnityEngine
 	public enum MeshTopology
 	{
 		Triangles = 0,
-		Quads = 2,
 		Lines = 3,
-		LineStrip = 4,
 		Points = 5
 	}
 
 	public struct BoneWeight
 	{
-		public int boneIndex0 { get; set; }
-		public float weight0 { get; set; }
 	}
 
 	public sealed class Mesh : Object

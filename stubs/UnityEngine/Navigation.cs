@@ -6,17 +6,12 @@ namespace UnityEngine
 	public enum ObstacleAvoidanceType
 	{
 		NoObstacleAvoidance = 0,
-		LowQualityObstacleAvoidance = 1,
-		MedQualityObstacleAvoidance = 2,
-		GoodQualityObstacleAvoidance = 3,
 		HighQualityObstacleAvoidance = 4
 	}
 
 	public enum OffMeshLinkType
 	{
-		LinkTypeManual = 0,
-		LinkTypeDropDown = 1,
-		LinkTypeJumpAcross = 2
+		LinkTypeManual = 0
 	}
 
 	public class OffMeshLink : Component
@@ -38,9 +33,7 @@ namespace UnityEngine
 	public struct NavMeshHit
 	{
 		public Vector3 position { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
-		public bool hit { get; set; }
 	}
 
 	public sealed class NavMeshPath
@@ -60,7 +53,6 @@ namespace UnityEngine
 			hit = new NavMeshHit();
 			hit.position = targetPosition;
 			hit.distance = Vector3.Distance(sourcePosition, targetPosition);
-			hit.hit = false;
 			return false;
 		}
 
@@ -70,8 +62,6 @@ namespace UnityEngine
 			hit = new NavMeshHit();
 			hit.position = sourcePosition;
 			hit.distance = 0f;
-			hit.normal = Vector3.up;
-			hit.hit = true;
 			return true;
 		}
 	}
@@ -89,9 +79,8 @@ namespace UnityEngine
 		private Vector3 currentVelocity;
 
 		public float speed = 3.5f;
-		public float acceleration = 8f;
-		public float angularSpeed = 120f;
-		public float stoppingDistance;
+		internal float angularSpeed = 120f;
+		internal float stoppingDistance;
 		public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 		public bool updateRotation = true;
 		public int walkableMask = -1;
@@ -166,22 +155,9 @@ namespace UnityEngine
 			currentVelocity = Vector3.zero;
 		}
 
-		public void Resume()
-		{
-			stopped = false;
-		}
-
 		public bool Raycast(Vector3 targetPosition, out NavMeshHit hit)
 		{
 			return NavMesh.Raycast(agentPosition, targetPosition, out hit, walkableMask);
-		}
-
-		public bool Warp(Vector3 newPosition)
-		{
-			if (updatePositionValue) transform.position = newPosition;
-			hasTarget = false;
-			currentVelocity = Vector3.zero;
-			return true;
 		}
 
 		private void Update()

@@ -6,17 +6,12 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static int currentSeed = 1;
 		static System.Random rng = new System.Random(1);
 
-		internal static int seed
+		// For the engine's Reset: the sequence starts over.
+		internal static void Reset()
 		{
-			get { return currentSeed; }
-			set
-			{
-				currentSeed = value;
-				rng = new System.Random(value);
-			}
+			rng = new System.Random(1);
 		}
 
 		// 0 to 1, both ends included.

@@ -20,7 +20,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) : base(width, height) { }
+		internal Texture2D(int width, int height) : base(width, height) { }
 	}
 
 	public class Font : Object
@@ -144,7 +144,7 @@ namespace UnityEngine
 
 		// Called by the engine on a clone made by Instantiate: the clone shares the original's
 		// materials (its instances included) until it asks for its own.
-		internal void AfterClone()
+		internal override void AfterClone()
 		{
 			mats = (Material[])mats.Clone();
 			owned = new bool[mats.Length];
@@ -157,10 +157,7 @@ namespace UnityEngine
 
 	public enum SkinQuality
 	{
-		Auto = 0,
-		Bone1 = 1,
-		Bone2 = 2,
-		Bone4 = 4
+		Bone1 = 1
 	}
 
 	public class SkinnedMeshRenderer : Renderer
@@ -210,7 +207,7 @@ namespace UnityEngine
 			set { shared = value; ownMesh = true; }
 		}
 
-		internal void AfterClone()
+		internal override void AfterClone()
 		{
 			ownMesh = false;
 		}

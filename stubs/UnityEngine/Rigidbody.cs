@@ -9,12 +9,8 @@ namespace UnityEngine
 		public Vector3 velocity;
 	}
 
-	public class Joint : Component
+	public class CharacterJoint : Component
 	{
 		public Rigidbody connectedBody;
-	}
-
-	public class CharacterJoint : Joint
-	{
 	}
 }

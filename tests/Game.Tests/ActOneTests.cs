@@ -10,11 +10,6 @@ public class ActOneTests : GameTest
 		return (T)Object.FindObjectsOfType(typeof(T)).First();
 	}
 
-	static bool Var(string name)
-	{
-		return GameStateManager.main.CheckCondition(name);
-	}
-
 	[Fact]
 	public void GasStationBasementBreakerAndDie()
 	{
@@ -34,8 +29,8 @@ public class ActOneTests : GameTest
 		// The breaker conversation: night falls, the act has begun and saving comes back.
 		GameStateManager.main.SetGameVar("met-gamers", "true");
 		EventManager.TriggerEvent("reset-circuit-breaker");
-		Assert.True(Var("reset-circuit-breaker"));
-		Assert.True(Var("act-one-started"));
+		Assert.True(GameStateManager.main.CheckCondition("reset-circuit-breaker"));
+		Assert.True(GameStateManager.main.CheckCondition("act-one-started"));
 		Assert.True(GasStation.main.isNight);
 
 		// The gamers met, the lamp out: the die at the foot of the stairs shows and can be taken.
@@ -43,7 +38,7 @@ public class ActOneTests : GameTest
 		Assert.True(d20.actor.enabled);
 		Assert.True(d20.die.renderer.enabled);
 		EventManager.TriggerEvent("grab-d20");
-		Assert.True(Var("picked-up-d20"));
+		Assert.True(GameStateManager.main.CheckCondition("picked-up-d20"));
 		Assert.False(d20.die.renderer.enabled);
 	}
 
@@ -66,13 +61,13 @@ public class ActOneTests : GameTest
 		Wait(5);
 		GameObject.Find("ActorSetupTv").GetComponent<Actor>().Trigger("Set up the TV");
 		Wait(25);
-		Assert.True(Var("marquez-farm-setuptv"));
+		Assert.True(GameStateManager.main.CheckCondition("marquez-farm-setuptv"));
 		Assert.False(MarquezFarmConway.main.carryTv);
 
 		// Shannon tunes it; her conversation's ending event takes the signal to the cave.
 		GameObject.Find("ActorTuneTv").GetComponent<Actor>().Trigger("Tune the TV");
 		Wait(15);
-		Assert.True(Var("marquez-farm-tunetv"));
+		Assert.True(GameStateManager.main.CheckCondition("marquez-farm-tunetv"));
 		Assert.Equal("(clicked " + DialogManager.DEFAULT_END_BUTTON_TEXT + ")", Commands.Click(DialogManager.DEFAULT_END_BUTTON_TEXT));
 		Wait(15);
 		Assert.Equal(MarquezFarmSignalState.Cave, MarquezFarmSignal.main.state);
@@ -130,7 +125,7 @@ public class ActOneTests : GameTest
 		Wait(4);
 		Assert.Equal(0f, cameras["Encounter"].weight);
 		Assert.Equal(1f, cameras["Arch"].weight);
-		Assert.True(Var("met-shannon"));
+		Assert.True(GameStateManager.main.CheckCondition("met-shannon"));
 
 		// Lights out, then the collapse (its clip's events) travels on to the mine.
 		EventManager.TriggerEvent("elkhorn-mine-portal-lights-off");
@@ -157,7 +152,7 @@ public class ActOneTests : GameTest
 
 		// The saved section puts the tram back at the end of rail CD.
 		var tram = ElkhornMineTram.main;
-		Assert.True(Var("elkhorn-mine-rail-cd"));
+		Assert.True(GameStateManager.main.CheckCondition("elkhorn-mine-rail-cd"));
 		Assert.Equal(-1f, tram.pivot);
 		Assert.Equal(2f * 2 / 20, tram.normalizedPosition, 3);
 		Assert.Equal(tram.transform.TransformPoint(new Vector3(0, 1, 20)), Camera.main.transform.position);
@@ -186,7 +181,7 @@ public class ActOneTests : GameTest
 		section.gameObject.AddComponent<ElkhornMineSectionTrigger>().sectionName = "e";
 		section.gameObject.SetActive(true);
 		EngineHost.RunFrames(2);
-		Assert.Equal("e", GameStateManager.main.GetGameVar("elkhorn-mine-section").ToString());
+		Assert.Equal("e", Var("elkhorn-mine-section"));
 		GameStateManager.main.SetGameVar("elkhorn-mine-shannon-end", "true");
 		EventManager.TriggerEvent("elkhorn-mine-exit-decision");
 		Assert.Contains("elkhorn-mine-section\" value=\"e", SaveFileText());
@@ -360,7 +355,7 @@ public class ActOneTests : GameTest
 		EngineHost.LoadScene("ElkhornMine");
 		Wait(3);
 		var trigger = Find<ElkhornMineTramTrigger>();
-		Assert.True(Var("elkhorn-mine-rail-ab"));
+		Assert.True(GameStateManager.main.CheckCondition("elkhorn-mine-rail-ab"));
 		Assert.True(trigger.disableInput);
 		Assert.True(Find<ElkhornMineTramSounds>().enabled);
 		Assert.True(Find<ElkhornMineTramLight>().lightEnabled);

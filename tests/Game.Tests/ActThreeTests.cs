@@ -5,17 +5,6 @@ using Xunit;
 /// <summary>J33-J37: the Act III scenes run through their own staging scripts.</summary>
 public class ActThreeTests : GameTest
 {
-	static List<string> Heard(params string[] names)
-	{
-		var heard = new List<string>();
-		foreach (var name in names)
-		{
-			string n = name;
-			EventManager.AddEventListener(n, () => heard.Add(n));
-		}
-		return heard;
-	}
-
 	/// <summary>Runs the travel through the title card and returns the level it ends in.</summary>
 	static string Travelled()
 	{
@@ -75,7 +64,7 @@ public class ActThreeTests : GameTest
 		Assert.True(Mathf.DeltaAngle(0f, gates.doorLeft.localEulerAngles.z) < 5f);
 
 		EventManager.TriggerEvent("use-pdp");
-		Assert.Equal("xanadu", GameStateManager.main.GetGameVar("hotmk-entry-point").ToString());
+		Assert.Equal("xanadu", Var("hotmk-entry-point"));
 		Assert.Equal("Xanadu", Travelled());
 	}
 
@@ -113,17 +102,22 @@ public class ActThreeTests : GameTest
 		Assert.Equal(new[] { "camera-is-bike" }, heard);
 	}
 
-	[Fact]
-	public void TheSongSetsTheChosenVerseAndTheCeilingRisesAndFalls()
+	/// <summary>The bar's song past its intro: the first verse's choices offered.</summary>
+	static TextRendererButton[] FirstVerseChoices()
 	{
 		Level(GameStateManager.Act.ActThree);
 		ScenesActThree.Bar();
 		EngineHost.RunFrames(2);
 		EventManager.TriggerEvent("end-stage-banter");
 		Wait(7f);
-		// The intro has ended: the first verse's choices are offered.
-		var buttons = new List<TextRendererButton>(Object.FindObjectsOfType(typeof(TextRendererButton)) as TextRendererButton[]);
-		Assert.Equal(3, buttons.Count);
+		return Object.FindObjectsOfType(typeof(TextRendererButton)) as TextRendererButton[];
+	}
+
+	[Fact]
+	public void TheSongSetsTheChosenVerseAndTheCeilingRisesAndFalls()
+	{
+		var buttons = FirstVerseChoices();
+		Assert.Equal(3, buttons.Length);
 		buttons[1].clickAction();
 		Assert.Equal(2, GameStateManager.main.GetGameVar("lower-depths-song-verse-1").ToInteger());
 		Wait(40f);
@@ -200,7 +194,7 @@ public class ActThreeTests : GameTest
 
 		// Saving keeps the stop; the scene loaded again puts the shuttle and its riders back there.
 		EventManager.TriggerEvent("pre-save");
-		Assert.Equal("Still", GameStateManager.main.GetGameVar("distillery-shuttle-waypoint").ToString());
+		Assert.Equal("Still", Var("distillery-shuttle-waypoint"));
 		GameStateManager.main.Save();
 		EngineHost.LoadScene("Distillery");
 		Wait(1f);
@@ -360,7 +354,7 @@ public class ActThreeTests : GameTest
 
 		EventManager.TriggerEvent("warp-to-distillery");
 		EngineHost.RunFrames(2);
-		Assert.Equal("donald", GameStateManager.main.GetGameVar("hotmk-entry-point").ToString());
+		Assert.Equal("donald", Var("hotmk-entry-point"));
 		Assert.True(Actor.suppressAll);
 		Assert.Equal("Distillery", Travelled());
 	}
@@ -368,13 +362,7 @@ public class ActThreeTests : GameTest
 	[Fact]
 	public void TheSungVerseHighlightsItsWordsLetterByLetter()
 	{
-		Level(GameStateManager.Act.ActThree);
-		ScenesActThree.Bar();
-		EngineHost.RunFrames(2);
-		EventManager.TriggerEvent("end-stage-banter");
-		Wait(7f);
-		var buttons = Object.FindObjectsOfType(typeof(TextRendererButton)) as TextRendererButton[];
-		buttons[1].clickAction();
+		FirstVerseChoices()[1].clickAction();
 		var lyrics = GameObject.Find("LyricsText(Clone)").GetComponent<TextRenderer>();
 		string sung = "", singing = "";
 		for (int i = 0; i < 1000 && !singing.Contains("ou"); i++)

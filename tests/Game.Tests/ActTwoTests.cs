@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -6,26 +5,9 @@ using Xunit;
 /// builds it (host/ScenesActTwo.cs), driven by the events its conversations and clips would fire.</summary>
 public class ActTwoTests : GameTest
 {
-	List<string> Heard(params string[] names)
-	{
-		var heard = new List<string>();
-		foreach (var name in names)
-		{
-			string n = name;
-			EventManager.AddEventListener(n, () => heard.Add(n));
-		}
-		return heard;
-	}
-
 	static GameObject Find(string name)
 	{
 		return GameObject.Find(name);
-	}
-
-	/// <summary>Runs frames until the condition holds or the seconds are up.</summary>
-	static void WaitFor(System.Func<bool> condition, float seconds)
-	{
-		for (float t = 0; t < seconds && !condition(); t += 0.1f) Wait(0.1f);
 	}
 
 	void Load(string level)
@@ -162,11 +144,6 @@ public class ActTwoTests : GameTest
 		Wait(5);
 		Assert.Equal("Underworld", EngineHost.loadedLevel);
 		Assert.Contains("name=\"current-scene-name\" value=\"Underworld\"", SaveFileText());
-	}
-
-	static string Var(string name)
-	{
-		return GameStateManager.main.GetGameVar(name).ToString();
 	}
 
 	[Fact]

@@ -98,8 +98,7 @@ public class ActorTests : GameTest
 		Action<EventAction>(actor, "Talk").eventName = "rang-bell";
 		Action<EventAction>(actor, "Grab", "reset-circuit-breaker");
 		actor.gameObject.SetActive(true);
-		var heard = new List<string>();
-		EventManager.AddEventListener("rang-bell", () => heard.Add("rang-bell"));
+		var heard = Heard("rang-bell");
 		Wait(0.5f);
 		Assert.False(actor.modal.visible);
 

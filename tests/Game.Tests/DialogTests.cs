@@ -16,27 +16,11 @@ public class DialogTests : GameTest
 		return UnityEngine.Object.FindObjectsOfType(typeof(TextRenderer)).Cast<TextRenderer>().Select(r => Targets.TextOf(r).Trim()).ToList();
 	}
 
-	static List<string> Listen(params string[] events)
-	{
-		var heard = new List<string>();
-		foreach (var e in events)
-		{
-			string name = e;
-			EventManager.AddEventListener(name, () => heard.Add(name));
-		}
-		return heard;
-	}
-
-	static string Var(string name)
-	{
-		return GameStateManager.main.GetGameVar(name).ToString();
-	}
-
 	[Fact]
 	public void AConversationShowsItsLinesAndAClickedOptionFollowsItsGoto()
 	{
 		Level();
-		var heard = Listen("asked", "told", "end-conversation");
+		var heard = Heard("asked", "told", "end-conversation");
 		DialogManager.LoadAndStartConversation(new TextAsset(
 			"<conversation><scene name=\"intro\"><line speaker=\"Clerk\" pause=\"false\">Scene {scene-number} starts.</line>" +
 			"<option goto=\"ask\" variableChange=\"met-shannon=true\" event=\"asked\">Ask about the mine</option>" +
@@ -68,7 +52,7 @@ public class DialogTests : GameTest
 	public void SceneCommandsRunBeforeItsLinesAndTravelEndsTheConversation()
 	{
 		Level();
-		var heard = Listen("greeted", "end-conversation", "closed", "locked");
+		var heard = Heard("greeted", "end-conversation", "closed", "locked");
 		DialogManager.LoadAndStartConversation(new TextAsset(
 			"<conversation endingEvent=\"closed,locked\"><scene name=\"intro\">" +
 			"<setGameVar name=\"met-shannon\" value=\"true\"/><triggerEvent name=\"greeted\" condition=\"met-shannon\"/>" +

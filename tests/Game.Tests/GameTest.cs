@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -11,7 +12,7 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-	protected readonly string home;
+	readonly string home;
 
 	protected GameTest()
 	{
@@ -26,19 +27,17 @@ public abstract class GameTest : IDisposable
 		Scenes.RegisterAll();
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		EngineHost.Reset();
 		try { Directory.Delete(home, true); } catch (IOException) { }
 	}
 
 	/// <summary>Builds a level's managers (act set), runs it to its first frames.</summary>
-	protected GameObject Level(GameStateManager.Act act = GameStateManager.Act.ActOne)
+	protected static void Level(GameStateManager.Act act = GameStateManager.Act.ActOne)
 	{
-		var root = Scenes.Managers(act);
-		root.SetActive(true);
+		Scenes.Managers(act).SetActive(true);
 		EngineHost.RunFrames(2);
-		return root;
 	}
 
 	protected static T Add<T>(string name, GameObject parent = null) where T : Component
@@ -49,6 +48,29 @@ public abstract class GameTest : IDisposable
 	protected static void Wait(float seconds)
 	{
 		EngineHost.RunSeconds(seconds);
+	}
+
+	/// <summary>Runs frames until the condition holds or the seconds are up.</summary>
+	protected static void WaitFor(Func<bool> condition, float seconds)
+	{
+		for (float t = 0; t < seconds && !condition(); t += 0.1f) Wait(0.1f);
+	}
+
+	/// <summary>The names of these events, in the order they fire from now on.</summary>
+	protected static List<string> Heard(params string[] names)
+	{
+		var heard = new List<string>();
+		foreach (string name in names)
+		{
+			string n = name;
+			EventManager.AddEventListener(n, () => heard.Add(n));
+		}
+		return heard;
+	}
+
+	protected static string Var(string name)
+	{
+		return GameStateManager.main.GetGameVar(name).ToString();
 	}
 
 	protected string SaveFileText()

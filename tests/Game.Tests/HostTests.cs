@@ -10,19 +10,18 @@ using Xunit;
 /// seconds without an exception escaping; and the typed `click` as a player uses it: an actor's label to
 /// walk there, its action icons, a conversation's options and end button, the road map's places.
 /// </summary>
-public class HostTests : GameTest, IDisposable
+public class HostTests : GameTest
 {
-	readonly StringWriter screen = new StringWriter();
 	readonly TextWriter console = Console.Out;
 	readonly TextWriter errors = Console.Error;
 
 	public HostTests()
 	{
-		Console.SetOut(screen);
+		Console.SetOut(new StringWriter());
 		Console.SetError(new StringWriter());
 	}
 
-	public new void Dispose()
+	public override void Dispose()
 	{
 		Console.SetOut(console);
 		Console.SetError(errors);
@@ -49,22 +48,6 @@ public class HostTests : GameTest, IDisposable
 			}
 		}
 		Assert.Empty(failures);
-	}
-
-	static void WaitFor(Func<bool> condition, float seconds)
-	{
-		for (float t = 0; t < seconds && !condition(); t += 0.1f) Wait(0.1f);
-	}
-
-	static List<string> Heard(params string[] names)
-	{
-		var heard = new List<string>();
-		foreach (string name in names)
-		{
-			string n = name;
-			EventManager.AddEventListener(n, () => heard.Add(n));
-		}
-		return heard;
 	}
 
 	[Fact]
@@ -111,6 +94,6 @@ public class HostTests : GameTest, IDisposable
 		Commands.Run("click Travel");
 		WaitFor(() => EngineHost.loadedLevel == "Storage", 10);
 		Assert.Equal("Storage", EngineHost.loadedLevel);
-		Assert.Equal("Storage", GameStateManager.main.GetGameVar("current-scene-name").ToString());
+		Assert.Equal("Storage", Var("current-scene-name"));
 	}
 }

@@ -21,26 +21,22 @@ public class MiscTests : GameTest
 
 	static Marker Marker()
 	{
-		var marker = Add<Marker>("Marker");
-		var animation = marker.gameObject.AddComponent<Animation>();
-		animation.AddClip(new AnimationClip { length = 1 }, "MarkerHit");
-		animation.AddClip(new AnimationClip { length = 1 }, "Marker");
-		Prefabs.Blank("StakeHalo", marker.gameObject);
-		Prefabs.Blank("Ring", marker.gameObject);
-		marker.gameObject.AddComponent<AudioSource>();
-		marker.gameObject.AddComponent<BoxCollider>();
+		var marker = ScenesActOne.Marker(null);
 		Activate(marker);
 		return marker;
-	}
-
-	static string Var(string name)
-	{
-		return GameStateManager.main.GetGameVar(name).ToString();
 	}
 
 	static TextAsset Xml(string text)
 	{
 		return new TextAsset(text);
+	}
+
+	/// <summary>The computer game's scene in act three, its opening a one-line conversation.</summary>
+	static void XanaduScene(TextAsset researchResults = null)
+	{
+		Level(GameStateManager.Act.ActThree);
+		ScenesXanadu.Xanadu(researchResults, Xml("<conversation><scene name=\"intro\"><line>.</line></scene></conversation>"));
+		EngineHost.RunFrames(2);
 	}
 
 	[Fact]
@@ -73,9 +69,7 @@ public class MiscTests : GameTest
 	[Fact]
 	public void XanaduScenesLoadByNameAndTheDisplayClearsItsGhosting()
 	{
-		Level(GameStateManager.Act.ActThree);
-		ScenesXanadu.Xanadu(opening: Xml("<conversation><scene name=\"intro\"><line>.</line></scene></conversation>"));
-		EngineHost.RunFrames(2);
+		XanaduScene();
 		var simulation = XanaduSimulation.main;
 		foreach (var name in new[] { "title-xanadu", "title-road", "pdp", "rip", "resources", "road", "skeleton", "tunnel" })
 		{
@@ -103,9 +97,7 @@ public class MiscTests : GameTest
 	[Fact]
 	public void StrongNoiseRaisesGlitchPeaksThatTheTitleFollows()
 	{
-		Level(GameStateManager.Act.ActThree);
-		ScenesXanadu.Xanadu(opening: Xml("<conversation><scene name=\"intro\"><line>.</line></scene></conversation>"));
-		EngineHost.RunFrames(2);
+		XanaduScene();
 		XanaduSimulation.main.Load("title-xanadu");
 		EngineHost.RunFrames(2);
 		int peaks = 0;
@@ -124,10 +116,7 @@ public class MiscTests : GameTest
 	[Fact]
 	public void AssistantsAreHiredAssignedAndADayChangesTheScores()
 	{
-		Level(GameStateManager.Act.ActThree);
-		ScenesXanadu.Xanadu(Xml("<results><result category=\"debugging\" realism=\"7\" romance=\"-3\">$assistant fixed the map.</result></results>"),
-			Xml("<conversation><scene name=\"intro\"><line>.</line></scene></conversation>"));
-		EngineHost.RunFrames(2);
+		XanaduScene(Xml("<results><result category=\"debugging\" realism=\"7\" romance=\"-3\">$assistant fixed the map.</result></results>"));
 
 		EventManager.TriggerEvent("xanadu-new-hire");
 		EventManager.TriggerEvent("xanadu-new-hire");
@@ -211,12 +200,7 @@ public class MiscTests : GameTest
 	public void GazingAtACharacterPlaysItsLinesOnceAndEndsTheAct()
 	{
 		Level(GameStateManager.Act.TheEntertainment);
-		var heard = new List<string>();
-		foreach (var name in new[] { "junebug-starts-song", "johnny-tunes-up", "end-act" })
-		{
-			string e = name;
-			EventManager.AddEventListener(e, () => heard.Add(e));
-		}
+		var heard = Heard("junebug-starts-song", "johnny-tunes-up", "end-act");
 		ScenesXanadu.LowerDepthsRift();
 		var junebug = GameObject.Find("Junebug");
 		junebug.layer = 8;

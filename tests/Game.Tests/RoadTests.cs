@@ -65,7 +65,7 @@ public class RoadTests : GameTest
 
 		EventManager.TriggerEvent("end-breakdown-conversation");
 		Wait(4);
-		Assert.Equal("breakdown", GameStateManager.main.GetGameVar("overworld-location").ToString());
+		Assert.Equal("breakdown", Var("overworld-location"));
 		Assert.Equal("TitleScene", EngineHost.loadedLevel);
 		Assert.Equal("Breakdown", GlobalPersistentState.Get().sceneNameToLoad);
 
@@ -100,13 +100,19 @@ public class RoadTests : GameTest
 		return GameObject.Find(station).GetComponent<AudioSource>().volume;
 	}
 
-	[Fact]
-	public void RadioVolumesFollowTheFrequencyAndTheZeroStationTalksOnceThenLeadsToTheBarricade()
+	/// <summary>The act three road map, its radio able to find the zero station.</summary>
+	static void ZeroStationMap()
 	{
 		Level(GameStateManager.Act.ActThree);
 		GameStateManager.main.SetGameVar("breakdown-happened", "true");
 		GameStateManager.main.SetGameVar("lower-depths-harry-gave-zero-directions", "true");
 		ScenesRoad.Overworld("OverworldActThree");
+	}
+
+	[Fact]
+	public void RadioVolumesFollowTheFrequencyAndTheZeroStationTalksOnceThenLeadsToTheBarricade()
+	{
+		ZeroStationMap();
 		int conversations = 0;
 		EventManager.AddEventListener("start-conversation", () => conversations++);
 
@@ -114,9 +120,12 @@ public class RoadTests : GameTest
 		Wait(1);
 		Assert.Equal(1f, Volume("KRZ"), 2);
 		Assert.Equal(0f, Volume("Gospel"));
-		EngineHost.HoldKey(KeyCode.RightArrow, true);
-		Wait(0.5f);
-		EngineHost.HoldKey(KeyCode.RightArrow, false);
+		// The key held for half a second: pressed in each of its 25 frames.
+		for (int frame = 0; frame < 25; frame++)
+		{
+			EngineHost.PressKey(KeyCode.RightArrow);
+			EngineHost.RunFrames(1);
+		}
 		Wait(0.2f);
 		Assert.InRange(Volume("KRZ"), 0.2f, 0.5f);
 
@@ -138,10 +147,7 @@ public class RoadTests : GameTest
 	[Fact]
 	public void RadioHintsAtTheWrongStationAfterTenSeconds()
 	{
-		Level(GameStateManager.Act.ActThree);
-		GameStateManager.main.SetGameVar("breakdown-happened", "true");
-		GameStateManager.main.SetGameVar("lower-depths-harry-gave-zero-directions", "true");
-		ScenesRoad.Overworld("OverworldActThree");
+		ZeroStationMap();
 		int conversations = 0;
 		EventManager.AddEventListener("start-conversation", () => conversations++);
 		ClickScreen("SeekUp");
@@ -310,7 +316,7 @@ public class RoadTests : GameTest
 		EventManager.AddEventListener("start-conversation", () => conversations++);
 		Wait(47);
 		Assert.Equal(1, conversations);
-		Assert.Equal("Theater", GameStateManager.main.GetGameVar("overworld-location").ToString());
+		Assert.Equal("Theater", Var("overworld-location"));
 
 		GameStateManager.main.SetGameVar("overworld-theater-one-stay", "true");
 		EventManager.TriggerEvent("end-conversation");

@@ -7,7 +7,7 @@ using Xunit;
 /// J1 (title card, act menu, the older save menu), J2 (travel with the title card), J4 (save and continue),
 /// J11 (pause menu), J12 (developer console), played through the host's scenes and typed commands.
 /// </summary>
-public class StartTests : GameTest, IDisposable
+public class StartTests : GameTest
 {
 	readonly StringWriter screen = new StringWriter();
 	readonly TextWriter console = Console.Out;
@@ -17,7 +17,7 @@ public class StartTests : GameTest, IDisposable
 		Console.SetOut(screen);
 	}
 
-	public new void Dispose()
+	public override void Dispose()
 	{
 		Console.SetOut(console);
 		base.Dispose();
@@ -26,11 +26,6 @@ public class StartTests : GameTest, IDisposable
 	static string Run(string command)
 	{
 		return Commands.Run(command);
-	}
-
-	static GameVariable Var(string name)
-	{
-		return GameStateManager.main.GetGameVar(name);
 	}
 
 	static string Saved(string name, object value)
@@ -89,8 +84,8 @@ public class StartTests : GameTest, IDisposable
 
 		SceneChangeManager.main.TravelToScene("MarquezFarm");
 
-		Assert.Equal(2, Var("scene-number").ToInteger());
-		Assert.Equal("MarquezFarm", Var("current-scene-name").ToString());
+		Assert.Equal(2, GameStateManager.main.GetGameVar("scene-number").ToInteger());
+		Assert.Equal("MarquezFarm", Var("current-scene-name"));
 		Assert.Contains(Saved("scene-number", 2), SaveFileText());
 		Assert.Contains(Saved("current-scene-name", "MarquezFarm"), SaveFileText());
 		TravelThroughTitleScene("MarquezFarm");
@@ -108,7 +103,7 @@ public class StartTests : GameTest, IDisposable
 
 		TravelThroughTitleScene("Overworld");
 		Assert.DoesNotContain("text: ACT", screen.ToString());
-		Assert.Equal(1, Var("scene-number").ToInteger());
+		Assert.Equal(1, GameStateManager.main.GetGameVar("scene-number").ToInteger());
 	}
 
 	[Fact]
@@ -129,7 +124,7 @@ public class StartTests : GameTest, IDisposable
 		EngineHost.LoadScene("ActSelectionScreen");
 		EngineHost.RunFrames(2);
 		Assert.True(GameStateManager.main.CheckCondition("met-joseph"));
-		Assert.Equal(2, Var("scene-number").ToInteger());
+		Assert.Equal(2, GameStateManager.main.GetGameVar("scene-number").ToInteger());
 
 		Run("click Continue Act I");
 
