@@ -29,6 +29,9 @@ public static class Scenes
 		{ "ElkhornValleyOutroActThree", GameStateManager.Act.ActThree }, { "OverworldActThree", GameStateManager.Act.ActThree },
 		{ "UnderworldActThree", GameStateManager.Act.ActThree }, { "EndSceneActThree", GameStateManager.Act.ActThree },
 		{ "Barricade", GameStateManager.Act.ActThree },
+		{ "HighwayAirplane", GameStateManager.Act.ActOne }, { "HardTimesWreck", GameStateManager.Act.ActOne },
+		{ "MeteorSighting", GameStateManager.Act.ActTwo }, { "MeteorCrater", GameStateManager.Act.ActTwo },
+		{ "PhilMortonsVan", GameStateManager.Act.ActTwo }, { "DriveinTheater", GameStateManager.Act.ActThree },
 		{ "DemoRoomA", GameStateManager.Act.LimitsAndDemonstrations },
 		{ "LowerDepthsRift", GameStateManager.Act.TheEntertainment },
 	};
@@ -49,6 +52,7 @@ public static class Scenes
 		ScenesActTwo.Register();
 		ScenesActThree.Register();
 		ScenesRoad.Register();
+		ScenesRoadStops.Register();
 		ScenesExtras.Register();
 		ScenesXanadu.Register();
 		EngineHost.RegisterScene("InitialScene", BuildInitialScene);

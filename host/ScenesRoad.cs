@@ -10,11 +10,14 @@ public static class ScenesRoad
 	/// (null: a place the truck can stand at, with no action).</summary>
 	public static readonly Dictionary<string, string[][]> Places = new Dictionary<string, string[][]>
 	{
-		{ "Overworld", new[] { new[] { "GasStation", "GasStation" }, new[] { "MarquezFarm", "MarquezFarm" }, new[] { "ElkhornValley", "ElkhornValleyIntro" } } },
-		{ "OverworldActTwo", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" }, new[] { "Museum", "MuseumParking" }, new[] { "Forest", "Forest" } } },
+		{ "Overworld", new[] { new[] { "GasStation", "GasStation" }, new[] { "MarquezFarm", "MarquezFarm" }, new[] { "ElkhornValley", "ElkhornValleyIntro" },
+			new[] { "Airplane", "HighwayAirplane" }, new[] { "Wreck", "HardTimesWreck" } } },
+		{ "OverworldActTwo", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" }, new[] { "Museum", "MuseumParking" }, new[] { "Forest", "Forest" },
+			new[] { "Meteor", "MeteorSighting" }, new[] { "Crater", "MeteorCrater" } } },
 		{ "OverworldActThree", new[] { new[] { "LysettesKitchen", "LysettesKitchen" }, new[] { "Tavern", "TavernActThree" }, new[] { "Distillery", "Distillery" },
-			new[] { "Bureau", "BureauActThree" }, new[] { "GasStation", "GasStationActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "Theater", null } } },
-		{ "Underworld", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" } } },
+			new[] { "Bureau", "BureauActThree" }, new[] { "GasStation", "GasStationActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "Theater", "DriveinTheater" } } },
+		{ "Underworld", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" },
+			new[] { "PhilMortonsVan", "PhilMortonsVan" } } },
 		{ "UnderworldActThree", new[] { new[] { "Bureau", "BureauActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "GasStation", "GasStationActThree" } } },
 	};
 
@@ -80,7 +83,7 @@ public static class ScenesRoad
 		var go = Solid("Marker", parent, Vector3.zero, new Vector3(0.5f, 1, 0.5f), true);
 		go.tag = "Marker";
 		go.layer = 2;
-		go.AddComponent<Animation>();
+		Scenes.Anim(go, 1f, "Marker", "MarkerHit");
 		go.AddComponent<AudioSource>();
 		Prefabs.Blank("StakeHalo", go);
 		Prefabs.Blank("Ring", go);
@@ -216,7 +219,11 @@ public static class ScenesRoad
 			action.action = "Travel";
 			action.movePlayer = false;
 			action.destinationSceneName = place[1];
+			// A road stop has no title card and is no numbered scene.
+			action.showTitles = action.incrementSceneNumber = GameStateManager.main.sceneNameMap.ContainsKey(place[1]);
 		}
+		RoadSounds(root);
+		if (level == "OverworldActTwo") Julian(root, truck);
 		if (level != "Overworld") Radio(root, level == "OverworldActThree");
 		if (level == "OverworldActThree")
 		{
@@ -233,8 +240,40 @@ public static class ScenesRoad
 			var tree = Scenes.Make("_TreeEvent", root).AddComponent<OverworldTreeEvent>();
 			tree.truck = truck.transform;
 			tree.breakdownConversation = new TextAsset(BreakdownConversation);
+			// The bar's icon shows once the breakdown has happened.
+			var tavern = root.transform.Find("Tavern");
+			var icon = Prefabs.Blank("TavernIcon", tavern.gameObject);
+			icon.transform.position = tavern.position;
+			Scenes.Trigger(icon).size = new Vector3(2, 2, 2);
+			var discoverable = icon.AddComponent<OverworldDiscoverableLocationIcon>();
+			discoverable.discoverableCondition = "breakdown-happened";
+			discoverable.triggeredActor = tavern.GetComponent<Actor>();
 		}
 		root.SetActive(true);
+	}
+
+	/// <summary>The road map's loops: the road noise, busy highway or country road, and the truck's engine.</summary>
+	static void RoadSounds(GameObject root)
+	{
+		var sounds = Scenes.Make("_OverworldSounds", root).AddComponent<OverworldSounds>();
+		sounds.busyHighwaySound = new AudioClip("busy-highway", 30f);
+		sounds.countryRoadSound = new AudioClip("country-road", 30f);
+		sounds.engineDrivingSound = new AudioClip("engine-driving", 5f);
+		sounds.engineIdleSound = new AudioClip("engine-idle", 5f);
+	}
+
+	/// <summary>Julian riding along over the road map: the bird circles the truck, set beside it at the start.</summary>
+	static void Julian(GameObject root, OverworldTruck truck)
+	{
+		var julian = Scenes.Make("Julian", root);
+		julian.tag = "Companion";
+		julian.layer = 2;
+		var bird = julian.AddComponent<JulianOverworldBird>();
+		bird.target = truck.transform;
+		bird.groundSpeed = 6; bird.angularSpeed = 90; bird.elevationSpeed = 2; bird.orbitRadius = 3;
+		bird.smoothTime = 0.5f; bird.rollMultiplier = 1; bird.elevationRange = new Vector2(2, 4);
+		bird.wings = Prefabs.Blank("Wings", julian).transform;
+		julian.AddComponent<OverworldJulianFollower>();
 	}
 
 	public static void Underworld(string level)
@@ -249,9 +288,13 @@ public static class ScenesRoad
 			action.action = "Travel";
 			action.movePlayer = false;
 			action.destinationSceneName = place[1];
+			action.showTitles = action.incrementSceneNumber = GameStateManager.main.sceneNameMap.ContainsKey(place[1]);
 		}
 		Radio(root, false);
-		Scenes.Make("_UnderworldSounds", root).AddComponent<UnderworldSounds>();
+		var sounds = Scenes.Make("_UnderworldSounds", root).AddComponent<UnderworldSounds>();
+		sounds.ambienceSound = new AudioClip("underworld-ambience", 30f);
+		sounds.engineDrivingSound = new AudioClip("engine-driving", 5f);
+		sounds.engineIdleSound = new AudioClip("engine-idle", 5f);
 		root.SetActive(true);
 	}
 
