@@ -19,19 +19,19 @@ public static class ScenesRoadStops
 		Scenes.LevelContents["DriveinTheater"] = DriveinTheater;
 	}
 
-	public const string MeteorConversation = "<conversation><scene name=\"intro\">"
+	public const string MeteorConversation = "<conversation><scene name=\"intro\" nextScene=\"end\">"
 		+ "<line speaker=\"Shannon\" event=\"pre-begin-meteor-event\">Look, up there. Something's falling.</line></scene></conversation>";
-	public const string PhilConversation = "<conversation><scene name=\"intro\">"
+	public const string PhilConversation = "<conversation><scene name=\"intro\" nextScene=\"end\">"
 		+ "<line speaker=\"Phil\" event=\"hound-sniff\">Don't mind the dogs. They only want to know you.</line></scene></conversation>";
-	public const string DogConversation = "<conversation><scene name=\"intro\">"
+	public const string DogConversation = "<conversation><scene name=\"intro\" nextScene=\"end\">"
 		+ "<line speaker=\"Conway\">(The dog sniffs Conway's hand.)</line></scene></conversation>";
 
 	/// <summary>A theater conversation: stay (its variable set) or leave; the third ends the film.</summary>
 	static TextAsset TheaterConversation(string endingEvent, string stayVariable)
 	{
 		string options = stayVariable == null ? ""
-			: "<option goto=\"end\" variableChange=\"" + stayVariable + "=true\">Stay.</option><option goto=\"end\">Let's go.</option>";
-		return new TextAsset("<conversation endingEvent=\"" + endingEvent + "\"><scene name=\"intro\">"
+			: "<option goto=\"end\" variableChange=\"" + stayVariable + "=true\">Stay.</option><option goto=\"end\">Leave.</option>";
+		return new TextAsset("<conversation endingEvent=\"" + endingEvent + "\"><scene name=\"intro\"" + (stayVariable == null ? " nextScene=\"end\">" : ">")
 			+ (stayVariable == null ? "<line speaker=\"Conway\" event=\"end-movie\">That's the end of the picture.</line>"
 				: "<line speaker=\"Shannon\">Another reel's coming on.</line>") + options + "</scene></conversation>");
 	}
@@ -185,7 +185,9 @@ public static class ScenesRoadStops
 		Walkable(root, new Vector3(0, 0, -4));
 
 		var sighting = Scenes.Make("_Sighting", root);
+		// The clips wait for their scripts to play them.
 		var fall = Scenes.Anim(sighting, 0.5f, "MeteorSightingMeteorFall");
+		fall.playAutomatically = false;
 		fall["MeteorSightingMeteorFall"].clip.AddEvent(new AnimationEvent { functionName = "OnFallStart", time = 0.01f });
 		fall["MeteorSightingMeteorFall"].clip.AddEvent(new AnimationEvent { functionName = "OnFallEnd", time = 0.49f });
 		var meteor = sighting.AddComponent<MeteorSighting>();
@@ -209,6 +211,7 @@ public static class ScenesRoadStops
 		// The camera's clip, slowed by its script, enters the meteor a tenth of the way in.
 		var cam = GameObject.FindWithTag("MainCamera");
 		var camClip = Scenes.Anim(cam, 1f, "MeteorSightingCamera");
+		camClip.playAutomatically = false;
 		camClip["MeteorSightingCamera"].clip.AddEvent(new AnimationEvent { functionName = "OnEnterMeteor", time = 0.1f });
 		cam.AddComponent<MeteorSightingCamera>();
 
@@ -277,7 +280,7 @@ public static class ScenesRoadStops
 	}
 
 	// DriveinTheater (act III): the film's reels cycle on the screen and light the lot while the camera
-	// turns; after the silent opening the conversations come, each staying or leaving.
+	// turns overhead; after the silent opening the conversations come, each staying or leaving.
 
 	public static void DriveinTheater()
 	{
@@ -301,9 +304,10 @@ public static class ScenesRoadStops
 		lighting.bikeHeadlight = Prefabs.Blank("BikeHeadlight", root).transform;
 		lighting.bikeHeadlightControl = Scenes.Make("BikeHeadlightControl", root).transform;
 
-		var spin = Scenes.Make("_CameraSpin", root).AddComponent<DriveinTheaterCamera>();
-		spin.speed = 2f;
-		GameObject.FindWithTag("MainCamera").transform.parent = spin.transform;
+		// The sky's camera turns; the main camera, where the conversations show, stays still.
+		var sky = Scenes.Make("SkyCamera", root);
+		sky.AddComponent<Camera>();
+		sky.AddComponent<DriveinTheaterCamera>().speed = 2f;
 
 		AudioEventManager.main.clips.Add(new AudioClip("film-sound", 60f));
 		var staging = Scenes.Make("_Staging", root).AddComponent<DriveinTheaterStaging>();

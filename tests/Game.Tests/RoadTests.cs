@@ -75,15 +75,15 @@ public class RoadTests : GameTest
 	}
 
 	[Fact]
-	public void DiscoverableIconShowsOnceItsDiscoverableConditionHolds()
+	public void TavernIconShowsOnceTheBreakdownHasHappened()
 	{
-		Level(GameStateManager.Act.ActThree);
+		EngineHost.LoadScene("OverworldActThree");
+		Wait(1);
+		var icon = GameObject.Find("TavernIcon").renderer;
+		Assert.False(icon.enabled);
 		GameStateManager.main.SetGameVar("breakdown-happened", "true");
-		var icon = Prefabs.Blank("TavernIcon", null).AddComponent<OverworldDiscoverableLocationIcon>();
-		icon.discoverableCondition = "breakdown-happened";
-		icon.gameObject.SetActive(true);
-		EngineHost.RunFrames(2);
-		Assert.True(icon.renderer.enabled);
+		Wait(2.5f);
+		Assert.True(icon.enabled);
 	}
 
 	static void ClickScreen(string button)
@@ -241,94 +241,137 @@ public class RoadTests : GameTest
 		Assert.Equal("JulianOverworld", EngineHost.loadedLevel);
 	}
 
-	[Fact]
-	public void RoadStopsMarkTheirVisit()
+	/// <summary>Loads the road map as the host builds it, drives to the place by clicks (by way of the
+	/// places between, as the map shows only what is near the truck) and travels to its stop.</summary>
+	static void Visit(string map, string stop, string place, params string[] via)
 	{
-		Level(GameStateManager.Act.ActTwo);
-		var conway = Add<NavMeshAgent>("Conway").gameObject.AddComponent<CharacterManager>();
-		var crater = Add<MeteorCrater>("_Crater");
-		crater.conway = conway;
-		crater.conwayInitialPosition = Scenes.Make("ConwayStart").transform;
-		crater.conwayInitialPosition.position = new Vector3(3, 0, 1);
-		var wreck = Add<HardTimesWreck>("_Wreck");
-		wreck.ambienceSound = new AudioClip("wreck-ambience", 1f);
-		wreck.suspenseSound = new AudioClip("wreck-suspense", 1f);
-		var van = Add<PhilMortonsVanStaging>("_Van");
-		van.phil = Add<Animation>("Phil").transform;
-		foreach (var c in new Component[] { conway, crater, wreck, van, van.phil }) c.gameObject.SetActive(true);
-		EngineHost.RunFrames(2);
-		foreach (var v in new[] { "overworld-saw-crater", "visited-hard-times-wreck", "underworld-saw-phil-mortons-van" })
-			Assert.True(GameStateManager.main.CheckCondition(v), v);
-		Assert.Equal(new Vector3(3, 0, 1), conway.agent.destination);
+		EngineHost.LoadScene(map);
+		TravelTo(stop, place, via);
+	}
+
+	static void TravelTo(string stop, string place, params string[] via)
+	{
+		Wait(3);
+		foreach (string p in via) Assert.Equal("(walked to " + p + ")", Commands.Run("click " + p));
+		Assert.Equal("(walked to " + place + ")", Commands.Run("click " + place));
+		Assert.Equal("(clicked Travel)", Commands.Run("click Travel"));
+		WaitFor(() => EngineHost.loadedLevel == stop, 10);
+		Assert.Equal(stop, EngineHost.loadedLevel);
+		Wait(1);
+	}
+
+	/// <summary>Walks to the truck, takes its action and waits for the map; the truck stands at the place
+	/// (on a road map: the underworld's truck starts where it is built).</summary>
+	static void DriveBack(string action, string map, string place)
+	{
+		Assert.Equal("(walked to Truck)", Commands.Run("click Truck"));
+		Assert.Equal("(clicked " + action + ")", Commands.Run("click " + action));
+		WaitFor(() => EngineHost.loadedLevel == map, 10);
+		Assert.Equal(map, EngineHost.loadedLevel);
+		EngineHost.RunFrames(3);
+		if (place != null) Assert.True(Flat(GameObject.FindWithTag("Player").transform.position, GameObject.Find(place).transform.position) < 0.01f);
+	}
+
+	static void EndConversation()
+	{
+		WaitFor(() => Commands.VisibleOptions().Contains("×"), 10);
+		Commands.Run("click ×");
+		Wait(1);
 	}
 
 	[Fact]
-	public void HighwayAirplaneIsMarkedVisitedAndCreepsForward()
+	public void HighwayAirplaneCreepsForwardAndTheVisitIsSaved()
 	{
-		Level(GameStateManager.Act.ActOne);
-		var plane = Add<HighwayAirplane>("_Airplane");
-		foreach (var part in new[] { "root", "pivot", "wheels", "truckBody", "truckGlow", "truckLines" })
-			typeof(HighwayAirplane).GetField(part).SetValue(plane, Scenes.Make(part, plane.gameObject).transform);
-		plane.man1 = Add<Animation>("Man1", plane.gameObject).transform;
-		plane.man2 = Add<Animation>("Man2", plane.gameObject).transform;
-		plane.gameObject.SetActive(true);
+		Visit("Overworld", "HighwayAirplane", "Airplane");
+		var plane = (HighwayAirplane)Object.FindObjectsOfType(typeof(HighwayAirplane))[0];
 		Wait(2);
-		Assert.True(GameStateManager.main.CheckCondition("overworld-visited-airplane"));
-		Assert.True(plane.root.localPosition.z > plane.startZ + 0.4f);
+		Assert.True(plane.root.localPosition.z > plane.startZ + 0.4f, "plane at " + plane.root.localPosition);
+		// Shannon rides along only as a companion; Conway shows without his limp.
+		Assert.Null(GameObject.Find("Shannon"));
+		Assert.True(GameObject.Find("ConwayBody").activeInHierarchy);
+		Assert.Null(GameObject.Find("ConwayBodyLimp"));
+		DriveBack("Leave", "Overworld", "Airplane");
+		Assert.Contains("name=\"overworld-visited-airplane\" value=\"true\"", SaveFileText());
 	}
 
 	[Fact]
-	public void MeteorFallsOnEnteringAndTheEventBeginsThreeSecondsAfterItsCue()
+	public void HardTimesWreckLetsTheDogOutWhenConwayComesNearAndTheVisitIsSaved()
 	{
-		Level(GameStateManager.Act.ActTwo);
-		var sighting = Add<MeteorSighting>("_Sighting");
-		sighting.gameObject.AddComponent<Animation>();
-		sighting.ambientAlbedoObjects = new Transform[0];
-		sighting.ambientEmitObjects = new Transform[0];
-		sighting.tail = Prefabs.Blank("Tail", sighting.gameObject).transform;
-		sighting.meteor = Prefabs.Blank("Meteor", sighting.gameObject).transform;
-		sighting.meteorGlow = Prefabs.Blank("Glow", sighting.gameObject).transform;
-		sighting.meteorLight = Scenes.Make("Light", sighting.gameObject).AddComponent<Light>();
-		sighting.gameObject.SetActive(true);
-		float began = -1;
-		EventManager.AddEventListener("begin-meteor-event", () => began = Time.time);
-		EngineHost.RunFrames(2);
-		EventManager.TriggerEvent("enter-meteor");
-		Assert.True(sighting.animation["MeteorSightingMeteorFall"].enabled);
-		float cue = Time.time;
-		EventManager.TriggerEvent("pre-begin-meteor-event");
-		Wait(4);
-		Assert.Equal(3f, began - cue, 1);
+		Visit("Overworld", "HardTimesWreck", "Wreck", "Airplane");
+		var dog = GameObject.Find("Dog").GetComponent<Actor>();
+		Assert.True(dog.suppress);
+		Assert.Equal("(walked to Dog)", Commands.Run("click Dog"));
+		Assert.False(dog.suppress);
+		Assert.Equal("Talk", Commands.VisibleActions());
+		DriveBack("Leave", "Overworld", "Wreck");
+		Assert.Contains("name=\"visited-hard-times-wreck\" value=\"true\"", SaveFileText());
+	}
+
+	[Fact]
+	public void MeteorFallsAfterTheCueAndTheTruckDrivesAwayOnlyThen()
+	{
+		Visit("OverworldActTwo", "MeteorSighting", "Meteor", "Museum");
+		var heard = Heard("pre-begin-meteor-event", "begin-meteor-event", "enter-meteor", "meteor-crashed");
+		Assert.True(GameObject.Find("Truck").GetComponent<Actor>().suppress);
+		WaitFor(() => heard.Count == 4, 30);
+		Assert.Equal(new[] { "pre-begin-meteor-event", "begin-meteor-event", "enter-meteor", "meteor-crashed" }, heard);
+		EndConversation();
+		DriveBack("Drive away", "OverworldActTwo", "Meteor");
+		Assert.Contains("name=\"meteor-saw-impact\" value=\"true\"", SaveFileText());
+	}
+
+	[Fact]
+	public void MeteorCraterWalksConwayToTheEdgeAndTheVisitIsSaved()
+	{
+		Visit("OverworldActTwo", "MeteorCrater", "Crater", "Museum", "Meteor");
+		Wait(2);
+		Assert.True(Flat(GameObject.Find("Conway").transform.position, GameObject.Find("ConwayInitialPosition").transform.position) < 0.5f);
+		DriveBack("Leave", "OverworldActTwo", "Crater");
+		Assert.Contains("name=\"overworld-saw-crater\" value=\"true\"", SaveFileText());
+	}
+
+	[Fact]
+	public void PhilMortonsVanTalkSetsTheHoundsSniffingAndTheVisitIsSaved()
+	{
+		Visit("Underworld", "PhilMortonsVan", "PhilMortonsVan");
+		Assert.Equal("(walked to Phil)", Commands.Run("click Phil"));
+		var heard = Heard("hound-sniff");
+		Commands.Run("click Talk");
+		WaitFor(() => heard.Count > 0, 5);
+		Assert.NotNull(GameObject.Find("Hounds").GetComponent<AudioSource>().clip);
+		EndConversation();
+		DriveBack("Leave", "Underworld", null);
+		Assert.Contains("name=\"underworld-saw-phil-mortons-van\" value=\"true\"", SaveFileText());
+		Assert.Equal("PhilMortonsVan", Var("underworld-location"));
 	}
 
 	[Fact]
 	public void DriveInTheaterGoesOnWhileTheStayVariableHoldsElseBackToTheMap()
 	{
-		Level(GameStateManager.Act.ActThree);
-		var theater = Add<DriveinTheaterStaging>("_Theater");
-		foreach (var n in new[] { "", "-two", "-three" })
-		{
-			var field = typeof(DriveinTheaterStaging).GetField(n == "" ? "conversation" : n == "-two" ? "conversationTwo" : "conversationThree");
-			field.SetValue(theater, new TextAsset("<conversation endingEvent=\"end-theater-conversation" + n + "\"><scene name=\"intro\"><line speaker=\"Conway\">Quiet.</line></scene></conversation>"));
-		}
-		theater.gameObject.SetActive(true);
-		int conversations = 0;
-		EventManager.AddEventListener("start-conversation", () => conversations++);
-		Wait(47);
-		Assert.Equal(1, conversations);
+		EngineHost.LoadScene("OverworldActThree");
+		// After the breakdown, so that the tree stops the truck no more.
+		GameStateManager.main.SetGameVar("breakdown-happened", "true");
+		TravelTo("DriveinTheater", "Theater", "Distillery", "GasStation", "Storage");
+		var heard = Heard("start-conversation");
+		Wait(43);
+		Assert.Empty(heard);
+		Wait(2);
+		Assert.Single(heard);
 		Assert.Equal("Theater", Var("overworld-location"));
 
-		GameStateManager.main.SetGameVar("overworld-theater-one-stay", "true");
-		EventManager.TriggerEvent("end-conversation");
-		EventManager.TriggerEvent("end-theater-conversation");
-		Wait(7);
-		Assert.Equal(2, conversations);
-		EventManager.TriggerEvent("end-conversation");
-		EventManager.TriggerEvent("end-theater-conversation-two");
+		WaitFor(() => Commands.VisibleOptions().Contains("Stay."), 15);
+		Commands.Run("click Stay.");
+		EndConversation();
 		Wait(5);
-		Assert.Equal("OverworldActThree", EngineHost.loadedLevel);
+		Assert.Equal(2, heard.Count);
+		WaitFor(() => Commands.VisibleOptions().Contains("Leave."), 15);
+		Commands.Run("click Leave.");
+		EndConversation();
+		WaitFor(() => EngineHost.loadedLevel == "OverworldActThree", 10);
 		EngineHost.RunFrames(3);
-		Assert.True(Flat(OverworldTruck.main.transform.position, GameObject.Find("Theater").transform.position) < 0.01f);
+		Assert.True(Flat(OverworldTruck.main.transform.position, GameObject.Find("Theater").transform.position) < 0.01f, "truck at " + OverworldTruck.main.transform.position);
+		Assert.Contains("name=\"overworld-theater-one-stay\" value=\"true\"", SaveFileText());
+		Assert.Contains("name=\"overworld-theater-two-stay\" value=\"false\"", SaveFileText());
 	}
 
 	[Fact]
