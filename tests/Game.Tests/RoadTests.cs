@@ -32,6 +32,8 @@ public class RoadTests : GameTest
 		Transform truck = OverworldTruck.main.transform;
 		Transform storage = GameObject.Find("Storage").transform;
 		Assert.Equal(0, Flat(truck.position, storage.position), 2);
+		// Julian rides along over the map, set beside the truck at the start.
+		Assert.True(Flat(GameObject.Find("Julian").transform.position, truck.position) < 2, "Julian at " + GameObject.Find("Julian").transform.position);
 
 		Vector3 museum = GameObject.Find("Museum").transform.position;
 		ClickAt(museum);
@@ -174,6 +176,8 @@ public class RoadTests : GameTest
 		Assert.Equal("Underworld", EngineHost.loadedLevel);
 		Assert.Contains("<variable name=\"underworld-location\" value=\"Storage\"", SaveFileText());
 		Assert.Contains("<variable name=\"current-scene-name\" value=\"Underworld\"", SaveFileText());
+		EngineHost.RunFrames(2);
+		Assert.Contains(Object.FindObjectsOfType(typeof(AudioSource)), s => ((AudioSource)s).clip != null && ((AudioSource)s).clip.name == "underworld-ambience" && ((AudioSource)s).isPlaying);
 
 		EngineHost.RunFrames(3);
 		GameObject.Find("Bureau").GetComponent<Actor>().Trigger("Travel");
