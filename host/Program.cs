@@ -1,5 +1,6 @@
 // The start: a console program that plays the Unity player's part. It registers what each scene holds
-// (Scenes.cs), loads InitialScene, then runs frames and reads typed commands between them.
+// (Scenes.cs), loads InitialScene (or the scene named by its argument, as the editor plays the open scene),
+// then runs frames and reads typed commands between them.
 using System;
 using System.Globalization;
 using System.IO;
@@ -15,7 +16,7 @@ public static class Program
 		// until HOME/Documents exists, so the player's documents folder is made first.
 		Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
 		Scenes.RegisterAll();
-		EngineHost.LoadScene("InitialScene");
+		EngineHost.LoadScene(args.Length > 0 ? args[0] : "InitialScene");
 		EngineHost.RunFrames(1);
 		Console.WriteLine("(commands: click TEXT, key NAME, wait SECONDS, console COMMAND, quit)");
 		string line;
