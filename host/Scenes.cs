@@ -20,7 +20,7 @@ public static class Scenes
 		{ "Museum", GameStateManager.Act.ActTwo }, { "MuseumParking", GameStateManager.Act.ActTwo },
 		{ "Forest", GameStateManager.Act.ActTwo }, { "OverworldActTwo", GameStateManager.Act.ActTwo },
 		{ "Underworld", GameStateManager.Act.ActTwo }, { "EndSceneActTwo", GameStateManager.Act.ActTwo },
-		{ "JulianOverworld", GameStateManager.Act.ActTwo },
+		{ "JulianOverworld", GameStateManager.Act.ActTwo }, { "JulianCrashRecovery", GameStateManager.Act.ActTwo },
 		{ "LysettesKitchen", GameStateManager.Act.ActThree }, { "Distillery", GameStateManager.Act.ActThree },
 		{ "Hotmk", GameStateManager.Act.ActThree }, { "Xanadu", GameStateManager.Act.ActThree },
 		{ "Breakdown", GameStateManager.Act.ActThree }, { "TavernActThree", GameStateManager.Act.ActThree },
@@ -51,6 +51,7 @@ public static class Scenes
 		ScenesRoad.Register();
 		ScenesExtras.Register();
 		ScenesXanadu.Register();
+		ScenesDeveloperTests.Register();
 		EngineHost.RegisterScene("InitialScene", BuildInitialScene);
 		EngineHost.RegisterScene("ActSelectionScreen", BuildActSelectionScreen);
 		EngineHost.RegisterScene("TitleScene", BuildTitleScene);

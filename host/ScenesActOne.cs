@@ -698,6 +698,8 @@ public static class ScenesActOne
 		var entrance = Obj("MineEntrance");
 		Prefabs.Blank("Mist", Obj("MineEntranceScenery", entrance));
 		var scene = entrance.AddComponent<MineEntrance>();
+		// The opening clip's events: Shannon steps up, then the actors show.
+		Events(Scenes.Anim(entrance, 6f, "MineEntranceOpening"), "MineEntranceOpening", "OnShannonEnter", 2f, "OnShowActors", 5f);
 		scene.conway = conway.GetComponent<NavMeshAgent>();
 		scene.shannon = shannon.GetComponent<NavMeshAgent>();
 		scene.shannonEnterPosition = Scenes.Place("ShannonEnterPosition", new Vector3(2, 0, 3));

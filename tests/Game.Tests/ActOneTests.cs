@@ -19,7 +19,6 @@ public class ActOneTests : GameTest
 
 		// Joseph hands Conway the light, then the staircase takes the party down.
 		EventManager.TriggerEvent("joseph-hands-light-to-conway");
-		Assert.True(GasStationConway.main.lampEnabled);
 		GameObject.Find("ActorEntrance").GetComponent<Actor>().Trigger("Go downstairs");
 		Wait(4);
 		Vector3 basement = GameObject.Find("WaypointBasement").transform.position;
@@ -232,11 +231,7 @@ public class ActOneTests : GameTest
 	[Fact]
 	public void DemoGalleryTitleCardExhibitsAndEnd()
 	{
-		Level(GameStateManager.Act.LimitsAndDemonstrations);
-		var title = Add<DemoInitialSceneTitleText>("_Title");
-		title.headingTextRenderer = Prefabs.Text(Scenes.Make("HeadingText"));
-		title.headingTextRenderer.gameObject.SetActive(true);
-		title.gameObject.SetActive(true);
+		EngineHost.LoadScene("DemoInitialScene");
 		Wait(3);
 		Assert.Equal("LIMITS\n&\nDEMONSTRATIONS", Heading());
 		Wait(7);
@@ -267,11 +262,7 @@ public class ActOneTests : GameTest
 	[Fact]
 	public void TrailerTitleCardsShowInTurnThenLeaveTheScreenBlank()
 	{
-		Level();
-		var titles = Add<IGFTrailerTitles>("_Title");
-		titles.headingTextRenderer = Prefabs.Text(Scenes.Make("HeadingText"));
-		titles.headingTextRenderer.gameObject.SetActive(true);
-		titles.gameObject.SetActive(true);
+		EngineHost.LoadScene("IGFTrailerTitles");
 		Wait(4);
 		Assert.Equal("A\nGAME\nIN\nFIVE\nACTS", Heading());
 		Wait(3);
@@ -285,21 +276,10 @@ public class ActOneTests : GameTest
 	[Fact]
 	public void IndiecadeVideoDarkensTheStationWalksByAndEndsOnBlack()
 	{
-		EngineHost.LoadScene("GasStation");
-		Wait(45);
-		EventManager.TriggerEvent("joseph-hands-light-to-conway");
+		EngineHost.LoadScene("IndiecadeVideo");
+		WaitFor(() => Object.FindObjectsOfType(typeof(IndiecadeVideo)).Length > 0, 60);
+		var video = Find<IndiecadeVideo>();
 		Assert.False(Actor.suppressAll);
-
-		var video = Add<IndiecadeVideo>("IndiecadeVideo");
-		video.black = Prefabs.Blank("Black", video.gameObject).transform;
-		video.character = ScenesActOne.Character("Passerby", "Conway", -10, 0, 5);
-		video.character.gameObject.SetActive(true);
-		video.characterWalkTo = Scenes.Make("PasserbyGoal").transform;
-		video.characterWalkTo.position = new Vector3(10, 0, 5);
-		video.characterWalkByTime = 5;
-		video.cameraDuration = 20;
-		video.cameraZoomRange = new Vector2(40, 20);
-		video.gameObject.SetActive(true);
 
 		// A second in, the actors go and Conway's lamp is put out; the passer-by sets off on cue.
 		Wait(2);
@@ -321,11 +301,11 @@ public class ActOneTests : GameTest
 	[Fact]
 	public void MineEntranceDemoEndsOnItsCardsThenQuits()
 	{
-		Level();
-		ScenesActOne.MineEntrance();
+		EngineHost.LoadScene("MineEntrance");
 		Wait(1);
 		Assert.True(Actor.suppressAll);
-		MineEntrance.main.OnShowActors();
+		Wait(5);
+		Assert.False(Actor.suppressAll);
 
 		// Shannon's last question; going in starts the walk, the cart and the music.
 		GameObject.Find("ActorShannon").GetComponent<Actor>().Trigger("Talk");

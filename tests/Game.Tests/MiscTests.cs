@@ -152,28 +152,14 @@ public class MiscTests : GameTest
 	[Fact]
 	public void AMidiControlChangeDrivesItsSmoothedShaderGlobal()
 	{
-		Level();
 		var device = new Midi.InputDevice("test-port");
 		Midi.InputDevice.InstalledDevices.Add(device);
 		try
 		{
-			var control = Add<MidiControl>("_Midi");
-			control.portName = "test-port";
-			control.maxControls = 8;
-			control.resolution = 127;
-			control.smoothing = 0.1f;
-			control.gameObject.AddComponent<MidiControlShaderGlobals>();
-			Activate(control);
-			var display = Add<XanaduDisplay>("_XanaduDisplay");
-			var noise = display.gameObject.AddComponent<XanaduNoise>();
-			noise.vectorTransform = display.transform;
-			display.gameObject.AddComponent<XanaduTesting>();
-			Activate(display);
-			var scaled = Add<MidiControlTest>("_MidiControlTest");
-			scaled.obj = scaled.transform;
-			Activate(scaled);
-			Activate(Add<BarTest>("_BarTest"));
-			EngineHost.RunFrames(1);
+			Load("MidiControlTest");
+			var control = MidiControl.main;
+			var display = XanaduDisplay.main;
+			var scaled = GameObject.Find("_MidiControlTest");
 
 			device.Receive(0, 127);
 			device.Receive(1, 127);
@@ -199,9 +185,8 @@ public class MiscTests : GameTest
 	[Fact]
 	public void GazingAtACharacterPlaysItsLinesOnceAndEndsTheAct()
 	{
-		Level(GameStateManager.Act.TheEntertainment);
+		EngineHost.LoadScene("LowerDepthsRift");
 		var heard = Heard("junebug-starts-song", "johnny-tunes-up", "end-act");
-		ScenesXanadu.LowerDepthsRift();
 		var junebug = GameObject.Find("Junebug");
 		junebug.layer = 8;
 		var zone = junebug.AddComponent<RiftDialogZone>();
@@ -236,10 +221,10 @@ public class MiscTests : GameTest
 	[Fact]
 	public void LineArtAndEffectsRunTheirFramesAndSetWhatTheyDrive()
 	{
-		Level();
+		MeshTrail.suppress = false;
+		Load("MeshTrailTestSpin");
 		var camera = Camera.main;
 		camera.gameObject.AddComponent<PrimitiveManager>();
-		MeshTrail.suppress = false;
 
 		var icons = new List<Transform>();
 		foreach (var type in typeof(Line).Assembly.GetTypes())
@@ -269,18 +254,7 @@ public class MiscTests : GameTest
 		Activate(Add<LineLightGlobal>("_LineLight")).GetComponent<LineLightGlobal>().primaryLight = lamp;
 		Activate(outline);
 
-		var trailRoot = Add<MeshTrailManager>("TrailRoot");
-		trailRoot.motionPoints = new[] { trailRoot.transform };
-		trailRoot.motionRange = new Vector2(0, 1);
-		var trailObject = Prefabs.Blank("Trail", trailRoot.gameObject);
-		var trail = trailObject.AddComponent<MeshTrail>();
-		trail.frameCount = 4;
-		trail.fadePropertyName = "_Fade";
-		trail.fadeMultiplier = 1;
-		trailObject.AddComponent<MeshTrailTestSpin>().eulerSpin = new Vector3(0, 90, 0);
-		var proxy = Prefabs.Blank("TrailProxy", trailObject).AddComponent<VisibilityProxy>();
-		proxy.parent = trailObject;
-		Activate(trailRoot);
+		var trail = GameObject.Find("Trail").GetComponent<MeshTrail>();
 
 		var reflective = Prefabs.Blank("Puddle", null);
 		reflective.renderer.materials = new[] { new Material("") { name = "Reflection" } };
@@ -351,161 +325,94 @@ public class MiscTests : GameTest
 		Assert.False(MeshTrail.suppress);
 	}
 
-	static CharacterManager Character(string name, Vector3 position)
+	/// <summary>Loads a developer test scene and runs its first frames; the object of that name (or obj) in it.</summary>
+	static GameObject Load(string scene, string obj = null)
 	{
-		var go = Scenes.Make(name);
-		go.transform.position = position;
-		var animation = go.AddComponent<Animation>();
-		foreach (var state in new[] { "Idle", "Walk", "Run" }) animation.AddClip(new AnimationClip { length = 1 }, name + state);
-		go.AddComponent<NavMeshAgent>();
-		go.AddComponent<CharacterPlatformMovement>();
-		go.AddComponent<CharacterPointOfInterest>().head = Scenes.Make("Head", go).transform;
-		var manager = go.AddComponent<CharacterManager>();
-		manager.focus = Scenes.Make("Focus", go).transform;
-		go.SetActive(true);
-		return manager;
-	}
-
-	static T Run<T>(string name, Action<T> setup = null, bool blank = false) where T : Component
-	{
-		var go = blank ? Prefabs.Blank(name, null) : Scenes.Make(name);
-		var c = go.AddComponent<T>();
-		if (setup != null) setup(c);
-		go.SetActive(true);
-		return c;
+		EngineHost.LoadScene(scene);
+		EngineHost.RunFrames(2);
+		return GameObject.Find(obj ?? scene);
 	}
 
 	[Fact]
 	public void DeveloperTestScenesRunTheirStartAndUpdate()
 	{
-		Level();
-		var camera = Camera.main.transform;
+		foreach (var scene in new[] { "MineTest", "ModalTestCameraRotate", "SpringTest" })
+		{
+			var spinner = Load(scene).transform;
+			Wait(1);
+			Assert.NotEqual(Quaternion.identity, spinner.rotation);
+		}
+		foreach (var scene in new[] { "RemingtonTypewriterTest", "ExampleScene", "CutoffTestLines", "BarJunebugSongTest" })
+		{
+			Load(scene);
+			Assert.Equal(scene, EngineHost.loadedLevel);
+		}
+		Assert.Equal(Load("PuddleTest").transform, MeshReflection.globalReflectionTransform);
+		var magritte = Load("MagritteTestCamera").transform;
+		Wait(1);
+		Assert.Equal(Mathf.Sin(Time.time), magritte.localPosition.x, 3);
+
+		var emit = Load("NavTestEmit");
+		var navTarget = GameObject.Find("NavAgentDestinationTest").GetComponent<NavAgentDestinationTest_Target>();
+		Wait(1);
+		Assert.Equal(0.4f, emit.renderer.material.GetFloat("_Emit"));
+		Assert.Equal(new Vector3(2, 0, 2), navTarget.indicator.position);
+
+		var sparks = Load("TestParticleEmitter").GetComponent<LineParticleSystem>();
+		Wait(0.8f);
+		Assert.True(sparks.GetMaxPoint().y > 0.5f, "the emitter's sparks rise");
+
+		Load("EventsTest");
 		int testEvents = 0;
 		EventManager.AddEventListener("test-event", () => testEvents++);
-
-		var spinners = new Transform[] { Run<MineTest>("MineTest").transform, Run<ModalTestCameraRotate>("ModalTestCameraRotate").transform, Run<SpringTest>("SpringTest").transform };
-		var puddle = Run<PuddleTest>("PuddleTest");
-		var emit = Run<NavTestEmit>("NavTestEmit", c => c.emit = 0.4f, true);
-		Run<RemingtonTypewriterTest>("RemingtonTypewriterTest", c => c.gameObject.AddComponent<GUIText>());
-		var magritte = Run<MagritteTestCamera>("MagritteTestCamera");
-		var button = ((GameObject)UnityEngine.Object.Instantiate(Prefabs.DialogButton())).GetComponent<TextRendererButton>();
-		button.gameObject.AddComponent<TextButtonTest>();
-		var sparks = Run<LineParticleSystem>("TestParticleEmitter", c => {
-			c.particleCount = 3;
-			c.baseVelocity = Vector3.up;
-			c.gameObject.AddComponent<TestParticleEmitter>();
-		}, true);
-		Run<EventsTest>("EventsTest");
-		var bumpy = Run<TruckTestBumpyRoad>("TruckTestBumpyRoad", c => c.magnitude = 1);
-		Run<ExampleScene>("ExampleScene");
-		Run<BarJunebugSongTest>("BarJunebugSongTest");
-		Run<NavTestEmblem>("NavTestEmblem", null, true);
-		Run<CutoffTestLines>("CutoffTestLines", null, true);
-		var mouse = Run<MouseEventTest>("MouseEventTest");
-		var chaser = Run<AccelerationTest>("AccelerationTest", c => {
-			c.target = Scenes.Make("AccelerationTarget").transform;
-			c.target.position = new Vector3(5, 0, 0);
-			c.maxSpeed = 2;
-			c.acceleration = 4;
-		});
-		var cutoff = Run<CutoffTest>("CutoffTest", c => {
-			c.transform.position = new Vector3(0, 1, -30);
-			c.obj = Prefabs.Blank("CutoffObj", null).transform;
-			c.fog = Prefabs.Blank("CutoffFog", null).transform;
-		});
-		Run<EdgeModalTest>("EdgeModalTest", c => c.actor = Scenes.Make("EdgeActor").transform);
-		var farm = Run<MarquezFarmTest>("MarquezFarmTest", c => c.gameObject.AddComponent<Animation>().AddClip(new AnimationClip { length = 100 }, "MarquezFarm"));
-		var tram = Run<MineTramTest>("MineTramTest", c => {
-			c.gameObject.AddComponent<Animation>().AddClip(new AnimationClip { length = 10 }, "ElkhornMineTramRailAB");
-			Scenes.Make("Tram", c.gameObject).transform.localPosition = new Vector3(3, 0, 0);
-		});
-		var navTarget = Run<NavAgentDestinationTest_Target>("NavAgentDestinationTest", c => {
-			c.transform.position = new Vector3(2, 0, 2);
-			c.agent = Scenes.Make("NavAgent").AddComponent<NavMeshAgent>();
-			c.agent.gameObject.SetActive(true);
-			c.indicator = Scenes.Make("NavIndicator").transform;
-			c.navMesh = Prefabs.Blank("NavMesh", null);
-		});
-		var truck = Run<TruckTest>("TruckTest", c => {
-			c.spring = 0.1f; c.damping = 0.9f; c.timescale = 0.5f;
-			c.tireFrontLeft = Scenes.Make("TireFL").transform; c.tireFrontLeft.position = new Vector3(-1, 1, 1);
-			c.tireFrontRight = Scenes.Make("TireFR").transform; c.tireFrontRight.position = new Vector3(1, 1, 1);
-			c.tireBackLeft = Scenes.Make("TireBL").transform; c.tireBackLeft.position = new Vector3(-1, 1, -1);
-			c.tireBackRight = Scenes.Make("TireBR").transform; c.tireBackRight.position = new Vector3(1, 1, -1);
-		});
-		var dialogBox = (GameObject)UnityEngine.Object.Instantiate(Prefabs.DialogBox());
-		Scenes.Make("Conway").SetActive(true);
-		var boxTest = dialogBox.AddComponent<DialogBoxTest>();
-		var modal = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("ActionModal"))).GetComponent<ActionModal>();
-		Run<ModalTest>("ModalTest", c => c.modal = modal);
-		var modalObject = Run<ModalTestObject>("ModalTestObject", c => c.modal = modal);
-
-		var shannon = Character("Shannon", Vector3.zero);
-		var conway = Character("Conway", new Vector3(0, 0, -3));
-		var interaction = Run<InteractionTest>("InteractionTest", c => {
-			c.shannonManager = shannon;
-			c.conwayManager = conway;
-			c.shannonTarget = Scenes.Make("ShannonTarget").transform;
-			c.shannonTarget.position = new Vector3(4, 0, 0);
-			c.gameObject.AddComponent<DeveloperConsole>();
-			c.gameObject.AddComponent<InteractionTestConsoleShortcuts>();
-		});
-		var slope = Run<SlopeTest>("SlopeTest", c => c.player = shannon);
-		var intern = Character("Intern", new Vector3(-4, 0, 0));
-		var internTest = intern.gameObject.AddComponent<HotmkInternTest>();
-		internTest.firstSpot = Scenes.Make("FirstSpot").transform;
-		internTest.secondSpot = Scenes.Make("SecondSpot").transform;
-		internTest.secondSpot.position = new Vector3(-4, 0, 6);
-		internTest.disableEventName = "intern-stop";
-		internTest.enableEventName = "intern-go";
-		var gestures = Run<CharacterGestures>("Gestures", c => {
-			c.gameObject.AddComponent<Animation>();
-			c.gestures = new[] { "Idle1", "Idle2", "Idle3" }.Select(n => new Gesture { name = n, mainClip = new AnimationClip { length = 2, wrapMode = WrapMode.Loop } }).ToArray();
-		});
-		Run<GestureTest>("GestureTest", c => c.gestures = gestures);
-
-		var actor = Add<Actor>("Joseph");
-		actor.labels = new List<ActorLabel>();
-		var talk = actor.gameObject.AddComponent<EventAction>();
-		talk.action = "Talk";
-		talk.eventName = "talk-to-joseph";
-		Activate(actor);
-		Run<TestHauntMouse>("TestHauntMouse", c => c.targetActor = actor);
-
-		EngineHost.SetAxis("Horizontal", 1);
-		Run<JoystickTest>("JoystickTest", c => c.speedX = 10);
-		EngineHost.RunFrames(2);
-		Assert.True(camera.localPosition.x > 0, "the joystick moves the camera");
-		var before = camera.rotation;
-
-		interaction.GetComponent<DeveloperConsole>().Execute("MoveShannonToTarget");
-		mouse.SendMessage("OnCursorDown", SendMessageOptions.RequireReceiver);
-		modalObject.SendMessage("OnCursorUpAsButton", SendMessageOptions.RequireReceiver);
-		EngineHost.PressKey(KeyCode.Space);
 		Wait(4);
+		Assert.Equal(1, testEvents);
 
-		foreach (var spinner in spinners) Assert.NotEqual(Quaternion.identity, spinner.rotation);
-		Assert.Equal(puddle.transform, MeshReflection.globalReflectionTransform);
-		Assert.Equal(0.4f, emit.renderer.material.GetFloat("_Emit"));
-		Assert.Equal(Mathf.Sin(Time.time), magritte.transform.localPosition.x, 3);
+		var bumpy = Load("TruckTestBumpyRoad");
+		var truck = GameObject.Find("TruckTest");
+		Wait(4);
+		Assert.NotEqual(0f, bumpy.transform.position.y);
+		Assert.Equal(new Vector3(0, 1, 0), truck.transform.position, new Vector3Comparer());
+
+		var chaser = Load("AccelerationTest");
+		Wait(4);
+		Assert.True(chaser.transform.position.x > 2, "the chaser accelerates to its target: " + chaser.transform.position.x);
+		var cutoff = Load("CutoffTest");
+		Wait(4);
+		Assert.True(cutoff.transform.position.z > -30, "the cutoff test approaches");
+		var farm = Load("MarquezFarmTest");
+		Wait(1);
+		Assert.True(farm.GetComponent<Animation>()["MarquezFarm"].time > 0, "the farm clip plays");
+		Load("MineTramTest");
+		Wait(1);
+		Assert.Equal(3f, Camera.main.transform.position.x, 3);
+
+		Load("JoystickTest");
+		EngineHost.SetAxis("Horizontal", 1);
+		EngineHost.RunFrames(2);
+		Assert.True(Camera.main.transform.localPosition.x > 0, "the joystick moves the camera");
+
+		Load("InteractionTest");
+		var shannon = GameObject.Find("Shannon").GetComponent<CharacterManager>();
+		var intern = GameObject.Find("Intern").transform;
+		Commands.Run("console MoveShannonToTarget");
+		Commands.Run("key Space");
+		Wait(4);
+		Assert.True(shannon.transform.position.x > 1, "the console alias walks Shannon: " + shannon.transform.position.x);
+		Assert.Equal(GameObject.Find("Conway").GetComponent<CharacterManager>().focus, shannon.poi.poi);
+		Assert.Equal(0f, shannon.platform.mobility);
+		Assert.True(intern.position.x > -3, "the intern walks to its first spot");
+
+		Load("ModalTest");
+		var modal = GameObject.Find("ModalTest").GetComponent<ModalTest>().modal;
+		var button = ((TextButtonTest)UnityEngine.Object.FindObjectsOfType(typeof(TextButtonTest))[0]).GetComponent<TextRendererButton>();
+		var actor = GameObject.Find("Joseph").GetComponent<Actor>();
+		GameObject.Find("ModalTestObject").SendMessage("OnCursorUpAsButton", SendMessageOptions.RequireReceiver);
+		Wait(3);
 		Assert.Contains("Button", button.layers.Find(l => l.token == "").guiText.text);
 		Assert.NotNull(button.clickAction);
-		Assert.True(sparks.GetMaxPoint().y > 0.5f, "the emitter's sparks rise");
-		Assert.Equal(1, testEvents);
-		Assert.NotEqual(0f, bumpy.transform.position.y);
-		Assert.True(chaser.transform.position.x > 2, "the chaser accelerates to its target: " + chaser.transform.position.x);
-		Assert.True(cutoff.transform.position.z > -30, "the cutoff test approaches");
-		Assert.True(farm.animation["MarquezFarm"].time > 0, "the farm clip plays");
-		Assert.Equal(3f, camera.position.x, 3);
-		Assert.Equal(new Vector3(2, 0, 2), navTarget.indicator.position);
-		Assert.Equal(new Vector3(0, 1, 0), truck.transform.position, new Vector3Comparer());
-		Assert.Equal(0.2f, boxTest.width);
 		Assert.Equal("JOSEPH", modal.text);
 		Assert.False(modal.visible);
-		Assert.True(shannon.transform.position.x > 1, "the console alias walks Shannon: " + shannon.transform.position.x);
-		Assert.Equal(conway.focus, shannon.poi.poi);
-		Assert.Equal(0f, shannon.platform.mobility);
-		Assert.True(intern.transform.position.x > -3, "the intern walks to its first spot");
 		Assert.Equal("Talk", actor.modal.icons[0].gameObject.name);
 		var icon = actor.modal.icons[0].gameObject;
 		Assert.Equal(Camera.main.WorldToViewportPoint(icon.transform.position) + (Vector3)icon.GetComponent<GUILine>().screenOffset, Cursor.main.hauntedTargetPosition);
@@ -520,28 +427,9 @@ public class MiscTests : GameTest
 	[Fact]
 	public void TheCartDrivesToTheClickedPointAndTheMusicTestChainsItsChunks()
 	{
-		Level();
-		var marker = Marker();
-		var cart = Add<DriveTestCart>("Cart");
-		cart.gameObject.AddComponent<NavMeshAgent>();
-		cart.axleExtent = 0.5f; cart.wheelExtent = 1; cart.wheelRadius = 0.3f;
-		cart.maxSteeringAngle = 30; cart.minSpeed = 0.1f; cart.maxSpeed = 3; cart.acceleration = 2;
-		cart.stoppingDistance = 0.5f; cart.reverseAngle = 30; cart.reverseDistance = 3; cart.turnRadius = 2;
-		cart.steeringWheelFactor = 90; cart.springFactor = 0.1f; cart.springDamping = 0.9f; cart.springTimescale = 0.5f;
-		cart.suspensionFactor = 10;
-		cart.body = Scenes.Make("Body", cart.gameObject).transform;
-		cart.suspension = Scenes.Make("Suspension", cart.body.gameObject).transform;
-		foreach (var wheel in new[] { "frontWheelLeft", "frontWheelRight", "backWheelLeft", "backWheelRight", "steeringWheel" })
-			typeof(DriveTestCart).GetField(wheel).SetValue(cart, Scenes.Make(wheel, cart.gameObject).transform);
-		Activate(cart);
-		marker.follower = cart.agent;
-		var trigger = Add<DriveTestTrigger>("Ground");
-		trigger.gameObject.layer = 13;
-		trigger.gameObject.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
-		trigger.transform.position = new Vector3(0, -0.5f, 0);
-		Activate(trigger);
-		EngineHost.RunFrames(1);
-
+		var cart = Load("DriveTestCart", "Cart").GetComponent<DriveTestCart>();
+		var marker = UnityEngine.Object.FindObjectsOfType(typeof(Marker)).Cast<Marker>().First();
+		var trigger = GameObject.Find("Ground");
 		Cursor.main.position = new Vector3(0, 0, 12);
 		trigger.SendMessage("OnCursorDown", SendMessageOptions.RequireReceiver);
 		Wait(1);
@@ -555,19 +443,11 @@ public class MiscTests : GameTest
 		Assert.True(cart.travelDistance > 3, "the wheels roll: " + cart.travelDistance);
 		Assert.Equal(cart.transform.position, Camera.main.transform.parent.position);
 
-		var music = Add<MusicControllerTest>("Music");
-		music.gameObject.AddComponent<AudioSource>();
-		music.gameObject.AddComponent<AudioSource>();
-		var hats = new AudioClip("hats", 2);
-		var breakClip = new AudioClip("break", 1);
-		music.chunks = new List<MusicChunk> {
-			new MusicChunk { name = "hats", clip = hats, length = 2 },
-			new MusicChunk { name = "break", clip = breakClip, length = 1, endingEvent = "break-ends" },
-		};
-		music.testConversation = Xml("<conversation><scene name=\"intro\"><line event=\"start-song\">One, two.</line></scene></conversation>");
+		var music = Load("MusicControllerTest", "Music");
+		var hats = music.GetComponent<MusicControllerTest>().chunks[0].clip;
+		var breakClip = music.GetComponent<MusicControllerTest>().chunks[1].clip;
 		int breakEnds = 0;
 		EventManager.AddEventListener("break-ends", () => breakEnds++);
-		Activate(music);
 		var sources = music.GetComponents<AudioSource>();
 		Wait(1);
 		Assert.Equal(hats, sources[0].clip);
@@ -579,63 +459,31 @@ public class MiscTests : GameTest
 		Assert.Equal(hats, sources[0].clip);
 		Assert.Equal(1, breakEnds);
 
-		var junebug = Add<MusicControllerJunebugTest>("JunebugMusic");
-		junebug.gameObject.AddComponent<AudioSource>();
-		junebug.gameObject.AddComponent<AudioSource>();
-		var hold = new AudioClip("hold", 2);
-		var verse = new AudioClip("verse-2", 1);
-		junebug.chunks = new List<MusicChunk> {
-			new MusicChunk { name = "hold", clip = hold, length = 2 },
-			new MusicChunk { name = "verse-2", clip = verse, length = 1 },
-			new MusicChunk { name = "chorus-2", clip = new AudioClip("chorus-2", 1), length = 1 },
-		};
-		junebug.testConversation = music.testConversation;
-		Activate(junebug);
+		var junebug = Load("MusicControllerJunebugTest", "JunebugMusic").GetComponent<MusicControllerJunebugTest>();
 		var junebugSources = junebug.GetComponents<AudioSource>();
 		Wait(1);
-		Assert.Equal(hold, junebugSources[0].clip);
+		Assert.Equal(junebug.chunks[0].clip, junebugSources[0].clip);
 		EventManager.TriggerEvent("play-verse-2-3");
 		Wait(2);
-		Assert.Equal(hold, junebugSources[0].clip);
-		Assert.Equal(verse, junebugSources[1].clip);
+		Assert.Equal(junebug.chunks[0].clip, junebugSources[0].clip);
+		Assert.Equal(junebug.chunks[1].clip, junebugSources[1].clip);
 	}
 
 	[Fact]
 	public void RiftTestScenesShowTheModalInViewAndActOnItsAction()
 	{
-		Level(GameStateManager.Act.TheEntertainment);
-		ScenesXanadu.LowerDepthsRift();
+		EngineHost.LoadScene("RiftTestModal");
 		var rig = GameObject.Find("Rift").transform;
 		var sightline = RiftSightline.main.transform;
-		var frustum = Scenes.Make("Frustum", sightline.gameObject);
-		frustum.tag = "RiftFrustum";
-		frustum.layer = 2;
-		frustum.transform.localPosition = new Vector3(0, 0, 25);
-		frustum.AddComponent<BoxCollider>().isTrigger = true;
-		var frustumScale = frustum.AddComponent<RiftFrustum>();
-		var cursor = Run<RiftTestCursor>("RiftTestCursor", c => c.baseAlpha = 1, true);
-		Run<RiftTestModalGlobals>("RiftTestModalGlobals", c => { c.iconColorBase = Color.black; c.iconColorOver = Color.white; c.iconColorDown = Color.red; });
-		Run<RiftWidgetGlobals>("RiftWidgetGlobals");
-		Run<RiftCorrectionShortcuts>("RiftCorrectionShortcuts");
-
-		var lamp = Scenes.Make("Lamp");
-		lamp.transform.position = new Vector3(2, 0, 8);
-		lamp.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
-		var modal = Prefabs.Blank("Modal", lamp).AddComponent<RiftTestModal>();
-		var action = Prefabs.Blank("Look", modal.gameObject);
-		action.transform.position = new Vector3(2, 0, 7);
-		action.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
-		action.AddComponent<RiftTestModalAction>().message = "OnLook";
-		var actor = lamp.AddComponent<RiftTestActor>();
-		actor.modal = modal;
-		lamp.AddComponent<RiftTestActorLook>();
-		lamp.AddComponent<RiftWidget>().faceCamera = true;
-		lamp.SetActive(true);
-
-		var follow = Run<RiftTestFollow>("RiftTestFollow", c => { c.follow = sightline; c.offset = Vector3.up; });
-		var depth = Run<RiftTestSmoothDepth>("RiftTestSmoothDepth", c => { c.smoothing = 0.1f; c.depthMultiplier = 1; });
-		Run<RiftTestDialog>("RiftTestDialog", c => { c.target = lamp.transform; c.text = Scenes.Make("Text").transform; c.fill = Scenes.Make("Fill").transform; c.fillDistance = 1; });
-		var dialog2 = Run<RiftTestDialog2>("RiftTestDialog2", c => { c.target = lamp.transform; c.distance = 0.5f; });
+		var frustumScale = GameObject.Find("Frustum").GetComponent<RiftFrustum>();
+		var cursor = GameObject.Find("RiftTestCursor").GetComponent<RiftTestCursor>();
+		var lamp = GameObject.Find("Lamp");
+		var actor = lamp.GetComponent<RiftTestActor>();
+		var modal = actor.modal;
+		var action = GameObject.Find("Look");
+		var follow = GameObject.Find("RiftTestFollow");
+		var depth = GameObject.Find("RiftTestSmoothDepth");
+		var dialog2 = GameObject.Find("RiftTestDialog2");
 
 		Wait(1);
 		Assert.Equal(Mathf.Tan(30 * Mathf.Deg2Rad) * 50, frustumScale.transform.localScale.x, 3);

@@ -200,43 +200,27 @@ public class RoadTests : GameTest
 	}
 
 	[Fact]
-	public void FlightPrototypeFliesToTheClickedPoint()
+	public void FlightPrototypeFliesToTheClickedPointWithItsPulseAndCameraFollowing()
 	{
-		Level(GameStateManager.Act.ActTwo);
-		var ground = Add<BoxCollider>("Ground");
-		ground.size = new Vector3(200, 0.02f, 200);
-		var target = Scenes.Make("Target").transform;
-		var julian = Add<JulianFlightTest>("Julian");
-		julian.gameObject.layer = 2;
-		julian.target = target;
-		julian.groundSpeed = 6; julian.angularSpeed = 90; julian.elevationSpeed = 2; julian.orbitRadius = 4;
-		julian.smoothTime = 0.5f; julian.elevationRange = new Vector2(2, 6);
-		var marker = Add<JulianFlightTestMarker>("Marker");
-		marker.julian = julian;
-		marker.lines = Prefabs.Blank("Lines", marker.gameObject).transform;
-		var trigger = ground.gameObject.AddComponent<JulianFlightTestTrigger>();
-		trigger.target = target;
-		trigger.marker = marker;
-		foreach (var go in new Component[] { ground, target, julian, marker }) go.gameObject.SetActive(true);
-		Camera.main.transform.position = new Vector3(0, 60, 0);
-		Camera.main.transform.eulerAngles = new Vector3(90, 0, 0);
+		EngineHost.LoadScene("JulianFlightTest");
+		var julian = GameObject.Find("Julian").GetComponent<JulianFlightTest>();
 
 		ClickAt(new Vector3(-15, 0, 10));
-		Assert.True(Flat(target.position, new Vector3(-15, 0, 10)) < 0.5f);
+		Assert.True(Flat(julian.target.position, new Vector3(-15, 0, 10)) < 0.5f);
 		Wait(10);
-		Assert.True(Flat(julian.transform.position, target.position) < 2 * julian.orbitRadius, "flyer at " + julian.transform.position);
+		Assert.True(Flat(julian.transform.position, julian.target.position) < 2 * julian.orbitRadius, "flyer at " + julian.transform.position);
+		Assert.True(Flat(GameObject.Find("Pulse").transform.position, julian.transform.position) < 0.01f);
+		Assert.True(Flat(GameObject.Find("CameraRoot").transform.position, julian.transform.position) < 0.5f);
 	}
 
 	[Fact]
 	public void CrashRecoveryConversationLeadsBackToTheFlightMap()
 	{
-		Level(GameStateManager.Act.ActTwo);
-		var recovery = Add<JulianCrashRecovery>("_CrashRecovery");
-		recovery.conversation = new TextAsset("<conversation endingEvent=\"end-julian-crash-conversation\"><scene name=\"intro\"><line speaker=\"Julian\">Again.</line></scene></conversation>");
-		recovery.gameObject.SetActive(true);
+		EngineHost.LoadScene("JulianCrashRecovery");
 		EngineHost.RunFrames(3);
 		Assert.True(DialogManager.main.dialogRunning);
-		EventManager.TriggerEvent("end-julian-crash-conversation");
+		Wait(3);
+		Commands.Click(DialogManager.DEFAULT_END_BUTTON_TEXT);
 		Wait(4);
 		Assert.Equal("JulianOverworld", EngineHost.loadedLevel);
 	}

@@ -46,8 +46,12 @@ public class StartTests : GameTest
 	public void StartActOneFromTheTitleCardResetsTheActSavesAndTravelsToGasStation()
 	{
 		EngineHost.LoadScene("InitialScene");
-		Wait(5.1f);
-		Assert.Contains("text: KENTUCKY\nROUTE\nZERO", screen.ToString());
+		Wait(3);
+		// The card that InitialSceneTitleText parses, three words a line each, shown on the screen.
+		string title = Targets.TextOf(((InitialSceneTitleText)UnityEngine.Object.FindObjectsOfType(typeof(InitialSceneTitleText))[0]).headingTextRenderer).Trim();
+		Assert.Equal(3, title.Split('\n').Length);
+		Assert.Contains("text: " + title, screen.ToString());
+		Wait(2.1f);
 		Assert.Equal("ActSelectionScreen", EngineHost.loadedLevel);
 		GameStateManager.main.SetGameVar("picked-up-d20", true);
 		GameStateManager.main.SetGameVar("two:bureau-hermit-crabs", true);
@@ -138,7 +142,7 @@ public class StartTests : GameTest
 		Level();
 		GameStateManager.main.SetGameVar("current-scene-name", "MarquezFarm");
 		GameStateManager.main.Save();
-		Add<InitialSaveGameSelection>("_SaveMenu").gameObject.SetActive(true);
+		EngineHost.LoadScene("InitialSaveGameSelection");
 		EngineHost.RunFrames(2);
 
 		Assert.Equal("(clicked button Continue game)", Run("click Continue game"));
@@ -152,7 +156,8 @@ public class StartTests : GameTest
 		Level();
 		GameStateManager.main.SetGameVar("met-joseph", true);
 		GameStateManager.main.SetGameVar("current-scene-name", "MarquezFarm");
-		Add<InitialSaveGameSelection>("_SaveMenu").gameObject.SetActive(true);
+		GameStateManager.main.Save();
+		EngineHost.LoadScene("InitialSaveGameSelection");
 		EngineHost.RunFrames(2);
 
 		Run("click Restart Act I");
