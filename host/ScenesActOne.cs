@@ -659,7 +659,10 @@ public static class ScenesActOne
 		camera.parent = pivot.transform;
 		camera.localPosition = Vector3.zero;
 		camera.localRotation = Quaternion.identity;
-		Scenes.Trigger(Obj("MainCameraCollider", pivot, 0, 0, 3));
+		var visitor = Obj("MainCameraCollider", pivot, 0, 0, 3);
+		visitor.tag = "Player";
+		visitor.layer = 2;
+		Scenes.Trigger(visitor);
 		var cameraPivot = pivot.AddComponent<DemoCameraPivot>();
 		cameraPivot.target = Obj("LookTarget", room, 0, 0, 10).transform;
 		cameraPivot.dialogFocalPoint = Obj("DialogFocalPoint", room, 0, 1, 5).transform;
@@ -669,11 +672,18 @@ public static class ScenesActOne
 		foreach (var exhibit in new[] { "ActorCyoa", "ActorNetart" })
 		{
 			var go = Obj(exhibit, room, 0, 0, exhibit == "ActorCyoa" ? 3 : -3);
+			go.layer = 2;
 			Scenes.Trigger(go).size = new Vector3(2, 2, 2);
 			Scenes.Actor(go);
 			go.AddComponent<DemoActor>();
 		}
 		cameraPivot.cyoaActor = room.transform.Find("ActorCyoa").GetComponent<Actor>();
+		// The story on the computer (a placeholder): it darkens the room; its end lightens it and ends the demo.
+		var story = cameraPivot.cyoaActor.gameObject.AddComponent<DialogAction>();
+		story.action = "Read";
+		story.movePlayer = false;
+		story.conversation = Conversation("DemoCyoa", "<conversation endingEvent=\"cyoa-lighten,end-demo\"><scene name=\"intro\">"
+			+ "<line event=\"cyoa-darken\">(The story on the screen.)</line><option goto=\"end\">Read to the end</option></scene></conversation>");
 
 		var painting = Obj("Painting", room, 0, 1, 10);
 		var fade = painting.AddComponent<DemoRotaryFade>();
@@ -715,7 +725,9 @@ public static class ScenesActOne
 		cartObject.AddComponent<MineEntranceCart>().bandPosition = Obj("BandPosition").transform;
 
 		var talk = Obj("ActorShannon", null, 2, 0, 0);
-		Scenes.Actor(talk);
+		talk.layer = 2;
+		Scenes.Trigger(talk).size = new Vector3(6, 2, 6);
+		Scenes.Actor(talk, "Shannon");
 		var action = talk.AddComponent<MineEntranceDialogAction>();
 		action.action = "Talk";
 		action.movePlayer = false;

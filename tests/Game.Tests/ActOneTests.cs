@@ -242,18 +242,18 @@ public class ActOneTests : GameTest
 		Assert.False(GameObject.Find("ActorCyoa").GetComponent<Actor>().suppress);
 		Assert.True(GameObject.Find("ActorNetart").GetComponent<Actor>().suppress);
 
-		// The CYOA story darkens the room and lightens it again.
-		EventManager.TriggerEvent("cyoa-darken");
+		// The CYOA story darkens the room; its end lightens it again and ends the demo.
+		Commands.Click("Read");
 		Wait(10);
 		Assert.InRange(DemoFader.opacity, 0.15f, 0.25f);
 		Assert.True(GameObject.Find("Fader").renderer.enabled);
-		EventManager.TriggerEvent("cyoa-lighten");
+		Commands.Click("Read to the end");
+		Wait(1);
+		Commands.Click(DialogManager.DEFAULT_END_BUTTON_TEXT);
 		Wait(3);
 		Assert.Equal(0f, DemoFader.opacity);
 		Assert.False(GameObject.Find("Fader").renderer.enabled);
-
-		EventManager.TriggerEvent("end-demo");
-		Wait(14);
+		Wait(11);
 		Assert.False(EngineHost.quitRequested);
 		Wait(2);
 		Assert.True(EngineHost.quitRequested);
@@ -308,7 +308,7 @@ public class ActOneTests : GameTest
 		Assert.False(Actor.suppressAll);
 
 		// Shannon's last question; going in starts the walk, the cart and the music.
-		GameObject.Find("ActorShannon").GetComponent<Actor>().Trigger("Talk");
+		Commands.Click("Talk");
 		Wait(3);
 		Commands.Click("Go in");
 		Wait(1);
