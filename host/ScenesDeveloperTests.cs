@@ -111,15 +111,16 @@ public static class ScenesDeveloperTests
 		return character;
 	}
 
-	/// <summary>Action menus: one shown from the start with three actions, toggled by clicking its object;
+	/// <summary>Action menus: one shown from the start with three actions, toggled by clicking its object
+	/// (`click ModalTestObject`; `click MouseEventTest` logs the cursor's messages);
 	/// Joseph's, whose Talk icon the haunted mouse clicks; a dialog box sized over Conway; a text button.</summary>
 	static void ModalTest()
 	{
 		Run<EdgeModalTest>("EdgeModalTest", c => c.actor = Scenes.Place("EdgeActor", Vector3.zero));
-		Run<MouseEventTest>("MouseEventTest");
+		Run<MouseEventTest>("MouseEventTest", c => c.gameObject.AddComponent<BoxCollider>().center = new Vector3(-3, 0, 0));
 		var modal = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("ActionModal"))).GetComponent<ActionModal>();
 		Run<ModalTest>("ModalTest", c => c.modal = modal);
-		Run<ModalTestObject>("ModalTestObject", c => c.modal = modal);
+		Run<ModalTestObject>("ModalTestObject", c => c.gameObject.AddComponent<BoxCollider>().center = new Vector3(3, 0, 0)).modal = modal;
 		Scenes.Place("Conway", Vector3.zero);
 		((GameObject)UnityEngine.Object.Instantiate(Prefabs.DialogBox())).AddComponent<DialogBoxTest>();
 		((GameObject)UnityEngine.Object.Instantiate(Prefabs.DialogButton())).AddComponent<TextButtonTest>();
@@ -241,7 +242,7 @@ public static class ScenesDeveloperTests
 			c.gameObject.layer = 2;
 			c.target = target;
 			c.groundSpeed = 6; c.angularSpeed = 90; c.elevationSpeed = 2; c.orbitRadius = 4;
-			c.smoothTime = 0.5f; c.elevationRange = new Vector2(2, 6);
+			c.smoothTime = 0.5f; c.rollMultiplier = 1; c.elevationRange = new Vector2(2, 6);
 		});
 		var marker = Run<JulianFlightTestMarker>("Marker", c => {
 			c.julian = julian;

@@ -407,7 +407,8 @@ public class MiscTests : GameTest
 		var modal = GameObject.Find("ModalTest").GetComponent<ModalTest>().modal;
 		var button = ((TextButtonTest)UnityEngine.Object.FindObjectsOfType(typeof(TextButtonTest))[0]).GetComponent<TextRendererButton>();
 		var actor = GameObject.Find("Joseph").GetComponent<Actor>();
-		GameObject.Find("ModalTestObject").SendMessage("OnCursorUpAsButton", SendMessageOptions.RequireReceiver);
+		Wait(0.3f);
+		Assert.Equal("(clicked ModalTestObject)", Commands.Click("ModalTestObject"));
 		Wait(3);
 		Assert.Contains("Button", button.layers.Find(l => l.token == "").guiText.text);
 		Assert.NotNull(button.clickAction);
