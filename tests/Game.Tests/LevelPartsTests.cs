@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Issue 23: parts of the first commit placed in the levels the host builds (the assistants game in
+/// Xanadu, MIDI, the VR act's gaze and swigs), played through the host's commands.</summary>
+public class LevelPartsTests : GameTest
+{
+	/// <summary>Clicks the option once the conversation offers it.</summary>
+	static void Choose(string option)
+	{
+		WaitFor(() => Commands.VisibleOptions().Split(" | ").Contains(option), 30);
+		Assert.Contains(option, Commands.VisibleOptions().Split(" | "));
+		Commands.Run("click " + option);
+	}
+
+	static string Shown()
+	{
+		return string.Join("\n", UnityEngine.Object.FindObjectsOfType(typeof(TextRenderer)).Cast<TextRenderer>().Where(r => r.gameObject.activeInHierarchy).Select(Targets.TextOf));
+	}
+
+	/// <summary>The day's end: its messages and scores, once the day's lines are shown.</summary>
+	static string[] EndTheDay()
+	{
+		Choose("End the day.");
+		WaitFor(() => Commands.VisibleOptions().Contains("Leave the computer."), 30);
+		string message = Var("xanadu-resources-message-1");
+		Assert.Contains(message, Shown());
+		return new[] { message, Var("xanadu-resources-realism"), Var("xanadu-resources-romance") };
+	}
+
+	[Fact]
+	public void TwoAssignmentsInXanaduGiveDifferentMessagesAndScoresTheNextDay()
+	{
+		EngineHost.LoadScene("Xanadu");
+		Choose("Look at the resources.");
+		Assert.Equal("resources", XanaduSimulation.main.activeScene.name);
+		Assert.DoesNotContain("Assign one to debugging.", Commands.VisibleOptions());
+		Choose("Hire an assistant.");
+		Choose("Back to the resources.");
+		Assert.Equal("1", Var("xanadu-resources-assistants"));
+		Assert.DoesNotContain("Hire an assistant.", Commands.VisibleOptions());
+		Choose("Assign one to debugging.");
+		var first = EndTheDay();
+		Assert.Equal("pdp", XanaduSimulation.main.activeScene.name);
+
+		Choose("Look at the resources.");
+		Choose("Hire an assistant.");
+		Choose("Back to the resources.");
+		Choose("Assign one to transcription.");
+		var second = EndTheDay();
+
+		Assert.Equal("2", Var("xanadu-resources-time"));
+		Assert.EndsWith(" found the bug in the cave's map.", first[0]);
+		Assert.EndsWith(" typed up a miner's story.", second[0]);
+		Assert.Equal(new[] { "6", "0" }, first.Skip(1));
+		Assert.Equal(new[] { "9", "3" }, second.Skip(1));
+	}
+}
