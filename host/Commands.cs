@@ -3,6 +3,7 @@
 // object showing TEXT and the button is pressed there, so that the Cursor's own raycast finds it. A click on
 // an actor's label (the text its action menu shows) clicks the ground beside the actor, so that the player
 // walks there, and waits until its action menu shows.
+// `midi CONTROL VALUE` sends a control change through the stand-in MIDI device that the host lists.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -30,8 +31,23 @@ public static class Commands
 				string result = console.Execute(rest);
 				EngineHost.RunFrames(1);
 				return result;
+			case "midi": return Midi(rest);
 			default: return "unknown command '" + verb + "'";
 		}
+	}
+
+	/// <summary>The stand-in MIDI controller that the host lists as installed (Scenes.RegisterAll).</summary>
+	public static readonly Midi.InputDevice midiDevice = new Midi.InputDevice("Host MIDI");
+
+	/// <summary>`midi CONTROL VALUE`: a control change (value 0..127) sent through the listed device.</summary>
+	static string Midi(string rest)
+	{
+		string[] args = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		int control, value;
+		if (args.Length != 2 || !int.TryParse(args[0], out control) || !int.TryParse(args[1], out value)) return "(usage: midi CONTROL VALUE)";
+		midiDevice.Receive(control, value);
+		EngineHost.RunFrames(1);
+		return "(MIDI devices: " + string.Join(", ", global::Midi.InputDevice.InstalledDevices.Select(d => d.Name)) + "; control " + control + " = " + value + " sent through " + midiDevice.Name + ")";
 	}
 
 	public static string Click(string text)

@@ -44,6 +44,7 @@ public static class Scenes
 	public static void RegisterAll()
 	{
 		Prefabs.RegisterAll();
+		if (!Midi.InputDevice.InstalledDevices.Contains(Commands.midiDevice)) Midi.InputDevice.InstalledDevices.Add(Commands.midiDevice);
 		LevelContents.Clear();
 		ScenesActOne.Register();
 		ScenesActTwo.Register();

@@ -126,6 +126,16 @@ public static class ScenesXanadu
 		sound.glitchNewlineSound = new AudioClip("glitch-newline", 0.5f);
 		sound.keyVolume = sound.newlineVolume = 1;
 
+		// The MIDI controller on the desk (the host's stand-in device, Commands.midiDevice) drives the
+		// shader globals and, through XanaduTesting, the camera distance, the ghosting and the noise.
+		var midi = Scenes.Make("_Midi", root).AddComponent<MidiControl>();
+		midi.portName = Commands.midiDevice.Name;
+		midi.maxControls = 8;
+		midi.resolution = 127;
+		midi.smoothing = 0.1f;
+		midi.gameObject.AddComponent<MidiControlShaderGlobals>();
+		root.AddComponent<XanaduTesting>();
+
 		root.AddComponent<XanaduResourcesMetaGame>().researchResultsXml = researchResults ?? Scenes.Data("XanaduResearchResults.xml");
 		root.AddComponent<DisplayTestDialog>().dialogFile = opening ?? Scenes.Data("XanaduOpening.xml");
 

@@ -59,4 +59,24 @@ public class LevelPartsTests : GameTest
 		Assert.Equal(new[] { "6", "0" }, first.Skip(1));
 		Assert.Equal(new[] { "9", "3" }, second.Skip(1));
 	}
+
+	[Fact]
+	public void AMidiControlChangeInXanaduMovesItsShaderGlobalAndTheGhosting()
+	{
+		EngineHost.LoadScene("Xanadu");
+		Wait(1);
+		float ghosting = XanaduDisplay.main.ghosting;
+
+		Assert.Contains("Host MIDI", Commands.Run("midi 1 64"));
+		Commands.Run("midi 3 127");
+		EngineHost.RunFrames(2);
+		float early = Shader.GetGlobalFloat("_Midi3");
+		Wait(1);
+
+		Assert.InRange(early, 0.01f, 0.9f);
+		Assert.Equal(1f, Shader.GetGlobalFloat("_Midi3"), 2);
+		Assert.Equal(64 / 127f, Shader.GetGlobalFloat("_Midi1"), 2);
+		Assert.NotEqual(ghosting, XanaduDisplay.main.ghosting);
+		Assert.Equal(64 / 127f, XanaduDisplay.main.ghosting, 2);
+	}
 }
