@@ -58,6 +58,7 @@ public static class Commands
 			EngineHost.RunFrames(2);
 			return "(clicked button " + text + ")";
 		}
+		if (RiftCursor.main && !RiftCursor.main.lockToCenter) return Gaze(text);
 		Actor actor = Targets.FindActor(text);
 		if (actor != null && !actor.modal.visible) return WalkTo(actor, text);
 		var buttons = UnityEngine.Object.FindObjectsOfType(typeof(TextRendererButton)).Cast<TextRendererButton>()
@@ -68,6 +69,35 @@ public static class Commands
 		if (!Cursor.main || !Cursor.main.enabled) return "(the cursor is hidden now)";
 		Press(viewport.Value);
 		return "(clicked " + text + ")";
+	}
+
+	/// <summary>The VR act's gaze cursor without a headset: the mouse axes turn its ray (RiftCursor.UpdateInputRay,
+	/// within maxAngle of the sightline) onto the object named TEXT, then the button is pressed there.</summary>
+	static string Gaze(string text)
+	{
+		var target = UnityEngine.Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>()
+			.FirstOrDefault(c => c.enabled && c.gameObject.activeInHierarchy && string.Equals(c.name, text, StringComparison.OrdinalIgnoreCase));
+		if (target == null) return "(nothing shows '" + text + "')";
+		RiftCursor cursor = RiftCursor.main;
+		Transform sight = RiftSightline.main.transform;
+		Vector3 right = sight.right;
+		right.y = 0;
+		Vector3 up = Vector3.Cross(sight.forward, right.normalized);
+		// The target's direction in the frame of the cursor's ray (LookRotation(ray, up)): yaw and pitch.
+		Vector3 forward = cursor.inputRay.direction.normalized;
+		Vector3 side = Vector3.Cross(up, forward).normalized;
+		Vector3 to = (target.bounds.center - sight.position).normalized;
+		double degrees = 180 / Math.PI;
+		EngineHost.SetAxis("Mouse X", (float)(Math.Atan2(Vector3.Dot(to, side), Vector3.Dot(to, forward)) * degrees) / cursor.sensitivity.y);
+		EngineHost.SetAxis("Mouse Y", (float)(Math.Asin(Vector3.Dot(to, Vector3.Cross(forward, side))) * degrees) / cursor.sensitivity.x);
+		EngineHost.RunFrames(2);
+		for (int i = 0; i < 4; i++)
+		{
+			EngineHost.PressMouseButton(0);
+			EngineHost.RunFrames(1);
+		}
+		EngineHost.RunFrames(3);
+		return "(looked at " + text + ")";
 	}
 
 	/// <summary>Clicks the walkable ground beside the actor and runs the game until its action menu shows

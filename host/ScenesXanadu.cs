@@ -143,12 +143,37 @@ public static class ScenesXanadu
 		return root;
 	}
 
+	/// <summary>A drinker in the VR act, facing the rig: a body the gaze cursor hits, a head that turns to a
+	/// point of interest, and its name for the conversations' looks.</summary>
+	static LowerDepthsRiftAttnChar Drinker(string name, GameObject root, Vector3 position)
+	{
+		var character = Prefabs.Blank(name, root);
+		character.transform.position = position;
+		character.transform.rotation = Quaternion.Euler(0, 180, 0);
+		character.AddComponent<BoxCollider>();
+		var head = Child("Head", character);
+		head.localPosition = new Vector3(0, 0.4f, 0);
+		var poi = character.AddComponent<CharacterPointOfInterest>();
+		poi.head = head;
+		poi.manual = true;
+		return new LowerDepthsRiftAttnChar { name = name.ToLower(), poi = poi, focus = head };
+	}
+
+	static LowerDepthsRiftConversation Lines(GameObject character, TextAsset xml)
+	{
+		var lines = character.AddComponent<LowerDepthsRiftConversation>();
+		lines.conversationXML = xml;
+		return lines;
+	}
+
 	/// <summary>
 	/// The VR act: the headset rig (two eye cameras under the camera controller) with the sightline and
-	/// the gaze cursor, the dialog manager with its text, and one character to look at whose lines
-	/// end the act. The character stands 5 units ahead of the rig.
+	/// the gaze cursor, which the mouse aims within maxAngle of the sightline (no headset here); the
+	/// dialog manager with its text; Johnny and Junebug at the bar, 5 units ahead and 2 to either side,
+	/// with their lines, looks and swigs (Johnny's first; Junebug's wait for his and end the act); and
+	/// the barman straight ahead, a dialog zone whose lines show while the sightline rests on him.
 	/// </summary>
-	public static GameObject LowerDepthsRift(TextAsset conversation = null)
+	public static GameObject LowerDepthsRift()
 	{
 		var root = Scenes.Make("_LowerDepthsRift");
 
@@ -159,18 +184,36 @@ public static class ScenesXanadu
 		var sightline = Scenes.Make("Sightline", root).AddComponent<RiftSightline>();
 		sightline.riftTransform = rig.transform;
 		var cursor = Scenes.Make("RiftCursor", root).AddComponent<RiftCursor>();
-		cursor.lockToCenter = true;
+		cursor.sensitivity = new Vector2(1, 1);
+		cursor.maxAngle = 45;
 		cursor.gameObject.layer = 2;
+		root.AddComponent<RiftCorrectionShortcuts>();
 
 		var manager = Scenes.Make("_RiftDialog", root).AddComponent<LowerDepthsRiftDialogManager>();
 		manager.textMesh = Scenes.Make("RiftText", root).AddComponent<TextMesh>();
 
-		var character = Prefabs.Blank("Junebug", root);
-		character.transform.position = new Vector3(0, 0, 5);
-		character.AddComponent<BoxCollider>();
-		var lines = character.AddComponent<LowerDepthsRiftConversation>();
-		lines.conversationXML = conversation ?? Scenes.Data("LowerDepthsRiftConversation.xml");
-		lines.triggerActEndingWhenDone = true;
+		var johnny = Drinker("Johnny", root, new Vector3(-2, 0, 5));
+		Lines(johnny.poi.gameObject, Scenes.Data("LowerDepthsRiftJohnny.xml"));
+		Scenes.Anim(johnny.poi.gameObject, 1.5f, "swig");
+		var swig = johnny.poi.gameObject.AddComponent<LowerDepthsRiftSwig>();
+		swig.characterName = johnny.name;
+		swig.swigAnimation = "swig";
+		var junebug = Drinker("Junebug", root, new Vector3(2, 0, 5));
+		var song = Lines(junebug.poi.gameObject, Scenes.Data("LowerDepthsRiftConversation.xml"));
+		song.waitForEvent = "johnny-tunes-up";
+		song.triggerActEndingWhenDone = true;
+		root.AddComponent<LowerDepthsRiftAttn>().characters = new[] { johnny, junebug };
+
+		var barman = Prefabs.Blank("Barman", root);
+		barman.transform.position = new Vector3(0, 0, 9);
+		barman.AddComponent<BoxCollider>();
+		barman.layer = 8;
+		barman.AddComponent<RiftDialogZone>().dialogText = Scenes.Data("LowerDepthsRiftBar.xml");
+		var display = Scenes.Make("_RiftDialogDisplay", root).AddComponent<RiftDialogDisplay>();
+		display.textMesh = Scenes.Make("BarText", root).AddComponent<TextMesh>();
+		display.lookOrigin = sightline.transform;
+		display.dialogZoneLayerMask = 1 << 8;
+		display.dialogAdvanceDuration = 3;
 
 		root.SetActive(true);
 		return root;

@@ -79,4 +79,40 @@ public class LevelPartsTests : GameTest
 		Assert.NotEqual(ghosting, XanaduDisplay.main.ghosting);
 		Assert.Equal(64 / 127f, XanaduDisplay.main.ghosting, 2);
 	}
+
+	[Fact]
+	public void InTheVrActGazingAtJohnnyThenJunebugPlaysEachOnesLinesOnceWithASwigAndEndsTheAct()
+	{
+		EngineHost.LoadScene("LowerDepthsRift");
+		var heard = Heard("johnny-tunes-up", "junebug-starts-song", "end-act");
+		Wait(1);
+		var manager = LowerDepthsRiftDialogManager.main;
+		var johnny = GameObject.Find("Johnny");
+		var junebug = GameObject.Find("Junebug");
+		Assert.Equal("Another round?", RiftDialogDisplay.main.textMesh.text);
+
+		Assert.Equal("(looked at Junebug)", Commands.Run("click Junebug"));
+		Wait(1);
+		Assert.Equal("", manager.textMesh.text);
+		Assert.Empty(heard);
+
+		Commands.Run("click Johnny");
+		Assert.StartsWith("<b>JOHNNY:</b>", manager.textMesh.text);
+		Assert.True(johnny.GetComponent<Animation>()["swig"].enabled, "Johnny swigs");
+		Assert.Equal(junebug.transform.Find("Head"), johnny.GetComponent<CharacterPointOfInterest>().poi);
+		Wait(7);
+		Assert.Equal(new[] { "johnny-tunes-up" }, heard);
+		Assert.Equal("", manager.textMesh.text);
+
+		Commands.Run("click Junebug");
+		Assert.StartsWith("<b>JUNEBUG:</b>", manager.textMesh.text);
+		Assert.Equal(johnny.transform.Find("Head"), junebug.GetComponent<CharacterPointOfInterest>().poi);
+		Wait(8);
+		Commands.Run("click Johnny");
+		Wait(5);
+
+		Assert.Equal(new[] { "johnny-tunes-up", "junebug-starts-song", "end-act" }, heard);
+		Assert.Equal(1, manager.currentAct);
+		Assert.Equal("", manager.textMesh.text);
+	}
 }

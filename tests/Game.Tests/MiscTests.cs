@@ -197,43 +197,6 @@ public class MiscTests : GameTest
 	}
 
 	[Fact]
-	public void GazingAtACharacterPlaysItsLinesOnceAndEndsTheAct()
-	{
-		Level(GameStateManager.Act.TheEntertainment);
-		var heard = Heard("junebug-starts-song", "johnny-tunes-up", "end-act");
-		ScenesXanadu.LowerDepthsRift();
-		var junebug = GameObject.Find("Junebug");
-		junebug.layer = 8;
-		var zone = junebug.AddComponent<RiftDialogZone>();
-		zone.dialogText = Xml("<dialog><chunk><line>Another round?</line><line>On the house.</line></chunk></dialog>");
-		var display = Add<RiftDialogDisplay>("_RiftDialogDisplay");
-		display.textMesh = display.gameObject.AddComponent<TextMesh>();
-		display.lookOrigin = GameObject.Find("Sightline").transform;
-		display.dialogZoneLayerMask = 1 << 8;
-		display.dialogAdvanceDuration = 1;
-		Activate(display);
-		var manager = LowerDepthsRiftDialogManager.main;
-
-		EngineHost.RunFrames(4);
-		Assert.StartsWith("<b>JUNEBUG:</b>", manager.textMesh.text);
-		Assert.Equal(new[] { "junebug-starts-song" }, heard);
-		Assert.Equal("Another round?", display.textMesh.text);
-		Assert.Equal(new Vector3(0, 0, 4.5f), RiftCursor.main.transform.position);
-
-		Wait(1);
-		Assert.Equal("On the house.", display.textMesh.text);
-
-		Wait(3.5f);
-		Assert.Equal("", manager.textMesh.text);
-		Assert.Equal(new[] { "junebug-starts-song", "johnny-tunes-up" }, heard);
-
-		Wait(4);
-		Assert.Equal(new[] { "junebug-starts-song", "johnny-tunes-up", "end-act" }, heard);
-		Assert.Equal(1, manager.currentAct);
-		Assert.Equal("", manager.textMesh.text);
-	}
-
-	[Fact]
 	public void LineArtAndEffectsRunTheirFramesAndSetWhatTheyDrive()
 	{
 		Level();
@@ -605,6 +568,7 @@ public class MiscTests : GameTest
 	{
 		Level(GameStateManager.Act.TheEntertainment);
 		ScenesXanadu.LowerDepthsRift();
+		RiftCursor.main.lockToCenter = true;
 		var rig = GameObject.Find("Rift").transform;
 		var sightline = RiftSightline.main.transform;
 		var frustum = Scenes.Make("Frustum", sightline.gameObject);
@@ -644,7 +608,7 @@ public class MiscTests : GameTest
 		Assert.Equal(1, cursor.users);
 		Assert.Equal(1f, cursor.renderer.material.GetFloat("_Alpha"));
 		Assert.Equal(sightline.position + Vector3.up, follow.transform.position);
-		Assert.Equal(new Vector3(0, 0, 4.5f), depth.transform.position, new Vector3Comparer());
+		Assert.Equal(new Vector3(0, 0, 8.5f), depth.transform.position, new Vector3Comparer());
 		Assert.Equal(Vector3.one * 0.5f * Vector3.Distance(sightline.position, lamp.transform.position), dialog2.transform.localScale, new Vector3Comparer());
 
 		rig.LookAt(action.transform.position);
