@@ -52,6 +52,7 @@ public static class Scenes
 		ScenesRoad.Register();
 		ScenesExtras.Register();
 		ScenesXanadu.Register();
+		ScenesParts.Register();
 		EngineHost.RegisterScene("InitialScene", BuildInitialScene);
 		EngineHost.RegisterScene("ActSelectionScreen", BuildActSelectionScreen);
 		EngineHost.RegisterScene("TitleScene", BuildTitleScene);

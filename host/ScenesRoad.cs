@@ -308,7 +308,8 @@ public static class ScenesRoad
 	public static void Barricade()
 	{
 		var root = Scenes.Make("_Barricade");
-		var anim = Scenes.Anim(Scenes.Make("BarricadeAnimation", root), 10f, "BarricadeTruckStop");
+		// The stop lasts past BarricadeTruckAudioFade's timeline (the cave is silent again by 24 s).
+		var anim = Scenes.Anim(Scenes.Make("BarricadeAnimation", root), 28f, "BarricadeTruckStop");
 		var staging = Scenes.Make("_Staging", root).AddComponent<BarricadeStaging>();
 		staging.barricadeAnimation = anim;
 		staging.motorcycleBody = Scenes.Make("MotorcycleBody", root).transform;

@@ -16,7 +16,9 @@ public static class ScenesXanadu
 		return Scenes.Make(name, parent).transform;
 	}
 
-	/// <summary>The dialog text for the Xanadu screen: the typewriter's layers, whose glyphs fire key events.</summary>
+	/// <summary>The dialog text for the Xanadu screen: the typewriter's layers, whose glyphs fire key events.
+	/// The body layer (~) is drawn by the teletype shader, with its noise texture; the glitch layer ($)
+	/// flickers.</summary>
 	public static GameObject XanaduDialogText()
 	{
 		return EngineHost.Prefab(() => {
@@ -25,7 +27,15 @@ public static class ScenesXanadu
 			foreach (var token in new[] { "~", "^", "|", "@", "$" })
 			{
 				var layer = Scenes.Make("Layer" + token, go);
-				text.layers.Add(new TextRendererLayer { token = token, guiText = layer.AddComponent<GUIText>(), keyEvent = "typewriter-on-key-unbuffered" });
+				var guiText = layer.AddComponent<GUIText>();
+				text.layers.Add(new TextRendererLayer { token = token, guiText = guiText, keyEvent = "typewriter-on-key-unbuffered" });
+				if (token == "~")
+				{
+					guiText.material = new Material("teletype");
+					guiText.material.SetTexture("_Noise", new Texture2D(64, 64));
+					layer.AddComponent<GUITextTeletype>();
+				}
+				if (token == "$") layer.AddComponent<GUITextFlicker>();
 			}
 			go.SetActive(true);
 			return go;
@@ -135,6 +145,9 @@ public static class ScenesXanadu
 		midi.smoothing = 0.1f;
 		midi.gameObject.AddComponent<MidiControlShaderGlobals>();
 		root.AddComponent<XanaduTesting>();
+
+		// The room's hum, which the conversation's audioFade brings in and takes out.
+		AudioEventManager.main.clips.Add(new AudioClip("xanadu-hum", 8));
 
 		root.AddComponent<XanaduResourcesMetaGame>().researchResultsXml = researchResults ?? Scenes.Data("XanaduResearchResults.xml");
 		root.AddComponent<DisplayTestDialog>().dialogFile = opening ?? Scenes.Data("XanaduOpening.xml");

@@ -11,6 +11,7 @@ namespace UnityEngine
 		private Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 		private Dictionary<string, float> floats = new Dictionary<string, float>();
 		private Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
+		private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
 		internal Material() { name = ""; }
 
@@ -21,6 +22,7 @@ namespace UnityEngine
 			vectors = new Dictionary<string, Vector4>(source.vectors);
 			floats = new Dictionary<string, float>(source.floats);
 			textureOffsets = new Dictionary<string, Vector2>(source.textureOffsets);
+			textures = new Dictionary<string, Texture>(source.textures);
 		}
 
 		// The shader source is not compiled; the material starts empty.
@@ -71,10 +73,16 @@ namespace UnityEngine
 			floats[propertyName] = value;
 		}
 
-		// Nothing sets a texture on a material here.
+		// A texture the scene set on the material (the host's builders), else null.
 		public Texture GetTexture(string propertyName)
 		{
-			return null;
+			Texture t;
+			return textures.TryGetValue(propertyName, out t) ? t : null;
+		}
+
+		public void SetTexture(string propertyName, Texture texture)
+		{
+			textures[propertyName] = texture;
 		}
 
 		// No shader reads it back.

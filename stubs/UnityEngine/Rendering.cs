@@ -20,7 +20,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		internal Texture2D(int width, int height) : base(width, height) { }
+		public Texture2D(int width, int height) : base(width, height) { }
 	}
 
 	public class Font : Object

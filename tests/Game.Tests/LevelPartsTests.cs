@@ -115,4 +115,38 @@ public class LevelPartsTests : GameTest
 		Assert.Equal(1, manager.currentAct);
 		Assert.Equal("", manager.textMesh.text);
 	}
+
+	[Fact]
+	public void XanadusTextIsTeletypedAndItsHumFadesInAndOutWithTheConversation()
+	{
+		EngineHost.LoadScene("Xanadu");
+		Choose("Look at the resources.");
+		var hum = AudioEventManager.main.GetClip("xanadu-hum");
+		Assert.Equal(1f, hum.volume);
+		Assert.Equal(64f, GUITextTeletype.main.guiText.material.GetFloat("_TeletypeNoiseHeight"));
+		var flicker = UnityEngine.Object.FindObjectsOfType(typeof(GUITextFlicker)).Cast<GUITextFlicker>().First();
+		Assert.InRange(flicker.guiText.material.GetColor("_Color").a, 0.75f, 1f);
+
+		Choose("Leave the computer.");
+		Wait(4);
+		Assert.InRange(hum.volume, 0.2f, 0.8f);
+		Wait(5);
+		Assert.Equal(0f, hum.volume);
+	}
+
+	[Fact]
+	public void AtTheBarricadeTheTrucksEngineFadesOutByItsTagAndTheCaveAmbienceComesAndGoes()
+	{
+		EngineHost.LoadScene("Barricade");
+		var engine = GameObject.Find("TruckEngine").GetComponent<LocalSound>();
+		Wait(1);
+		Assert.Equal(0.8f, engine.player.Volume);
+		Wait(11);
+		Assert.True(AudioEventManager.main.GetClip("cave-ambience").volume > 0.5f, "the cave comes in");
+		Wait(15);
+		Assert.Equal(0f, engine.player.Volume);
+		Assert.True(AudioEventManager.main.GetClip("cave-ambience").volume < 0.5f, "the cave goes");
+		Wait(3);
+		Assert.Equal("UnderworldActThree", EngineHost.loadedLevel);
+	}
 }

@@ -336,7 +336,7 @@ public class RoadTests : GameTest
 	{
 		Level(GameStateManager.Act.ActThree);
 		EngineHost.LoadScene("Barricade");
-		Wait(14);
+		Wait(30);
 		Assert.True(GameStateManager.main.CheckCondition("underworld-visited"));
 		Assert.Equal("UnderworldActThree", EngineHost.loadedLevel);
 	}
