@@ -161,6 +161,7 @@ public static class Scenes
 		Make("_SceneChange", root).AddComponent<SceneChangeManager>();
 		Make("_Audio", root).AddComponent<AudioManager>();
 		Make("_AudioEvents", root).AddComponent<AudioEventManager>();
+		Make("_Graphics", root).AddComponent<GraphicsManager>();
 		return root;
 	}
 

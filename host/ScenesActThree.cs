@@ -428,6 +428,7 @@ public static class ScenesActThree
 		var trails = go.AddComponent<MeshTrailManager>();
 		trails.motionPoints = new Transform[0];
 		trails.motionRange = new Vector2(0f, 1f);
+		ScenesParts.SkeletonTrail(trails);
 		Scenes.Make("Shadow", go).AddComponent<Projector>().material = new Material("shadow");
 		var glitch = go.AddComponent<SkeletonGlitch>();
 		Scenes.Actor(go, name);

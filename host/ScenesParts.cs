@@ -19,6 +19,20 @@ public static class ScenesParts
 		Scenes.LevelContents[level] = contents + part;
 	}
 
+	/// <summary>A skeleton's trail (called by its builder before it wakes, as the manager gathers its trails in
+	/// Awake): a copy of the body that MeshTrail draws in fading earlier poses, as long as the skeleton's own
+	/// motion makes it, with a VisibilityProxy that tells it when it is in view.</summary>
+	public static void SkeletonTrail(MeshTrailManager trails)
+	{
+		trails.motionPoints = new[] { trails.transform };
+		var body = Prefabs.Blank("Trail", trails.gameObject);
+		var trail = body.AddComponent<MeshTrail>();
+		trail.frameCount = 8;
+		trail.fadePropertyName = "_Fade";
+		trail.fadeMultiplier = 1;
+		Prefabs.Blank("TrailProxy", body).AddComponent<VisibilityProxy>().parent = body;
+	}
+
 	/// <summary>The barricade's sounds: the truck's engine, a LocalSound tagged "truck" that
 	/// BarricadeTruckAudioFade fades out, and the cave ambience that it fades in and out by name.</summary>
 	static void BarricadeSounds()

@@ -149,4 +149,20 @@ public class LevelPartsTests : GameTest
 		Wait(3);
 		Assert.Equal("UnderworldActThree", EngineHost.loadedLevel);
 	}
+
+	[Fact]
+	public void TheDistillerySkeletonDrawsItsTrailWhileInViewAndTheGraphicsManagerSwitchesTrailsOff()
+	{
+		EngineHost.LoadScene("Distillery");
+		Wait(2);
+		var trail = GameObject.Find("Skeleton").GetComponent<MeshTrailManager>().meshTrails[0];
+		Assert.True(trail.isVisible);
+		Assert.Equal(Time.time, trail.renderer.material.GetFloat("_MeshTime"));
+		Assert.True(trail.renderer.material.GetFloat("_TrailBoost") > 0.9f, "a still skeleton boosts its body instead");
+
+		Commands.Run("console _Graphics.GraphicsManager.DisableMeshTrails");
+		Wait(1);
+		Assert.True(trail.renderer.material.GetFloat("_MeshTime") < Time.time - 0.5f, "no trail drawn");
+		Commands.Run("console _Graphics.GraphicsManager.EnableMeshTrails");
+	}
 }
