@@ -2,6 +2,7 @@
 // chained onto those levels' contents: each runs after the level's own builder.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class ScenesParts
@@ -10,6 +11,7 @@ public static class ScenesParts
 	public static void Register()
 	{
 		Chain("Barricade", BarricadeSounds);
+		Chain("ElkhornMine", ElkhornMineLineArt);
 	}
 
 	static void Chain(string level, Action part)
@@ -31,6 +33,23 @@ public static class ScenesParts
 		trail.fadePropertyName = "_Fade";
 		trail.fadeMultiplier = 1;
 		Prefabs.Blank("TrailProxy", body).AddComponent<VisibilityProxy>().parent = body;
+	}
+
+	/// <summary>The mine's line art, lit by the tram's lamp: the level's LineLightGlobal takes the lamp as its
+	/// primary light, and the tunnel's outline (a LineFilter with its line data, and a LineLight) follows it.</summary>
+	static void ElkhornMineLineArt()
+	{
+		var lamp = UnityEngine.Object.FindObjectsOfType(typeof(ElkhornMineTramLight)).Cast<ElkhornMineTramLight>().First();
+		LineLightGlobal.main.primaryLight = lamp.GetComponent<Light>();
+		var lineData = Prefabs.Quad();
+		lineData.uv = new Vector2[4];
+		lineData.SetIndices(new[] { 0, 1, 1, 2, 2, 3, 3, 0 }, MeshTopology.Lines, 0);
+		var outline = Prefabs.Blank("TunnelOutline", null);
+		outline.transform.position = new Vector3(0, 1, 6);
+		outline.transform.localScale = new Vector3(4, 3, 1);
+		outline.AddComponent<LineFilter>().lineData = lineData;
+		outline.AddComponent<LineLight>();
+		outline.SetActive(true);
 	}
 
 	/// <summary>The barricade's sounds: the truck's engine, a LocalSound tagged "truck" that

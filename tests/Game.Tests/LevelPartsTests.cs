@@ -165,4 +165,16 @@ public class LevelPartsTests : GameTest
 		Assert.True(trail.renderer.material.GetFloat("_MeshTime") < Time.time - 0.5f, "no trail drawn");
 		Commands.Run("console _Graphics.GraphicsManager.EnableMeshTrails");
 	}
+
+	[Fact]
+	public void TheMinesLineArtIsLitByTheTramLamp()
+	{
+		EngineHost.LoadScene("ElkhornMine");
+		Wait(1);
+		var lamp = GameObject.Find("ElkhornMineTramLight").GetComponent<Light>();
+		var outline = GameObject.Find("TunnelOutline");
+		Assert.Equal(MeshTopology.Lines, outline.GetComponent<MeshFilter>().mesh.GetTopology(0));
+		Assert.Equal(lamp.intensity, outline.renderer.material.GetFloat("_LightIntensity"));
+		Assert.Equal((Vector4)lamp.transform.position, outline.renderer.material.GetVector("_LightPosition"));
+	}
 }
