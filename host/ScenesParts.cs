@@ -12,6 +12,7 @@ public static class ScenesParts
 	{
 		Chain("Barricade", BarricadeSounds);
 		Chain("ElkhornMine", ElkhornMineLineArt);
+		Chain("OverworldActThree", TavernArea);
 	}
 
 	static void Chain(string level, Action part)
@@ -50,6 +51,21 @@ public static class ScenesParts
 		outline.AddComponent<LineFilter>().lineData = lineData;
 		outline.AddComponent<LineLight>();
 		outline.SetActive(true);
+	}
+
+	/// <summary>The area around the tavern on act three's road map: a trigger whose ColliderEventTrigger fires
+	/// enter-tavern-area and exit-tavern-area as the truck (the Player) drives in and out, which the bike
+	/// that follows the truck listens to (it leads to the bar).</summary>
+	static void TavernArea()
+	{
+		var area = Scenes.Make("TavernArea");
+		area.transform.position = GameObject.Find("Tavern").transform.position;
+		area.layer = 2;
+		Scenes.Trigger(area).size = new Vector3(5, 4, 5);
+		var trigger = area.AddComponent<ColliderEventTrigger>();
+		trigger.enterEvent = "enter-tavern-area";
+		trigger.exitEvent = "exit-tavern-area";
+		area.SetActive(true);
 	}
 
 	/// <summary>The barricade's sounds: the truck's engine, a LocalSound tagged "truck" that

@@ -177,4 +177,17 @@ public class LevelPartsTests : GameTest
 		Assert.Equal(lamp.intensity, outline.renderer.material.GetFloat("_LightIntensity"));
 		Assert.Equal((Vector4)lamp.transform.position, outline.renderer.material.GetVector("_LightPosition"));
 	}
+
+	[Fact]
+	public void OnActThreesRoadMapDrivingToTheTavernAndAwayFiresItsAreaEvents()
+	{
+		EngineHost.LoadScene("OverworldActThree");
+		var heard = Heard("enter-tavern-area", "exit-tavern-area");
+		Wait(2);
+		Assert.Empty(heard);
+		Commands.Run("click Tavern");
+		Assert.Equal(new[] { "enter-tavern-area" }, heard);
+		Commands.Run("click Distillery");
+		Assert.Equal(new[] { "enter-tavern-area", "exit-tavern-area" }, heard);
+	}
 }
