@@ -183,8 +183,9 @@ public static class ScenesXanadu
 	/// The VR act: the headset rig (two eye cameras under the camera controller) with the sightline and
 	/// the gaze cursor, which the mouse aims within maxAngle of the sightline (no headset here); the
 	/// dialog manager with its text; Johnny and Junebug at the bar, 5 units ahead and 2 to either side,
-	/// with their lines, looks and swigs (Johnny's first; Junebug's wait for his and end the act); and
-	/// the barman straight ahead, a dialog zone whose lines show while the sightline rests on him.
+	/// with their lines, looks and swigs (Johnny's first; Junebug's wait for his and end the act), and
+	/// Johnny's guitar, out once he tunes up; and the barman straight ahead, a dialog zone whose lines
+	/// show while the sightline rests on him.
 	/// </summary>
 	public static GameObject LowerDepthsRift()
 	{
@@ -202,8 +203,16 @@ public static class ScenesXanadu
 		cursor.gameObject.layer = 2;
 		root.AddComponent<RiftCorrectionShortcuts>();
 
+		// The lines hang below the gaze, 3 units out, and follow the head on a spring.
 		var manager = Scenes.Make("_RiftDialog", root).AddComponent<LowerDepthsRiftDialogManager>();
 		manager.textMesh = Scenes.Make("RiftText", root).AddComponent<TextMesh>();
+		var anchor = Child("TextAnchor", sightline.gameObject);
+		anchor.localPosition = new Vector3(0, -0.5f, 3);
+		var spring = manager.textMesh.gameObject.AddComponent<HookeConstraint>();
+		spring.target = anchor;
+		spring.constrainPosition = spring.constrainForward = true;
+		spring.positionSpring = spring.forwardSpring = Vector3.one * 0.1f;
+		spring.positionDamping = spring.forwardDamping = Vector3.one * 0.8f;
 
 		var johnny = Drinker("Johnny", root, new Vector3(-2, 0, 5));
 		Lines(johnny.poi.gameObject, Scenes.Data("LowerDepthsRiftJohnny.xml"));
@@ -211,6 +220,12 @@ public static class ScenesXanadu
 		var swig = johnny.poi.gameObject.AddComponent<LowerDepthsRiftSwig>();
 		swig.characterName = johnny.name;
 		swig.swigAnimation = "swig";
+		// Johnny's guitar comes out when he tunes up.
+		var guitar = Prefabs.Blank("Guitar", johnny.poi.gameObject);
+		var shown = guitar.AddComponent<EventConditionalObject>();
+		shown.enableEvent = "johnny-tunes-up";
+		shown.disableEvent = "";
+		shown.onByDefault = false;
 		var junebug = Drinker("Junebug", root, new Vector3(2, 0, 5));
 		var song = Lines(junebug.poi.gameObject, Scenes.Data("LowerDepthsRiftConversation.xml"));
 		song.waitForEvent = "johnny-tunes-up";

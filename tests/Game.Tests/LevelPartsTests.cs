@@ -100,8 +100,11 @@ public class LevelPartsTests : GameTest
 		Assert.StartsWith("<b>JOHNNY:</b>", manager.textMesh.text);
 		Assert.True(johnny.GetComponent<Animation>()["swig"].enabled, "Johnny swigs");
 		Assert.Equal(junebug.transform.Find("Head"), johnny.GetComponent<CharacterPointOfInterest>().poi);
+		Assert.False(johnny.transform.Find("Guitar").gameObject.activeSelf);
 		Wait(7);
 		Assert.Equal(new[] { "johnny-tunes-up" }, heard);
+		Assert.True(johnny.transform.Find("Guitar").gameObject.activeSelf, "the guitar comes out");
+		Assert.True(Vector3.Distance(manager.textMesh.transform.position, new Vector3(0, -0.5f, 3)) < 0.1f, "the text hangs below the gaze");
 		Assert.Equal("", manager.textMesh.text);
 
 		Commands.Run("click Junebug");
