@@ -13,6 +13,7 @@ public static class ScenesParts
 		Chain("Barricade", BarricadeSounds);
 		Chain("ElkhornMine", ElkhornMineLineArt);
 		Chain("OverworldActThree", TavernArea);
+		Chain("LysettesKitchen", KitchenRain);
 	}
 
 	static void Chain(string level, Action part)
@@ -66,6 +67,30 @@ public static class ScenesParts
 		trigger.enterEvent = "enter-tavern-area";
 		trigger.exitEvent = "exit-tavern-area";
 		area.SetActive(true);
+	}
+
+	/// <summary>The rain outside Lysette's window (its flicker is in the staging's lights): a RainEmitter under
+	/// the staging's outside, two layers of the rain sheet prefab.</summary>
+	static void KitchenRain()
+	{
+		var sheet = EngineHost.Prefab(() => {
+			var go = Scenes.Make("RainSheet");
+			go.AddComponent<MeshRenderer>().material = new Material("rain");
+			var rainSheet = go.AddComponent<RainSheet>();
+			rainSheet.particleCount = 40;
+			rainSheet.particleExtents = new Vector3(4, 3, 0.5f);
+			rainSheet.particleVector = Vector3.down * 0.3f;
+			rainSheet.headColor = Color.white;
+			rainSheet.tailColor = Color.black;
+			go.SetActive(true);
+			return go;
+		});
+		var outside = UnityEngine.Object.FindObjectsOfType(typeof(LysettesKitchenStaging)).Cast<LysettesKitchenStaging>().First().outside;
+		var rain = Scenes.Make("Rain", outside.gameObject).AddComponent<RainEmitter>();
+		rain.rainSheet = sheet;
+		rain.layers = 2;
+		rain.speed = 4;
+		rain.gameObject.SetActive(true);
 	}
 
 	/// <summary>The barricade's sounds: the truck's engine, a LocalSound tagged "truck" that

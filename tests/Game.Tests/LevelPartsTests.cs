@@ -193,4 +193,18 @@ public class LevelPartsTests : GameTest
 		Commands.Run("click Distillery");
 		Assert.Equal(new[] { "enter-tavern-area", "exit-tavern-area" }, heard);
 	}
+
+	[Fact]
+	public void ItRainsOutsideLysettesWindow()
+	{
+		EngineHost.LoadScene("LysettesKitchen");
+		Wait(1);
+		var rain = GameObject.Find("Rain").GetComponent<RainEmitter>();
+		float y = rain.sheets[0].transform.localPosition.y;
+		Wait(0.5f);
+
+		Assert.Equal(6, rain.sheets.Length);
+		Assert.Equal(80, rain.sheets[0].GetComponent<MeshFilter>().mesh.vertexCount);
+		Assert.NotEqual(y, rain.sheets[0].transform.localPosition.y);
+	}
 }
