@@ -207,4 +207,22 @@ public class LevelPartsTests : GameTest
 		Assert.Equal(80, rain.sheets[0].GetComponent<MeshFilter>().mesh.vertexCount);
 		Assert.NotEqual(y, rain.sheets[0].transform.localPosition.y);
 	}
+
+	[Fact]
+	public void TheMuseumsElevatorActionBlendsTheCameraToItsControlWhileItRuns()
+	{
+		EngineHost.LoadScene("Museum");
+		Wait(2);
+		var control = CameraRig.main.controls["Elevator"];
+		Assert.Equal(0f, control.weight);
+
+		// The Museum's ground takes no walking click in this branch yet: the action starts as scripts
+		// start one (Actor.Trigger), and runs as the menu's icon would run it.
+		GameObject.Find("ElevatorUp").GetComponent<Actor>().Trigger("Up");
+		Wait(1);
+		Assert.True(control.weight > 0.3f, "the camera blends to the elevator: " + control.weight);
+		Wait(10);
+		Assert.Equal("upper", Var("museum-floor"));
+		Assert.Equal(0f, control.weight);
+	}
 }
