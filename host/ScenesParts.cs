@@ -26,7 +26,8 @@ public static class ScenesParts
 
 	/// <summary>A skeleton's trail (called by its builder before it wakes, as the manager gathers its trails in
 	/// Awake): a copy of the body that MeshTrail draws in fading earlier poses, as long as the skeleton's own
-	/// motion makes it, with a VisibilityProxy that tells it when it is in view.</summary>
+	/// motion makes it, with a VisibilityProxy that tells it when it is in view, and the bones' outline that a
+	/// RendererDriver keeps in step with the body.</summary>
 	public static void SkeletonTrail(MeshTrailManager trails)
 	{
 		trails.motionPoints = new[] { trails.transform };
@@ -36,6 +37,10 @@ public static class ScenesParts
 		trail.fadePropertyName = "_Fade";
 		trail.fadeMultiplier = 1;
 		Prefabs.Blank("TrailProxy", body).AddComponent<VisibilityProxy>().parent = body;
+		// The bones' outline shows as the body does, with the glitch's gauss that SkeletonGlitch sets on it.
+		var outline = Prefabs.Blank("Outline", body).AddComponent<RendererDriver>();
+		outline.propertyName = "_SkeletonGauss";
+		outline.input = new RendererDriverInput { gameObject = body, propertyName = "_SkeletonGauss" };
 	}
 
 	/// <summary>The mine's line art, lit by the tram's lamp: the level's LineLightGlobal takes the lamp as its

@@ -162,6 +162,8 @@ public class LevelPartsTests : GameTest
 		Assert.True(trail.isVisible);
 		Assert.Equal(Time.time, trail.renderer.material.GetFloat("_MeshTime"));
 		Assert.True(trail.renderer.material.GetFloat("_TrailBoost") > 0.9f, "a still skeleton boosts its body instead");
+		Assert.Equal(1f, trail.renderer.material.GetFloat("_SkeletonGauss"));
+		Assert.Equal(1f, trail.transform.Find("Outline").renderer.material.GetFloat("_SkeletonGauss"));
 
 		Commands.Run("console _Graphics.GraphicsManager.DisableMeshTrails");
 		Wait(1);
