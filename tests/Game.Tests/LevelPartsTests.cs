@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Issue 23: parts of the first commit placed in the levels the host builds (the assistants game in
-/// Xanadu, MIDI, the VR act's gaze and swigs), played through the host's commands.</summary>
+/// Xanadu, MIDI, the VR act's gaze and swigs, sounds, text, line art, trails, rain, an area trigger, an action's
+/// camera control), played through the host's commands.</summary>
 public class LevelPartsTests : GameTest
 {
 	/// <summary>Clicks the option once the conversation offers it.</summary>
