@@ -47,6 +47,7 @@ public static class Scenes
 	public static void RegisterAll()
 	{
 		Prefabs.RegisterAll();
+		if (!Midi.InputDevice.InstalledDevices.Contains(Commands.midiDevice)) Midi.InputDevice.InstalledDevices.Add(Commands.midiDevice);
 		LevelContents.Clear();
 		ScenesActOne.Register();
 		ScenesActTwo.Register();
@@ -56,6 +57,7 @@ public static class Scenes
 		ScenesExtras.Register();
 		ScenesXanadu.Register();
 		ScenesDeveloperTests.Register();
+		ScenesParts.Register();
 		EngineHost.RegisterScene("InitialScene", BuildInitialScene);
 		EngineHost.RegisterScene("ActSelectionScreen", BuildActSelectionScreen);
 		EngineHost.RegisterScene("TitleScene", BuildTitleScene);
@@ -164,6 +166,7 @@ public static class Scenes
 		Make("_SceneChange", root).AddComponent<SceneChangeManager>();
 		Make("_Audio", root).AddComponent<AudioManager>();
 		Make("_AudioEvents", root).AddComponent<AudioEventManager>();
+		Make("_Graphics", root).AddComponent<GraphicsManager>();
 		return root;
 	}
 

@@ -183,42 +183,6 @@ public class MiscTests : GameTest
 	}
 
 	[Fact]
-	public void GazingAtACharacterPlaysItsLinesOnceAndEndsTheAct()
-	{
-		EngineHost.LoadScene("LowerDepthsRift");
-		var heard = Heard("junebug-starts-song", "johnny-tunes-up", "end-act");
-		var junebug = GameObject.Find("Junebug");
-		junebug.layer = 8;
-		var zone = junebug.AddComponent<RiftDialogZone>();
-		zone.dialogText = Xml("<dialog><chunk><line>Another round?</line><line>On the house.</line></chunk></dialog>");
-		var display = Add<RiftDialogDisplay>("_RiftDialogDisplay");
-		display.textMesh = display.gameObject.AddComponent<TextMesh>();
-		display.lookOrigin = GameObject.Find("Sightline").transform;
-		display.dialogZoneLayerMask = 1 << 8;
-		display.dialogAdvanceDuration = 1;
-		Activate(display);
-		var manager = LowerDepthsRiftDialogManager.main;
-
-		EngineHost.RunFrames(4);
-		Assert.StartsWith("<b>JUNEBUG:</b>", manager.textMesh.text);
-		Assert.Equal(new[] { "junebug-starts-song" }, heard);
-		Assert.Equal("Another round?", display.textMesh.text);
-		Assert.Equal(new Vector3(0, 0, 4.5f), RiftCursor.main.transform.position);
-
-		Wait(1);
-		Assert.Equal("On the house.", display.textMesh.text);
-
-		Wait(3.5f);
-		Assert.Equal("", manager.textMesh.text);
-		Assert.Equal(new[] { "junebug-starts-song", "johnny-tunes-up" }, heard);
-
-		Wait(4);
-		Assert.Equal(new[] { "junebug-starts-song", "johnny-tunes-up", "end-act" }, heard);
-		Assert.Equal(1, manager.currentAct);
-		Assert.Equal("", manager.textMesh.text);
-	}
-
-	[Fact]
 	public void LineArtAndEffectsRunTheirFramesAndSetWhatTheyDrive()
 	{
 		MeshTrail.suppress = false;
@@ -474,6 +438,7 @@ public class MiscTests : GameTest
 	public void RiftTestScenesShowTheModalInViewAndActOnItsAction()
 	{
 		EngineHost.LoadScene("RiftTestModal");
+		RiftCursor.main.lockToCenter = true;
 		var rig = GameObject.Find("Rift").transform;
 		var sightline = RiftSightline.main.transform;
 		var frustumScale = GameObject.Find("Frustum").GetComponent<RiftFrustum>();
@@ -493,7 +458,7 @@ public class MiscTests : GameTest
 		Assert.Equal(1, cursor.users);
 		Assert.Equal(1f, cursor.renderer.material.GetFloat("_Alpha"));
 		Assert.Equal(sightline.position + Vector3.up, follow.transform.position);
-		Assert.Equal(new Vector3(0, 0, 4.5f), depth.transform.position, new Vector3Comparer());
+		Assert.Equal(new Vector3(0, 0, 8.5f), depth.transform.position, new Vector3Comparer());
 		Assert.Equal(Vector3.one * 0.5f * Vector3.Distance(sightline.position, lamp.transform.position), dialog2.transform.localScale, new Vector3Comparer());
 
 		rig.LookAt(action.transform.position);

@@ -1,0 +1,125 @@
+// Parts of the first commit that the other builders' levels hold but do not build themselves (issue 23),
+// chained onto those levels' contents: each runs after the level's own builder.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class ScenesParts
+{
+	/// <summary>Registered after the other levels' contents.</summary>
+	public static void Register()
+	{
+		Chain("Barricade", BarricadeSounds);
+		Chain("ElkhornMine", ElkhornMineLineArt);
+		Chain("OverworldActThree", TavernArea);
+		Chain("LysettesKitchen", KitchenRain);
+		Chain("Museum", MuseumElevatorCamera);
+	}
+
+	static void Chain(string level, Action part)
+	{
+		Action contents;
+		Scenes.LevelContents.TryGetValue(level, out contents);
+		Scenes.LevelContents[level] = contents + part;
+	}
+
+	/// <summary>A skeleton's trail (called by its builder before it wakes, as the manager gathers its trails in
+	/// Awake): a copy of the body that MeshTrail draws in fading earlier poses, as long as the skeleton's own
+	/// motion makes it, with a VisibilityProxy that tells it when it is in view, and the bones' outline that a
+	/// RendererDriver keeps in step with the body.</summary>
+	public static void SkeletonTrail(MeshTrailManager trails)
+	{
+		trails.motionPoints = new[] { trails.transform };
+		var body = Prefabs.Blank("Trail", trails.gameObject);
+		var trail = body.AddComponent<MeshTrail>();
+		trail.frameCount = 8;
+		trail.fadePropertyName = "_Fade";
+		trail.fadeMultiplier = 1;
+		Prefabs.Blank("TrailProxy", body).AddComponent<VisibilityProxy>().parent = body;
+		// The bones' outline shows as the body does, with the glitch's gauss that SkeletonGlitch sets on it.
+		var outline = Prefabs.Blank("Outline", body).AddComponent<RendererDriver>();
+		outline.propertyName = "_SkeletonGauss";
+		outline.input = new RendererDriverInput { gameObject = body, propertyName = "_SkeletonGauss" };
+	}
+
+	/// <summary>The mine's line art, lit by the tram's lamp: the level's LineLightGlobal takes the lamp as its
+	/// primary light, and the tunnel's outline (a LineFilter with its line data, and a LineLight) follows it.</summary>
+	static void ElkhornMineLineArt()
+	{
+		var lamp = UnityEngine.Object.FindObjectsOfType(typeof(ElkhornMineTramLight)).Cast<ElkhornMineTramLight>().First();
+		LineLightGlobal.main.primaryLight = lamp.GetComponent<Light>();
+		var lineData = Prefabs.Quad();
+		lineData.uv = new Vector2[4];
+		lineData.SetIndices(new[] { 0, 1, 1, 2, 2, 3, 3, 0 }, MeshTopology.Lines, 0);
+		var outline = Prefabs.Blank("TunnelOutline", null);
+		outline.transform.position = new Vector3(0, 1, 6);
+		outline.transform.localScale = new Vector3(4, 3, 1);
+		outline.AddComponent<LineFilter>().lineData = lineData;
+		outline.AddComponent<LineLight>();
+		outline.SetActive(true);
+	}
+
+	/// <summary>The area around the tavern on act three's road map: a trigger whose ColliderEventTrigger fires
+	/// enter-tavern-area and exit-tavern-area as the truck (the Player) drives in and out, which the bike
+	/// that follows the truck listens to (it leads to the bar).</summary>
+	static void TavernArea()
+	{
+		var area = Scenes.Make("TavernArea");
+		area.transform.position = GameObject.Find("Tavern").transform.position;
+		area.layer = 2;
+		Scenes.Trigger(area).size = new Vector3(5, 4, 5);
+		var trigger = area.AddComponent<ColliderEventTrigger>();
+		trigger.enterEvent = "enter-tavern-area";
+		trigger.exitEvent = "exit-tavern-area";
+		area.SetActive(true);
+	}
+
+	/// <summary>The rain outside Lysette's window (its flicker is in the staging's lights): a RainEmitter under
+	/// the staging's outside, two layers of the rain sheet prefab.</summary>
+	static void KitchenRain()
+	{
+		var sheet = EngineHost.Prefab(() => {
+			var go = Scenes.Make("RainSheet");
+			go.AddComponent<MeshRenderer>().material = new Material("rain");
+			var rainSheet = go.AddComponent<RainSheet>();
+			rainSheet.particleCount = 40;
+			rainSheet.particleExtents = new Vector3(4, 3, 0.5f);
+			rainSheet.particleVector = Vector3.down * 0.3f;
+			rainSheet.headColor = Color.white;
+			rainSheet.tailColor = Color.black;
+			go.SetActive(true);
+			return go;
+		});
+		var outside = UnityEngine.Object.FindObjectsOfType(typeof(LysettesKitchenStaging)).Cast<LysettesKitchenStaging>().First().outside;
+		var rain = Scenes.Make("Rain", outside.gameObject).AddComponent<RainEmitter>();
+		rain.rainSheet = sheet;
+		rain.layers = 2;
+		rain.speed = 4;
+		rain.gameObject.SetActive(true);
+	}
+
+	/// <summary>The museum's elevator actions (Up, Down) blend the camera rig's Elevator control, which the
+	/// rig keeps at the elevator, while they run, and back on release.</summary>
+	static void MuseumElevatorCamera()
+	{
+		var control = UnityEngine.Object.FindObjectsOfType(typeof(CameraControl)).Cast<CameraControl>().First(c => c.name == "Elevator");
+		var elevator = UnityEngine.Object.FindObjectsOfType(typeof(MuseumElevator)).Cast<MuseumElevator>().First();
+		foreach (var actor in new[] { elevator.upActor, elevator.downActor })
+			actor.GetComponent<ActorAction>().cameraControl = control;
+	}
+
+	/// <summary>The barricade's sounds: the truck's engine, a LocalSound tagged "truck" that
+	/// BarricadeTruckAudioFade fades out, and the cave ambience that it fades in and out by name.</summary>
+	static void BarricadeSounds()
+	{
+		AudioEventManager.main.clips.Add(new AudioClip("cave-ambience", 10));
+		var engine = Scenes.Make("TruckEngine");
+		var source = engine.AddComponent<AudioSource>();
+		source.clip = new AudioClip("truck-engine", 4);
+		source.loop = true;
+		source.volume = 0.8f;
+		engine.AddComponent<LocalSound>().tags = new List<string> { "truck" };
+		engine.SetActive(true);
+	}
+}
