@@ -43,11 +43,16 @@ namespace UnityEngine
 				new Vector3(Math.Max(hi.x, point.x), Math.Max(hi.y, point.y), Math.Max(hi.z, point.z)));
 		}
 
-		// Slab test; distance is 0 when the ray starts inside.
+		// Slab test. As with Unity's raycasts, a ray that starts inside the bounds doesn't hit them.
 		internal bool IntersectRay(Ray ray, out float distance)
 		{
 			Vector3 o = ray.origin, d = ray.direction, lo = min, hi = max;
 			float tNear = 0f, tFar = float.PositiveInfinity;
+			if (Contains(o))
+			{
+				distance = 0f;
+				return false;
+			}
 			float[] os = { o.x, o.y, o.z };
 			float[] ds = { d.x, d.y, d.z };
 			float[] los = { lo.x, lo.y, lo.z };

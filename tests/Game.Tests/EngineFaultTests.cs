@@ -1,0 +1,30 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Issue 22: the stand-in engine's and the host's faults seen in play (clicks that stop short, clips
+/// that move nothing, icons clicked at the wrong place, companions left behind, undrawn line art), and the
+/// console's and the pause menu's.</summary>
+public class EngineFaultTests : GameTest
+{
+	static T Find<T>() where T : Object
+	{
+		return (T)Object.FindObjectsOfType(typeof(T)).First();
+	}
+
+	[Fact]
+	public void ElkhornMineAClickOnTheTrackDrivesTheTramAlongItsRail()
+	{
+		// The ghosts' trigger boxes enclose the camera: the click's ray passes out of them to the track.
+		EngineHost.LoadScene("ElkhornMine");
+		Wait(3);
+		Commands.Click(DialogManager.DEFAULT_END_BUTTON_TEXT);
+		Wait(8);
+		var tram = ElkhornMineTram.main;
+		Vector3 start = tram.position;
+		Assert.Equal(-0.5f, tram.normalizedPosition, 3);
+
+		Assert.Equal("(clicked TramTrigger)", Commands.Run("click TramTrigger"));
+		Assert.Equal(2f, Cursor.main.position.z, 3);
+	}
+}
