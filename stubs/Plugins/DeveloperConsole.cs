@@ -199,7 +199,9 @@ public class DeveloperConsole : MonoBehaviour
 			}
 			else
 			{
+				// Taken only where the text reads back the same, so "+2" goes to a string overload.
 				value = System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
+				return System.Convert.ToString(value, CultureInfo.InvariantCulture) == word;
 			}
 			return true;
 		}

@@ -27,4 +27,14 @@ public class EngineFaultTests : GameTest
 		Assert.Equal("(clicked TramTrigger)", Commands.Run("click TramTrigger"));
 		Assert.Equal(2f, Cursor.main.position.z, 3);
 	}
+
+	[Fact]
+	public void TheConsolesPlusValueReachesTheStringOverloadAndAdds()
+	{
+		EngineHost.LoadScene("Bureau");
+		Wait(1);
+		Commands.Run("console _GameState.GameStateManager.SetGameVar scene-number 3");
+		Commands.Run("console _GameState.GameStateManager.SetGameVar scene-number +2");
+		Assert.Equal("5", Var("scene-number"));
+	}
 }
