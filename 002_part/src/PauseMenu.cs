@@ -326,13 +326,17 @@ public class PauseMenu : MonoBehaviour {
 
 			if(GUILayout.Button("Softer", optionStyle)) {
 				number -= 1;
+				GameSettings.main.volume = Mathf.Clamp(number * 0.1f, 0.0f, 1.0f);
+				GameSettings.main.SaveSettings();
 			}
 
 			if(GUILayout.Button("Louder", optionStyle)) {
 				number += 1;
+				GameSettings.main.volume = Mathf.Clamp(number * 0.1f, 0.0f, 1.0f);
+				GameSettings.main.SaveSettings();
 			}
 
-			// Written every frame even without a click, and not saved here.
+			// Written every frame even without a click.
 			GameSettings.main.volume = Mathf.Clamp(number * 0.1f, 0.0f, 1.0f);
 
 			GUILayout.Label(string.Empty, optionStyle);

@@ -37,4 +37,18 @@ public class EngineFaultTests : GameTest
 		Commands.Run("console _GameState.GameStateManager.SetGameVar scene-number +2");
 		Assert.Equal("5", Var("scene-number"));
 	}
+
+	[Fact]
+	public void LouderInThePauseMenuIsThereAtTheNextStart()
+	{
+		EngineHost.LoadScene("Bureau");
+		Wait(1);
+		int before = Mathf.RoundToInt(GameSettings.main.volume * 10);
+		Commands.Run("key Escape");
+		Commands.Run("click Change audio settings");
+		Assert.Equal("(clicked button Louder)", Commands.Run("click Louder"));
+
+		GameSettings._main = null;
+		Assert.Equal(before + 1, Mathf.RoundToInt(GameSettings.main.volume * 10));
+	}
 }
