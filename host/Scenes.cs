@@ -75,10 +75,12 @@ public static class Scenes
 		return go;
 	}
 
-	/// <summary>An Animation holding the named states, each a clip of the given length.</summary>
+	/// <summary>An Animation holding the named states, each a clip of the given length (added to the object's
+	/// Animation if it has one).</summary>
 	public static Animation Anim(GameObject go, float length, params string[] states)
 	{
-		var animation = go.AddComponent<Animation>();
+		var animation = go.GetComponent<Animation>();
+		if (!animation) animation = go.AddComponent<Animation>();
 		foreach (var state in states) animation.AddClip(new AnimationClip { length = length, name = state }, state);
 		return animation;
 	}

@@ -265,6 +265,7 @@ public static class ScenesActOne
 		var conway = Character(name, "Conway", x, y, z);
 		conway.tag = "Player";
 		conway.gameObject.AddComponent<ConwayLimp>();
+		Scenes.Anim(conway.gameObject, 1f, "ConwayLimpIdle", "ConwayLimpWalk");
 		conway.gameObject.AddComponent<AudioSource>();
 		conway.gameObject.AddComponent<CharacterFootsteps>().footstepCollections = new List<CharacterFootstepCollection> {
 			new CharacterFootstepCollection { name = "Grass", sounds = new[] { new AudioClip("step-grass", 0.3f) } },
@@ -305,6 +306,7 @@ public static class ScenesActOne
 
 		var conway = Conway("Conway", 0, 0, 10);
 		var farmConway = conway.gameObject.AddComponent<MarquezFarmConway>();
+		Scenes.Anim(conway.gameObject, 1f, "MarquezFarmConwayIdleTv", "MarquezFarmConwayWalkTv", "MarquezFarmConwayRunTv");
 		farmConway.tv = Prefabs.Blank("ConwayTv", conway.gameObject).transform;
 		farmConway.tvLines = Prefabs.Blank("ConwayTvLines", conway.gameObject).transform;
 		Obj("root", Obj("ConwayArmature", conway.gameObject, 0, 0, 10), 0, 0, 10);
@@ -444,6 +446,7 @@ public static class ScenesActOne
 		var portalConway = conway.gameObject.AddComponent<ElkhornMinePortalConway>();
 		var shannon = Character("Shannon", "Shannon", 0, 0, 2);
 		var portalShannon = shannon.gameObject.AddComponent<ElkhornMinePortalShannon>();
+		Scenes.Anim(shannon.gameObject, 1f, "ElkhornMineShannonIdleCellphone");
 		portalShannon.cellphone = Obj("Cellphone", shannon.gameObject).transform;
 		var marker = Marker(conway.GetComponent<NavMeshAgent>()).gameObject;
 		Scenes.Place("ConwayEnterPosition", new Vector3(6, 0, 0));
@@ -589,6 +592,7 @@ public static class ScenesActOne
 		conway.transform.parent = body.transform;
 		var shannon = Character("Shannon", "Shannon", 0, 0, -3);
 		var rider = shannon.gameObject.AddComponent<ElkhornMineTramCharacter>();
+		Scenes.Anim(shannon.gameObject, 1f, "ElkhornMineShannonTiltForward", "ElkhornMineShannonTiltBackward", "ElkhornMineShannonTramMount");
 		rider.tram = tram;
 		rider.animationForwardName = "ElkhornMineShannonTiltForward";
 		rider.animationBackwardName = "ElkhornMineShannonTiltBackward";

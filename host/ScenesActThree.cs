@@ -87,7 +87,7 @@ public static class ScenesActThree
 	public static Marker Marker(GameObject parent, NavMeshAgent follower)
 	{
 		var go = Scenes.Make("Marker");
-		go.AddComponent<Animation>();
+		Scenes.Anim(go, 1f, "Marker", "MarkerHit");
 		Scenes.Trigger(go);
 		Scenes.Make("StakeHalo", go);
 		Part("Ring", go);
@@ -238,7 +238,7 @@ public static class ScenesActThree
 	{
 		var root = Scenes.Make("Breakdown");
 		var origin = Scenes.Make("BikeCameraOrigin");
-		origin.AddComponent<Animation>();
+		Scenes.Anim(origin, 1f, "BreakdownSpin");
 		origin.AddComponent<BreakdownSpinClip>();
 		origin.AddComponent<BreakdownBikeCameraOrigin>();
 		var arm = Scenes.Make("BikeCameraArm", origin);
@@ -255,7 +255,7 @@ public static class ScenesActThree
 		breakdown.bikeCamera = bikeCamera.GetComponent<Camera>();
 
 		var rig = Scenes.Make("BikeRig", root);
-		rig.AddComponent<Animation>();
+		Scenes.Anim(rig, 10f, "BreakdownDriveBy", "BreakdownPullUp");
 		var bikeObject = Scenes.Make("Bike", rig);
 		var bike = bikeObject.AddComponent<BreakdownBike>();
 		bike.body = Scenes.Make("Body", bikeObject).transform;
@@ -454,6 +454,7 @@ public static class ScenesActThree
 		var clips = go.AddComponent<Animation>();
 		foreach (var clip in new[] { "Idle", "Walk", "Run", "SitDown", "SitLoop", "StandUp" })
 			clips.AddClip(new AnimationClip { name = name + clip, length = 1f }, name + clip);
+		Scenes.Anim(go, 1f, "ShuttleMount", "ShuttleDismount", "ShuttleSteerForward", "ShuttleSteerBackward", "ShuttleSteerLeft", "ShuttleSteerRight");
 		go.AddComponent<CharacterPlatformMovement>();
 		go.AddComponent<CharacterPointOfInterest>();
 		go.AddComponent<CharacterFollower>();
@@ -677,6 +678,7 @@ public static class ScenesActThree
 
 		var endingGo = Scenes.Make("_Ending", root);
 		var ending = endingGo.AddComponent<DistilleryEnding>();
+		Scenes.Anim(conway.gameObject, 1f, "ConwayWhiskeyShot");
 		ending.doolittle = doolittle; ending.conway = conway; ending.shannon = shannon;
 		foreach (var spot in new[] { "doolittleStand", "doolittleStandInitial", "conwayStand", "conwayStandInitial", "shannonStand", "shannonStandInitial", "poiAddingMachine" })
 			typeof(DistilleryEnding).GetField(spot).SetValue(ending, Spot(spot, endingGo, altar.transform.position - Vector3.forward * 2f));

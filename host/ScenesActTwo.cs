@@ -49,7 +49,7 @@ public static class ScenesActTwo
 		var go = Root(name, position);
 		go.tag = tag;
 		go.AddComponent<NavMeshAgent>();
-		var animation = go.AddComponent<Animation>();
+		var animation = Scenes.Anim(go, 1f, name + "Idle", name + "Walk", name + "Run");
 		foreach (var clip in new[] { "Idle", "Walk", "Run" }) animation[name + clip].wrapMode = WrapMode.Loop;
 		go.AddComponent<CharacterPlatformMovement>();
 		go.AddComponent<CharacterPointOfInterest>().head = Point("Head", go, Vector3.up * 1.8f);
@@ -74,7 +74,7 @@ public static class ScenesActTwo
 		var go = Root("Marker", follower.transform.position);
 		go.tag = "Marker";
 		go.layer = 2;
-		go.AddComponent<Animation>();
+		Scenes.Anim(go, 1f, "Marker", "MarkerHit");
 		Scenes.Trigger(go);
 		go.AddComponent<AudioSource>();
 		Prefabs.Blank("StakeHalo", go);
@@ -224,7 +224,7 @@ public static class ScenesActTwo
 		rickTrigger.size = new Vector3(4, 4, 2);
 		var interception = rickZone.AddComponent<BureauRickInterception>();
 		var rick = Root("BureauStandingWorkerRick", new Vector3(3, 0, -20));
-		rick.AddComponent<Animation>();
+		Scenes.Anim(rick, 1f, "StandingWorkerIdle");
 		rick.AddComponent<CharacterPointOfInterest>();
 		var rickWorker = rick.AddComponent<BureauStandingWorker>();
 		rickWorker.torso = Point("Torso", rick, Vector3.up);
@@ -236,7 +236,7 @@ public static class ScenesActTwo
 		interception.ellenActor = ActorAt("EllenActor", new Vector3(-8, 0, 8), "Ellen");
 		interception.lulaActor = ActorAt("LulaActor", new Vector3(-8, 0, 12), "Lula");
 		var lula = Root("BureauDeskWorkerLula", new Vector3(-9, 0, 12));
-		lula.AddComponent<Animation>();
+		Scenes.Anim(lula, 1f, "DeskWorkerThink", "DeskWorkerTurn", "DeskWorkerType", "DeskWorkerWatch", "DeskWorkerWrite");
 		lula.AddComponent<CharacterPointOfInterest>();
 		var lulaWorker = lula.AddComponent<BureauDeskWorker>();
 		lulaWorker.root = Point("Root", lula, Vector3.zero);
@@ -344,7 +344,8 @@ public static class ScenesActTwo
 		{
 			var umbrella = character.gameObject.AddComponent<MuseumCharacterUmbrella>();
 			var canopy = Scenes.Make("Umbrella", character.gameObject);
-			canopy.AddComponent<Animation>();
+			Scenes.Anim(canopy, 1f, "UmbrellaOpenClose");
+			Scenes.Anim(character.gameObject, 1f, character.name + "UmbrellaIdle", character.name + "UmbrellaWalk");
 			umbrella.umbrella = canopy.transform;
 			umbrella.umbrellaShadow = Scenes.Make("UmbrellaShadow", character.gameObject).AddComponent<Projector>();
 			umbrella.idleAnimationName = character.name + "UmbrellaIdle";
@@ -422,7 +423,7 @@ public static class ScenesActTwo
 		var circlingObject = Root("MuseumJulianCircling", Vector3.up * 40);
 		var circling = circlingObject.AddComponent<MuseumJulianCircling>();
 		var circlingBird = Scenes.Make("Julian", circlingObject);
-		circlingBird.AddComponent<Animation>();
+		Scenes.Anim(circlingBird, 1f, "JulianFlightFlap");
 		circling.julian = circlingBird.transform;
 		circling.cameraPivot = rig.transform.Find("MuseumCameraPivot");
 		circling.payloads = new[] { Point("Payload", circlingObject, Vector3.zero) };
@@ -435,7 +436,7 @@ public static class ScenesActTwo
 		ClipEvents(julian, "MuseumJulianPickup", new[] { 0.2f, 0.4f, 0.5f, 0.6f, 0.7f, 1f }, new[] { "OnLightning", "OnPickupHound", "OnPickupConway", "OnPickupShannon", "OnPickupEzra", "OnPickupEnd" });
 		pickup.julian = julian.transform;
 		var umbrellas = Scenes.Make("Umbrellas", pickupObject);
-		umbrellas.AddComponent<Animation>();
+		Scenes.Anim(umbrellas, 1f, "MuseumUmbrellaSpin");
 		Prefabs.Blank("Umbrella1", umbrellas);
 		pickup.umbrellas = umbrellas.transform;
 		pickup.conway = conway;

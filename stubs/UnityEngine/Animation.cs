@@ -1,6 +1,6 @@
 // Part of the headless stand-in for the Unity engine (UnityEngine.dll): the legacy Animation
-// component, its states and clips. Nothing is posed; states keep their times, weights and wrap
-// behaviour and advance with the frames.
+// component, its states and clips. States keep their times, weights and wrap behaviour and advance
+// with the frames.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -199,24 +199,10 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Unity returns null for a name with no clip. The scene assets that would hold this game's
-		// clips are not part of the stand-in, so an unknown name gets a new state of length 1.
+		// As in Unity: null for a name the animation holds no state of.
 		public AnimationState this[string name]
 		{
-			get
-			{
-				var s = Find(name);
-				if (s == null)
-				{
-					var clip = new AnimationClip();
-					clip.name = name;
-					clip.length = 1f;
-					s = new AnimationState(this, name, clip);
-					if (wrap != WrapMode.Default) s.wrapMode = wrap;
-					states.Add(s);
-				}
-				return s;
-			}
+			get { return Find(name); }
 		}
 
 		public IEnumerator GetEnumerator()
@@ -249,6 +235,11 @@ namespace UnityEngine
 		public bool Play(string animation)
 		{
 			var s = this[animation];
+			if (s == null)
+			{
+				Debug.Log("The animation state " + animation + " could not be played because it couldn't be found!");
+				return false;
+			}
 			foreach (var o in states)
 			{
 				if (o != s && o.layer == s.layer && o.enabled)
@@ -265,6 +256,7 @@ namespace UnityEngine
 		public void Blend(string animation, float targetWeight, float fadeLength = 0.3f)
 		{
 			var s = this[animation];
+			if (s == null) return;
 			s.enabled = true;
 			if (fadeLength <= 0f)
 			{

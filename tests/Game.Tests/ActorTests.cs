@@ -39,7 +39,7 @@ public class ActorTests : GameTest
 		var stake = marker.AddComponent<SphereCollider>();
 		stake.isTrigger = true;
 		stake.radius = 0.2f;
-		marker.AddComponent<Animation>();
+		Scenes.Anim(marker, 1f, "Marker", "MarkerHit");
 		marker.AddComponent<AudioSource>();
 		Scenes.Make("StakeHalo", marker);
 		Prefabs.Blank("Ring", marker);

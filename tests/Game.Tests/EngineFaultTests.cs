@@ -51,4 +51,19 @@ public class EngineFaultTests : GameTest
 		GameSettings._main = null;
 		Assert.Equal(before + 1, Mathf.RoundToInt(GameSettings.main.volume * 10));
 	}
+
+	[Fact]
+	public void ConwayLimpsOnTheStatesTheLevelHoldsAndNeverRuns()
+	{
+		// The animation has only the states the level gives it; the limp's own are among them.
+		Level();
+		GameStateManager.main.SetGameVar("conway-limp", "true");
+		ScenesActOne.MarquezFarm();
+		Wait(1);
+		var conway = GameObject.Find("Conway").GetComponent<Animation>();
+		Assert.Null(conway["ConwayLimpRun"]);
+		Assert.True(conway["ConwayLimpIdle"].enabled);
+		Assert.True(conway["ConwayLimpWalk"].enabled);
+		Assert.Equal(0f, conway.GetComponent<CharacterPlatformMovement>().mobilityFactor);
+	}
 }

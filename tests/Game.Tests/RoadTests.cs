@@ -254,7 +254,7 @@ public class RoadTests : GameTest
 		wreck.ambienceSound = new AudioClip("wreck-ambience", 1f);
 		wreck.suspenseSound = new AudioClip("wreck-suspense", 1f);
 		var van = Add<PhilMortonsVanStaging>("_Van");
-		van.phil = Add<Animation>("Phil").transform;
+		van.phil = Scenes.Anim(Scenes.Make("Phil"), 1f, "PhilMortonsVanPhilIdle").transform;
 		foreach (var c in new Component[] { conway, crater, wreck, van, van.phil }) c.gameObject.SetActive(true);
 		EngineHost.RunFrames(2);
 		foreach (var v in new[] { "overworld-saw-crater", "visited-hard-times-wreck", "underworld-saw-phil-mortons-van" })
@@ -269,8 +269,8 @@ public class RoadTests : GameTest
 		var plane = Add<HighwayAirplane>("_Airplane");
 		foreach (var part in new[] { "root", "pivot", "wheels", "truckBody", "truckGlow", "truckLines" })
 			typeof(HighwayAirplane).GetField(part).SetValue(plane, Scenes.Make(part, plane.gameObject).transform);
-		plane.man1 = Add<Animation>("Man1", plane.gameObject).transform;
-		plane.man2 = Add<Animation>("Man2", plane.gameObject).transform;
+		plane.man1 = Scenes.Anim(Scenes.Make("Man1", plane.gameObject), 1f, "HighwayAirplaneMan1Pushing").transform;
+		plane.man2 = Scenes.Anim(Scenes.Make("Man2", plane.gameObject), 1f, "HighwayAirplaneMan2Pushing").transform;
 		plane.gameObject.SetActive(true);
 		Wait(2);
 		Assert.True(GameStateManager.main.CheckCondition("overworld-visited-airplane"));
@@ -282,7 +282,7 @@ public class RoadTests : GameTest
 	{
 		Level(GameStateManager.Act.ActTwo);
 		var sighting = Add<MeteorSighting>("_Sighting");
-		sighting.gameObject.AddComponent<Animation>();
+		Scenes.Anim(sighting.gameObject, 1f, "MeteorSightingMeteorFall");
 		sighting.ambientAlbedoObjects = new Transform[0];
 		sighting.ambientEmitObjects = new Transform[0];
 		sighting.tail = Prefabs.Blank("Tail", sighting.gameObject).transform;
