@@ -519,6 +519,8 @@ public static class ScenesActOne
 		var contact = Obj("Contact", body);
 		var rails = Scenes.Anim(rig, 1f, "ElkhornMineTramRailAB", "ElkhornMineTramRailCD", "ElkhornMineTramRailEF");
 		foreach (AnimationState rail in rails) rail.wrapMode = WrapMode.ClampForever;
+		// Each rail's clip runs the tram along the rig's x over the rail's length (20), from +10 to -10.
+		foreach (AnimationState rail in rails) rail.clip.SetCurve("Tram", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0, 10, 1, -10));
 		rig.AddComponent<AudioSource>();
 		var tram = rig.AddComponent<ElkhornMineTram>();
 		tram.railLengthAB = tram.railLengthCD = tram.railLengthEF = 20;

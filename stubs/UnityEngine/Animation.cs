@@ -1,8 +1,10 @@
 // Part of the headless stand-in for the Unity engine (UnityEngine.dll): the legacy Animation
-// component, its states and clips. States keep their times, weights and wrap behaviour and advance
-// with the frames.
+// component, its states and clips with their curves. States keep their times, weights and wrap
+// behaviour and advance with the frames; after the frame's Updates the curves of the enabled states pose
+// what they animate (a transform's local position), each at its state's time.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -23,9 +25,59 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 
 		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+		internal readonly List<(string path, string property, AnimationCurve curve)> curves = new List<(string, string, AnimationCurve)>();
+
+		// The clip's curves are part of the asset: the host's scene builders set them. Only a Transform's
+		// localPosition.x, .y and .z are posed.
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+		{
+			curves.RemoveAll(c => c.path == relativePath && c.property == propertyName);
+			if (curve != null) curves.Add((relativePath, propertyName, curve));
+		}
 
 		// The clip's events are part of the asset: the host's scene builders add them.
 		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+	}
+
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+		public float inTangent;
+		public float outTangent;
+
+		public Keyframe(float time, float value, float inTangent, float outTangent)
+		{
+			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
+		}
+	}
+
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
+			return new AnimationCurve(new Keyframe(timeStart, valueStart, slope, slope), new Keyframe(timeEnd, valueEnd, slope, slope));
+		}
+
+		// Hermite between the keys by their tangents, as Unity evaluates; held at the first and last keys.
+		public float Evaluate(float time)
+		{
+			if (keys == null || keys.Length == 0) return 0f;
+			if (time <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+			{
+				Keyframe a = keys[i - 1], b = keys[i];
+				if (time > b.time) continue;
+				float dt = b.time - a.time, t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
+				return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * dt * a.outTangent + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * dt * b.inTangent;
+			}
+			return keys[keys.Length - 1].value;
+		}
 	}
 
 	public class AnimationEvent
@@ -103,14 +155,24 @@ namespace UnityEngine
 			return WrapMode.Once;
 		}
 
-		internal void Advance(float dt)
+		// The time the curves are read at: wrapped for a looping clip, else held within the clip.
+		internal float SampleTime()
+		{
+			float len = length;
+			if (len <= 0f) return 0f;
+			if (EffectiveWrap() == WrapMode.Loop) return time - Mathf.Floor(time / len) * len;
+			return Mathf.Clamp(time, 0f, len);
+		}
+
+		// Returns true when a Once state has just run to its end (its last pose is still applied).
+		internal bool Advance(float dt)
 		{
 			if (fading)
 			{
 				weightValue = Mathf.MoveTowards(weightValue, fadeTarget, fadeRate * dt);
 				if (weightValue == fadeTarget) fading = false;
 			}
-			if (!enabled) return;
+			if (!enabled) return false;
 			float from = time;
 			time += dt * speed;
 			float len = length;
@@ -129,9 +191,11 @@ namespace UnityEngine
 					{
 						enabled = false;
 						time = 0f;
+						return true;
 					}
 					break;
 			}
+			return false;
 		}
 
 		// An event fires when the state's time passes it (each cycle for a looping clip), calling the
@@ -292,8 +356,62 @@ namespace UnityEngine
 			foreach (var s in states) s.time = 0f;
 		}
 
-		// Nothing is posed in the stand-in: sampling only keeps the states' times.
-		public void Sample() { }
+		public void Sample() { Pose(null); }
+
+		// Each animated property takes its states' values by weight, higher layers first (a layer whose weights
+		// pass what the higher ones left is scaled down to it); weights summing under 1 are normalized.
+		void Pose(Dictionary<AnimationState, float> ended)
+		{
+			var posing = new List<(AnimationState state, float at)>();
+			foreach (var s in states)
+				if (s.clip != null && s.clip.curves.Count > 0 && s.weight > 0f)
+				{
+					if (s.enabled) posing.Add((s, s.SampleTime()));
+					else if (ended != null && ended.TryGetValue(s, out float end)) posing.Add((s, end));
+				}
+			if (posing.Count == 0) return;
+			var bindings = new HashSet<(string, string)>();
+			foreach (var p in posing)
+				foreach (var c in p.state.clip.curves) bindings.Add((c.path, c.property));
+			foreach (var (path, property) in bindings)
+			{
+				float sum = 0f, left = 1f;
+				foreach (var layer in posing.Select(p => p.state.layer).Distinct().OrderByDescending(l => l))
+				{
+					float layerWeight = 0f, layerSum = 0f;
+					foreach (var p in posing)
+					{
+						if (p.state.layer != layer) continue;
+						foreach (var c in p.state.clip.curves)
+							if (c.path == path && c.property == property)
+							{
+								layerWeight += p.state.weight;
+								layerSum += p.state.weight * c.curve.Evaluate(p.at);
+							}
+					}
+					if (layerWeight <= 0f || left <= 0f) continue;
+					float scale = layerWeight > left ? left / layerWeight : 1f;
+					sum += layerSum * scale;
+					left -= layerWeight * scale;
+				}
+				if (left < 1f) Set(path, property, sum / (1f - left));
+			}
+		}
+
+		void Set(string path, string property, float value)
+		{
+			Transform target = path == "" ? transform : transform.Find(path);
+			if (target == null) return;
+			Vector3 p = target.localPosition;
+			switch (property)
+			{
+				case "localPosition.x": p.x = value; break;
+				case "localPosition.y": p.y = value; break;
+				case "localPosition.z": p.z = value; break;
+				default: return;
+			}
+			target.localPosition = p;
+		}
 
 		public void SyncLayer(int layer) { }
 
@@ -302,10 +420,14 @@ namespace UnityEngine
 			if (playAutomatically && states.Count > 0 && !isPlaying) Play();
 		}
 
-		private void Update()
+		// Called by the engine after the frame's Updates and coroutines, before LateUpdate, as Unity animates.
+		internal void Animate()
 		{
 			float dt = Time.deltaTime;
-			foreach (var s in states.ToArray()) s.Advance(dt);
+			var ended = new Dictionary<AnimationState, float>();
+			foreach (var s in states.ToArray())
+				if (s.Advance(dt)) ended[s] = s.speed >= 0f ? s.length : 0f;
+			Pose(ended);
 		}
 
 		// Called by the engine on a clone made by Instantiate: the clone gets its own states.

@@ -215,6 +215,8 @@ namespace UnityEngine
 			Physics.UpdateTriggers();
 			Broadcast("Update");
 			ResumeCoroutines();
+			foreach (var b in ActiveBehaviours())
+				if (b is Animation animation && b.started && !b.destroyed && b.enabled && b.owner.activeInHierarchy) animation.Animate();
 			Broadcast("LateUpdate");
 			Render();
 			GUI.BeginFrame();

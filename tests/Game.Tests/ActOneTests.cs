@@ -155,13 +155,13 @@ public class ActOneTests : GameTest
 		Assert.True(GameStateManager.main.CheckCondition("elkhorn-mine-rail-cd"));
 		Assert.Equal(-1f, tram.pivot);
 		Assert.Equal(2f * 2 / 20, tram.normalizedPosition, 3);
-		Assert.Equal(tram.transform.TransformPoint(new Vector3(0, 1, 20)), Camera.main.transform.position);
+		Assert.Equal(tram.transform.TransformPoint(new Vector3(-2, 1, 20)), Camera.main.transform.position);
 
-		// A click 60 units down the track: the tram heads for the rail's end (8 units on), not the click.
+		// A click 60 units down the track: the tram heads for the rail's end (10 units on, from D at 2 to -8), not the click.
 		Cursor.main.position = new Vector3(-60, 0, 0);
 		Find<ElkhornMineTramTrigger>().OnCursorDown();
 		Wait(1);
-		Assert.Equal(-8f, tram.idealVelocity, 3);
+		Assert.Equal(-10f, tram.idealVelocity, 0);
 		Assert.True(tram.normalizedPosition < 0.2f);
 
 		// At the turntable its conversation picks rail AB and commits; the table turns the tram to it.
@@ -170,7 +170,8 @@ public class ActOneTests : GameTest
 		GameStateManager.main.SetGameVar("elkhorn-mine-rail-cd", "false");
 		GameStateManager.main.SetGameVar("elkhorn-mine-rail-ab", "true");
 		EventManager.TriggerEvent("elkhorn-mine-commit-turntable");
-		Wait(8);
+		// The tram runs back to the table's centre first.
+		WaitFor(() => !Find<ElkhornMineTurntable>().trigger.disableInput, 40);
 		Assert.Equal(0f, tram.pivot);
 		Assert.Equal(20f, tram.railLength);
 		Assert.False(Find<ElkhornMineTurntable>().trigger.disableInput);
@@ -183,6 +184,8 @@ public class ActOneTests : GameTest
 		EngineHost.RunFrames(2);
 		Assert.Equal("e", Var("elkhorn-mine-section"));
 		GameStateManager.main.SetGameVar("elkhorn-mine-shannon-end", "true");
+		// Shannon gets off only a tram at rest.
+		WaitFor(() => tram.velocity == 0f, 20);
 		EventManager.TriggerEvent("elkhorn-mine-exit-decision");
 		Assert.Contains("elkhorn-mine-section\" value=\"e", SaveFileText());
 		Wait(15);

@@ -21,11 +21,18 @@ public class EngineFaultTests : GameTest
 		Commands.Click(DialogManager.DEFAULT_END_BUTTON_TEXT);
 		Wait(8);
 		var tram = ElkhornMineTram.main;
-		Vector3 start = tram.position;
 		Assert.Equal(-0.5f, tram.normalizedPosition, 3);
 
+		// The rail's clip has put the tram at A, 5 units along the rail from its middle.
+		Assert.Equal(5f, tram.position.x, 3);
+
+		// A click on the track at the middle: the tram runs there along the rail, the camera with it.
 		Assert.Equal("(clicked TramTrigger)", Commands.Run("click TramTrigger"));
 		Assert.Equal(2f, Cursor.main.position.z, 3);
+		Wait(15);
+		Assert.Equal(0f, tram.normalizedPosition, 1);
+		Assert.Equal(0f, tram.position.x, 0);
+		Assert.Equal(tram.position.x, Camera.main.transform.position.x, 3);
 	}
 
 	[Fact]
@@ -65,5 +72,21 @@ public class EngineFaultTests : GameTest
 		Assert.True(conway["ConwayLimpIdle"].enabled);
 		Assert.True(conway["ConwayLimpWalk"].enabled);
 		Assert.Equal(0f, conway.GetComponent<CharacterPlatformMovement>().mobilityFactor);
+	}
+
+	[Fact]
+	public void RidingTheMuseumElevatorRaisesThePlatformAndTheParty()
+	{
+		EngineHost.LoadScene("Museum");
+		Wait(2);
+		// The Up action's events through the level's console (the Museum has no ground to walk to it yet).
+		Commands.Run("console TriggerEvent elevator-up-lock");
+		Commands.Run("console TriggerEvent elevator-up");
+		var platform = GameObject.Find("MuseumElevator/Platform").transform;
+		WaitFor(() => platform.position.y > 20, 20);
+		Assert.True(GameObject.Find("Conway").transform.position.y > 20);
+		Assert.True(GameObject.Find("Shannon").transform.position.y > 20);
+		WaitFor(() => Var("museum-floor") == "upper" && platform.position.y == 30, 10);
+		Assert.Equal(30f, platform.position.y);
 	}
 }
