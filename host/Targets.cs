@@ -87,12 +87,13 @@ public static class Targets
 		foreach (ActionModal modal in UnityEngine.Object.FindObjectsOfType(typeof(ActionModal)))
 		{
 			if (!modal.visible) continue;
-			var icon = modal.icons.FirstOrDefault(i => i && Shows(i.name, text));
-			if (icon == null) continue;
-			var line = icon.GetComponent<GUILine>();
-			Vector3 p = Camera.main.WorldToViewportPoint(icon.transform.position);
-			if (line != null) p += (Vector3)line.screenOffset;
-			return p;
+			int index = modal.icons.FindIndex(i => i && Shows(i.name, text));
+			if (index < 0) continue;
+			// Where ActionModal lays the icon out (and looks for a click on it): in a row on the panel, in
+			// square units whose x is scaled by the screen's aspect.
+			float aspect = (float)Camera.main.pixelHeight / Camera.main.pixelWidth;
+			Vector2 offset = modal.screenOffset + modal.alignmentOffset + new Vector2((index - (modal.icons.Count - 1) * 0.5f) * modal.iconSpacing, 0);
+			return Camera.main.WorldToViewportPoint(modal.transform.position) + new Vector3(offset.x * aspect, offset.y, 0);
 		}
 		foreach (GUIText gt in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
 			if (Shows(gt.text, text))

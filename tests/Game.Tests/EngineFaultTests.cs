@@ -89,4 +89,20 @@ public class EngineFaultTests : GameTest
 		WaitFor(() => Var("museum-floor") == "upper" && platform.position.y == 30, 10);
 		Assert.Equal(30f, platform.position.y);
 	}
+
+	[Fact]
+	public void AtFloorTwoClickCallDownRunsCallDown()
+	{
+		// Neither call icon has line art: each click is aimed at the icon's own place in the row.
+		EngineHost.LoadScene("Bureau");
+		Wait(2);
+		Commands.Run("console JumpToFloor 2");
+		Wait(2);
+		var heard = Heard("elevator-call-up", "elevator-call-down");
+		Assert.Equal("(walked to Elevator)", Commands.Run("click Elevator"));
+		Assert.Equal("CallUp, CallDown", Commands.VisibleActions());
+		Assert.Equal("(clicked CallDown)", Commands.Run("click CallDown"));
+		Wait(2);
+		Assert.Equal(new[] { "elevator-call-down" }, heard);
+	}
 }
