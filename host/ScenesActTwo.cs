@@ -48,6 +48,8 @@ public static class ScenesActTwo
 	{
 		var go = Root(name, position);
 		go.tag = tag;
+		// On the layer the cursor's ray passes through, as Act I's Conway: clicks reach what is behind.
+		go.layer = 2;
 		go.AddComponent<NavMeshAgent>();
 		var animation = Scenes.Anim(go, 1f, name + "Idle", name + "Walk", name + "Run");
 		foreach (var clip in new[] { "Idle", "Walk", "Run" }) animation[name + clip].wrapMode = WrapMode.Loop;
@@ -203,6 +205,7 @@ public static class ScenesActTwo
 		interaction.workaroundDepositTransform = Point("WorkaroundDeposit", cab, new Vector3(0, 0, -3));
 
 		var fixObject = Root("BureauElevatorFix", Vector3.zero);
+		fixObject.layer = 2;
 		var fixTrigger = Scenes.Trigger(fixObject);
 		fixTrigger.size = new Vector3(6, 40, 4);
 		fixTrigger.center = new Vector3(0, 15, 0);

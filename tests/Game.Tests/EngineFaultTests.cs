@@ -105,4 +105,14 @@ public class EngineFaultTests : GameTest
 		Wait(2);
 		Assert.Equal(new[] { "elevator-call-down" }, heard);
 	}
+
+	[Fact]
+	public void ClicksPastACharacterReachTheGroundBehind()
+	{
+		// Act II's characters (and the elevator fix's trigger) are on the layer the cursor's ray passes: a click
+		// by Shannon finds the ground at her feet, not her body.
+		EngineHost.LoadScene("Bureau");
+		Wait(2);
+		Assert.StartsWith("(walked toward Shannon", Commands.Run("click Shannon"));
+	}
 }
