@@ -40,6 +40,7 @@ public static class ScenesActOne
 		Scenes.Anim(go, 1f, prefix + "Idle", prefix + "Walk", prefix + "Run");
 		go.AddComponent<CharacterPlatformMovement>();
 		go.AddComponent<CharacterPointOfInterest>();
+		go.AddComponent<CharacterFollower>();
 		var manager = go.AddComponent<CharacterManager>();
 		manager.focus = Obj("Focus", go, x, y + 1.5f, z).transform;
 		return manager;

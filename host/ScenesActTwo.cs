@@ -55,6 +55,7 @@ public static class ScenesActTwo
 		foreach (var clip in new[] { "Idle", "Walk", "Run" }) animation[name + clip].wrapMode = WrapMode.Loop;
 		go.AddComponent<CharacterPlatformMovement>();
 		go.AddComponent<CharacterPointOfInterest>().head = Point("Head", go, Vector3.up * 1.8f);
+		go.AddComponent<CharacterFollower>();
 		var body = go.AddComponent<BoxCollider>();
 		body.center = Vector3.up;
 		body.size = new Vector3(0.6f, 2f, 0.6f);

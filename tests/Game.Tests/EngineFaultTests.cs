@@ -115,4 +115,15 @@ public class EngineFaultTests : GameTest
 		Wait(2);
 		Assert.StartsWith("(walked toward Shannon", Commands.Run("click Shannon"));
 	}
+
+	[Fact]
+	public void ShannonFollowsConwayInTheBureau()
+	{
+		EngineHost.LoadScene("Bureau");
+		Wait(2);
+		Assert.Equal("(walked to Bell)", Commands.Run("click Bell"));
+		Wait(5);
+		Vector3 bell = GameObject.Find("ReceptionBell").transform.position;
+		Assert.True(Vector3.Distance(GameObject.Find("Shannon").transform.position, bell) < 4f);
+	}
 }
