@@ -22,6 +22,7 @@ public static class Prefabs
 		var mesh = new Mesh();
 		mesh.vertices = new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(0.5f, 0.5f, 0), new Vector3(-0.5f, 0.5f, 0) };
 		mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+		mesh.colors = new[] { Color.white, Color.white, Color.white, Color.white };
 		mesh.RecalculateBounds();
 		return mesh;
 	}

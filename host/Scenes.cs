@@ -118,6 +118,8 @@ public static class Scenes
 		cam.AddComponent<Camera>();
 		cam.AddComponent<CameraFader>();
 		cam.AddComponent<AudioListener>();
+		// Draws the line art, GUILines and GUIMeshes (the action menu's panel and icons) around the view.
+		cam.AddComponent<PrimitiveManager>();
 		cam.transform.position = new Vector3(0, 10, -10);
 		cam.transform.LookAt(Vector3.zero);
 		return cam;

@@ -126,4 +126,22 @@ public class EngineFaultTests : GameTest
 		Vector3 bell = GameObject.Find("ReceptionBell").transform.position;
 		Assert.True(Vector3.Distance(GameObject.Find("Shannon").transform.position, bell) < 4f);
 	}
+
+	[Fact]
+	public void TheActionMenusLineArtIsDrawnAroundTheView()
+	{
+		EngineHost.LoadScene("Bureau");
+		Wait(2);
+		Commands.Run("click Bell");
+		Commands.Run("click Ring");
+		Wait(12);
+		Assert.Equal("(walked to Receptionist)", Commands.Run("click Receptionist"));
+		// The camera's PrimitiveManager draws the shown menu's panel (GUIMeshes) and its icon's line art each frame.
+		var modal = Object.FindObjectsOfType(typeof(ActionModal)).Cast<ActionModal>().Single(m => m.visible);
+		var drawn = modal.GetComponentsInChildren<Primitive>();
+		Assert.Contains(drawn, p => p is GUIMesh);
+		Assert.Contains(drawn, p => p is IconTalkLines);
+		Assert.True(Camera.main.GetComponent<PrimitiveManager>().enabled);
+		Assert.All(drawn, p => Assert.Contains(p, PrimitiveManager.primitives));
+	}
 }
