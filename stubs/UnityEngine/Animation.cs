@@ -143,7 +143,7 @@ namespace UnityEngine
 			set { speed = value * length; }
 		}
 
-		// Nothing is posed, so a mixing transform changes nothing.
+		// Mixing transforms are not kept: a state poses every curve of its clip.
 		public void AddMixingTransform(Transform mix)
 		{
 		}
