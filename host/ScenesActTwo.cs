@@ -48,11 +48,14 @@ public static class ScenesActTwo
 	{
 		var go = Root(name, position);
 		go.tag = tag;
+		// On the layer the cursor's ray passes through, as Act I's Conway: clicks reach what is behind.
+		go.layer = 2;
 		go.AddComponent<NavMeshAgent>();
-		var animation = go.AddComponent<Animation>();
+		var animation = Scenes.Anim(go, 1f, name + "Idle", name + "Walk", name + "Run");
 		foreach (var clip in new[] { "Idle", "Walk", "Run" }) animation[name + clip].wrapMode = WrapMode.Loop;
 		go.AddComponent<CharacterPlatformMovement>();
 		go.AddComponent<CharacterPointOfInterest>().head = Point("Head", go, Vector3.up * 1.8f);
+		go.AddComponent<CharacterFollower>();
 		var body = go.AddComponent<BoxCollider>();
 		body.center = Vector3.up;
 		body.size = new Vector3(0.6f, 2f, 0.6f);
@@ -74,7 +77,7 @@ public static class ScenesActTwo
 		var go = Root("Marker", follower.transform.position);
 		go.tag = "Marker";
 		go.layer = 2;
-		go.AddComponent<Animation>();
+		Scenes.Anim(go, 1f, "Marker", "MarkerHit");
 		Scenes.Trigger(go);
 		go.AddComponent<AudioSource>();
 		Prefabs.Blank("StakeHalo", go);
@@ -203,6 +206,7 @@ public static class ScenesActTwo
 		interaction.workaroundDepositTransform = Point("WorkaroundDeposit", cab, new Vector3(0, 0, -3));
 
 		var fixObject = Root("BureauElevatorFix", Vector3.zero);
+		fixObject.layer = 2;
 		var fixTrigger = Scenes.Trigger(fixObject);
 		fixTrigger.size = new Vector3(6, 40, 4);
 		fixTrigger.center = new Vector3(0, 15, 0);
@@ -224,7 +228,7 @@ public static class ScenesActTwo
 		rickTrigger.size = new Vector3(4, 4, 2);
 		var interception = rickZone.AddComponent<BureauRickInterception>();
 		var rick = Root("BureauStandingWorkerRick", new Vector3(3, 0, -20));
-		rick.AddComponent<Animation>();
+		Scenes.Anim(rick, 1f, "StandingWorkerIdle");
 		rick.AddComponent<CharacterPointOfInterest>();
 		var rickWorker = rick.AddComponent<BureauStandingWorker>();
 		rickWorker.torso = Point("Torso", rick, Vector3.up);
@@ -236,7 +240,7 @@ public static class ScenesActTwo
 		interception.ellenActor = ActorAt("EllenActor", new Vector3(-8, 0, 8), "Ellen");
 		interception.lulaActor = ActorAt("LulaActor", new Vector3(-8, 0, 12), "Lula");
 		var lula = Root("BureauDeskWorkerLula", new Vector3(-9, 0, 12));
-		lula.AddComponent<Animation>();
+		Scenes.Anim(lula, 1f, "DeskWorkerThink", "DeskWorkerTurn", "DeskWorkerType", "DeskWorkerWatch", "DeskWorkerWrite");
 		lula.AddComponent<CharacterPointOfInterest>();
 		var lulaWorker = lula.AddComponent<BureauDeskWorker>();
 		lulaWorker.root = Point("Root", lula, Vector3.zero);
@@ -344,7 +348,8 @@ public static class ScenesActTwo
 		{
 			var umbrella = character.gameObject.AddComponent<MuseumCharacterUmbrella>();
 			var canopy = Scenes.Make("Umbrella", character.gameObject);
-			canopy.AddComponent<Animation>();
+			Scenes.Anim(canopy, 1f, "UmbrellaOpenClose");
+			Scenes.Anim(character.gameObject, 1f, character.name + "UmbrellaIdle", character.name + "UmbrellaWalk");
 			umbrella.umbrella = canopy.transform;
 			umbrella.umbrellaShadow = Scenes.Make("UmbrellaShadow", character.gameObject).AddComponent<Projector>();
 			umbrella.idleAnimationName = character.name + "UmbrellaIdle";
@@ -390,6 +395,7 @@ public static class ScenesActTwo
 		var elevatorObject = Root("MuseumElevator", new Vector3(6, 0, 0));
 		var elevatorAnimation = Scenes.Anim(elevatorObject, 1f, "MuseumElevatorPlatform");
 		elevatorAnimation.playAutomatically = false;
+		elevatorAnimation["MuseumElevatorPlatform"].clip.SetCurve("Platform", typeof(Transform), "localPosition.y", AnimationCurve.Linear(0, 0, 1, 30));
 		var elevator = elevatorObject.AddComponent<MuseumElevator>();
 		elevator.travelDuration = 8f;
 		elevator.spots = new Transform[4];
@@ -422,7 +428,7 @@ public static class ScenesActTwo
 		var circlingObject = Root("MuseumJulianCircling", Vector3.up * 40);
 		var circling = circlingObject.AddComponent<MuseumJulianCircling>();
 		var circlingBird = Scenes.Make("Julian", circlingObject);
-		circlingBird.AddComponent<Animation>();
+		Scenes.Anim(circlingBird, 1f, "JulianFlightFlap");
 		circling.julian = circlingBird.transform;
 		circling.cameraPivot = rig.transform.Find("MuseumCameraPivot");
 		circling.payloads = new[] { Point("Payload", circlingObject, Vector3.zero) };
@@ -435,7 +441,7 @@ public static class ScenesActTwo
 		ClipEvents(julian, "MuseumJulianPickup", new[] { 0.2f, 0.4f, 0.5f, 0.6f, 0.7f, 1f }, new[] { "OnLightning", "OnPickupHound", "OnPickupConway", "OnPickupShannon", "OnPickupEzra", "OnPickupEnd" });
 		pickup.julian = julian.transform;
 		var umbrellas = Scenes.Make("Umbrellas", pickupObject);
-		umbrellas.AddComponent<Animation>();
+		Scenes.Anim(umbrellas, 1f, "MuseumUmbrellaSpin");
 		Prefabs.Blank("Umbrella1", umbrellas);
 		pickup.umbrellas = umbrellas.transform;
 		pickup.conway = conway;
