@@ -48,6 +48,7 @@ public static class ScenesActTwo
 	{
 		var go = Root(name, position);
 		go.tag = tag;
+		go.layer = 2;
 		go.AddComponent<NavMeshAgent>();
 		var animation = go.AddComponent<Animation>();
 		foreach (var clip in new[] { "Idle", "Walk", "Run" }) animation[name + clip].wrapMode = WrapMode.Loop;
@@ -121,11 +122,12 @@ public static class ScenesActTwo
 		return ActorOn(Root(name, position), label, actionEvents);
 	}
 
-	/// <summary>One line, then the conversation ends and fires endingEvent.</summary>
-	public static TextAsset Conversation(string endingEvent, string speaker, string text)
+	/// <summary>One line (after what `before` holds: variables set, events fired), then a click ends the
+	/// conversation and fires endingEvent.</summary>
+	public static TextAsset Conversation(string endingEvent, string speaker, string text, string before = "")
 	{
-		return new TextAsset("<conversation endingEvent=\"" + endingEvent + "\"><scene name=\"intro\"><line speaker=\""
-			+ speaker + "\">" + text + "</line></scene></conversation>");
+		return new TextAsset("<conversation endingEvent=\"" + endingEvent + "\"><scene name=\"intro\" nextScene=\"end\">" + before
+			+ "<line speaker=\"" + speaker + "\">" + text + "</line></scene></conversation>");
 	}
 
 	/// <summary>A clip's animation events, as the asset holds them: the messages at marks of its length.</summary>
@@ -218,24 +220,40 @@ public static class ScenesActTwo
 		icon.AddComponent<BureauEmergencyIcon>();
 		fix.icon = icon.transform;
 
-		// The runaround: Rick's interception at the entrance, then one clerk at a time.
-		var rickZone = Root("BureauRickInterception", new Vector3(0, 0, -20));
+		// The runaround: Rick stops the party on the offices' floor as it steps out of the elevator toward the
+		// clerks; then one clerk at a time can be talked to, and each sends the party on to the next.
+		float offices = BureauFloorHeight;
+		var rickZone = Root("BureauRickInterception", new Vector3(-4, offices, -3));
+		rickZone.layer = 2;
 		var rickTrigger = Scenes.Trigger(rickZone);
-		rickTrigger.size = new Vector3(4, 4, 2);
+		rickTrigger.size = new Vector3(2, 4, 8);
 		var interception = rickZone.AddComponent<BureauRickInterception>();
-		var rick = Root("BureauStandingWorkerRick", new Vector3(3, 0, -20));
+		var rick = Root("BureauStandingWorkerRick", new Vector3(-4, offices, -6));
 		rick.AddComponent<Animation>();
 		rick.AddComponent<CharacterPointOfInterest>();
 		var rickWorker = rick.AddComponent<BureauStandingWorker>();
 		rickWorker.torso = Point("Torso", rick, Vector3.up);
 		rickWorker.defaultTarget = Point("DefaultTarget", rick, new Vector3(0, 1.5f, 2));
 		interception.rickWorker = rickWorker;
-		interception.conversationXmlFile = Conversation("end-rick-interception-conversation", "Rick", "(Rick sends you to Rebecca.)");
-		interception.rebeccaActor = ActorAt("RebeccaActor", new Vector3(-8, 0, 0), "Rebecca");
-		interception.edActor = ActorAt("EdActor", new Vector3(-8, 0, 4), "Ed");
-		interception.ellenActor = ActorAt("EllenActor", new Vector3(-8, 0, 8), "Ellen");
-		interception.lulaActor = ActorAt("LulaActor", new Vector3(-8, 0, 12), "Lula");
-		var lula = Root("BureauDeskWorkerLula", new Vector3(-9, 0, 12));
+		interception.conversationXmlFile = Conversation("end-rick-interception-conversation", "Rick", "(Rick sends you to Rebecca.)",
+			"<setGameVar name=\"bureau-intercepted-by-rick\" value=\"true\"/>");
+		string[][] clerks = {
+			new[] { "Rebecca", "bureau-runaround-ed", "(Rebecca sends you to Ed.)" },
+			new[] { "Ed", "bureau-runaround-ellen", "(Ed sends you to Ellen.)" },
+			new[] { "Ellen", "bureau-runaround-lula", "(Ellen sends you to Lula.)" },
+			new[] { "Lula", "bureau-end-lula-conversation", "(Lula finds the record.)" },
+		};
+		var clerkActors = new Actor[4];
+		for (int i = 0; i < 4; i++)
+		{
+			clerkActors[i] = ActorAt(clerks[i][0] + "Actor", new Vector3(-8, offices, i * 4), clerks[i][0]);
+			Talk(clerkActors[i], Conversation(clerks[i][1], clerks[i][0], clerks[i][2], i == 3 ? "<triggerEvent name=\"bureau-start-lula-conversation\"/>" : ""));
+		}
+		interception.rebeccaActor = clerkActors[0];
+		interception.edActor = clerkActors[1];
+		interception.ellenActor = clerkActors[2];
+		interception.lulaActor = clerkActors[3];
+		var lula = Root("BureauDeskWorkerLula", new Vector3(-9, offices, 12));
 		lula.AddComponent<Animation>();
 		lula.AddComponent<CharacterPointOfInterest>();
 		var lulaWorker = lula.AddComponent<BureauDeskWorker>();
@@ -243,7 +261,7 @@ public static class ScenesActTwo
 		lulaWorker.head = Point("Head", lula, Vector3.up * 1.5f);
 		interception.lulaWorker = lulaWorker;
 		interception.conwayLookTarget = conway.focus;
-		var watch = Root("LulaWatchTrigger", new Vector3(-7, 0, 12));
+		var watch = Root("LulaWatchTrigger", new Vector3(-7, offices, 12));
 		var watchTrigger = watch.AddComponent<BureauWorkerTrigger>();
 		watchTrigger.workers = new BureauWorker[] { lulaWorker };
 		watchTrigger.watchEvent = "";
@@ -264,7 +282,8 @@ public static class ScenesActTwo
 			+ "<line speaker=\"Receptionist\">(The receptionist points the way to the elevator.)</line>"
 			+ "<option goto=\"end\" variableChange=\"bureau-elevator-active=true\" event=\"activate-elevator\">Thank you.</option>"
 			+ "</scene></conversation>"));
-		reception.bellActor = ActorAt("ReceptionBell", new Vector3(5, 0, -1), "Bell", "Ring", "reception-ring-bell");
+		// The bell stands at the desk's end, far enough from her that only one of their menus shows at a time.
+		reception.bellActor = ActorAt("ReceptionBell", new Vector3(3.5f, 0, -1.5f), "Bell", "Ring", "reception-ring-bell");
 		reception.grotesques = new List<Actor>();
 		reception.bellSound = receptionist.gameObject.AddComponent<AudioSource>();
 

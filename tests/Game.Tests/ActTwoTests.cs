@@ -16,6 +16,17 @@ public class ActTwoTests : GameTest
 		EngineHost.RunFrames(2);
 	}
 
+	/// <summary>Types the host's commands, as a player would; returns what the last one printed.</summary>
+	static string Play(params string[] commands)
+	{
+		string result = "";
+		foreach (string command in commands) result = Commands.Run(command);
+		return result;
+	}
+
+	/// <summary>Ends the shown conversation by its end button.</summary>
+	static readonly string[] End = { "click ×", "wait 1" };
+
 	[Fact]
 	public void BureauElevatorTakesThePartyToTheChosenFloor()
 	{
@@ -38,24 +49,24 @@ public class ActTwoTests : GameTest
 	}
 
 	[Fact]
-	public void BureauRunaroundLeavesOneClerkToTalkToAtATime()
+	public void BureauRunaroundIsPlayedByTalkingToTheClerksAfterRick()
 	{
 		Load("Bureau");
-		var clerks = new[] { "RebeccaActor", "EdActor", "EllenActor", "LulaActor" };
-		System.Func<string[]> open = () => System.Array.FindAll(clerks, c => !Find(c).GetComponent<Actor>().suppress);
-		Assert.Empty(open());
-		// Conway walks in at the entrance and Rick stops him.
-		Find("Conway").transform.position = Find("BureauRickInterception").transform.position;
-		EngineHost.RunFrames(2);
-		Assert.True(Actor.suppressAll);
-		EventManager.TriggerEvent("end-rick-interception-conversation");
-		Assert.Equal(new[] { "RebeccaActor" }, open());
+		Play("wait 8", "click Bell", "click Ring", "wait 12", "click Receptionist", "click Talk", "wait 6", "click Thank you.", "wait 1", "click ×", "wait 1",
+			"click Elevator", "click CallUp", "wait 4", "click Ride", "wait 12", "click One", "wait 30", "click ×", "wait 1");
+		// On the offices' floor, Rick stops the party on its way to the clerks.
+		Assert.Equal("(walked toward Rebecca; it offers nothing now)", Play("click Rebecca"));
+		Play("click ×", "wait 2");
+		Assert.True(GameStateManager.main.CheckCondition("bureau-intercepted-by-rick"));
 		Assert.False(PauseMenu.main.canSave);
-		// The clerks' conversations send the party on, here through the Bureau console's alias.
-		Find("_Console").GetComponent<DeveloperConsole>().Execute("TriggerEvent bureau-runaround-ed");
-		Assert.Equal(new[] { "EdActor" }, open());
-		EventManager.TriggerEvent("bureau-runaround-lula");
-		Assert.Equal(new[] { "LulaActor" }, open());
+		Assert.Equal("(walked toward Ed; it offers nothing now)", Play("click Ed"));
+		foreach (string clerk in new[] { "Rebecca", "Ed", "Ellen", "Lula" })
+		{
+			Assert.Equal("(walked to " + clerk + ")", Play("click " + clerk));
+			Play("click Talk", "wait 5", "click ×", "wait 1");
+		}
+		// Saving comes back after Lula's conversation.
+		Assert.True(PauseMenu.main.canSave);
 	}
 
 	[Fact]
