@@ -122,6 +122,19 @@ public static class ScenesActTwo
 		return ActorOn(Root(name, position), label, actionEvents);
 	}
 
+	/// <summary>Walkable ground: a thin box that the cursor's ray lands on, with the MarkerTrigger that drops the
+	/// marker there.</summary>
+	static GameObject Ground(string name, GameObject parent, Vector3 localPosition, Vector3 size)
+	{
+		var ground = Scenes.Make(name, parent);
+		ground.transform.localPosition = localPosition;
+		var box = ground.AddComponent<BoxCollider>();
+		box.size = new Vector3(size.x, 0.02f, size.z);
+		box.center = new Vector3(0, -0.01f, 0);
+		ground.AddComponent<MarkerTrigger>();
+		return ground;
+	}
+
 	/// <summary>One line (after what `before` holds: variables set, events fired), then a click ends the
 	/// conversation and fires endingEvent.</summary>
 	public static TextAsset Conversation(string endingEvent, string speaker, string text, string before = "")
@@ -317,7 +330,9 @@ public static class ScenesActTwo
 		camera.transform.LookAt(new Vector3(0, 0, 0));
 	}
 
-	// Storage (J30): Conway and Shannon, the lights, the janitors, the collapse cutscene.
+	// Storage (J30): Conway and Shannon, the lights, the janitors, the collapse cutscene; the janitor's
+	// conversation ends in Conway's collapse, and the collapse conversation in the Underworld. On a later
+	// visit, the way out leads back down to the Underworld.
 
 	public static void Storage()
 	{
@@ -332,6 +347,7 @@ public static class ScenesActTwo
 		var storageLighting = lighting.AddComponent<StorageLighting>();
 
 		var stage = Root("Storage", Vector3.zero);
+		Ground("Floor", stage, Vector3.zero, new Vector3(30, 0, 30));
 		var cutscene = Root("StorageCutscene", Vector3.zero).AddComponent<StorageCutscene>();
 		cutscene.shannon = shannon;
 		cutscene.conway = conway;
@@ -342,7 +358,18 @@ public static class ScenesActTwo
 		cutscene.shannonAfterCollapsePosition = Point("ShannonAfterCollapse", stage, new Vector3(1, 0, 3));
 		cutscene.janitorInChurch = Root("JanitorInChurch", new Vector3(-3, 0, 6));
 		cutscene.janitorByConway = Root("JanitorByConway", new Vector3(0, 0, 3));
-		cutscene.collapseConversation = Conversation("end-collapse-conversation", "Janitor", "(Conway comes to.)");
+		var janitor = ActorOn(Scenes.Make("JanitorTalk", cutscene.janitorInChurch), "Janitor");
+		Talk(janitor, Conversation("janitor-conversation-end,conway-collapses", "Janitor", "(The janitor shows them the records.)"))
+			.condition = "!storage-conway-collapsed";
+		cutscene.collapseConversation = Conversation("end-collapse-conversation", "Janitor", "(Conway comes to.)",
+			"<setGameVar name=\"storage-conway-collapsed\" value=\"true\"/><triggerEvent name=\"end-flashback\"/>");
+
+		var exit = ActorAt("StorageExit", new Vector3(4, 0, -4), "Exit");
+		var leave = exit.gameObject.AddComponent<SwitchToUnderworldAction>();
+		leave.action = "Leave";
+		leave.condition = "storage-conway-collapsed";
+		leave.movePlayer = false;
+		leave.currentUnderworldLocationName = "Storage";
 
 		ActivateRoots();
 		cutscene.janitorByConway.SetActive(false);

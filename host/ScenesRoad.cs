@@ -14,7 +14,7 @@ public static class ScenesRoad
 		{ "OverworldActTwo", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" }, new[] { "Museum", "MuseumParking" }, new[] { "Forest", "Forest" } } },
 		{ "OverworldActThree", new[] { new[] { "LysettesKitchen", "LysettesKitchen" }, new[] { "Tavern", "TavernActThree" }, new[] { "Distillery", "Distillery" },
 			new[] { "Bureau", "BureauActThree" }, new[] { "GasStation", "GasStationActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "Theater", null } } },
-		{ "Underworld", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" } } },
+		{ "Underworld", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" }, new[] { "Museum", "MuseumParking" } } },
 		{ "UnderworldActThree", new[] { new[] { "Bureau", "BureauActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "GasStation", "GasStationActThree" } } },
 	};
 

@@ -140,21 +140,22 @@ public class ActTwoTests : GameTest
 	}
 
 	[Fact]
-	public void StorageCollapseDisablesSavingTalksAfterTwelveSecondsAndLoadsTheUnderworld()
+	public void StorageJanitorsTalkEndsInTheCollapseThenTheUnderworldAndItsMuseumExit()
 	{
 		Load("Storage");
-		var heard = Heard("start-conversation");
-		EventManager.TriggerEvent("conway-collapses");
+		Play("wait 3", "click Janitor", "click Talk", "wait 5", "click ×", "wait 1");
+		// Conway collapses: the lights go, saving is off, and the collapse conversation waits 12 s.
 		Assert.False(PauseMenu.main.canSave);
 		Assert.All(Find("StorageLighting").GetComponentsInChildren<Light>(), l => Assert.False(l.enabled));
-		Wait(11.8f);
-		Assert.Empty(heard);
-		Wait(1.5f);
-		Assert.Single(heard);
-		EventManager.TriggerEvent("end-collapse-conversation");
-		Wait(5);
+		Play("wait 10");
+		Assert.Equal("", Commands.VisibleOptions());
+		Play("wait 3", "click ×", "wait 5");
 		Assert.Equal("Underworld", EngineHost.loadedLevel);
 		Assert.Contains("name=\"current-scene-name\" value=\"Underworld\"", SaveFileText());
+		Assert.Contains("name=\"storage-conway-collapsed\" value=\"true\"", SaveFileText());
+		Play("wait 3", "click Museum", "click Travel");
+		WaitFor(() => EngineHost.loadedLevel == "MuseumParking", 20);
+		Assert.Equal("Museum", Var("underworld-location"));
 	}
 
 	[Fact]
