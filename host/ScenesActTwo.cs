@@ -50,8 +50,7 @@ public static class ScenesActTwo
 		go.tag = tag;
 		go.layer = 2;
 		go.AddComponent<NavMeshAgent>();
-		var animation = go.AddComponent<Animation>();
-		foreach (var clip in new[] { "Idle", "Walk", "Run" }) animation[name + clip].wrapMode = WrapMode.Loop;
+		Loops(go.AddComponent<Animation>(), name + "Idle", name + "Walk", name + "Run");
 		go.AddComponent<CharacterPlatformMovement>();
 		go.AddComponent<CharacterPointOfInterest>().head = Point("Head", go, Vector3.up * 1.8f);
 		var body = go.AddComponent<BoxCollider>();
@@ -60,6 +59,16 @@ public static class ScenesActTwo
 		var manager = go.AddComponent<CharacterManager>();
 		manager.focus = Point("Focus", go, Vector3.up * 1.6f);
 		return manager;
+	}
+
+	/// <summary>Looping states added to an animation, each a clip of its own.</summary>
+	static void Loops(Animation animation, params string[] states)
+	{
+		foreach (var state in states)
+		{
+			animation.AddClip(new AnimationClip { name = state, length = 1f }, state);
+			animation[state].wrapMode = WrapMode.Loop;
+		}
 	}
 
 	static CharacterCompanion Companion(CharacterManager character, CharacterManager leader)
@@ -376,14 +385,23 @@ public static class ScenesActTwo
 	}
 
 	// Museum (J31): the party, the camera rig, the party elevator and its clip, the weather, the
-	// umbrella button, the floors, the bird's pick-up.
+	// umbrella button, the two floors and their ground, the jump markers the console and a saved upper
+	// floor use, the bird's pick-up that Ezra calls at the top.
+
+	public static readonly float MuseumUpperHeight = 30f;
+
+	static readonly string[] MuseumExhibits = { "ConstructionTrailer", "Houseboat", "Overpass", "Cabin1", "StormShelter", "Camper",
+		"Tent", "Stable", "Doghouse", "ChickenCoup", "Birdcage", "HardwareStore", "CountryHome1", "CountryHome2", "Farmhouse",
+		"Greenhouse", "Sailboat", "Dymaxion" };
 
 	public static void Museum()
 	{
-		var conway = Character("Conway", new Vector3(0, 0, -4), "Player");
-		var shannon = Character("Shannon", new Vector3(1, 0, -4));
-		var hound = Character("Hound", new Vector3(-1, 0, -4));
-		var ezra = Character("Ezra", new Vector3(2, 0, -5));
+		float top = MuseumUpperHeight;
+		var conway = Character("Conway", new Vector3(0, 0, -8), "Player");
+		var shannon = Character("Shannon", new Vector3(1, 0, -8));
+		var hound = Character("Hound", new Vector3(-1, 0, -8));
+		// Ezra has run ahead to the roof, where he calls his brother.
+		var ezra = Character("Ezra", new Vector3(3, top, 7));
 		Companion(shannon, conway);
 		Companion(hound, conway);
 		foreach (var character in new[] { conway, shannon })
@@ -395,6 +413,7 @@ public static class ScenesActTwo
 			umbrella.umbrellaShadow = Scenes.Make("UmbrellaShadow", character.gameObject).AddComponent<Projector>();
 			umbrella.idleAnimationName = character.name + "UmbrellaIdle";
 			umbrella.walkAnimationName = character.name + "UmbrellaWalk";
+			Loops(character.animation, umbrella.idleAnimationName, umbrella.walkAnimationName);
 			if (character == shannon)
 			{
 				umbrella.openEventName = "companion-umbrella-open";
@@ -403,10 +422,19 @@ public static class ScenesActTwo
 		}
 		MarkerFor(conway);
 
+		// The camera looks over the lower floor; the rig's Top control over the upper one, its Elevator
+		// control follows the ride.
 		var rig = Root("CameraRig", Vector3.zero);
 		rig.AddComponent<CameraRig>();
 		var museumRig = rig.AddComponent<MuseumCameraRig>();
-		foreach (var control in new[] { "Elevator", "Top" }) Scenes.Make(control, rig).AddComponent<CameraControl>();
+		var elevatorView = Scenes.Make("Elevator", rig);
+		elevatorView.AddComponent<CameraControl>();
+		elevatorView.transform.position = new Vector3(6, 35, -16);
+		elevatorView.transform.eulerAngles = new Vector3(30, 0, 0);
+		var topView = Scenes.Make("Top", rig);
+		topView.AddComponent<CameraControl>();
+		topView.transform.position = new Vector3(0, top + 14, -18);
+		topView.transform.LookAt(new Vector3(0, top, 2));
 		var center = Point("Center", rig, Vector3.zero);
 		var playerPivot = Point("PlayerPivot", rig, new Vector3(0, 0, -4)).gameObject.AddComponent<MuseumRadialClamp>();
 		playerPivot.center = center;
@@ -424,6 +452,9 @@ public static class ScenesActTwo
 		elevation.target = playerPivot.transform;
 		elevation.limits = new Vector2(-30, 60);
 		elevation.threshold = new Vector2(-0.5f, 0.5f);
+		var camera = GameObject.Find("Main Camera");
+		camera.transform.position = new Vector3(0, 14, -18);
+		camera.transform.LookAt(new Vector3(0, 0, 2));
 
 		var weather = Root("MuseumWeather", Vector3.zero).AddComponent<MuseumWeather>();
 		weather.sky = Prefabs.Blank("Sky", weather.gameObject).transform;
@@ -432,7 +463,8 @@ public static class ScenesActTwo
 		weather.entranceOutside = Prefabs.Blank("EntranceOutside", weather.gameObject).transform;
 
 		// The platform rides its clip from the ground (time 0) to the top (time 1); the clip's events
-		// set the floor halfway and end the ride at either end.
+		// set the floor halfway and end the ride at either end. Its Up actor stands at the ground, its Down
+		// actor at the top.
 		var elevatorObject = Root("MuseumElevator", new Vector3(6, 0, 0));
 		var elevatorAnimation = Scenes.Anim(elevatorObject, 1f, "MuseumElevatorPlatform");
 		elevatorAnimation.playAutomatically = false;
@@ -444,9 +476,10 @@ public static class ScenesActTwo
 		elevator.upActor.GetComponent<EventAction>().lockEvent = "elevator-up-lock";
 		elevator.downActor = ActorOn(Scenes.Make("ElevatorDown", elevatorObject), "Elevator", "Down", "elevator-down");
 		elevator.downActor.GetComponent<EventAction>().lockEvent = "elevator-down-lock";
+		elevator.downActor.transform.localPosition = Vector3.up * top;
 		elevator.platform = Point("Platform", elevatorObject, Vector3.zero);
-		elevator.cameraControl = Point("CameraControl", elevatorObject, new Vector3(0, 35, -20));
-		elevator.exitTop = Point("ExitTop", elevatorObject, new Vector3(0, 0, -3));
+		elevator.cameraControl = elevatorView.transform;
+		elevator.exitTop = Point("ExitTop", elevatorObject, new Vector3(0, top, -3));
 		elevator.exitBottom = Point("ExitBottom", elevatorObject, new Vector3(0, 0, -3));
 		elevator.backlight = Prefabs.Blank("Backlight", elevatorObject).transform;
 		elevator.backdrop = Prefabs.Blank("Backdrop", elevatorObject).transform;
@@ -455,24 +488,45 @@ public static class ScenesActTwo
 		elevator.elevationOffset = Point("ElevationOffset", elevatorObject, Vector3.zero);
 		ClipEvents(elevatorObject, "MuseumElevatorPlatform", new[] { 0.5f, 1f, 0f }, new[] { "OnElevatorThreshold", "OnElevatorTop", "OnElevatorGround" });
 
+		// The floors (after the elevator, whose Start a saved upper floor needs first): each one's walkable
+		// ground goes with its dwellings, which the floor events show and hide.
 		var museum = Root("Museum", Vector3.zero).AddComponent<Museum>();
-		museum.lower = new[] { Point("LowerDwellings", museum.gameObject, Vector3.zero) };
-		museum.upper = new[] { Point("UpperDwellings", museum.gameObject, Vector3.up * 30) };
+		var lower = Point("LowerDwellings", museum.gameObject, Vector3.zero);
+		var upper = Point("UpperDwellings", museum.gameObject, Vector3.up * top);
+		Ground("LowerFloor", lower.gameObject, Vector3.zero, new Vector3(40, 0, 40));
+		Ground("UpperFloor", upper.gameObject, Vector3.zero, new Vector3(40, 0, 40));
+		museum.lower = new[] { lower };
+		museum.upper = new[] { upper };
+		// Where the console's jumps (and a save on the upper floor) put the party: root markers, the
+		// exhibits' label stands around the lower floor.
+		Root("_JumpEntrance", new Vector3(0, 0, -8));
+		Root("_JumpLowerElevator", new Vector3(6, 0, -3));
+		Root("_JumpUpperElevator", new Vector3(6, top, -3));
+		Root("_JumpInformationDesk", new Vector3(-6, 0, -2));
+		Root("_JumpJulianPickup", new Vector3(0, top, 4));
+		for (int i = 0; i < MuseumExhibits.Length; i++)
+		{
+			float angle = i * Mathf.PI * 2 / MuseumExhibits.Length;
+			Root("Actor" + MuseumExhibits[i] + "LabelStand", new Vector3(Mathf.Sin(angle) * 14, 0, Mathf.Cos(angle) * 14));
+		}
 
+		// The umbrella icon in the screen's corner (viewport position), its click box made by its GUITrigger.
 		var umbrellaButton = Prefabs.Blank("UmbrellaButton", Root("UmbrellaIcon", Vector3.zero));
-		umbrellaButton.AddComponent<BoxCollider>();
-		umbrellaButton.AddComponent<GUITrigger>().screenSpace = true;
+		umbrellaButton.transform.position = new Vector3(0.9f, 0.06f, 0);
+		var umbrellaTrigger = umbrellaButton.AddComponent<GUITrigger>();
+		umbrellaTrigger.screenSpace = true;
+		umbrellaTrigger.extents = new Vector2(0.06f, 0.08f);
 		umbrellaButton.AddComponent<MuseumUmbrellaAction>().umbrella = conway.GetComponent<MuseumCharacterUmbrella>();
 
-		// The bird's pick-up: the circling bird, the swooping one, the tossed umbrellas.
-		var circlingObject = Root("MuseumJulianCircling", Vector3.up * 40);
+		// The bird's pick-up on the roof: the circling bird, the swooping one, the tossed umbrellas.
+		var circlingObject = Root("MuseumJulianCircling", Vector3.up * (top + 20));
 		var circling = circlingObject.AddComponent<MuseumJulianCircling>();
 		var circlingBird = Scenes.Make("Julian", circlingObject);
 		circlingBird.AddComponent<Animation>();
 		circling.julian = circlingBird.transform;
 		circling.cameraPivot = rig.transform.Find("MuseumCameraPivot");
 		circling.payloads = new[] { Point("Payload", circlingObject, Vector3.zero) };
-		var pickupObject = Root("MuseumJulianPickup", new Vector3(0, 0, 6));
+		var pickupObject = Root("MuseumJulianPickup", new Vector3(0, top, 6));
 		var pickup = pickupObject.AddComponent<MuseumJulianPickup>();
 		pickup.circling = circling;
 		var julian = Scenes.Make("JulianPickup", pickupObject);
@@ -481,7 +535,7 @@ public static class ScenesActTwo
 		ClipEvents(julian, "MuseumJulianPickup", new[] { 0.2f, 0.4f, 0.5f, 0.6f, 0.7f, 1f }, new[] { "OnLightning", "OnPickupHound", "OnPickupConway", "OnPickupShannon", "OnPickupEzra", "OnPickupEnd" });
 		pickup.julian = julian.transform;
 		var umbrellas = Scenes.Make("Umbrellas", pickupObject);
-		umbrellas.AddComponent<Animation>();
+		Scenes.Anim(umbrellas, 2f, "MuseumUmbrellaSpin");
 		Prefabs.Blank("Umbrella1", umbrellas);
 		pickup.umbrellas = umbrellas.transform;
 		pickup.conway = conway;
@@ -491,22 +545,28 @@ public static class ScenesActTwo
 		pickup.conwayPosition = Point("ConwayPickup", pickupObject, new Vector3(0, 0, 0));
 		pickup.shannonPosition = Point("ShannonPickup", pickupObject, new Vector3(1, 0, 0));
 		pickup.houndPosition = Point("HoundPickup", pickupObject, new Vector3(-1, 0, 0));
-		pickup.ezraPosition = Point("EzraPickup", pickupObject, new Vector3(2, 0, 0));
+		pickup.ezraPosition = Point("EzraPickup", pickupObject, new Vector3(3, 0, 1));
 		pickup.delayUntilPickup = 2f;
+		// Ezra's call brings the bird down.
+		Talk(ActorOn(Scenes.Make("EzraTalk", ezra.gameObject), "Ezra"), Conversation("julian-pickup", "Ezra", "(Ezra calls his brother down from the storm.)"));
 
 		ActivateRoots();
 	}
 
-	// MuseumParking (J31): Ezra playing about the lot, Conway, the two switch zones.
+	// MuseumParking (J31): Ezra playing about the lot, Conway by the truck, the two switch zones, the
+	// museum's entrance.
 
 	public static void MuseumParking()
 	{
-		// Ezra comes out of the museum as the player; Conway waits by the truck.
-		var conway = Character("Conway", new Vector3(-10, 0, 6));
+		// Ezra comes out of the museum as the player; Conway waits by the truck, where walking up to him
+		// hands the player to him.
+		var conway = Character("Conway", new Vector3(-10, 0, 4));
 		var ezra = Character("Ezra", new Vector3(0, 0, 0), "Player");
 		MarkerFor(ezra);
 		var cameraActor = Root("CameraActor", Vector3.zero);
 		cameraActor.AddComponent<CameraActor>();
+		var lot = Root("MuseumParking", Vector3.zero);
+		Ground("Lot", lot, Vector3.zero, new Vector3(40, 0, 40));
 
 		// Ezra plays about Conway only while Conway is the player.
 		var play = ezra.gameObject.AddComponent<MuseumParkingEzraPlay>();
@@ -514,6 +574,7 @@ public static class ScenesActTwo
 		play.enabled = false;
 
 		var toEzra = Root("EzraSwitchZone", new Vector3(10, 0, 0));
+		toEzra.layer = 2;
 		var toEzraTrigger = Scenes.Trigger(toEzra);
 		toEzraTrigger.size = new Vector3(4, 4, 4);
 		var ezraZone = toEzra.AddComponent<MuseumParkingEzraSwitchZone>();
@@ -522,15 +583,24 @@ public static class ScenesActTwo
 		ezraZone.ezraPlay = play;
 		ezraZone.cameraActor = cameraActor.transform;
 
-		var toConway = Root("ConwaySwitchZone", new Vector3(-10, 0, 0));
+		var toConway = Root("ConwaySwitchZone", new Vector3(-10, 0, 4));
+		toConway.layer = 2;
 		var toConwayTrigger = Scenes.Trigger(toConway);
-		toConwayTrigger.size = new Vector3(4, 4, 4);
+		toConwayTrigger.size = new Vector3(6, 4, 6);
 		var conwayZone = toConway.AddComponent<MuseumParkingConwaySwitchZone>();
 		conwayZone.conway = conway;
 		conwayZone.ezra = ezra;
 		conwayZone.ezraPlay = play;
 		conwayZone.cameraActor = cameraActor.transform;
 		conwayZone.conwayTruckPosition = Point("ConwayTruck", toConway, Vector3.zero);
+
+		// The way in: the party travels into the museum.
+		var entrance = ActorAt("MuseumEntrance", new Vector3(4, 0, 10), "Museum");
+		var enter = entrance.gameObject.AddComponent<TravelToSceneAction>();
+		enter.action = "Enter";
+		enter.condition = "";
+		enter.movePlayer = false;
+		enter.destinationSceneName = "Museum";
 
 		ActivateRoots();
 	}

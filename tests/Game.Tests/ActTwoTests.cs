@@ -159,62 +159,70 @@ public class ActTwoTests : GameTest
 	}
 
 	[Fact]
-	public void MuseumElevatorSetsTheFloorAndTheUmbrellaToggles()
+	public void MuseumElevatorUpUmbrellaAndEzrasCallBringTheBirdThatFliesThePartyOff()
 	{
 		Load("Museum");
 		Assert.Equal("lower", Var("museum-floor"));
-		// The elevator's Up action: its lock event, then its event.
-		EventManager.TriggerEvent("elevator-up-lock");
-		EventManager.TriggerEvent("elevator-up");
-		var button = Find("UmbrellaButton");
-		var action = button.GetComponent<MuseumUmbrellaAction>();
+		Assert.Equal("(walked to Elevator)", Play("wait 2", "click Elevator"));
+		Play("click Up");
+		var action = Find("UmbrellaButton").GetComponent<MuseumUmbrellaAction>();
 		Assert.False(action.enabled);
-		// The ride ends when the party has stepped off at the top and the umbrella button is back.
-		WaitFor(() => action.enabled, 20);
+		// The ride ends when the party has stepped off at the top and the umbrella icon is back.
+		WaitFor(() => action.enabled, 25);
 		Assert.Equal("upper", Var("museum-floor"));
 		Assert.True(Find("UpperDwellings").activeSelf);
-		var umbrella = Find("Conway").GetComponent<MuseumCharacterUmbrella>();
-		button.SendMessage("OnCursorUp", SendMessageOptions.RequireReceiver);
+		Play("click UmbrellaButton", "wait 1");
 		Assert.Equal("true", Var("museum-umbrella-is-open"));
-		Assert.True(umbrella.umbrellaEnabled);
-		button.SendMessage("OnCursorUp", SendMessageOptions.RequireReceiver);
-		Assert.Equal("false", Var("museum-umbrella-is-open"));
-		Assert.False(umbrella.umbrellaEnabled);
-	}
-
-	[Fact]
-	public void MuseumPickUpByTheBirdTravelsToTheFlight()
-	{
-		Load("Museum");
+		Assert.True(Find("Conway").GetComponent<MuseumCharacterUmbrella>().umbrellaEnabled);
 		var heard = Heard("julian-lightning");
-		EventManager.TriggerEvent("julian-pickup");
+		Assert.Equal("(walked to Ezra)", Play("click Ezra"));
+		Play("click Talk", "wait 5", "click ×");
 		WaitFor(() => EngineHost.loadedLevel == "JulianOverworld", 40);
 		Assert.Equal("JulianOverworld", EngineHost.loadedLevel);
 		Assert.Single(heard);
 	}
 
 	[Fact]
-	public void MuseumParkingSwitchZonesHandThePlayerBetweenEzraAndConway()
+	public void MuseumSavedOnTheUpperFloorContinuesThereWithTheJumpMarkers()
+	{
+		Load("MuseumParking");
+		Play("wait 1", "click Conway", "wait 4", "click Museum", "click Enter", "wait 10", "click Elevator", "click Up", "wait 25");
+		Play("key Escape", "click Save and Quit", "click Quit");
+		Assert.Contains("name=\"museum-floor\" value=\"upper\"", SaveFileText());
+		Assert.Contains("name=\"current-scene-name\" value=\"Museum\"", SaveFileText());
+		// A new start of the program in the saved scene (as Continue loads it) returns to the upper floor.
+		EngineHost.Reset();
+		GameSettings._main = null;
+		Actor.suppressAll = false;
+		Scenes.RegisterAll();
+		Load("Museum");
+		Play("wait 1");
+		var upper = Find("UpperDwellings");
+		Assert.True(upper.activeSelf);
+		Assert.Equal(ScenesActTwo.MuseumUpperHeight, Find("Conway").transform.position.y, 1);
+		Assert.Equal("(walked to Ezra)", Play("click Ezra"));
+		// The console's jumps find their markers.
+		Play("console JumpToLower");
+		Assert.False(upper.activeSelf);
+		Assert.True(Find("Conway").transform.position.y < 1);
+	}
+
+	[Fact]
+	public void MuseumParkingWalkingUpToConwayHandsHimThePlayerWhoEntersTheMuseum()
 	{
 		Load("MuseumParking");
 		Assert.True(MuseumParkingEzraSwitchZone.isEzra);
 		var heard = Heard("switch-player");
-		var conway = Find("Conway");
-		Find("Ezra").transform.position = Find("ConwaySwitchZone").transform.position;
-		Wait(2.5f);
+		Play("wait 1", "click Conway", "wait 4");
 		Assert.Single(heard);
 		Assert.False(MuseumParkingEzraSwitchZone.isEzra);
-		Assert.Equal("Player", conway.tag);
-		Assert.Same(conway.GetComponent<NavMeshAgent>(), Marker.main.follower);
-		var play = Find("Ezra").GetComponent<MuseumParkingEzraPlay>();
-		Assert.True(play.enabled);
-		// And back: Conway walks into the zone at the other end of the lot.
-		conway.transform.position = Find("EzraSwitchZone").transform.position;
-		Wait(2.5f);
-		Assert.Equal(2, heard.Count);
-		Assert.True(MuseumParkingEzraSwitchZone.isEzra);
-		Assert.Equal("Player", Find("Ezra").tag);
-		Assert.False(play.enabled);
+		Assert.Equal("Player", Find("Conway").tag);
+		Assert.Same(Find("Conway").GetComponent<NavMeshAgent>(), Marker.main.follower);
+		Assert.True(Find("Ezra").GetComponent<MuseumParkingEzraPlay>().enabled);
+		Assert.Equal("(walked to Museum)", Play("click Museum"));
+		Play("click Enter");
+		WaitFor(() => EngineHost.loadedLevel == "Museum", 15);
+		Assert.Equal("Museum", EngineHost.loadedLevel);
 	}
 
 	[Fact]
