@@ -293,10 +293,25 @@ public static class ScenesRoad
 
 		foreach (var landmark in new[] { new { name = "Museum of Dwellings", at = new Vector3(20, -20, 0) }, new { name = "The Forest", at = new Vector3(-20, -20, 20) } })
 		{
-			var go = Solid(landmark.name, root, landmark.at, new Vector3(8, 4, 8), true);
+			var go = Solid(landmark.name, root, landmark.at, new Vector3(16, 4, 16), true);
 			go.layer = 2;
 			go.AddComponent<JulianOverworldLandmark>().label = landmark.name;
 		}
+
+		// The party's stand-in where the bird heads, which the map's actors see as the player, and the place
+		// in the forest (above its landmark, as the camera sees it) where the bird lands the party.
+		var party = Scenes.Make("Agent", root);
+		party.tag = "Player";
+		party.layer = 2;
+		party.AddComponent<SphereCollider>().isTrigger = true;
+		party.AddComponent<JulianOverworldAgent>().julian = bird;
+		var landing = Solid("ForestLanding", root, new Vector3(-15, 0, 15), new Vector3(8, 16, 8), true);
+		landing.layer = 2;
+		PlaceActor(landing, "Forest");
+		var land = landing.AddComponent<TravelToSceneAction>();
+		land.action = "Land";
+		land.movePlayer = false;
+		land.destinationSceneName = "Forest";
 
 		var cam = GameObject.FindWithTag("MainCamera");
 		cam.transform.position = new Vector3(0, 60, 0);

@@ -226,16 +226,30 @@ public class ActTwoTests : GameTest
 	}
 
 	[Fact]
-	public void ForestKitchenHypnosisAndDoctorEndTheAct()
+	public void FlightMapClickOnTheForestFliesTheBirdThereAndLandsTheParty()
+	{
+		Load("JulianOverworld");
+		Play("wait 2", "click The Forest", "wait 15");
+		Assert.Equal("THE FOREST", JulianOverworldLabel.main.labelText.text);
+		Assert.Equal("Land", Commands.VisibleActions());
+		Play("click Land");
+		WaitFor(() => EngineHost.loadedLevel == "Forest", 15);
+		Assert.Equal("Forest", EngineHost.loadedLevel);
+	}
+
+	[Fact]
+	public void ForestKitchenConversationsEndByClicksInTheHypnosisAndTheActsEnd()
 	{
 		Load("Forest");
-		var truman = Find("Truman");
-		// The doctor's last conversation.
-		EventManager.TriggerEvent("doctor-complete,hypnotize,hypnotize-camera");
-		Wait(2);
-		Assert.False(truman.activeSelf);
+		var heard = Heard("hypnotize");
+		for (int i = 0; i < 3; i++)
+		{
+			WaitFor(() => Commands.VisibleOptions().Contains("×"), 40);
+			Play("click ×");
+		}
+		Assert.Single(heard);
 		Assert.Equal("false", Var("act-two-finished"));
-		WaitFor(() => EngineHost.loadedLevel == "EndSceneActTwo", 25);
+		WaitFor(() => EngineHost.loadedLevel == "EndSceneActTwo", 40);
 		Assert.Equal("EndSceneActTwo", EngineHost.loadedLevel);
 		Assert.Contains("name=\"act-two-finished\" value=\"true\"", SaveFileText());
 	}
