@@ -282,6 +282,10 @@ public static class ScenesActTwo
 		lulaWorker.root = Point("Root", lula, Vector3.zero);
 		lulaWorker.head = Point("Head", lula, Vector3.up * 1.5f);
 		interception.lulaWorker = lulaWorker;
+		// After the collapse, Lula is gone from her desk.
+		var afterCollapse = rickZone.AddComponent<BureauReturnAfterCollapseSetup>();
+		afterCollapse.clerkLula = lula;
+		afterCollapse.actorLula = clerkActors[3];
 		interception.conwayLookTarget = conway.focus;
 		var watch = Root("LulaWatchTrigger", new Vector3(-7, offices, 12));
 		var watchTrigger = watch.AddComponent<BureauWorkerTrigger>();

@@ -159,6 +159,20 @@ public class ActTwoTests : GameTest
 	}
 
 	[Fact]
+	public void StorageAfterTheCollapseOffersNoJanitorAndItsWayOutLeadsDownToTheUnderworld()
+	{
+		Load("Storage");
+		Play("wait 3", "click Janitor", "click Talk", "wait 5", "click ×", "wait 14", "click ×", "wait 5", "wait 3", "click Storage", "click Travel");
+		WaitFor(() => EngineHost.loadedLevel == "Storage", 15);
+		Assert.Equal("(walked toward Janitor; it offers nothing now)", Play("wait 3", "click Janitor"));
+		Assert.Equal("(walked to Exit)", Play("click Exit"));
+		Play("click Leave");
+		WaitFor(() => EngineHost.loadedLevel == "Underworld", 10);
+		Assert.Equal("Underworld", EngineHost.loadedLevel);
+		Assert.Equal("Storage", Var("underworld-location"));
+	}
+
+	[Fact]
 	public void MuseumElevatorUpUmbrellaAndEzrasCallBringTheBirdThatFliesThePartyOff()
 	{
 		Load("Museum");
