@@ -84,7 +84,7 @@ public static class ScenesActTwo
 		var go = Root("Marker", follower.transform.position);
 		go.tag = "Marker";
 		go.layer = 2;
-		go.AddComponent<Animation>();
+		Scenes.Anim(go, 1f, "Marker", "MarkerHit");
 		Scenes.Trigger(go);
 		go.AddComponent<AudioSource>();
 		Prefabs.Blank("StakeHalo", go);
@@ -251,7 +251,7 @@ public static class ScenesActTwo
 		rickTrigger.size = new Vector3(2, 4, 8);
 		var interception = rickZone.AddComponent<BureauRickInterception>();
 		var rick = Root("BureauStandingWorkerRick", new Vector3(-4, offices, -6));
-		rick.AddComponent<Animation>();
+		Loops(rick.AddComponent<Animation>(), "StandingWorkerIdle");
 		rick.AddComponent<CharacterPointOfInterest>();
 		var rickWorker = rick.AddComponent<BureauStandingWorker>();
 		rickWorker.torso = Point("Torso", rick, Vector3.up);
@@ -276,7 +276,7 @@ public static class ScenesActTwo
 		interception.ellenActor = clerkActors[2];
 		interception.lulaActor = clerkActors[3];
 		var lula = Root("BureauDeskWorkerLula", new Vector3(-9, offices, 12));
-		lula.AddComponent<Animation>();
+		Scenes.Anim(lula, 2f, "DeskWorkerWrite", "DeskWorkerWatch", "DeskWorkerThink", "DeskWorkerType", "DeskWorkerTurn");
 		lula.AddComponent<CharacterPointOfInterest>();
 		var lulaWorker = lula.AddComponent<BureauDeskWorker>();
 		lulaWorker.root = Point("Root", lula, Vector3.zero);
@@ -412,7 +412,7 @@ public static class ScenesActTwo
 		{
 			var umbrella = character.gameObject.AddComponent<MuseumCharacterUmbrella>();
 			var canopy = Scenes.Make("Umbrella", character.gameObject);
-			canopy.AddComponent<Animation>();
+			Scenes.Anim(canopy, 1f, "UmbrellaOpenClose");
 			umbrella.umbrella = canopy.transform;
 			umbrella.umbrellaShadow = Scenes.Make("UmbrellaShadow", character.gameObject).AddComponent<Projector>();
 			umbrella.idleAnimationName = character.name + "UmbrellaIdle";
@@ -526,7 +526,7 @@ public static class ScenesActTwo
 		var circlingObject = Root("MuseumJulianCircling", Vector3.up * (top + 20));
 		var circling = circlingObject.AddComponent<MuseumJulianCircling>();
 		var circlingBird = Scenes.Make("Julian", circlingObject);
-		circlingBird.AddComponent<Animation>();
+		Loops(circlingBird.AddComponent<Animation>(), "JulianFlightFlap");
 		circling.julian = circlingBird.transform;
 		circling.cameraPivot = rig.transform.Find("MuseumCameraPivot");
 		circling.payloads = new[] { Point("Payload", circlingObject, Vector3.zero) };
