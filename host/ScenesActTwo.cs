@@ -474,14 +474,15 @@ public static class ScenesActTwo
 		elevatorAnimation.playAutomatically = false;
 		var elevator = elevatorObject.AddComponent<MuseumElevator>();
 		elevator.travelDuration = 8f;
+		elevator.platform = Point("Platform", elevatorObject, Vector3.zero);
+		// The party's spots ride on the platform.
 		elevator.spots = new Transform[4];
-		for (int i = 0; i < 4; i++) elevator.spots[i] = Point("Spot" + i, elevatorObject, new Vector3(i * 0.8f - 1.2f, 0, 0));
+		for (int i = 0; i < 4; i++) elevator.spots[i] = Point("Spot" + i, elevator.platform.gameObject, new Vector3(i * 0.8f - 1.2f, 0, 0));
 		elevator.upActor = ActorOn(Scenes.Make("ElevatorUp", elevatorObject), "Elevator", "Up", "elevator-up");
 		elevator.upActor.GetComponent<EventAction>().lockEvent = "elevator-up-lock";
 		elevator.downActor = ActorOn(Scenes.Make("ElevatorDown", elevatorObject), "Elevator", "Down", "elevator-down");
 		elevator.downActor.GetComponent<EventAction>().lockEvent = "elevator-down-lock";
 		elevator.downActor.transform.localPosition = Vector3.up * top;
-		elevator.platform = Point("Platform", elevatorObject, Vector3.zero);
 		elevator.cameraControl = elevatorView.transform;
 		elevator.exitTop = Point("ExitTop", elevatorObject, new Vector3(0, top, -3));
 		elevator.exitBottom = Point("ExitBottom", elevatorObject, new Vector3(0, 0, -3));
