@@ -233,6 +233,11 @@ public class ActTwoTests : GameTest
 		Assert.Equal("Player", Find("Conway").tag);
 		Assert.Same(Find("Conway").GetComponent<NavMeshAgent>(), Marker.main.follower);
 		Assert.True(Find("Ezra").GetComponent<MuseumParkingEzraPlay>().enabled);
+		// And back: Conway walks into the zone at the other end of the lot.
+		Play("click EzraSwitchZone", "wait 10");
+		Assert.Equal(2, heard.Count);
+		Assert.True(MuseumParkingEzraSwitchZone.isEzra);
+		Assert.Equal("Player", Find("Ezra").tag);
 		Assert.Equal("(walked to Museum)", Play("click Museum"));
 		Play("click Enter");
 		WaitFor(() => EngineHost.loadedLevel == "Museum", 15);
