@@ -1,8 +1,9 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J29 Bureau, J30 Storage, J31 Museum and MuseumParking, J32 ForestKitchen: each level as the host
-/// builds it (host/ScenesActTwo.cs), driven by the events its conversations and clips would fire.</summary>
+/// <summary>J29 Bureau, J30 Storage, J31 Museum and MuseumParking, the flight map, J32 ForestKitchen: each level
+/// as the host builds it (host/ScenesActTwo.cs, host/ScenesRoad.cs), played by the host's clicks; a few rules
+/// below the level driven by the events its conversations and clips fire.</summary>
 public class ActTwoTests : GameTest
 {
 	static GameObject Find(string name)
