@@ -48,11 +48,9 @@ public static class ScenesActTwo
 	{
 		var go = Root(name, position);
 		go.tag = tag;
-		// On the layer the cursor's ray passes through, as Act I's Conway: clicks reach what is behind.
 		go.layer = 2;
 		go.AddComponent<NavMeshAgent>();
-		var animation = Scenes.Anim(go, 1f, name + "Idle", name + "Walk", name + "Run");
-		foreach (var clip in new[] { "Idle", "Walk", "Run" }) animation[name + clip].wrapMode = WrapMode.Loop;
+		Loops(go.AddComponent<Animation>(), name + "Idle", name + "Walk", name + "Run");
 		go.AddComponent<CharacterPlatformMovement>();
 		go.AddComponent<CharacterPointOfInterest>().head = Point("Head", go, Vector3.up * 1.8f);
 		go.AddComponent<CharacterFollower>();
@@ -62,6 +60,16 @@ public static class ScenesActTwo
 		var manager = go.AddComponent<CharacterManager>();
 		manager.focus = Point("Focus", go, Vector3.up * 1.6f);
 		return manager;
+	}
+
+	/// <summary>Looping states added to an animation, each a clip of its own.</summary>
+	static void Loops(Animation animation, params string[] states)
+	{
+		foreach (var state in states)
+		{
+			animation.AddClip(new AnimationClip { name = state, length = 1f }, state);
+			animation[state].wrapMode = WrapMode.Loop;
+		}
 	}
 
 	static CharacterCompanion Companion(CharacterManager character, CharacterManager leader)
@@ -124,11 +132,25 @@ public static class ScenesActTwo
 		return ActorOn(Root(name, position), label, actionEvents);
 	}
 
-	/// <summary>One line, then the conversation ends and fires endingEvent.</summary>
-	public static TextAsset Conversation(string endingEvent, string speaker, string text)
+	/// <summary>Walkable ground: a thin box that the cursor's ray lands on, with the MarkerTrigger that drops the
+	/// marker there.</summary>
+	static GameObject Ground(string name, GameObject parent, Vector3 localPosition, Vector3 size)
 	{
-		return new TextAsset("<conversation endingEvent=\"" + endingEvent + "\"><scene name=\"intro\"><line speaker=\""
-			+ speaker + "\">" + text + "</line></scene></conversation>");
+		var ground = Scenes.Make(name, parent);
+		ground.transform.localPosition = localPosition;
+		var box = ground.AddComponent<BoxCollider>();
+		box.size = new Vector3(size.x, 0.02f, size.z);
+		box.center = new Vector3(0, -0.01f, 0);
+		ground.AddComponent<MarkerTrigger>();
+		return ground;
+	}
+
+	/// <summary>One line (after what `before` holds: variables set, events fired), then a click ends the
+	/// conversation and fires endingEvent.</summary>
+	public static TextAsset Conversation(string endingEvent, string speaker, string text, string before = "")
+	{
+		return new TextAsset("<conversation endingEvent=\"" + endingEvent + "\"><scene name=\"intro\" nextScene=\"end\">" + before
+			+ "<line speaker=\"" + speaker + "\">" + text + "</line></scene></conversation>");
 	}
 
 	/// <summary>A clip's animation events, as the asset holds them: the messages at marks of its length.</summary>
@@ -222,32 +244,52 @@ public static class ScenesActTwo
 		icon.AddComponent<BureauEmergencyIcon>();
 		fix.icon = icon.transform;
 
-		// The runaround: Rick's interception at the entrance, then one clerk at a time.
-		var rickZone = Root("BureauRickInterception", new Vector3(0, 0, -20));
+		// The runaround: Rick stops the party on the offices' floor as it steps out of the elevator toward the
+		// clerks; then one clerk at a time can be talked to, and each sends the party on to the next.
+		float offices = BureauFloorHeight;
+		var rickZone = Root("BureauRickInterception", new Vector3(-4, offices, -3));
+		rickZone.layer = 2;
 		var rickTrigger = Scenes.Trigger(rickZone);
-		rickTrigger.size = new Vector3(4, 4, 2);
+		rickTrigger.size = new Vector3(2, 4, 8);
 		var interception = rickZone.AddComponent<BureauRickInterception>();
-		var rick = Root("BureauStandingWorkerRick", new Vector3(3, 0, -20));
-		Scenes.Anim(rick, 1f, "StandingWorkerIdle");
+		var rick = Root("BureauStandingWorkerRick", new Vector3(-4, offices, -6));
+		Loops(rick.AddComponent<Animation>(), "StandingWorkerIdle");
 		rick.AddComponent<CharacterPointOfInterest>();
 		var rickWorker = rick.AddComponent<BureauStandingWorker>();
 		rickWorker.torso = Point("Torso", rick, Vector3.up);
 		rickWorker.defaultTarget = Point("DefaultTarget", rick, new Vector3(0, 1.5f, 2));
 		interception.rickWorker = rickWorker;
-		interception.conversationXmlFile = Conversation("end-rick-interception-conversation", "Rick", "(Rick sends you to Rebecca.)");
-		interception.rebeccaActor = ActorAt("RebeccaActor", new Vector3(-8, 0, 0), "Rebecca");
-		interception.edActor = ActorAt("EdActor", new Vector3(-8, 0, 4), "Ed");
-		interception.ellenActor = ActorAt("EllenActor", new Vector3(-8, 0, 8), "Ellen");
-		interception.lulaActor = ActorAt("LulaActor", new Vector3(-8, 0, 12), "Lula");
-		var lula = Root("BureauDeskWorkerLula", new Vector3(-9, 0, 12));
-		Scenes.Anim(lula, 1f, "DeskWorkerThink", "DeskWorkerTurn", "DeskWorkerType", "DeskWorkerWatch", "DeskWorkerWrite");
+		interception.conversationXmlFile = Conversation("end-rick-interception-conversation", "Rick", "(Rick sends you to Rebecca.)",
+			"<setGameVar name=\"bureau-intercepted-by-rick\" value=\"true\"/>");
+		string[][] clerks = {
+			new[] { "Rebecca", "bureau-runaround-ed", "(Rebecca sends you to Ed.)" },
+			new[] { "Ed", "bureau-runaround-ellen", "(Ed sends you to Ellen.)" },
+			new[] { "Ellen", "bureau-runaround-lula", "(Ellen sends you to Lula.)" },
+			new[] { "Lula", "bureau-end-lula-conversation", "(Lula finds the record.)" },
+		};
+		var clerkActors = new Actor[4];
+		for (int i = 0; i < 4; i++)
+		{
+			clerkActors[i] = ActorAt(clerks[i][0] + "Actor", new Vector3(-8, offices, i * 4), clerks[i][0]);
+			Talk(clerkActors[i], Conversation(clerks[i][1], clerks[i][0], clerks[i][2], i == 3 ? "<triggerEvent name=\"bureau-start-lula-conversation\"/>" : ""));
+		}
+		interception.rebeccaActor = clerkActors[0];
+		interception.edActor = clerkActors[1];
+		interception.ellenActor = clerkActors[2];
+		interception.lulaActor = clerkActors[3];
+		var lula = Root("BureauDeskWorkerLula", new Vector3(-9, offices, 12));
+		Scenes.Anim(lula, 2f, "DeskWorkerWrite", "DeskWorkerWatch", "DeskWorkerThink", "DeskWorkerType", "DeskWorkerTurn");
 		lula.AddComponent<CharacterPointOfInterest>();
 		var lulaWorker = lula.AddComponent<BureauDeskWorker>();
 		lulaWorker.root = Point("Root", lula, Vector3.zero);
 		lulaWorker.head = Point("Head", lula, Vector3.up * 1.5f);
 		interception.lulaWorker = lulaWorker;
+		// After the collapse, Lula is gone from her desk.
+		var afterCollapse = rickZone.AddComponent<BureauReturnAfterCollapseSetup>();
+		afterCollapse.clerkLula = lula;
+		afterCollapse.actorLula = clerkActors[3];
 		interception.conwayLookTarget = conway.focus;
-		var watch = Root("LulaWatchTrigger", new Vector3(-7, 0, 12));
+		var watch = Root("LulaWatchTrigger", new Vector3(-7, offices, 12));
 		var watchTrigger = watch.AddComponent<BureauWorkerTrigger>();
 		watchTrigger.workers = new BureauWorker[] { lulaWorker };
 		watchTrigger.watchEvent = "";
@@ -268,7 +310,8 @@ public static class ScenesActTwo
 			+ "<line speaker=\"Receptionist\">(The receptionist points the way to the elevator.)</line>"
 			+ "<option goto=\"end\" variableChange=\"bureau-elevator-active=true\" event=\"activate-elevator\">Thank you.</option>"
 			+ "</scene></conversation>"));
-		reception.bellActor = ActorAt("ReceptionBell", new Vector3(5, 0, -1), "Bell", "Ring", "reception-ring-bell");
+		// The bell stands at the desk's end, far enough from her that only one of their menus shows at a time.
+		reception.bellActor = ActorAt("ReceptionBell", new Vector3(3.5f, 0, -1.5f), "Bell", "Ring", "reception-ring-bell");
 		reception.grotesques = new List<Actor>();
 		reception.bellSound = receptionist.gameObject.AddComponent<AudioSource>();
 
@@ -302,7 +345,9 @@ public static class ScenesActTwo
 		camera.transform.LookAt(new Vector3(0, 0, 0));
 	}
 
-	// Storage (J30): Conway and Shannon, the lights, the janitors, the collapse cutscene.
+	// Storage (J30): Conway and Shannon, the lights, the janitors, the collapse cutscene; the janitor's
+	// conversation ends in Conway's collapse, and the collapse conversation in the Underworld. On a later
+	// visit, the way out leads back down to the Underworld.
 
 	public static void Storage()
 	{
@@ -317,6 +362,7 @@ public static class ScenesActTwo
 		var storageLighting = lighting.AddComponent<StorageLighting>();
 
 		var stage = Root("Storage", Vector3.zero);
+		Ground("Floor", stage, Vector3.zero, new Vector3(30, 0, 30));
 		var cutscene = Root("StorageCutscene", Vector3.zero).AddComponent<StorageCutscene>();
 		cutscene.shannon = shannon;
 		cutscene.conway = conway;
@@ -327,21 +373,41 @@ public static class ScenesActTwo
 		cutscene.shannonAfterCollapsePosition = Point("ShannonAfterCollapse", stage, new Vector3(1, 0, 3));
 		cutscene.janitorInChurch = Root("JanitorInChurch", new Vector3(-3, 0, 6));
 		cutscene.janitorByConway = Root("JanitorByConway", new Vector3(0, 0, 3));
-		cutscene.collapseConversation = Conversation("end-collapse-conversation", "Janitor", "(Conway comes to.)");
+		var janitor = ActorOn(Scenes.Make("JanitorTalk", cutscene.janitorInChurch), "Janitor");
+		Talk(janitor, Conversation("janitor-conversation-end,conway-collapses", "Janitor", "(The janitor shows them the records.)"))
+			.condition = "!storage-conway-collapsed";
+		cutscene.collapseConversation = Conversation("end-collapse-conversation", "Janitor", "(Conway comes to.)",
+			"<setGameVar name=\"storage-conway-collapsed\" value=\"true\"/><triggerEvent name=\"end-flashback\"/>");
+
+		var exit = ActorAt("StorageExit", new Vector3(4, 0, -4), "Exit");
+		var leave = exit.gameObject.AddComponent<SwitchToUnderworldAction>();
+		leave.action = "Leave";
+		leave.condition = "storage-conway-collapsed";
+		leave.movePlayer = false;
+		leave.currentUnderworldLocationName = "Storage";
 
 		ActivateRoots();
 		cutscene.janitorByConway.SetActive(false);
 	}
 
 	// Museum (J31): the party, the camera rig, the party elevator and its clip, the weather, the
-	// umbrella button, the floors, the bird's pick-up.
+	// umbrella button, the two floors and their ground, the jump markers the console and a saved upper
+	// floor use, the bird's pick-up that Ezra calls at the top.
+
+	public static readonly float MuseumUpperHeight = 30f;
+
+	static readonly string[] MuseumExhibits = { "ConstructionTrailer", "Houseboat", "Overpass", "Cabin1", "StormShelter", "Camper",
+		"Tent", "Stable", "Doghouse", "ChickenCoup", "Birdcage", "HardwareStore", "CountryHome1", "CountryHome2", "Farmhouse",
+		"Greenhouse", "Sailboat", "Dymaxion" };
 
 	public static void Museum()
 	{
-		var conway = Character("Conway", new Vector3(0, 0, -4), "Player");
-		var shannon = Character("Shannon", new Vector3(1, 0, -4));
-		var hound = Character("Hound", new Vector3(-1, 0, -4));
-		var ezra = Character("Ezra", new Vector3(2, 0, -5));
+		float top = MuseumUpperHeight;
+		var conway = Character("Conway", new Vector3(0, 0, -8), "Player");
+		var shannon = Character("Shannon", new Vector3(1, 0, -8));
+		var hound = Character("Hound", new Vector3(-1, 0, -8));
+		// Ezra has run ahead to the roof, where he calls his brother.
+		var ezra = Character("Ezra", new Vector3(3, top, 7));
 		Companion(shannon, conway);
 		Companion(hound, conway);
 		foreach (var character in new[] { conway, shannon })
@@ -354,6 +420,7 @@ public static class ScenesActTwo
 			umbrella.umbrellaShadow = Scenes.Make("UmbrellaShadow", character.gameObject).AddComponent<Projector>();
 			umbrella.idleAnimationName = character.name + "UmbrellaIdle";
 			umbrella.walkAnimationName = character.name + "UmbrellaWalk";
+			Loops(character.animation, umbrella.idleAnimationName, umbrella.walkAnimationName);
 			if (character == shannon)
 			{
 				umbrella.openEventName = "companion-umbrella-open";
@@ -362,10 +429,19 @@ public static class ScenesActTwo
 		}
 		MarkerFor(conway);
 
+		// The camera looks over the lower floor; the rig's Top control over the upper one, its Elevator
+		// control follows the ride.
 		var rig = Root("CameraRig", Vector3.zero);
 		rig.AddComponent<CameraRig>();
 		var museumRig = rig.AddComponent<MuseumCameraRig>();
-		foreach (var control in new[] { "Elevator", "Top" }) Scenes.Make(control, rig).AddComponent<CameraControl>();
+		var elevatorView = Scenes.Make("Elevator", rig);
+		elevatorView.AddComponent<CameraControl>();
+		elevatorView.transform.position = new Vector3(6, 35, -16);
+		elevatorView.transform.eulerAngles = new Vector3(30, 0, 0);
+		var topView = Scenes.Make("Top", rig);
+		topView.AddComponent<CameraControl>();
+		topView.transform.position = new Vector3(0, top + 14, -18);
+		topView.transform.LookAt(new Vector3(0, top, 2));
 		var center = Point("Center", rig, Vector3.zero);
 		var playerPivot = Point("PlayerPivot", rig, new Vector3(0, 0, -4)).gameObject.AddComponent<MuseumRadialClamp>();
 		playerPivot.center = center;
@@ -383,6 +459,9 @@ public static class ScenesActTwo
 		elevation.target = playerPivot.transform;
 		elevation.limits = new Vector2(-30, 60);
 		elevation.threshold = new Vector2(-0.5f, 0.5f);
+		var camera = GameObject.Find("Main Camera");
+		camera.transform.position = new Vector3(0, 14, -18);
+		camera.transform.LookAt(new Vector3(0, 0, 2));
 
 		var weather = Root("MuseumWeather", Vector3.zero).AddComponent<MuseumWeather>();
 		weather.sky = Prefabs.Blank("Sky", weather.gameObject).transform;
@@ -391,22 +470,25 @@ public static class ScenesActTwo
 		weather.entranceOutside = Prefabs.Blank("EntranceOutside", weather.gameObject).transform;
 
 		// The platform rides its clip from the ground (time 0) to the top (time 1); the clip's events
-		// set the floor halfway and end the ride at either end.
+		// set the floor halfway and end the ride at either end. Its Up actor stands at the ground, its Down
+		// actor at the top.
 		var elevatorObject = Root("MuseumElevator", new Vector3(6, 0, 0));
 		var elevatorAnimation = Scenes.Anim(elevatorObject, 1f, "MuseumElevatorPlatform");
 		elevatorAnimation.playAutomatically = false;
 		elevatorAnimation["MuseumElevatorPlatform"].clip.SetCurve("Platform", typeof(Transform), "localPosition.y", AnimationCurve.Linear(0, 0, 1, 30));
 		var elevator = elevatorObject.AddComponent<MuseumElevator>();
 		elevator.travelDuration = 8f;
+		elevator.platform = Point("Platform", elevatorObject, Vector3.zero);
+		// The party's spots ride on the platform.
 		elevator.spots = new Transform[4];
-		for (int i = 0; i < 4; i++) elevator.spots[i] = Point("Spot" + i, elevatorObject, new Vector3(i * 0.8f - 1.2f, 0, 0));
+		for (int i = 0; i < 4; i++) elevator.spots[i] = Point("Spot" + i, elevator.platform.gameObject, new Vector3(i * 0.8f - 1.2f, 0, 0));
 		elevator.upActor = ActorOn(Scenes.Make("ElevatorUp", elevatorObject), "Elevator", "Up", "elevator-up");
 		elevator.upActor.GetComponent<EventAction>().lockEvent = "elevator-up-lock";
 		elevator.downActor = ActorOn(Scenes.Make("ElevatorDown", elevatorObject), "Elevator", "Down", "elevator-down");
 		elevator.downActor.GetComponent<EventAction>().lockEvent = "elevator-down-lock";
-		elevator.platform = Point("Platform", elevatorObject, Vector3.zero);
-		elevator.cameraControl = Point("CameraControl", elevatorObject, new Vector3(0, 35, -20));
-		elevator.exitTop = Point("ExitTop", elevatorObject, new Vector3(0, 0, -3));
+		elevator.downActor.transform.localPosition = Vector3.up * top;
+		elevator.cameraControl = elevatorView.transform;
+		elevator.exitTop = Point("ExitTop", elevatorObject, new Vector3(0, top, -3));
 		elevator.exitBottom = Point("ExitBottom", elevatorObject, new Vector3(0, 0, -3));
 		elevator.backlight = Prefabs.Blank("Backlight", elevatorObject).transform;
 		elevator.backdrop = Prefabs.Blank("Backdrop", elevatorObject).transform;
@@ -415,24 +497,45 @@ public static class ScenesActTwo
 		elevator.elevationOffset = Point("ElevationOffset", elevatorObject, Vector3.zero);
 		ClipEvents(elevatorObject, "MuseumElevatorPlatform", new[] { 0.5f, 1f, 0f }, new[] { "OnElevatorThreshold", "OnElevatorTop", "OnElevatorGround" });
 
+		// The floors (after the elevator, whose Start a saved upper floor needs first): each one's walkable
+		// ground goes with its dwellings, which the floor events show and hide.
 		var museum = Root("Museum", Vector3.zero).AddComponent<Museum>();
-		museum.lower = new[] { Point("LowerDwellings", museum.gameObject, Vector3.zero) };
-		museum.upper = new[] { Point("UpperDwellings", museum.gameObject, Vector3.up * 30) };
+		var lower = Point("LowerDwellings", museum.gameObject, Vector3.zero);
+		var upper = Point("UpperDwellings", museum.gameObject, Vector3.up * top);
+		Ground("LowerFloor", lower.gameObject, Vector3.zero, new Vector3(40, 0, 40));
+		Ground("UpperFloor", upper.gameObject, Vector3.zero, new Vector3(40, 0, 40));
+		museum.lower = new[] { lower };
+		museum.upper = new[] { upper };
+		// Where the console's jumps (and a save on the upper floor) put the party: root markers, the
+		// exhibits' label stands around the lower floor.
+		Root("_JumpEntrance", new Vector3(0, 0, -8));
+		Root("_JumpLowerElevator", new Vector3(6, 0, -3));
+		Root("_JumpUpperElevator", new Vector3(6, top, -3));
+		Root("_JumpInformationDesk", new Vector3(-6, 0, -2));
+		Root("_JumpJulianPickup", new Vector3(0, top, 4));
+		for (int i = 0; i < MuseumExhibits.Length; i++)
+		{
+			float angle = i * Mathf.PI * 2 / MuseumExhibits.Length;
+			Root("Actor" + MuseumExhibits[i] + "LabelStand", new Vector3(Mathf.Sin(angle) * 14, 0, Mathf.Cos(angle) * 14));
+		}
 
+		// The umbrella icon in the screen's corner (viewport position), its click box made by its GUITrigger.
 		var umbrellaButton = Prefabs.Blank("UmbrellaButton", Root("UmbrellaIcon", Vector3.zero));
-		umbrellaButton.AddComponent<BoxCollider>();
-		umbrellaButton.AddComponent<GUITrigger>().screenSpace = true;
+		umbrellaButton.transform.position = new Vector3(0.9f, 0.06f, 0);
+		var umbrellaTrigger = umbrellaButton.AddComponent<GUITrigger>();
+		umbrellaTrigger.screenSpace = true;
+		umbrellaTrigger.extents = new Vector2(0.06f, 0.08f);
 		umbrellaButton.AddComponent<MuseumUmbrellaAction>().umbrella = conway.GetComponent<MuseumCharacterUmbrella>();
 
-		// The bird's pick-up: the circling bird, the swooping one, the tossed umbrellas.
-		var circlingObject = Root("MuseumJulianCircling", Vector3.up * 40);
+		// The bird's pick-up on the roof: the circling bird, the swooping one, the tossed umbrellas.
+		var circlingObject = Root("MuseumJulianCircling", Vector3.up * (top + 20));
 		var circling = circlingObject.AddComponent<MuseumJulianCircling>();
 		var circlingBird = Scenes.Make("Julian", circlingObject);
-		Scenes.Anim(circlingBird, 1f, "JulianFlightFlap");
+		Loops(circlingBird.AddComponent<Animation>(), "JulianFlightFlap");
 		circling.julian = circlingBird.transform;
 		circling.cameraPivot = rig.transform.Find("MuseumCameraPivot");
 		circling.payloads = new[] { Point("Payload", circlingObject, Vector3.zero) };
-		var pickupObject = Root("MuseumJulianPickup", new Vector3(0, 0, 6));
+		var pickupObject = Root("MuseumJulianPickup", new Vector3(0, top, 6));
 		var pickup = pickupObject.AddComponent<MuseumJulianPickup>();
 		pickup.circling = circling;
 		var julian = Scenes.Make("JulianPickup", pickupObject);
@@ -441,7 +544,7 @@ public static class ScenesActTwo
 		ClipEvents(julian, "MuseumJulianPickup", new[] { 0.2f, 0.4f, 0.5f, 0.6f, 0.7f, 1f }, new[] { "OnLightning", "OnPickupHound", "OnPickupConway", "OnPickupShannon", "OnPickupEzra", "OnPickupEnd" });
 		pickup.julian = julian.transform;
 		var umbrellas = Scenes.Make("Umbrellas", pickupObject);
-		Scenes.Anim(umbrellas, 1f, "MuseumUmbrellaSpin");
+		Scenes.Anim(umbrellas, 2f, "MuseumUmbrellaSpin");
 		Prefabs.Blank("Umbrella1", umbrellas);
 		pickup.umbrellas = umbrellas.transform;
 		pickup.conway = conway;
@@ -451,22 +554,28 @@ public static class ScenesActTwo
 		pickup.conwayPosition = Point("ConwayPickup", pickupObject, new Vector3(0, 0, 0));
 		pickup.shannonPosition = Point("ShannonPickup", pickupObject, new Vector3(1, 0, 0));
 		pickup.houndPosition = Point("HoundPickup", pickupObject, new Vector3(-1, 0, 0));
-		pickup.ezraPosition = Point("EzraPickup", pickupObject, new Vector3(2, 0, 0));
+		pickup.ezraPosition = Point("EzraPickup", pickupObject, new Vector3(3, 0, 1));
 		pickup.delayUntilPickup = 2f;
+		// Ezra's call brings the bird down.
+		Talk(ActorOn(Scenes.Make("EzraTalk", ezra.gameObject), "Ezra"), Conversation("julian-pickup", "Ezra", "(Ezra calls his brother down from the storm.)"));
 
 		ActivateRoots();
 	}
 
-	// MuseumParking (J31): Ezra playing about the lot, Conway, the two switch zones.
+	// MuseumParking (J31): Ezra playing about the lot, Conway by the truck, the two switch zones, the
+	// museum's entrance.
 
 	public static void MuseumParking()
 	{
-		// Ezra comes out of the museum as the player; Conway waits by the truck.
-		var conway = Character("Conway", new Vector3(-10, 0, 6));
+		// Ezra comes out of the museum as the player; Conway waits by the truck, where walking up to him
+		// hands the player to him.
+		var conway = Character("Conway", new Vector3(-10, 0, 4));
 		var ezra = Character("Ezra", new Vector3(0, 0, 0), "Player");
 		MarkerFor(ezra);
 		var cameraActor = Root("CameraActor", Vector3.zero);
 		cameraActor.AddComponent<CameraActor>();
+		var lot = Root("MuseumParking", Vector3.zero);
+		Ground("Lot", lot, Vector3.zero, new Vector3(40, 0, 40));
 
 		// Ezra plays about Conway only while Conway is the player.
 		var play = ezra.gameObject.AddComponent<MuseumParkingEzraPlay>();
@@ -474,6 +583,7 @@ public static class ScenesActTwo
 		play.enabled = false;
 
 		var toEzra = Root("EzraSwitchZone", new Vector3(10, 0, 0));
+		toEzra.layer = 2;
 		var toEzraTrigger = Scenes.Trigger(toEzra);
 		toEzraTrigger.size = new Vector3(4, 4, 4);
 		var ezraZone = toEzra.AddComponent<MuseumParkingEzraSwitchZone>();
@@ -482,15 +592,24 @@ public static class ScenesActTwo
 		ezraZone.ezraPlay = play;
 		ezraZone.cameraActor = cameraActor.transform;
 
-		var toConway = Root("ConwaySwitchZone", new Vector3(-10, 0, 0));
+		var toConway = Root("ConwaySwitchZone", new Vector3(-10, 0, 4));
+		toConway.layer = 2;
 		var toConwayTrigger = Scenes.Trigger(toConway);
-		toConwayTrigger.size = new Vector3(4, 4, 4);
+		toConwayTrigger.size = new Vector3(6, 4, 6);
 		var conwayZone = toConway.AddComponent<MuseumParkingConwaySwitchZone>();
 		conwayZone.conway = conway;
 		conwayZone.ezra = ezra;
 		conwayZone.ezraPlay = play;
 		conwayZone.cameraActor = cameraActor.transform;
 		conwayZone.conwayTruckPosition = Point("ConwayTruck", toConway, Vector3.zero);
+
+		// The way in: the party travels into the museum.
+		var entrance = ActorAt("MuseumEntrance", new Vector3(4, 0, 10), "Museum");
+		var enter = entrance.gameObject.AddComponent<TravelToSceneAction>();
+		enter.action = "Enter";
+		enter.condition = "";
+		enter.movePlayer = false;
+		enter.destinationSceneName = "Museum";
 
 		ActivateRoots();
 	}

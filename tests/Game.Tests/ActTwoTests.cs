@@ -1,8 +1,9 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J29 Bureau, J30 Storage, J31 Museum and MuseumParking, J32 ForestKitchen: each level as the host
-/// builds it (host/ScenesActTwo.cs), driven by the events its conversations and clips would fire.</summary>
+/// <summary>J29 Bureau, J30 Storage, J31 Museum and MuseumParking, the flight map, J32 ForestKitchen: each level
+/// as the host builds it (host/ScenesActTwo.cs, host/ScenesRoad.cs), played by the host's clicks; a few rules
+/// below the level driven by the events its conversations and clips fire.</summary>
 public class ActTwoTests : GameTest
 {
 	static GameObject Find(string name)
@@ -15,6 +16,17 @@ public class ActTwoTests : GameTest
 		EngineHost.LoadScene(level);
 		EngineHost.RunFrames(2);
 	}
+
+	/// <summary>Types the host's commands, as a player would; returns what the last one printed.</summary>
+	static string Play(params string[] commands)
+	{
+		string result = "";
+		foreach (string command in commands) result = Commands.Run(command);
+		return result;
+	}
+
+	/// <summary>Ends the shown conversation by its end button.</summary>
+	static readonly string[] End = { "click ×", "wait 1" };
 
 	[Fact]
 	public void BureauElevatorTakesThePartyToTheChosenFloor()
@@ -38,24 +50,24 @@ public class ActTwoTests : GameTest
 	}
 
 	[Fact]
-	public void BureauRunaroundLeavesOneClerkToTalkToAtATime()
+	public void BureauRunaroundIsPlayedByTalkingToTheClerksAfterRick()
 	{
 		Load("Bureau");
-		var clerks = new[] { "RebeccaActor", "EdActor", "EllenActor", "LulaActor" };
-		System.Func<string[]> open = () => System.Array.FindAll(clerks, c => !Find(c).GetComponent<Actor>().suppress);
-		Assert.Empty(open());
-		// Conway walks in at the entrance and Rick stops him.
-		Find("Conway").transform.position = Find("BureauRickInterception").transform.position;
-		EngineHost.RunFrames(2);
-		Assert.True(Actor.suppressAll);
-		EventManager.TriggerEvent("end-rick-interception-conversation");
-		Assert.Equal(new[] { "RebeccaActor" }, open());
+		Play("wait 8", "click Bell", "click Ring", "wait 12", "click Receptionist", "click Talk", "wait 6", "click Thank you.", "wait 1", "click ×", "wait 1",
+			"click Elevator", "click CallUp", "wait 4", "click Ride", "wait 12", "click One", "wait 30", "click ×", "wait 1");
+		// On the offices' floor, Rick stops the party on its way to the clerks.
+		Assert.Equal("(walked toward Rebecca; it offers nothing now)", Play("click Rebecca"));
+		Play("click ×", "wait 2");
+		Assert.True(GameStateManager.main.CheckCondition("bureau-intercepted-by-rick"));
 		Assert.False(PauseMenu.main.canSave);
-		// The clerks' conversations send the party on, here through the Bureau console's alias.
-		Find("_Console").GetComponent<DeveloperConsole>().Execute("TriggerEvent bureau-runaround-ed");
-		Assert.Equal(new[] { "EdActor" }, open());
-		EventManager.TriggerEvent("bureau-runaround-lula");
-		Assert.Equal(new[] { "LulaActor" }, open());
+		Assert.Equal("(walked toward Ed; it offers nothing now)", Play("click Ed"));
+		foreach (string clerk in new[] { "Rebecca", "Ed", "Ellen", "Lula" })
+		{
+			Assert.Equal("(walked to " + clerk + ")", Play("click " + clerk));
+			Play("click Talk", "wait 5", "click ×", "wait 1");
+		}
+		// Saving comes back after Lula's conversation.
+		Assert.True(PauseMenu.main.canSave);
 	}
 
 	[Fact]
@@ -129,93 +141,135 @@ public class ActTwoTests : GameTest
 	}
 
 	[Fact]
-	public void StorageCollapseDisablesSavingTalksAfterTwelveSecondsAndLoadsTheUnderworld()
+	public void StorageJanitorsTalkEndsInTheCollapseThenTheUnderworldAndItsMuseumExit()
 	{
 		Load("Storage");
-		var heard = Heard("start-conversation");
-		EventManager.TriggerEvent("conway-collapses");
+		Play("wait 3", "click Janitor", "click Talk", "wait 5", "click ×", "wait 1");
+		// Conway collapses: the lights go, saving is off, and the collapse conversation waits 12 s.
 		Assert.False(PauseMenu.main.canSave);
 		Assert.All(Find("StorageLighting").GetComponentsInChildren<Light>(), l => Assert.False(l.enabled));
-		Wait(11.8f);
-		Assert.Empty(heard);
-		Wait(1.5f);
-		Assert.Single(heard);
-		EventManager.TriggerEvent("end-collapse-conversation");
-		Wait(5);
+		Play("wait 10");
+		Assert.Equal("", Commands.VisibleOptions());
+		Play("wait 3", "click ×", "wait 5");
 		Assert.Equal("Underworld", EngineHost.loadedLevel);
 		Assert.Contains("name=\"current-scene-name\" value=\"Underworld\"", SaveFileText());
+		Assert.Contains("name=\"storage-conway-collapsed\" value=\"true\"", SaveFileText());
+		Play("wait 3", "click Museum", "click Travel");
+		WaitFor(() => EngineHost.loadedLevel == "MuseumParking", 20);
+		Assert.Equal("Museum", Var("underworld-location"));
 	}
 
 	[Fact]
-	public void MuseumElevatorSetsTheFloorAndTheUmbrellaToggles()
+	public void StorageAfterTheCollapseOffersNoJanitorAndItsWayOutLeadsDownToTheUnderworld()
+	{
+		Load("Storage");
+		Play("wait 3", "click Janitor", "click Talk", "wait 5", "click ×", "wait 14", "click ×", "wait 5", "wait 3", "click Storage", "click Travel");
+		WaitFor(() => EngineHost.loadedLevel == "Storage", 15);
+		Assert.Equal("(walked toward Janitor; it offers nothing now)", Play("wait 3", "click Janitor"));
+		Assert.Equal("(walked to Exit)", Play("click Exit"));
+		Play("click Leave");
+		WaitFor(() => EngineHost.loadedLevel == "Underworld", 10);
+		Assert.Equal("Underworld", EngineHost.loadedLevel);
+		Assert.Equal("Storage", Var("underworld-location"));
+	}
+
+	[Fact]
+	public void MuseumElevatorUpUmbrellaAndEzrasCallBringTheBirdThatFliesThePartyOff()
 	{
 		Load("Museum");
 		Assert.Equal("lower", Var("museum-floor"));
-		// The elevator's Up action: its lock event, then its event.
-		EventManager.TriggerEvent("elevator-up-lock");
-		EventManager.TriggerEvent("elevator-up");
-		var button = Find("UmbrellaButton");
-		var action = button.GetComponent<MuseumUmbrellaAction>();
+		Assert.Equal("(walked to Elevator)", Play("wait 2", "click Elevator"));
+		Play("click Up");
+		var action = Find("UmbrellaButton").GetComponent<MuseumUmbrellaAction>();
 		Assert.False(action.enabled);
-		// The ride ends when the party has stepped off at the top and the umbrella button is back.
-		WaitFor(() => action.enabled, 20);
+		// The ride ends when the party has stepped off at the top and the umbrella icon is back.
+		WaitFor(() => action.enabled, 25);
 		Assert.Equal("upper", Var("museum-floor"));
 		Assert.True(Find("UpperDwellings").activeSelf);
-		var umbrella = Find("Conway").GetComponent<MuseumCharacterUmbrella>();
-		button.SendMessage("OnCursorUp", SendMessageOptions.RequireReceiver);
+		Play("click UmbrellaButton", "wait 1");
 		Assert.Equal("true", Var("museum-umbrella-is-open"));
-		Assert.True(umbrella.umbrellaEnabled);
-		button.SendMessage("OnCursorUp", SendMessageOptions.RequireReceiver);
-		Assert.Equal("false", Var("museum-umbrella-is-open"));
-		Assert.False(umbrella.umbrellaEnabled);
-	}
-
-	[Fact]
-	public void MuseumPickUpByTheBirdTravelsToTheFlight()
-	{
-		Load("Museum");
+		Assert.True(Find("Conway").GetComponent<MuseumCharacterUmbrella>().umbrellaEnabled);
 		var heard = Heard("julian-lightning");
-		EventManager.TriggerEvent("julian-pickup");
+		Assert.Equal("(walked to Ezra)", Play("click Ezra"));
+		Play("click Talk", "wait 5", "click ×");
 		WaitFor(() => EngineHost.loadedLevel == "JulianOverworld", 40);
 		Assert.Equal("JulianOverworld", EngineHost.loadedLevel);
 		Assert.Single(heard);
 	}
 
 	[Fact]
-	public void MuseumParkingSwitchZonesHandThePlayerBetweenEzraAndConway()
+	public void MuseumSavedOnTheUpperFloorContinuesThereWithTheJumpMarkers()
+	{
+		Load("MuseumParking");
+		Play("wait 1", "click Conway", "wait 4", "click Museum", "click Enter", "wait 10", "click Elevator", "click Up", "wait 25");
+		Play("key Escape", "click Save and Quit", "click Quit");
+		Assert.Contains("name=\"museum-floor\" value=\"upper\"", SaveFileText());
+		Assert.Contains("name=\"current-scene-name\" value=\"Museum\"", SaveFileText());
+		// A new start of the program in the saved scene (as Continue loads it) returns to the upper floor.
+		EngineHost.Reset();
+		GameSettings._main = null;
+		Actor.suppressAll = false;
+		Scenes.RegisterAll();
+		Load("Museum");
+		Play("wait 1");
+		var upper = Find("UpperDwellings");
+		Assert.True(upper.activeSelf);
+		Assert.Equal(ScenesActTwo.MuseumUpperHeight, Find("Conway").transform.position.y, 1);
+		Assert.Equal("(walked to Ezra)", Play("click Ezra"));
+		// The console's jumps find their markers.
+		Play("console JumpToLower");
+		Assert.False(upper.activeSelf);
+		Assert.True(Find("Conway").transform.position.y < 1);
+	}
+
+	[Fact]
+	public void MuseumParkingWalkingUpToConwayHandsHimThePlayerWhoEntersTheMuseum()
 	{
 		Load("MuseumParking");
 		Assert.True(MuseumParkingEzraSwitchZone.isEzra);
 		var heard = Heard("switch-player");
-		var conway = Find("Conway");
-		Find("Ezra").transform.position = Find("ConwaySwitchZone").transform.position;
-		Wait(2.5f);
+		Play("wait 1", "click Conway", "wait 4");
 		Assert.Single(heard);
 		Assert.False(MuseumParkingEzraSwitchZone.isEzra);
-		Assert.Equal("Player", conway.tag);
-		Assert.Same(conway.GetComponent<NavMeshAgent>(), Marker.main.follower);
-		var play = Find("Ezra").GetComponent<MuseumParkingEzraPlay>();
-		Assert.True(play.enabled);
+		Assert.Equal("Player", Find("Conway").tag);
+		Assert.Same(Find("Conway").GetComponent<NavMeshAgent>(), Marker.main.follower);
+		Assert.True(Find("Ezra").GetComponent<MuseumParkingEzraPlay>().enabled);
 		// And back: Conway walks into the zone at the other end of the lot.
-		conway.transform.position = Find("EzraSwitchZone").transform.position;
-		Wait(2.5f);
+		Play("click EzraSwitchZone", "wait 10");
 		Assert.Equal(2, heard.Count);
 		Assert.True(MuseumParkingEzraSwitchZone.isEzra);
 		Assert.Equal("Player", Find("Ezra").tag);
-		Assert.False(play.enabled);
+		Assert.Equal("(walked to Museum)", Play("click Museum"));
+		Play("click Enter");
+		WaitFor(() => EngineHost.loadedLevel == "Museum", 15);
+		Assert.Equal("Museum", EngineHost.loadedLevel);
 	}
 
 	[Fact]
-	public void ForestKitchenHypnosisAndDoctorEndTheAct()
+	public void FlightMapClickOnTheForestFliesTheBirdThereAndLandsTheParty()
+	{
+		Load("JulianOverworld");
+		Play("wait 2", "click The Forest", "wait 15");
+		Assert.Equal("THE FOREST", JulianOverworldLabel.main.labelText.text);
+		Assert.Equal("Land", Commands.VisibleActions());
+		Play("click Land");
+		WaitFor(() => EngineHost.loadedLevel == "Forest", 15);
+		Assert.Equal("Forest", EngineHost.loadedLevel);
+	}
+
+	[Fact]
+	public void ForestKitchenConversationsEndByClicksInTheHypnosisAndTheActsEnd()
 	{
 		Load("Forest");
-		var truman = Find("Truman");
-		// The doctor's last conversation.
-		EventManager.TriggerEvent("doctor-complete,hypnotize,hypnotize-camera");
-		Wait(2);
-		Assert.False(truman.activeSelf);
+		var heard = Heard("hypnotize");
+		for (int i = 0; i < 3; i++)
+		{
+			WaitFor(() => Commands.VisibleOptions().Contains("×"), 40);
+			Play("click ×");
+		}
+		Assert.Single(heard);
 		Assert.Equal("false", Var("act-two-finished"));
-		WaitFor(() => EngineHost.loadedLevel == "EndSceneActTwo", 25);
+		WaitFor(() => EngineHost.loadedLevel == "EndSceneActTwo", 40);
 		Assert.Equal("EndSceneActTwo", EngineHost.loadedLevel);
 		Assert.Contains("name=\"act-two-finished\" value=\"true\"", SaveFileText());
 	}
