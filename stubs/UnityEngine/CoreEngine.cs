@@ -472,6 +472,7 @@ namespace UnityEngine
 			Time.Reset();
 			Random.Reset();
 			Input.Reset();
+			Screen.SetResolution(1280, 720, false);
 			Physics.Reset();
 			visible.Clear();
 			GUI.Reset();
