@@ -98,7 +98,7 @@ public static class ScenesActOne
 
 		var traffic = Obj("GasStationTraffic");
 		Prefabs.Blank("VehicleShadow", traffic);
-		Obj("Vehicle", traffic).AddComponent<AudioSource>();
+		Obj("Vehicle", traffic).AddComponent<AudioSource>().clip = new AudioClip("vehicle-pass", 4f);
 		Scenes.Anim(traffic, 4f, "GasStationTrafficLeftToRight", "GasStationTrafficRightToLeft");
 		traffic.AddComponent<GasStationTraffic>().vehicles = new[] {
 			new GasStationVehicle { body = Prefabs.Blank("Car", traffic), wheels = Prefabs.Blank("CarWheels", traffic), glare = Prefabs.Blank("CarGlare", traffic) }
@@ -130,12 +130,19 @@ public static class ScenesActOne
 		Obj("LampLight", josephLamp).AddComponent<Light>();
 		josephLamp.AddComponent<JosephLamp>();
 
+		// The lamp button sits in the screen's lower right corner; its trigger box is in viewport units.
 		var lampButton = Prefabs.Blank("LampAction", null);
-		lampButton.AddComponent<GUITrigger>();
+		lampButton.transform.position = new Vector3(0.9f, 0.1f, 0);
+		var lampTrigger = lampButton.AddComponent<GUITrigger>();
+		lampTrigger.screenSpace = true;
+		lampTrigger.offset = new Vector2(-0.04f, -0.04f);
+		lampTrigger.extents = new Vector2(0.08f, 0.08f);
 		var lampAction = lampButton.AddComponent<GasStationLampAction>();
 
 		var rig = Obj("GasStationCameraRig");
-		Obj("Actor", rig).AddComponent<CameraActor>();
+		// The surface view rides on the camera actor, which trails Conway.
+		var cameraActor = Obj("Actor", rig);
+		cameraActor.AddComponent<CameraActor>();
 		Obj("IntroHint", rig).AddComponent<BoxCollider>();
 		var rigAnimation = Scenes.Anim(rig, 5f, "GasStationCameraRigSky", "GasStationCameraRigBasement");
 		rigAnimation.playAutomatically = false;
@@ -143,13 +150,15 @@ public static class ScenesActOne
 		Events(rigAnimation, "GasStationCameraRigSky", "OnSky", 0f, "OnTruck", 0.5f, "OnLand", 1f);
 		rigAnimation["GasStationCameraRigBasement"].clip.length = 1f;
 		Events(rigAnimation, "GasStationCameraRigBasement", "OnSurface", 0f, "OnBasement", 1f);
-		Rig(rig, "Sky", "Surface", "Basement");
+		Rig(rig, "Sky", "Basement");
+		var surface = Obj("Surface", cameraActor).AddComponent<CameraControl>();
+		surface.weight = 1;
 		// The clip carries the camera between the surface view and the basement view (its ends cut to them).
 		rigAnimation["GasStationCameraRigBasement"].clip.AddEvent(new AnimationEvent { functionName = "Activate", stringParameter = "Surface", time = 0f });
 		rigAnimation["GasStationCameraRigBasement"].clip.AddEvent(new AnimationEvent { functionName = "Activate", stringParameter = "Basement", time = 1f });
-		var surfaceView = rig.transform.Find("Surface");
-		surfaceView.position = new Vector3(0, 10, -10);
-		surfaceView.LookAt(Vector3.zero);
+		var surfaceView = surface.transform;
+		surfaceView.localPosition = new Vector3(0, 10, -10);
+		surfaceView.LookAt(cameraActor.transform.position);
 		var basementView = rig.transform.Find("Basement");
 		basementView.position = new Vector3(0, -2, -6);
 		basementView.LookAt(new Vector3(0, -6, 5));
@@ -161,8 +170,14 @@ public static class ScenesActOne
 		conway.layer = 2;
 		var agent = conway.AddComponent<NavMeshAgent>();
 		conway.AddComponent<BoxCollider>();
-		Scenes.Anim(conway, 1f, "GasStationConwayLamp", "ConwayIdle", "ConwayWalk", "ConwayRun");
+		var conwayAnimation = Scenes.Anim(conway, 1f, "GasStationConwayLamp", "ConwayIdle", "ConwayWalk", "ConwayRun",
+			"ConwayLedgeDrop", "ConwayLedgeLand", "ConwayLedgeJump", "ConwayLedgeClimb");
+		Footfalls(conwayAnimation, "Conway");
 		conway.AddComponent<CharacterPlatformMovement>();
+		conway.AddComponent<AudioSource>();
+		conway.AddComponent<AudioReverbFilter>();
+		conway.AddComponent<GasStationConwayFootsteps>().footstepCollections = ConwaySteps();
+		conway.AddComponent<GasStationConwayLedgeMovement>();
 		var hand = Obj("ConwayHand", conway).AddComponent<Rigidbody>();
 		var conwayLamp = Obj("ConwayLamp", conway);
 		conwayLamp.AddComponent<CharacterJoint>().connectedBody = hand;
@@ -197,12 +212,42 @@ public static class ScenesActOne
 		stairs.movePlayer = false;
 		stairs.waypointBasement = basement;
 		stairs.lampAction = lampAction;
+		// The basement is dark: the way down opens once Joseph has handed over his lamp.
+		stairs.condition = "met-joseph";
+
+		// The way back up, beside the foot of the basement stairs.
+		var basementStairs = Obj("ActorBasementStairs", null, -2.5f, -6, 1.5f);
+		basementStairs.layer = 2;
+		Scenes.Trigger(basementStairs).size = new Vector3(3, 3, 3);
+		Scenes.Actor(basementStairs, "Stairs");
+		var upstairs = basementStairs.AddComponent<GasStationStaircaseAction>();
+		upstairs.action = "Go upstairs";
+		upstairs.movePlayer = false;
+		upstairs.waypointEntrance = Scenes.Place("WaypointEntrance", new Vector3(2, 0, -1));
+		upstairs.lampAction = lampAction;
+
+		// The truck, parked by the pumps, takes Conway back to the road.
+		var truckActor = Obj("ActorTruck", null, -9, 0, -3);
+		truckActor.layer = 2;
+		Scenes.Trigger(truckActor).size = new Vector3(3, 3, 3);
+		Scenes.Actor(truckActor, "Truck");
+		var leave = truckActor.AddComponent<SwitchToOverworldAction>();
+		leave.action = "Leave";
+		leave.movePlayer = false;
+		leave.currentOverworldLocationName = "GasStation";
+		leave.leavingAreaFlagName = "left-gas-station";
+
+		var sounds = Obj("GasStationSounds").AddComponent<GasStationSounds>();
+		sounds.surfaceAmbience = new AudioClip("gas-station-surface", 30f);
+		sounds.basementPowerOnSounds = new AudioClip("gas-station-basement-power", 30f);
+		sounds.ambientMusic = new AudioClip("gas-station-music", 120f);
 
 		// Joseph by the pumps: his conversation hands Conway the lamp.
 		Scenes.Place("ActorJosephStand", new Vector3(0, 0, 3));
 		var talkJoseph = Talker("ActorJoseph", "Joseph", -1, 0, 2, "Talk", Conversation("GasStationJoseph",
-			"<conversation endingEvent=\"joseph-hands-light-to-conway,indicate-basement-door\"><scene name=\"intro\" nextScene=\"end\">" +
-			"<line speaker=\"Joseph\">The power's out. Breaker's in the basement; take this lamp.</line>" +
+			"<conversation endingEvent=\"indicate-basement-door\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Joseph\" pause=\"false\">The power's out. Breaker's in the basement.</line>" +
+			"<line speaker=\"Joseph\" event=\"joseph-hands-light-to-conway\">Take this lamp.</line>" +
 			"<setGameVar name=\"met-joseph\" value=\"true\"/></scene></conversation>"));
 
 		// The basement: its floor, the gamers at their table and the breaker box.
@@ -239,7 +284,7 @@ public static class ScenesActOne
 		d20.die = Prefabs.Blank("Die", die).transform;
 
 		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, ground, entrance, die, hound,
-			talkJoseph, basementFloor, gamers, talkGamers, breaker);
+			talkJoseph, basementFloor, gamers, talkGamers, breaker, basementStairs, truckActor, sounds.gameObject);
 	}
 
 	/// <summary>An actor whose trigger the player walks into (clicks pass through it to the ground), with one conversation.</summary>
@@ -266,11 +311,28 @@ public static class ScenesActOne
 		conway.tag = "Player";
 		conway.gameObject.AddComponent<ConwayLimp>();
 		conway.gameObject.AddComponent<AudioSource>();
-		conway.gameObject.AddComponent<CharacterFootsteps>().footstepCollections = new List<CharacterFootstepCollection> {
+		conway.gameObject.AddComponent<CharacterFootsteps>().footstepCollections = ConwaySteps();
+		Footfalls(conway.animation, "Conway");
+		return conway;
+	}
+
+	static List<CharacterFootstepCollection> ConwaySteps()
+	{
+		return new List<CharacterFootstepCollection> {
 			new CharacterFootstepCollection { name = "Grass", sounds = new[] { new AudioClip("step-grass", 0.3f) } },
 			new CharacterFootstepCollection { name = "Wood", sounds = new[] { new AudioClip("step-wood", 0.3f) } },
 		};
-		return conway;
+	}
+
+	/// <summary>The walk and run clips loop and call OnFootstep at each footfall, as the clip assets hold them.</summary>
+	static void Footfalls(Animation animation, string prefix)
+	{
+		foreach (var gait in new[] { "Walk", "Run" })
+		{
+			animation[prefix + gait].wrapMode = WrapMode.Loop;
+			foreach (float foot in new[] { 0.25f, 0.75f })
+				animation[prefix + gait].clip.AddEvent(new AnimationEvent { functionName = "OnFootstep", time = foot, stringParameter = gait });
+		}
 	}
 
 	static TextAsset Conversation(string name, string xml)

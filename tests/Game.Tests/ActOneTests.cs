@@ -10,36 +10,41 @@ public class ActOneTests : GameTest
 		return (T)Object.FindObjectsOfType(typeof(T)).First();
 	}
 
+	static void Play(params string[] commands)
+	{
+		foreach (string command in commands) Commands.Run(command);
+	}
+
 	[Fact]
-	public void GasStationBasementBreakerAndDie()
+	public void GasStationLampBasementBreakerDieAndTheTruckByClicks()
 	{
 		EngineHost.LoadScene("GasStation");
-		EngineHost.RunFrames(2);
+		Wait(45);
 		Assert.True(GasStation.main.isDusk);
 
-		// Joseph hands Conway the light, then the staircase takes the party down.
-		EventManager.TriggerEvent("joseph-hands-light-to-conway");
+		// Joseph hands over his lamp; its button lights and darkens it; the camera trails Conway, who steps on the grass.
+		Play("click Joseph", "click Talk", "wait 8", "click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 1");
 		Assert.True(GasStationConway.main.lampEnabled);
-		GameObject.Find("ActorEntrance").GetComponent<Actor>().Trigger("Go downstairs");
-		Wait(4);
-		Vector3 basement = GameObject.Find("WaypointBasement").transform.position;
-		Assert.Equal(basement, GasStationConway.main.transform.position);
-		Assert.Equal(basement, Marker.main.transform.position);
+		Assert.Equal("step-grass", GasStationConway.main.audio.clip.name);
+		Assert.InRange(Vector3.Distance(GasStationConway.main.transform.position + new Vector3(0, 10, -10), Camera.main.transform.position), 0f, 0.5f);
+		Play("click LampAction", "wait 1");
+		Assert.False(GasStationConway.main.lampEnabled);
+		Play("click LampAction", "wait 1");
+		Assert.True(GasStationConway.main.lampEnabled);
 
-		// The breaker conversation: night falls, the act has begun and saving comes back.
-		GameStateManager.main.SetGameVar("met-gamers", "true");
-		EventManager.TriggerEvent("reset-circuit-breaker");
-		Assert.True(GameStateManager.main.CheckCondition("reset-circuit-breaker"));
-		Assert.True(GameStateManager.main.CheckCondition("act-one-started"));
+		// Down the stairs, the breaker: night falls, the act has begun, the basement's power hums under its tag.
+		Play("click Entrance", "click Go downstairs", "wait 8", "click Breaker box", "click Reset", "wait 5",
+			"click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 2");
 		Assert.True(GasStation.main.isNight);
+		Assert.True(GameStateManager.main.CheckCondition("act-one-started"));
+		Assert.Contains(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.isPlaying && a.clip.name == "gas-station-basement-power");
 
-		// The gamers met, the lamp out: the die at the foot of the stairs shows and can be taken.
-		var d20 = Find<GasStationD20>();
-		Assert.True(d20.actor.enabled);
-		Assert.True(d20.die.renderer.enabled);
-		EventManager.TriggerEvent("grab-d20");
+		// The gamers miss a die; it lies at the foot of the stairs. Then up and away in the truck.
+		Play("click Gamers", "click Talk", "wait 5", "click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 1", "click Die", "click Pick up", "wait 3");
 		Assert.True(GameStateManager.main.CheckCondition("picked-up-d20"));
-		Assert.False(d20.die.renderer.enabled);
+		Play("click Stairs", "click Go upstairs", "wait 8", "click Truck", "click Leave", "wait 5");
+		Assert.Equal("Overworld", EngineHost.loadedLevel);
+		Assert.True(GameStateManager.main.CheckCondition("left-gas-station"));
 	}
 
 	[Fact]
@@ -290,6 +295,8 @@ public class ActOneTests : GameTest
 		EventManager.TriggerEvent("joseph-hands-light-to-conway");
 		Assert.False(Actor.suppressAll);
 
+		// The recording drives the camera itself: the station's rig stands down.
+		CameraRig.main.enabled = false;
 		var video = Add<IndiecadeVideo>("IndiecadeVideo");
 		video.black = Prefabs.Blank("Black", video.gameObject).transform;
 		video.character = ScenesActOne.Character("Passerby", "Conway", -10, 0, 5);
