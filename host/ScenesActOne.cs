@@ -9,6 +9,9 @@ public static class ScenesActOne
 	{
 		Scenes.LevelContents["GasStation"] = GasStation;
 		Scenes.LevelContents["MarquezFarm"] = MarquezFarm;
+		Scenes.LevelContents["ElkhornValleyIntro"] = ElkhornValleyIntro;
+		Scenes.LevelContents["ElkhornValleyOutro"] = () => ElkhornValleyWayOut("Truck", "Leave");
+		Scenes.LevelContents["ElkhornMineRemains"] = () => ElkhornValleyWayOut("Way out", "Leave");
 		Scenes.LevelContents["ElkhornMinePortal"] = ElkhornMinePortal;
 		Scenes.LevelContents["ElkhornMine"] = ElkhornMine;
 		Scenes.LevelContents["DemoRoomA"] = DemoRoomA;
@@ -496,6 +499,51 @@ public static class ScenesActOne
 		stairs.playerPosition = start;
 		stairs.endTransform = end;
 		return stairs;
+	}
+
+	// ---- ElkhornValley: the road's end below the mine, and the ways back to the road ----
+
+	/// <summary>Walkable ground with its MarkerTrigger, Conway on it and his marker.</summary>
+	static CharacterManager Walkable(float size = 40)
+	{
+		var ground = Obj("Ground");
+		var box = ground.AddComponent<BoxCollider>();
+		box.size = new Vector3(size, 1, size);
+		box.center = new Vector3(0, -0.5f, 0);
+		ground.AddComponent<MarkerTrigger>();
+		var conway = Conway("Conway", 0, 0, -4);
+		conway.gameObject.layer = 2;
+		Activate(ground, conway.gameObject, Marker(conway.GetComponent<NavMeshAgent>()).gameObject);
+		return conway;
+	}
+
+	/// <summary>An actor whose trigger the player walks into, with one action.</summary>
+	static T Spot<T>(string name, string label, string action, float x, float z) where T : ActorAction
+	{
+		var go = Obj(name, null, x, 0, z);
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(3, 3, 3);
+		Scenes.Actor(go, label);
+		var a = go.AddComponent<T>();
+		a.action = action;
+		a.movePlayer = false;
+		go.SetActive(true);
+		return a;
+	}
+
+	/// <summary>The valley where the truck stops: the path up to the mine's portal.</summary>
+	public static void ElkhornValleyIntro()
+	{
+		Walkable();
+		Spot<TravelToSceneAction>("ActorMinePath", "Mine", "Walk up", 0, 6).destinationSceneName = "ElkhornMinePortal";
+	}
+
+	/// <summary>Where the mine lets Conway out (the valley, or the mine's remains): a way back to the road map.</summary>
+	public static void ElkhornValleyWayOut(string label, string action)
+	{
+		Walkable();
+		var leave = Spot<SwitchToOverworldAction>("ActorWayOut", label, action, 0, 6);
+		leave.currentOverworldLocationName = "ElkhornValley";
 	}
 
 	// ---- ElkhornMinePortal ----

@@ -97,7 +97,7 @@ namespace UnityEngine
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Bounds b = c.bounds;
-				if (!b.IntersectRay(ray, out float d) || d > distance || d >= best) continue;
+				if (b.Contains(origin) || !b.IntersectRay(ray, out float d) || d > distance || d >= best) continue;
 				best = d;
 				found = true;
 				Vector3 p = ray.GetPoint(d);

@@ -48,6 +48,16 @@ public class ActOneTests : GameTest
 	}
 
 	[Fact]
+	public void TheRoadMapDrivesToElkhornValleyWhosePathLeadsToTheMinePortal()
+	{
+		EngineHost.LoadScene("Overworld");
+		Play("wait 2", "click ElkhornValley", "click Travel", "wait 10");
+		Assert.Equal("ElkhornValleyIntro", EngineHost.loadedLevel);
+		Play("click Mine", "click Walk up", "wait 10");
+		Assert.Equal("ElkhornMinePortal", EngineHost.loadedLevel);
+	}
+
+	[Fact]
 	public void MarquezFarmTvTuningEndsTheAct()
 	{
 		Level();
