@@ -38,6 +38,8 @@ public static class ScenesActOne
 	public static CharacterManager Character(string name, string prefix, float x = 0, float y = 0, float z = 0)
 	{
 		var go = Obj(name, null, x, y, z);
+		// The body is on the layer the cursor's raycast ignores, so clicks pass it.
+		go.layer = 2;
 		go.AddComponent<NavMeshAgent>();
 		go.AddComponent<BoxCollider>();
 		Scenes.Anim(go, 1f, prefix + "Idle", prefix + "Walk", prefix + "Run");
@@ -62,6 +64,13 @@ public static class ScenesActOne
 		var marker = go.AddComponent<Marker>();
 		marker.follower = follower;
 		return marker;
+	}
+
+	/// <summary>A camera control looking at a point, at its starting weight.</summary>
+	static void View(GameObject go, Vector3 lookAt, float weight)
+	{
+		go.transform.LookAt(lookAt);
+		go.AddComponent<CameraControl>().weight = weight;
 	}
 
 	static CameraRig Rig(GameObject go, params string[] controls)
@@ -504,17 +513,24 @@ public static class ScenesActOne
 	// ---- ElkhornValley: the road's end below the mine, and the ways back to the road ----
 
 	/// <summary>Walkable ground with its MarkerTrigger, Conway on it and his marker.</summary>
-	static CharacterManager Walkable(float size = 40)
+	static CharacterManager Walkable()
+	{
+		var ground = Ground(40);
+		var conway = Conway("Conway", 0, 0, -4);
+		conway.gameObject.layer = 2;
+		Activate(ground, conway.gameObject, Marker(conway.GetComponent<NavMeshAgent>()).gameObject);
+		return conway;
+	}
+
+	/// <summary>Flat walkable ground with its MarkerTrigger, its top at y 0.</summary>
+	static GameObject Ground(float size)
 	{
 		var ground = Obj("Ground");
 		var box = ground.AddComponent<BoxCollider>();
 		box.size = new Vector3(size, 1, size);
 		box.center = new Vector3(0, -0.5f, 0);
 		ground.AddComponent<MarkerTrigger>();
-		var conway = Conway("Conway", 0, 0, -4);
-		conway.gameObject.layer = 2;
-		Activate(ground, conway.gameObject, Marker(conway.GetComponent<NavMeshAgent>()).gameObject);
-		return conway;
+		return ground;
 	}
 
 	/// <summary>An actor whose trigger the player walks into, with one action.</summary>
@@ -561,9 +577,16 @@ public static class ScenesActOne
 		Scenes.Place("ShannonArchPosition", new Vector3(0, 0, 4));
 		Scenes.Place("ShannonCollapsePosition", new Vector3(-2, 0, 4));
 
+		// The camera: a view trailing Conway on the actor, over it the shot of Shannon on the phone (held at
+		// first), the encounter of the two and the arch.
 		var rig = Obj("CameraRig");
-		Obj("Actor", rig).AddComponent<CameraActor>();
-		Rig(rig, "Initial", "Encounter", "Arch");
+		var cameraActor = Obj("Actor", rig, 20, 0, 0);
+		cameraActor.AddComponent<CameraActor>();
+		View(Obj("Follow", cameraActor, 20, 8, -12), cameraActor.transform.position, 1);
+		View(Obj("Initial", rig, 0, 3, -6), new Vector3(0, 1, 2), 1);
+		View(Obj("Encounter", rig, 4, 3, -6), new Vector3(3, 1, 1), 0);
+		View(Obj("Arch", rig, 0, 4, -4), new Vector3(0, 1, 5), 0);
+		rig.AddComponent<CameraRig>();
 		var lineLight = Obj("LineLightGlobal");
 		lineLight.AddComponent<LineLightGlobal>();
 
@@ -601,11 +624,46 @@ public static class ScenesActOne
 		p.portalSounds = paSounds;
 		p.elkhornConway = portalConway;
 		p.elkhornShannon = portalShannon;
+		// Shannon ends her call as the stranger comes up the road, and pockets the phone.
 		p.introConversation = Conversation("ElkhornMinePortalIntro",
-			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Shannon\">Hello? Can you hear me?</line></scene></conversation>");
+			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Shannon\" pause=\"false\">Hello? Can you hear me?</line>" +
+			"<line speaker=\"Shannon\" pause=\"false\" event=\"elkhorn-mine-portal-shannon-ends-call\">I'll call you back.</line>" +
+			"<line speaker=\"Shannon\" event=\"elkhorn-mine-portal-shannon-pockets-phone\">(She pockets the phone.)</line></scene></conversation>");
 		p.introConversationPosition = shannon.focus;
+		p.introConversationDialogLineCount = 3;
 
-		Activate(conway.gameObject, shannon.gameObject, marker, rig, lineLight, p.conwayUsingPA, portal);
+		// Shannon, whose talk with the stranger makes them a party; her trigger reaches where Conway stops.
+		var talkShannon = Obj("ActorShannon", shannon.gameObject, 0, 0, 2);
+		talkShannon.layer = 2;
+		Scenes.Trigger(talkShannon).size = new Vector3(10, 3, 10);
+		Scenes.Actor(talkShannon, "Shannon");
+		var meet = talkShannon.AddComponent<DialogAction>();
+		meet.action = "Talk";
+		meet.movePlayer = false;
+		meet.oneTimeOnly = true;
+		meet.condition = "!met-shannon";
+		meet.conversation = Conversation("ElkhornMinePortalShannon",
+			"<conversation endingEvent=\"elkhorn-mine-portal-met-shannon\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Shannon\">I'm Shannon. The mine's this way; I'll come along.</line>" +
+			"<setGameVar name=\"met-shannon\" value=\"true\"/><setGameVar name=\"shannon-companion\" value=\"true\"/></scene></conversation>");
+
+		// The loudspeaker under the arch: Conway calls into the mine, the lights go out and the portal falls in.
+		var pa = Obj("ActorLoudspeaker", null, 1, 0, 5);
+		pa.layer = 2;
+		Scenes.Trigger(pa).size = new Vector3(3, 3, 3);
+		Scenes.Actor(pa, "Loudspeaker");
+		var call = pa.AddComponent<DialogAction>();
+		call.action = "Call";
+		call.movePlayer = false;
+		call.oneTimeOnly = true;
+		call.condition = "met-shannon";
+		call.conversation = Conversation("ElkhornMinePortalPA",
+			"<conversation endingEvent=\"elkhorn-mine-portal-lights-off,elkhorn-mine-portal-collapse\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Conway\" pause=\"false\">Hello? Anyone down there?</line>" +
+			"<line speaker=\"Shannon\" pause=\"false\" event=\"elkhorn-mine-portal-conway-engages-pa\">Let me stand clear.</line>" +
+			"<line speaker=\"Shannon\" event=\"elkhorn-mine-portal-shannon-moves-clear\">The lights...</line></scene></conversation>");
+
+		Activate(conway.gameObject, shannon.gameObject, marker, rig, lineLight, p.conwayUsingPA, portal, pa, Ground(60));
 	}
 
 	// ---- ElkhornMine ----

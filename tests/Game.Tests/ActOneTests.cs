@@ -119,39 +119,26 @@ public class ActOneTests : GameTest
 	}
 
 	[Fact]
-	public void ElkhornMinePortalMeetingAndCollapse()
+	public void ElkhornMinePortalMeetingLightsAndCollapseByClicks()
 	{
 		EngineHost.LoadScene("ElkhornMinePortal");
 		var portal = Find<ElkhornMinePortal>();
-		var cameras = CameraRig.main.controls;
-		Wait(4);
+		var x = DialogManager.DEFAULT_END_BUTTON_TEXT;
 
-		// Shannon ends her call and turns to the stranger: the camera blends to the encounter.
-		EventManager.TriggerEvent("elkhorn-mine-portal-shannon-ends-call");
-		EventManager.TriggerEvent("elkhorn-mine-portal-shannon-pockets-phone");
-		Wait(5);
-		Assert.Equal(1f, cameras["Encounter"].weight);
-		Assert.Equal(0f, cameras["Initial"].weight);
+		// Shannon ends her call as Conway comes up: the camera cuts from her shot to the encounter's view.
+		Play("wait 8", "click " + x, "wait 12");
+		Assert.Equal(GameObject.Find("Encounter").transform.position, Camera.main.transform.position);
 
-		// The meeting conversation sets met-shannon; she walks to the arch and the encounter blends out.
-		GameStateManager.main.SetGameVar("met-shannon", "true");
-		EventManager.TriggerEvent("elkhorn-mine-portal-met-shannon");
-		EventManager.TriggerEvent("elkhorn-mine-portal-conway-engages-pa");
-		Wait(4);
-		Assert.Equal(0f, cameras["Encounter"].weight);
-		Assert.Equal(1f, cameras["Arch"].weight);
-		Assert.True(GameStateManager.main.CheckCondition("met-shannon"));
+		// Talking makes them a party; she goes to the arch and the view follows Conway again.
+		Play("click Talk", "wait 5", "click " + x, "wait 6");
+		Assert.True(GameStateManager.main.CheckCondition("met-shannon+shannon-companion"));
+		Assert.Equal(GameObject.Find("Follow").transform.position, Camera.main.transform.position);
 
-		// Lights out, then the collapse (its clip's events) travels on to the mine.
-		EventManager.TriggerEvent("elkhorn-mine-portal-lights-off");
-		Wait(2);
-		Assert.True(portal.conwayUsingPA.activeSelf);
+		// The loudspeaker: the lights go out, the portal falls in and the way leads on into the mine.
+		Play("click Loudspeaker", "click Call", "wait 8", "click " + x, "wait 2");
 		Assert.Equal(0f, portal.portalLights.lightMultiplier);
-		EventManager.TriggerEvent("elkhorn-mine-portal-collapse");
 		Assert.True(portal.rubble.gameObject.activeSelf);
-		Wait(6);
-		Assert.Equal(0f, portal.portalLights.conwayLanternTarget);
-		Wait(13);
+		Play("wait 18");
 		Assert.Equal("TitleScene", EngineHost.loadedLevel);
 		Assert.Equal("ElkhornMine", GlobalPersistentState.Get().sceneNameToLoad);
 	}
