@@ -684,9 +684,12 @@ public static class ScenesActOne
 		var contact = Obj("Contact", body);
 		var rails = Scenes.Anim(rig, 1f, "ElkhornMineTramRailAB", "ElkhornMineTramRailCD", "ElkhornMineTramRailEF");
 		foreach (AnimationState rail in rails) rail.wrapMode = WrapMode.ClampForever;
+		rig.AddComponent<TramRailPose>();
 		rig.AddComponent<AudioSource>();
 		var tram = rig.AddComponent<ElkhornMineTram>();
 		tram.railLengthAB = tram.railLengthCD = tram.railLengthEF = 20;
+		tram.maxSpeedRange = new Vector2(3, 3);
+		tram.acceleration = 2;
 		tram.railRangeAB = new Vector2(-5, 5);
 		tram.railRangeCD = new Vector2(-8, 2);
 		tram.railRangeEF = new Vector2(-2, 8);
@@ -706,7 +709,13 @@ public static class ScenesActOne
 		var lampSounds = lamp.AddComponent<ElkhornMineTramLightSounds>();
 		lampSounds.tramLightSoundClip = new AudioClip("tram-light-hum", 5f);
 		lampSounds.paDeadAirSound = new AudioClip("pa-dead-air", 5f);
+		// The lamp's switch sits in the screen's lower right corner; its trigger box is in viewport units.
 		var lampButton = Prefabs.Blank("TramLightAction", null);
+		lampButton.transform.position = new Vector3(0.9f, 0.1f, 0);
+		var lampTrigger = lampButton.AddComponent<GUITrigger>();
+		lampTrigger.screenSpace = true;
+		lampTrigger.offset = new Vector2(-0.04f, -0.04f);
+		lampTrigger.extents = new Vector2(0.08f, 0.08f);
 		var lightAction = lampButton.AddComponent<ElkhornMineTramLightAction>();
 		lightAction.tramLight = tramLight;
 
@@ -725,8 +734,11 @@ public static class ScenesActOne
 
 		var tramMarker = Obj("TramMarker");
 		tramMarker.AddComponent<ElkhornMineTramMarker>().tramLight = tramLight;
+		// The mine's floor around the rails takes the clicks that send the tram (the camera, 20 units off, looks on from outside it).
 		var track = Obj("TramTrigger");
-		track.AddComponent<BoxCollider>().size = new Vector3(40, 1, 4);
+		var trackBox = track.AddComponent<BoxCollider>();
+		trackBox.size = new Vector3(20, 1, 20);
+		trackBox.center = new Vector3(0, -0.5f, 0);
 		var trigger = track.AddComponent<ElkhornMineTramTrigger>();
 		trigger.tram = tram;
 		trigger.marker = tramMarker.GetComponent<ElkhornMineTramMarker>();
@@ -736,6 +748,13 @@ public static class ScenesActOne
 		sparkEmitter.contact = contact.transform;
 		sparkEmitter.sparkGlow = Prefabs.Blank("SparkGlow", sparks).transform;
 		sparkEmitter.sparkLight = Obj("SparkLight", sparks).AddComponent<Light>();
+		sparkEmitter.sparkLight.intensity = 1;
+		sparkEmitter.particleCount = 16;
+		sparkEmitter.baseVelocity = new Vector3(0, 2, 0);
+		sparkEmitter.maxVelocityRandom = new Vector3(1, 1, 1);
+		sparkEmitter.minVelocityRandom = new Vector3(-1, 0, -1);
+		sparkEmitter.baseParticleLifeSpan = 0.5f;
+		sparkEmitter.particleLength = 0.1f;
 		sparkEmitter.sparkSound = new AudioClip("spark", 0.5f);
 		sparkEmitter.tramComponent = tram;
 		sparkEmitter.tramLightComponent = tramLight;
@@ -755,6 +774,8 @@ public static class ScenesActOne
 		// Conway rides the tram and is the player the section triggers feel.
 		var conway = Conway("Conway");
 		conway.transform.parent = body.transform;
+		// The walking marker, which the actions lock while they run (the tram has its own).
+		var walkMarker = Marker(conway.GetComponent<NavMeshAgent>()).gameObject;
 		var shannon = Character("Shannon", "Shannon", 0, 0, -3);
 		var rider = shannon.gameObject.AddComponent<ElkhornMineTramCharacter>();
 		rider.tram = tram;
@@ -766,9 +787,55 @@ public static class ScenesActOne
 		mineShannon.tram = tram;
 		mineShannon.shadow = Obj("Shadow", shannon.gameObject).transform;
 
+		// Where each rail's end lies (section a to f) and the turntable between them: the tram's body at that
+		// point of the rail, the rig turned to the rail. The section triggers note where the tram is.
+		var sections = new Dictionary<string, Vector3>();
+		foreach (var end in new[] { new { name = "a", pivot = 0f, s = tram.railRangeAB.x }, new { name = "b", pivot = 0f, s = tram.railRangeAB.y },
+			new { name = "c", pivot = -1f, s = tram.railRangeCD.x }, new { name = "d", pivot = -1f, s = tram.railRangeCD.y },
+			new { name = "e", pivot = 1f, s = tram.railRangeEF.x }, new { name = "f", pivot = 1f, s = tram.railRangeEF.y },
+			new { name = "turntable", pivot = 0f, s = 0f } })
+		{
+			sections[end.name] = Quaternion.Euler(0, end.pivot * 60, 0) * new Vector3(-end.s, 0, 0);
+			var section = Obj("Section" + end.name.ToUpper(), null, sections[end.name].x, 0, sections[end.name].z);
+			section.layer = 2;
+			Scenes.Trigger(section).size = new Vector3(2, 4, 2);
+			section.AddComponent<ElkhornMineSectionTrigger>().sectionName = end.name;
+			section.SetActive(true);
+		}
+
+		// The turntable's switch: its conversation picks the rail and commits the turn.
+		var turn = MineActor<ElkhornMineTurntableAction>("ActorTurntable", "Turntable", "Turn", sections["turntable"]);
+		turn.turntable = turntable;
+		turn.driver = rider;
+		turn.conversation = Conversation("ElkhornMineTurntable",
+			"<conversation endingEvent=\"elkhorn-mine-commit-turntable\"><scene name=\"intro\">" +
+			"<line speaker=\"Shannon\">Which way?</line><setGameVar name=\"elkhorn-mine-found-turntable\" value=\"true\"/>" +
+			RailOption("ab", "Back the way we came") + RailOption("cd", "The left tunnel") + RailOption("ef", "The right tunnel") + "</scene>" +
+			RailScene("ab") + RailScene("cd") + RailScene("ef") + "</conversation>");
+
+		// The far end of the right tunnel: the light ahead, where the two choose how the mine ends.
+		var decision = MineActor<DialogAction>("ActorTunnelEnd", "Light ahead", "Talk", sections["f"]);
+		decision.oneTimeOnly = true;
+		decision.conversation = Conversation("ElkhornMineEnding",
+			"<conversation endingEvent=\"elkhorn-mine-exit-decision\"><scene name=\"intro\">" +
+			"<line speaker=\"Shannon\">There's a way out up there. Or we keep looking.</line>" +
+			"<option goto=\"end\" variableChange=\"elkhorn-mine-shannon-end=true\">Keep looking, together.</option>" +
+			"<option goto=\"end\" variableChange=\"elkhorn-mine-conway-end=true\">Go on alone.</option></scene></conversation>");
+
+		// Conway's ending: a miner's voice down the tunnel, then the way out.
 		var ending = Obj("ConwayEnding");
 		var endingSequence = ending.AddComponent<ElkhornMineConwayEndingSequence>();
-		endingSequence.actorTimerList = new List<ElkhornMineConwayEndingActorTimer>();
+		var voice = MineActor<DialogAction>("ActorMinerVoice", "Voice", "Listen", sections["f"]);
+		voice.oneTimeOnly = true;
+		voice.conversation = Conversation("ElkhornMineVoice",
+			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Voice\">...keep to the rails...</line></scene></conversation>");
+		var exit = MineActor<ElkhornMineExitAction>("ActorExit", "Exit", "Leave", sections["f"]);
+		exit.condition = "elkhorn-mine-conway-end";
+		endingSequence.exitActor = exit.GetComponent<Actor>();
+		endingSequence.actorTimerList = new List<ElkhornMineConwayEndingActorTimer> {
+			new ElkhornMineConwayEndingActorTimer { actor = voice.GetComponent<Actor>(), startTime = 0, endTime = -1 },
+			new ElkhornMineConwayEndingActorTimer { actor = endingSequence.exitActor, startTime = 3, endTime = -1 },
+		};
 
 		var mineObject = Obj("ElkhornMine");
 		var mine = mineObject.AddComponent<ElkhornMine>();
@@ -785,13 +852,73 @@ public static class ScenesActOne
 		mine.openingDialogPosition = shannon.focus;
 		mine.openingConversation = Conversation("ElkhornMineOpening",
 			"<conversation endingEvent=\"complete-mine-collapse-intro-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
-			"<line speaker=\"Shannon\" pause=\"false\" event=\"activate-tram-power\">The power still runs.</line></scene></conversation>");
+			"<line speaker=\"Shannon\" pause=\"false\" event=\"activate-tram-power\">The power still runs.</line>" +
+			"<setGameVar name=\"elkhorn-mine-collapse-happened\" value=\"true\"/></scene></conversation>");
 		mine.shannon = shannon;
 		mine.conwayPoi = conway.GetComponent<CharacterPointOfInterest>();
 		mine.conwayEndingSequence = endingSequence;
 
-		Activate(lineLight, conway.gameObject, rig, lampButton, tramMarker, track, sparks, turntableObject, shannon.gameObject, ending, mineObject,
+		Activate(lineLight, conway.gameObject, walkMarker, rig, lampButton, tramMarker, track, sparks, turntableObject, shannon.gameObject, ending, mineObject,
 			ghosts);
+	}
+
+	/// <summary>An actor by the rails, which the tram's rider comes within reach of.</summary>
+	static T MineActor<T>(string name, string label, string action, Vector3 at) where T : ActorAction
+	{
+		var go = Obj(name, null, at.x, at.y, at.z);
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(2, 4, 2);
+		// The menu is drawn nearer the camera than the floor it stands on.
+		Scenes.Actor(go, label).modalDepthBias = -2f;
+		var a = go.AddComponent<T>();
+		a.action = action;
+		a.movePlayer = false;
+		go.SetActive(true);
+		return a;
+	}
+
+	static string RailOption(string rail, string text)
+	{
+		return "<option goto=\"" + rail + "\">" + text + "</option>";
+	}
+
+	/// <summary>The scene an option goes to: its rail chosen, the others not.</summary>
+	static string RailScene(string rail)
+	{
+		string scene = "<scene name=\"" + rail + "\" nextScene=\"end\"><line speaker=\"Conway\">This way.</line>";
+		foreach (var r in new[] { "ab", "cd", "ef" })
+			scene += "<setGameVar name=\"elkhorn-mine-rail-" + r + "\" value=\"" + (r == rail ? "true" : "false") + "\"/>";
+		return scene + "</scene>";
+	}
+
+	/// <summary>
+	/// The tram rig's rail clips move its body along the rail (each clip, from its start to its end, carries
+	/// the body from railLength/2 to -railLength/2 on its local x; the clips blend by their weights). The
+	/// stand-in's clips have no curves yet: this samples what those curves hold, before the tram reads it.
+	/// </summary>
+	public class TramRailPose : MonoBehaviour
+	{
+		public void Start()
+		{
+			// A warp sets the rail's time and takes the body's place as the tram's target at once.
+			EventManager.AddEventListener("elkhorn-mine-tram-warp", () => {
+				Update();
+				GetComponent<ElkhornMineTram>().ClearTarget();
+			});
+		}
+
+		public void Update()
+		{
+			var tram = GetComponent<ElkhornMineTram>();
+			var body = transform.Find("Tram");
+			float x = 0;
+			foreach (var rail in new[] { new { name = "AB", length = tram.railLengthAB }, new { name = "CD", length = tram.railLengthCD }, new { name = "EF", length = tram.railLengthEF } })
+			{
+				AnimationState state = animation["ElkhornMineTramRail" + rail.name];
+				x += state.weight * rail.length * (0.5f - state.normalizedTime);
+			}
+			body.localPosition = new Vector3(x, 0, 0);
+		}
 	}
 
 	/// <summary>A cluster of ghosts, felt within its trigger: an observer turning to the tram and a walker going its way, one body each.</summary>

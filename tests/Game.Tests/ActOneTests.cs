@@ -144,51 +144,36 @@ public class ActOneTests : GameTest
 	}
 
 	[Fact]
-	public void ElkhornMineTramTurntableSectionAndShannonsEnding()
+	public void ElkhornMineTramTurntableDarkAndConwaysEndingByClicks()
 	{
-		Level();
-		GameStateManager.main.SetGameVar("elkhorn-mine-collapse-happened", "true");
-		GameStateManager.main.SetGameVar("elkhorn-mine-section", "d");
-		ScenesActOne.ElkhornMine();
-		EngineHost.RunFrames(2);
+		EngineHost.LoadScene("ElkhornMine");
+		var x = DialogManager.DEFAULT_END_BUTTON_TEXT;
+		var tram = Find<ElkhornMineTram>();
 
-		// The saved section puts the tram back at the end of rail CD.
-		var tram = ElkhornMineTram.main;
-		Assert.True(GameStateManager.main.CheckCondition("elkhorn-mine-rail-cd"));
-		Assert.Equal(-1f, tram.pivot);
-		Assert.Equal(2f * 2 / 20, tram.normalizedPosition, 3);
-		Assert.Equal(tram.transform.TransformPoint(new Vector3(0, 1, 20)), Camera.main.transform.position);
+		// The opening powers the tram and marks the collapse as past; a click on the floor by the turntable rides there.
+		Play("wait 3", "click " + x, "wait 8", "click SectionTURNTABLE", "wait 6");
+		Assert.True(GameStateManager.main.CheckCondition("elkhorn-mine-collapse-happened"));
+		Assert.Equal("turntable", Var("elkhorn-mine-section"));
+		Assert.InRange(tram.position.magnitude, 0f, 0.5f);
 
-		// A click 60 units down the track: the tram heads for the rail's end (8 units on), not the click.
-		Cursor.main.position = new Vector3(-60, 0, 0);
-		Find<ElkhornMineTramTrigger>().OnCursorDown();
-		Wait(1);
-		Assert.Equal(-8f, tram.idealVelocity, 3);
-		Assert.True(tram.normalizedPosition < 0.2f);
+		// The turntable's conversation picks the right tunnel: the table turns the tram to rail EF.
+		Play("click Turn", "wait 6", "click The right tunnel", "wait 3", "click " + x, "wait 12");
+		Assert.Equal(1f, tram.pivot);
 
-		// At the turntable its conversation picks rail AB and commits; the table turns the tram to it.
-		EventManager.TriggerEvent("actor-lock");
-		Wait(3);
-		GameStateManager.main.SetGameVar("elkhorn-mine-rail-cd", "false");
-		GameStateManager.main.SetGameVar("elkhorn-mine-rail-ab", "true");
-		EventManager.TriggerEvent("elkhorn-mine-commit-turntable");
-		Wait(8);
-		Assert.Equal(0f, tram.pivot);
-		Assert.Equal(20f, tram.railLength);
-		Assert.False(Find<ElkhornMineTurntable>().trigger.disableInput);
+		// Lamp off, down the tunnel: the sparks bring the ghosts; at the far end the section is f.
+		var ghost = GameObject.Find("ElkhornMineGhosts").transform.Find("GhostClusterFollowers/GhostObserver/Body").gameObject;
+		Play("click TramLightAction", "wait 2", "click SectionF");
+		WaitFor(() => ghost.activeSelf, 6);
+		Assert.True(ghost.activeSelf);
+		Assert.False(Find<ElkhornMineTramLight>().lightEnabled);
+		Play("wait 6");
+		Assert.Equal("f", Var("elkhorn-mine-section"));
 
-		// Riding into a section trigger notes the section; the exit decision saves it and Shannon's ending leaves.
-		var section = Add<BoxCollider>("SectionTriggerE");
-		section.isTrigger = true;
-		section.gameObject.AddComponent<ElkhornMineSectionTrigger>().sectionName = "e";
-		section.gameObject.SetActive(true);
-		EngineHost.RunFrames(2);
-		Assert.Equal("e", Var("elkhorn-mine-section"));
-		GameStateManager.main.SetGameVar("elkhorn-mine-shannon-end", "true");
-		EventManager.TriggerEvent("elkhorn-mine-exit-decision");
-		Assert.Contains("elkhorn-mine-section\" value=\"e", SaveFileText());
-		Wait(15);
-		Assert.Equal("ElkhornMineRemains", EngineHost.loadedLevel);
+		// Lamp on, the light ahead: going on alone runs Conway's ending, whose exit leads to the valley.
+		Play("click TramLightAction", "wait 2", "click Talk", "wait 7", "click Go on alone.", "wait 3", "click " + x, "wait 10");
+		Assert.Contains("elkhorn-mine-section\" value=\"f", SaveFileText());
+		Play("click Leave", "wait 5");
+		Assert.Equal("ElkhornValleyOutro", EngineHost.loadedLevel);
 	}
 
 	[Fact]
