@@ -389,6 +389,7 @@ public static class ScenesActOne
 
 		// The path down the hill: walking it scrubs the scene clip from its start toward the porch.
 		var rail = Obj("CameraRailHill", null, 0, 0, -12);
+		rail.layer = 2;
 		var railBox = Scenes.Trigger(rail);
 		railBox.size = new Vector3(4, 4, 16);
 		railBox.center = new Vector3(0, 0, 8);
@@ -409,6 +410,7 @@ public static class ScenesActOne
 
 		// The porch: walking onto it brings the clip toward the house.
 		var porch = Obj("CameraTriggerPorch", null, 0, 0, 10);
+		porch.layer = 2;
 		Scenes.Trigger(porch).size = new Vector3(4, 4, 4);
 		porch.AddComponent<MarquezFarmCameraTrigger>().time = 0.7f;
 
@@ -420,9 +422,12 @@ public static class ScenesActOne
 		actorTv.AddComponent<BoxCollider>();
 
 		var setup = Obj("ActorSetupTv", null, 1, 0, 16);
-		Scenes.Actor(setup);
+		setup.layer = 2;
+		Scenes.Trigger(setup).size = new Vector3(3, 3, 3);
+		Scenes.Actor(setup, "Window");
 		var setupTv = setup.AddComponent<MarquezFarmSetupTvAction>();
 		setupTv.action = "Set up the TV";
+		setupTv.condition = "!marquez-farm-setuptv";
 		setupTv.movePlayer = false;
 		setupTv.endTime = 0.78f;
 		setupTv.conwayTvPosition = Scenes.Place("ConwayTvPosition", new Vector3(1, 0, 16));
@@ -450,10 +455,14 @@ public static class ScenesActOne
 		var tuning = Obj("ShannonTuningTv", null, 1, 0, 13);
 		Scenes.Anim(tuning, 1f, "MarquezFarmShannonTuningTvStop");
 		var tuningLight = Obj("ShannonTuningTvLight", null, 1, 1, 13).AddComponent<Light>();
+		// The set TV, in reach of where setting it up leaves Conway; Shannon tunes it once she is with him.
 		var tune = Obj("ActorTuneTv", null, 1, 0, 13);
-		Scenes.Actor(tune);
+		tune.layer = 2;
+		Scenes.Trigger(tune).size = new Vector3(8, 3, 8);
+		Scenes.Actor(tune, "TV");
 		var tuneTv = tune.AddComponent<MarquezFarmTuneTvAction>();
 		tuneTv.action = "Tune the TV";
+		tuneTv.condition = "shannon-companion+marquez-farm-setuptv";
 		tuneTv.movePlayer = false;
 		tuneTv.endTime = 0.8f;
 		tuneTv.conwayTvPosition = setupTv.conwayTvPosition;
@@ -472,7 +481,7 @@ public static class ScenesActOne
 		farmSignal.backdropLeaves = Prefabs.Blank("BackdropLeaves", signal).renderer;
 		farmSignal.backdropBranches = Prefabs.Blank("BackdropBranches", signal).renderer;
 
-		var ending = Obj("MarquezFarmEnding");
+		var ending = Obj("MarquezFarmEnterKrz");
 		var sounds = ending.AddComponent<MarquezFarmEndingSounds>();
 		sounds.tvChangeBackdropSound = new AudioClip("tv-change-backdrop", 10f);
 		sounds.tvZoomBeginSound = new AudioClip("tv-zoom-begin", 5f);
@@ -483,7 +492,13 @@ public static class ScenesActOne
 		krz.shannonTuningTv = tuning.transform;
 		krz.truck = farmTruck.transform;
 
-		Activate(farm, conway.gameObject, marker, porch, weaver, actorWeaver, actorTv, setup, shannon, tuning,
+		// The farm's ground, and the floor of the room upstairs.
+		var upstairsFloor = Obj("UpstairsFloor", null, -6, 3, 16);
+		var floorBox = upstairsFloor.AddComponent<BoxCollider>();
+		floorBox.size = new Vector3(6, 1, 6);
+		floorBox.center = new Vector3(0, -0.5f, 0);
+		upstairsFloor.AddComponent<MarkerTrigger>();
+		Activate(farm, conway.gameObject, marker, porch, Ground(60), upstairsFloor, weaver, actorWeaver, actorTv, setup, shannon, tuning,
 			tuningLight.gameObject, tune, signal, ending, rail, upstairs.gameObject, downstairs.gameObject, houseShannon.gameObject);
 	}
 

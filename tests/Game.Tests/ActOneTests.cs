@@ -58,36 +58,26 @@ public class ActOneTests : GameTest
 	}
 
 	[Fact]
-	public void MarquezFarmTvTuningEndsTheAct()
+	public void MarquezFarmStairsTvSetUpAndTunedWithShannonEndTheActByClicks()
 	{
-		Level();
-		GameStateManager.main.SetGameVar("shannon-companion", "true");
-		ScenesActOne.MarquezFarm();
+		// Shannon joined at the mine's portal: the save holds her as a companion when the truck reaches the farm.
+		EngineHost.LoadScene("MarquezFarm");
+		GameStateManager.main.SetGameVar("shannon-companion", "true", true);
+		GameStateManager.main.Save();
+		EngineHost.LoadScene("MarquezFarm");
 
-		// Conway stands on the porch: the scene clip runs toward the porch's time.
-		Wait(5);
-		float early = MarquezFarm.main.time;
-		Assert.InRange(early, 0.01f, 0.7f);
-		Wait(40);
-		Assert.InRange(MarquezFarm.main.time, 0.69f, 0.7f);
-
-		// Into the house, then setting up the TV carries the clip past the window, where the set leaves Conway's arms.
-		Marker.main.Drop(GameObject.Find("ConwayTvPosition").transform.position);
-		Wait(5);
-		GameObject.Find("ActorSetupTv").GetComponent<Actor>().Trigger("Set up the TV");
-		Wait(25);
+		Play("wait 5", "click Stairs", "click Go upstairs", "wait 10");
+		Assert.InRange(Vector3.Distance(GameObject.Find("UpstairsLanding").transform.position, MarquezFarmConway.main.transform.position), 0f, 0.51f);
+		Play("click Go downstairs", "wait 10", "click Window", "click Set up the TV", "wait 25");
 		Assert.True(GameStateManager.main.CheckCondition("marquez-farm-setuptv"));
 		Assert.False(MarquezFarmConway.main.carryTv);
 
-		// Shannon tunes it; her conversation's ending event takes the signal to the cave.
-		GameObject.Find("ActorTuneTv").GetComponent<Actor>().Trigger("Tune the TV");
-		Wait(15);
+		// Shannon tunes it; her conversation's ending event takes the signal to the cave and the act ends.
+		Play("click Tune the TV", "wait 15");
 		Assert.True(GameStateManager.main.CheckCondition("marquez-farm-tunetv"));
-		Assert.Equal("(clicked " + DialogManager.DEFAULT_END_BUTTON_TEXT + ")", Commands.Click(DialogManager.DEFAULT_END_BUTTON_TEXT));
-		Wait(15);
+		Play("click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 15");
 		Assert.Equal(MarquezFarmSignalState.Cave, MarquezFarmSignal.main.state);
-
-		Wait(45);
+		Play("wait 45");
 		Assert.Contains("act-one-finished\" value=\"true", SaveFileText());
 		Assert.Equal("EndScene", EngineHost.loadedLevel);
 	}
