@@ -828,14 +828,22 @@ public static class ScenesActOne
 			RailOption("ab", "Back the way we came") + RailOption("cd", "The left tunnel") + RailOption("ef", "The right tunnel") + "</scene>" +
 			RailScene("ab") + RailScene("cd") + RailScene("ef") + "</conversation>");
 
-		// The far end of the right tunnel: the light ahead, where the two choose how the mine ends.
-		var decision = MineActor<DialogAction>("ActorTunnelEnd", "Light ahead", "Talk", sections["f"]);
-		decision.oneTimeOnly = true;
-		decision.conversation = Conversation("ElkhornMineEnding",
-			"<conversation endingEvent=\"elkhorn-mine-exit-decision\"><scene name=\"intro\">" +
-			"<line speaker=\"Shannon\">There's a way out up there. Or we keep looking.</line>" +
-			"<option goto=\"end\" variableChange=\"elkhorn-mine-shannon-end=true\">Keep looking, together.</option>" +
-			"<option goto=\"end\" variableChange=\"elkhorn-mine-conway-end=true\">Go on alone.</option></scene></conversation>");
+		// How the mine ends: at the far end of the right tunnel Conway goes on toward the light alone; at the end
+		// of the left tunnel Shannon asks him to look around with her.
+		var alone = MineActor<DialogAction>("ActorTunnelEnd", "Light ahead", "Go alone", sections["f"]);
+		alone.oneTimeOnly = true;
+		alone.condition = "!elkhorn-mine-shannon-end";
+		alone.conversation = Conversation("ElkhornMineEndingConway",
+			"<conversation endingEvent=\"elkhorn-mine-exit-decision\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Conway\">There's a way out up there. I'll go on.</line>" +
+			"<setGameVar name=\"elkhorn-mine-conway-end\" value=\"true\"/></scene></conversation>");
+		var together = MineActor<DialogAction>("ActorSidePassage", "Side passage", "Look together", sections["d"]);
+		together.oneTimeOnly = true;
+		together.condition = "!elkhorn-mine-conway-end";
+		together.conversation = Conversation("ElkhornMineEndingShannon",
+			"<conversation endingEvent=\"elkhorn-mine-exit-decision\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Shannon\">Let's see what's down here, together.</line>" +
+			"<setGameVar name=\"elkhorn-mine-shannon-end\" value=\"true\"/></scene></conversation>");
 
 		// Conway's ending: a miner's voice down the tunnel, then the way out.
 		var ending = Obj("ConwayEnding");

@@ -22,21 +22,29 @@ public class ActOneTests : GameTest
 		Wait(45);
 		Assert.True(GasStation.main.isDusk);
 
-		// Joseph hands over his lamp; its button lights and darkens it; the camera trails Conway, who steps on the grass.
+		// Joseph hands over his lamp (a note on the station now); its button darkens and lights it; the camera trails
+		// Conway, who steps on the grass.
 		Play("click Joseph", "click Talk", "wait 8", "click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 1");
 		Assert.True(GasStationConway.main.lampEnabled);
 		Assert.Equal("step-grass", GasStationConway.main.audio.clip.name);
 		Assert.InRange(Vector3.Distance(GasStationConway.main.transform.position + new Vector3(0, 10, -10), Camera.main.transform.position), 0f, 0.5f);
-		Play("click LampAction", "wait 1");
+		Play("key Escape", "click Notes");
+		Assert.Contains("The station", GUI.lastButtons);
+		Assert.DoesNotContain("The basement", GUI.lastButtons);
+		Play("key Escape", "wait 1", "click LampAction", "wait 1");
 		Assert.False(GasStationConway.main.lampEnabled);
 		Play("click LampAction", "wait 1");
 		Assert.True(GasStationConway.main.lampEnabled);
 
-		// Down the stairs, the breaker: night falls, the act has begun, the basement's power hums under its tag.
+		// Down the stairs, the breaker: night falls, the act has begun (a note on the basement), the basement's power
+		// hums under its tag.
 		Play("click Entrance", "click Go downstairs", "wait 8", "click Breaker box", "click Reset", "wait 5",
 			"click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 2");
 		Assert.True(GasStation.main.isNight);
 		Assert.True(GameStateManager.main.CheckCondition("act-one-started"));
+		Play("key Escape", "click Notes");
+		Assert.Contains("The basement", GUI.lastButtons);
+		Play("key Escape", "wait 1");
 		Assert.Contains(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.isPlaying && a.clip.name == "gas-station-basement-power");
 
 		// The gamers miss a die; it lies at the foot of the stairs. Then up and away in the truck.
@@ -160,10 +168,28 @@ public class ActOneTests : GameTest
 		Assert.Equal("f", Var("elkhorn-mine-section"));
 
 		// Lamp on, the light ahead: going on alone runs Conway's ending, whose exit leads to the valley.
-		Play("click TramLightAction", "wait 2", "click Talk", "wait 7", "click Go on alone.", "wait 3", "click " + x, "wait 10");
+		Play("click TramLightAction", "wait 2", "click Go alone", "wait 6", "click " + x, "wait 10");
 		Assert.Contains("elkhorn-mine-section\" value=\"f", SaveFileText());
 		Play("click Leave", "wait 5");
 		Assert.Equal("ElkhornValleyOutro", EngineHost.loadedLevel);
+	}
+
+	[Fact]
+	public void ElkhornMinesSidePassageIsShannonsEndingWhoseRemainsLeadBackToTheRoad()
+	{
+		// Saved at the end of the left tunnel after the collapse: the tram is put back there with Shannon aboard.
+		EngineHost.LoadScene("ElkhornMine");
+		GameStateManager.main.SetGameVar("elkhorn-mine-collapse-happened", "true", true);
+		GameStateManager.main.SetGameVar("elkhorn-mine-section", "d", true);
+		GameStateManager.main.Save();
+		EngineHost.LoadScene("ElkhornMine");
+
+		Play("wait 2", "click Look together", "wait 6", "click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 15");
+		Assert.True(GameStateManager.main.CheckCondition("elkhorn-mine-shannon-end+!elkhorn-mine-conway-end"));
+		Assert.Equal("ElkhornMineRemains", EngineHost.loadedLevel);
+		Play("click Way out", "click Leave", "wait 5");
+		Assert.Equal("Overworld", EngineHost.loadedLevel);
+		Assert.Equal("ElkhornValley", Var("overworld-location"));
 	}
 
 	[Fact]
