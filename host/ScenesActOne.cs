@@ -1,6 +1,7 @@
 // What the ActOne levels hold beyond the managers (Scenes.cs): their staging scripts, built as the scene
 // would hold them (a level's console: ScenesExtras.cs).
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class ScenesActOne
@@ -35,14 +36,16 @@ public static class ScenesActOne
 	}
 
 	/// <summary>A walking character: agent, idle/walk/run states, platform movement, point of interest.</summary>
-	public static CharacterManager Character(string name, string prefix, float x = 0, float y = 0, float z = 0)
+	/// <summary>A walking character: agent, idle/walk/run states (after any states given first, as the platform
+	/// movement takes the last state of each suffix), platform movement, point of interest.</summary>
+	public static CharacterManager Character(string name, string prefix, float x = 0, float y = 0, float z = 0, params string[] firstStates)
 	{
 		var go = Obj(name, null, x, y, z);
 		// The body is on the layer the cursor's raycast ignores, so clicks pass it.
 		go.layer = 2;
 		go.AddComponent<NavMeshAgent>();
 		go.AddComponent<BoxCollider>();
-		Scenes.Anim(go, 1f, prefix + "Idle", prefix + "Walk", prefix + "Run");
+		Scenes.Anim(go, 1f, firstStates.Concat(new[] { prefix + "Idle", prefix + "Walk", prefix + "Run" }).ToArray());
 		go.AddComponent<CharacterPlatformMovement>();
 		go.AddComponent<CharacterPointOfInterest>();
 		var manager = go.AddComponent<CharacterManager>();
@@ -319,7 +322,7 @@ public static class ScenesActOne
 	/// <summary>Conway as every act one level has him: walking, limping, with footsteps on two grounds.</summary>
 	static CharacterManager Conway(string name, float x = 0, float y = 0, float z = 0)
 	{
-		var conway = Character(name, "Conway", x, y, z);
+		var conway = Character(name, "Conway", x, y, z, "ConwayLimpIdle", "ConwayLimpWalk");
 		conway.tag = "Player";
 		conway.gameObject.AddComponent<ConwayLimp>();
 		conway.gameObject.AddComponent<AudioSource>();
@@ -378,6 +381,7 @@ public static class ScenesActOne
 		farmSounds.ambientMusic = new AudioClip("farm-music", 120f);
 
 		var conway = Conway("Conway", 0, 0, 10);
+		States(conway.animation, "MarquezFarmConwayIdleTv", "MarquezFarmConwayWalkTv", "MarquezFarmConwayRunTv");
 		var farmConway = conway.gameObject.AddComponent<MarquezFarmConway>();
 		farmConway.tv = Prefabs.Blank("ConwayTv", conway.gameObject).transform;
 		farmConway.tvLines = Prefabs.Blank("ConwayTvLines", conway.gameObject).transform;
@@ -502,6 +506,12 @@ public static class ScenesActOne
 			tuningLight.gameObject, tune, signal, ending, rail, upstairs.gameObject, downstairs.gameObject, houseShannon.gameObject);
 	}
 
+	/// <summary>More states on a character's Animation, as its clips hold them.</summary>
+	static void States(Animation animation, params string[] states)
+	{
+		foreach (var state in states) animation.AddClip(new AnimationClip { length = 1f, name = state }, state);
+	}
+
 	static void Clamped(Animation animation, string state, float length)
 	{
 		animation.AddClip(new AnimationClip { length = length, name = state }, state);
@@ -584,6 +594,7 @@ public static class ScenesActOne
 		var conway = Conway("Conway", 20, 0, 0);
 		var portalConway = conway.gameObject.AddComponent<ElkhornMinePortalConway>();
 		var shannon = Character("Shannon", "Shannon", 0, 0, 2);
+		States(shannon.animation, "ElkhornMineShannonIdleCellphone");
 		var portalShannon = shannon.gameObject.AddComponent<ElkhornMinePortalShannon>();
 		portalShannon.cellphone = Obj("Cellphone", shannon.gameObject).transform;
 		var marker = Marker(conway.GetComponent<NavMeshAgent>()).gameObject;
@@ -792,6 +803,7 @@ public static class ScenesActOne
 		// The walking marker, which the actions lock while they run (the tram has its own).
 		var walkMarker = Marker(conway.GetComponent<NavMeshAgent>()).gameObject;
 		var shannon = Character("Shannon", "Shannon", 0, 0, -3);
+		States(shannon.animation, "ElkhornMineShannonTramMount", "ElkhornMineShannonTiltForward", "ElkhornMineShannonTiltBackward");
 		var rider = shannon.gameObject.AddComponent<ElkhornMineTramCharacter>();
 		rider.tram = tram;
 		rider.animationForwardName = "ElkhornMineShannonTiltForward";

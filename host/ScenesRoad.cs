@@ -80,7 +80,7 @@ public static class ScenesRoad
 		var go = Solid("Marker", parent, Vector3.zero, new Vector3(0.5f, 1, 0.5f), true);
 		go.tag = "Marker";
 		go.layer = 2;
-		go.AddComponent<Animation>();
+		Scenes.Anim(go, 1f, "Marker", "MarkerHit");
 		go.AddComponent<AudioSource>();
 		Prefabs.Blank("StakeHalo", go);
 		Prefabs.Blank("Ring", go);
