@@ -242,7 +242,7 @@ public static class ScenesActOne
 		upstairs.lampAction = lampAction;
 
 		// The truck, parked by the pumps, takes Conway back to the road.
-		var truckActor = Obj("ActorTruck", null, -9, 0, -3);
+		var truckActor = Obj("ActorTruck", null, -7, 0, -2.5f);
 		truckActor.layer = 2;
 		Scenes.Trigger(truckActor).size = new Vector3(3, 3, 3);
 		Scenes.Actor(truckActor, "Truck");

@@ -97,7 +97,7 @@ namespace UnityEngine
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Bounds b = c.bounds;
-				if ((origin - b.center).x * (origin - b.center).x < b.extents.x * b.extents.x && Mathf.Abs((origin - b.center).y) < b.extents.y && Mathf.Abs((origin - b.center).z) < b.extents.z || !b.IntersectRay(ray, out float d) || d > distance || d >= best) continue;
+				if (Mathf.Abs((origin - b.center).x) < b.extents.x && Mathf.Abs((origin - b.center).y) < b.extents.y && Mathf.Abs((origin - b.center).z) < b.extents.z || !b.IntersectRay(ray, out float d) || d > distance || d >= best) continue;
 				best = d;
 				found = true;
 				Vector3 p = ray.GetPoint(d);
