@@ -35,7 +35,6 @@ public static class ScenesActOne
 			animation[state].clip.AddEvent(new AnimationEvent { functionName = (string)functionsAndTimes[i], time = (float)functionsAndTimes[i + 1] });
 	}
 
-	/// <summary>A walking character: agent, idle/walk/run states, platform movement, point of interest.</summary>
 	/// <summary>A walking character: agent, idle/walk/run states (after any states given first, as the platform
 	/// movement takes the last state of each suffix), platform movement, point of interest.</summary>
 	public static CharacterManager Character(string name, string prefix, float x = 0, float y = 0, float z = 0, params string[] firstStates)
@@ -538,13 +537,11 @@ public static class ScenesActOne
 	// ---- ElkhornValley: the road's end below the mine, and the ways back to the road ----
 
 	/// <summary>Walkable ground with its MarkerTrigger, Conway on it and his marker.</summary>
-	static CharacterManager Walkable()
+	static void Walkable()
 	{
 		var ground = Ground(40);
 		var conway = Conway("Conway", 0, 0, -4);
-		conway.gameObject.layer = 2;
 		Activate(ground, conway.gameObject, Marker(conway.GetComponent<NavMeshAgent>()).gameObject);
-		return conway;
 	}
 
 	/// <summary>Flat walkable ground with its MarkerTrigger, its top at y 0.</summary>
