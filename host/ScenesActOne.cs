@@ -1,6 +1,7 @@
 // What the ActOne levels hold beyond the managers (Scenes.cs): their staging scripts, built as the scene
 // would hold them (a level's console: ScenesExtras.cs).
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class ScenesActOne
@@ -9,6 +10,9 @@ public static class ScenesActOne
 	{
 		Scenes.LevelContents["GasStation"] = GasStation;
 		Scenes.LevelContents["MarquezFarm"] = MarquezFarm;
+		Scenes.LevelContents["ElkhornValleyIntro"] = ElkhornValleyIntro;
+		Scenes.LevelContents["ElkhornValleyOutro"] = () => ElkhornValleyWayOut("Truck", "Leave");
+		Scenes.LevelContents["ElkhornMineRemains"] = () => ElkhornValleyWayOut("Way out", "Leave");
 		Scenes.LevelContents["ElkhornMinePortal"] = ElkhornMinePortal;
 		Scenes.LevelContents["ElkhornMine"] = ElkhornMine;
 		Scenes.LevelContents["DemoRoomA"] = DemoRoomA;
@@ -31,13 +35,16 @@ public static class ScenesActOne
 			animation[state].clip.AddEvent(new AnimationEvent { functionName = (string)functionsAndTimes[i], time = (float)functionsAndTimes[i + 1] });
 	}
 
-	/// <summary>A walking character: agent, idle/walk/run states, platform movement, point of interest.</summary>
-	public static CharacterManager Character(string name, string prefix, float x = 0, float y = 0, float z = 0)
+	/// <summary>A walking character: agent, idle/walk/run states (after any states given first, as the platform
+	/// movement takes the last state of each suffix), platform movement, point of interest.</summary>
+	public static CharacterManager Character(string name, string prefix, float x = 0, float y = 0, float z = 0, params string[] firstStates)
 	{
 		var go = Obj(name, null, x, y, z);
+		// The body is on the layer the cursor's raycast ignores, so clicks pass it.
+		go.layer = 2;
 		go.AddComponent<NavMeshAgent>();
 		go.AddComponent<BoxCollider>();
-		Scenes.Anim(go, 1f, prefix + "Idle", prefix + "Walk", prefix + "Run");
+		Scenes.Anim(go, 1f, firstStates.Concat(new[] { prefix + "Idle", prefix + "Walk", prefix + "Run" }).ToArray());
 		go.AddComponent<CharacterPlatformMovement>();
 		go.AddComponent<CharacterPointOfInterest>();
 		go.AddComponent<CharacterFollower>();
@@ -60,6 +67,13 @@ public static class ScenesActOne
 		var marker = go.AddComponent<Marker>();
 		marker.follower = follower;
 		return marker;
+	}
+
+	/// <summary>A camera control looking at a point, at its starting weight.</summary>
+	static void View(GameObject go, Vector3 lookAt, float weight)
+	{
+		go.transform.LookAt(lookAt);
+		go.AddComponent<CameraControl>().weight = weight;
 	}
 
 	static CameraRig Rig(GameObject go, params string[] controls)
@@ -99,7 +113,7 @@ public static class ScenesActOne
 
 		var traffic = Obj("GasStationTraffic");
 		Prefabs.Blank("VehicleShadow", traffic);
-		Obj("Vehicle", traffic).AddComponent<AudioSource>();
+		Obj("Vehicle", traffic).AddComponent<AudioSource>().clip = new AudioClip("vehicle-pass", 4f);
 		Scenes.Anim(traffic, 4f, "GasStationTrafficLeftToRight", "GasStationTrafficRightToLeft");
 		traffic.AddComponent<GasStationTraffic>().vehicles = new[] {
 			new GasStationVehicle { body = Prefabs.Blank("Car", traffic), wheels = Prefabs.Blank("CarWheels", traffic), glare = Prefabs.Blank("CarGlare", traffic) }
@@ -131,12 +145,19 @@ public static class ScenesActOne
 		Obj("LampLight", josephLamp).AddComponent<Light>();
 		josephLamp.AddComponent<JosephLamp>();
 
+		// The lamp button sits in the screen's lower right corner; its trigger box is in viewport units.
 		var lampButton = Prefabs.Blank("LampAction", null);
-		lampButton.AddComponent<GUITrigger>();
+		lampButton.transform.position = new Vector3(0.9f, 0.1f, 0);
+		var lampTrigger = lampButton.AddComponent<GUITrigger>();
+		lampTrigger.screenSpace = true;
+		lampTrigger.offset = new Vector2(-0.04f, -0.04f);
+		lampTrigger.extents = new Vector2(0.08f, 0.08f);
 		var lampAction = lampButton.AddComponent<GasStationLampAction>();
 
 		var rig = Obj("GasStationCameraRig");
-		Obj("Actor", rig).AddComponent<CameraActor>();
+		// The surface view rides on the camera actor, which trails Conway.
+		var cameraActor = Obj("Actor", rig);
+		cameraActor.AddComponent<CameraActor>();
 		Obj("IntroHint", rig).AddComponent<BoxCollider>();
 		var rigAnimation = Scenes.Anim(rig, 5f, "GasStationCameraRigSky", "GasStationCameraRigBasement");
 		rigAnimation.playAutomatically = false;
@@ -144,13 +165,15 @@ public static class ScenesActOne
 		Events(rigAnimation, "GasStationCameraRigSky", "OnSky", 0f, "OnTruck", 0.5f, "OnLand", 1f);
 		rigAnimation["GasStationCameraRigBasement"].clip.length = 1f;
 		Events(rigAnimation, "GasStationCameraRigBasement", "OnSurface", 0f, "OnBasement", 1f);
-		Rig(rig, "Sky", "Surface", "Basement");
+		Rig(rig, "Sky", "Basement");
+		var surface = Obj("Surface", cameraActor).AddComponent<CameraControl>();
+		surface.weight = 1;
 		// The clip carries the camera between the surface view and the basement view (its ends cut to them).
 		rigAnimation["GasStationCameraRigBasement"].clip.AddEvent(new AnimationEvent { functionName = "Activate", stringParameter = "Surface", time = 0f });
 		rigAnimation["GasStationCameraRigBasement"].clip.AddEvent(new AnimationEvent { functionName = "Activate", stringParameter = "Basement", time = 1f });
-		var surfaceView = rig.transform.Find("Surface");
-		surfaceView.position = new Vector3(0, 10, -10);
-		surfaceView.LookAt(Vector3.zero);
+		var surfaceView = surface.transform;
+		surfaceView.localPosition = new Vector3(0, 10, -10);
+		surfaceView.LookAt(cameraActor.transform.position);
 		var basementView = rig.transform.Find("Basement");
 		basementView.position = new Vector3(0, -2, -6);
 		basementView.LookAt(new Vector3(0, -6, 5));
@@ -162,8 +185,14 @@ public static class ScenesActOne
 		conway.layer = 2;
 		var agent = conway.AddComponent<NavMeshAgent>();
 		conway.AddComponent<BoxCollider>();
-		Scenes.Anim(conway, 1f, "GasStationConwayLamp", "ConwayIdle", "ConwayWalk", "ConwayRun");
+		var conwayAnimation = Scenes.Anim(conway, 1f, "GasStationConwayLamp", "ConwayIdle", "ConwayWalk", "ConwayRun",
+			"ConwayLedgeDrop", "ConwayLedgeLand", "ConwayLedgeJump", "ConwayLedgeClimb");
+		Footfalls(conwayAnimation, "Conway");
 		conway.AddComponent<CharacterPlatformMovement>();
+		conway.AddComponent<AudioSource>();
+		conway.AddComponent<AudioReverbFilter>();
+		conway.AddComponent<GasStationConwayFootsteps>().footstepCollections = ConwaySteps();
+		conway.AddComponent<GasStationConwayLedgeMovement>();
 		var hand = Obj("ConwayHand", conway).AddComponent<Rigidbody>();
 		var conwayLamp = Obj("ConwayLamp", conway);
 		conwayLamp.AddComponent<CharacterJoint>().connectedBody = hand;
@@ -198,12 +227,42 @@ public static class ScenesActOne
 		stairs.movePlayer = false;
 		stairs.waypointBasement = basement;
 		stairs.lampAction = lampAction;
+		// The basement is dark: the way down opens once Joseph has handed over his lamp.
+		stairs.condition = "met-joseph";
+
+		// The way back up, beside the foot of the basement stairs.
+		var basementStairs = Obj("ActorBasementStairs", null, -2.5f, -6, 1.5f);
+		basementStairs.layer = 2;
+		Scenes.Trigger(basementStairs).size = new Vector3(3, 3, 3);
+		Scenes.Actor(basementStairs, "Stairs");
+		var upstairs = basementStairs.AddComponent<GasStationStaircaseAction>();
+		upstairs.action = "Go upstairs";
+		upstairs.movePlayer = false;
+		upstairs.waypointEntrance = Scenes.Place("WaypointEntrance", new Vector3(2, 0, -1));
+		upstairs.lampAction = lampAction;
+
+		// The truck, parked by the pumps, takes Conway back to the road.
+		var truckActor = Obj("ActorTruck", null, -7, 0, -2.5f);
+		truckActor.layer = 2;
+		Scenes.Trigger(truckActor).size = new Vector3(3, 3, 3);
+		Scenes.Actor(truckActor, "Truck");
+		var leave = truckActor.AddComponent<SwitchToOverworldAction>();
+		leave.action = "Leave";
+		leave.movePlayer = false;
+		leave.currentOverworldLocationName = "GasStation";
+		leave.leavingAreaFlagName = "left-gas-station";
+
+		var sounds = Obj("GasStationSounds").AddComponent<GasStationSounds>();
+		sounds.surfaceAmbience = new AudioClip("gas-station-surface", 30f);
+		sounds.basementPowerOnSounds = new AudioClip("gas-station-basement-power", 30f);
+		sounds.ambientMusic = new AudioClip("gas-station-music", 120f);
 
 		// Joseph by the pumps: his conversation hands Conway the lamp.
 		Scenes.Place("ActorJosephStand", new Vector3(0, 0, 3));
 		var talkJoseph = Talker("ActorJoseph", "Joseph", -1, 0, 2, "Talk", Conversation("GasStationJoseph",
-			"<conversation endingEvent=\"joseph-hands-light-to-conway,indicate-basement-door\"><scene name=\"intro\" nextScene=\"end\">" +
-			"<line speaker=\"Joseph\">The power's out. Breaker's in the basement; take this lamp.</line>" +
+			"<conversation endingEvent=\"indicate-basement-door\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Joseph\" pause=\"false\">The power's out. Breaker's in the basement.</line>" +
+			"<line speaker=\"Joseph\" event=\"joseph-hands-light-to-conway\">Take this lamp.</line>" +
 			"<setGameVar name=\"met-joseph\" value=\"true\"/></scene></conversation>"));
 
 		// The basement: its floor, the gamers at their table and the breaker box.
@@ -240,7 +299,7 @@ public static class ScenesActOne
 		d20.die = Prefabs.Blank("Die", die).transform;
 
 		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, ground, entrance, die, hound,
-			talkJoseph, basementFloor, gamers, talkGamers, breaker);
+			talkJoseph, basementFloor, gamers, talkGamers, breaker, basementStairs, truckActor, sounds.gameObject);
 	}
 
 	/// <summary>An actor whose trigger the player walks into (clicks pass through it to the ground), with one conversation.</summary>
@@ -263,16 +322,32 @@ public static class ScenesActOne
 	/// <summary>Conway as every act one level has him: walking, limping, with footsteps on two grounds.</summary>
 	static CharacterManager Conway(string name, float x = 0, float y = 0, float z = 0)
 	{
-		var conway = Character(name, "Conway", x, y, z);
+		var conway = Character(name, "Conway", x, y, z, "ConwayLimpIdle", "ConwayLimpWalk");
 		conway.tag = "Player";
 		conway.gameObject.AddComponent<ConwayLimp>();
-		Scenes.Anim(conway.gameObject, 1f, "ConwayLimpIdle", "ConwayLimpWalk");
 		conway.gameObject.AddComponent<AudioSource>();
-		conway.gameObject.AddComponent<CharacterFootsteps>().footstepCollections = new List<CharacterFootstepCollection> {
+		conway.gameObject.AddComponent<CharacterFootsteps>().footstepCollections = ConwaySteps();
+		Footfalls(conway.animation, "Conway");
+		return conway;
+	}
+
+	static List<CharacterFootstepCollection> ConwaySteps()
+	{
+		return new List<CharacterFootstepCollection> {
 			new CharacterFootstepCollection { name = "Grass", sounds = new[] { new AudioClip("step-grass", 0.3f) } },
 			new CharacterFootstepCollection { name = "Wood", sounds = new[] { new AudioClip("step-wood", 0.3f) } },
 		};
-		return conway;
+	}
+
+	/// <summary>The walk and run clips loop and call OnFootstep at each footfall, as the clip assets hold them.</summary>
+	static void Footfalls(Animation animation, string prefix)
+	{
+		foreach (var gait in new[] { "Walk", "Run" })
+		{
+			animation[prefix + gait].wrapMode = WrapMode.Loop;
+			foreach (float foot in new[] { 0.25f, 0.75f })
+				animation[prefix + gait].clip.AddEvent(new AnimationEvent { functionName = "OnFootstep", time = foot, stringParameter = gait });
+		}
 	}
 
 	static TextAsset Conversation(string name, string xml)
@@ -306,8 +381,8 @@ public static class ScenesActOne
 		farmSounds.ambientMusic = new AudioClip("farm-music", 120f);
 
 		var conway = Conway("Conway", 0, 0, 10);
+		States(conway.animation, "MarquezFarmConwayIdleTv", "MarquezFarmConwayWalkTv", "MarquezFarmConwayRunTv");
 		var farmConway = conway.gameObject.AddComponent<MarquezFarmConway>();
-		Scenes.Anim(conway.gameObject, 1f, "MarquezFarmConwayIdleTv", "MarquezFarmConwayWalkTv", "MarquezFarmConwayRunTv");
 		farmConway.tv = Prefabs.Blank("ConwayTv", conway.gameObject).transform;
 		farmConway.tvLines = Prefabs.Blank("ConwayTvLines", conway.gameObject).transform;
 		Obj("root", Obj("ConwayArmature", conway.gameObject, 0, 0, 10), 0, 0, 10);
@@ -318,6 +393,7 @@ public static class ScenesActOne
 
 		// The path down the hill: walking it scrubs the scene clip from its start toward the porch.
 		var rail = Obj("CameraRailHill", null, 0, 0, -12);
+		rail.layer = 2;
 		var railBox = Scenes.Trigger(rail);
 		railBox.size = new Vector3(4, 4, 16);
 		railBox.center = new Vector3(0, 0, 8);
@@ -338,6 +414,7 @@ public static class ScenesActOne
 
 		// The porch: walking onto it brings the clip toward the house.
 		var porch = Obj("CameraTriggerPorch", null, 0, 0, 10);
+		porch.layer = 2;
 		Scenes.Trigger(porch).size = new Vector3(4, 4, 4);
 		porch.AddComponent<MarquezFarmCameraTrigger>().time = 0.7f;
 
@@ -349,9 +426,12 @@ public static class ScenesActOne
 		actorTv.AddComponent<BoxCollider>();
 
 		var setup = Obj("ActorSetupTv", null, 1, 0, 16);
-		Scenes.Actor(setup);
+		setup.layer = 2;
+		Scenes.Trigger(setup).size = new Vector3(3, 3, 3);
+		Scenes.Actor(setup, "Window");
 		var setupTv = setup.AddComponent<MarquezFarmSetupTvAction>();
 		setupTv.action = "Set up the TV";
+		setupTv.condition = "!marquez-farm-setuptv";
 		setupTv.movePlayer = false;
 		setupTv.endTime = 0.78f;
 		setupTv.conwayTvPosition = Scenes.Place("ConwayTvPosition", new Vector3(1, 0, 16));
@@ -379,10 +459,14 @@ public static class ScenesActOne
 		var tuning = Obj("ShannonTuningTv", null, 1, 0, 13);
 		Scenes.Anim(tuning, 1f, "MarquezFarmShannonTuningTvStop");
 		var tuningLight = Obj("ShannonTuningTvLight", null, 1, 1, 13).AddComponent<Light>();
+		// The set TV, in reach of where setting it up leaves Conway; Shannon tunes it once she is with him.
 		var tune = Obj("ActorTuneTv", null, 1, 0, 13);
-		Scenes.Actor(tune);
+		tune.layer = 2;
+		Scenes.Trigger(tune).size = new Vector3(8, 3, 8);
+		Scenes.Actor(tune, "TV");
 		var tuneTv = tune.AddComponent<MarquezFarmTuneTvAction>();
 		tuneTv.action = "Tune the TV";
+		tuneTv.condition = "shannon-companion+marquez-farm-setuptv";
 		tuneTv.movePlayer = false;
 		tuneTv.endTime = 0.8f;
 		tuneTv.conwayTvPosition = setupTv.conwayTvPosition;
@@ -401,7 +485,7 @@ public static class ScenesActOne
 		farmSignal.backdropLeaves = Prefabs.Blank("BackdropLeaves", signal).renderer;
 		farmSignal.backdropBranches = Prefabs.Blank("BackdropBranches", signal).renderer;
 
-		var ending = Obj("MarquezFarmEnding");
+		var ending = Obj("MarquezFarmEnterKrz");
 		var sounds = ending.AddComponent<MarquezFarmEndingSounds>();
 		sounds.tvChangeBackdropSound = new AudioClip("tv-change-backdrop", 10f);
 		sounds.tvZoomBeginSound = new AudioClip("tv-zoom-begin", 5f);
@@ -412,8 +496,20 @@ public static class ScenesActOne
 		krz.shannonTuningTv = tuning.transform;
 		krz.truck = farmTruck.transform;
 
-		Activate(farm, conway.gameObject, marker, porch, weaver, actorWeaver, actorTv, setup, shannon, tuning,
+		// The farm's ground, and the floor of the room upstairs.
+		var upstairsFloor = Obj("UpstairsFloor", null, -6, 3, 16);
+		var floorBox = upstairsFloor.AddComponent<BoxCollider>();
+		floorBox.size = new Vector3(6, 1, 6);
+		floorBox.center = new Vector3(0, -0.5f, 0);
+		upstairsFloor.AddComponent<MarkerTrigger>();
+		Activate(farm, conway.gameObject, marker, porch, Ground(60), upstairsFloor, weaver, actorWeaver, actorTv, setup, shannon, tuning,
 			tuningLight.gameObject, tune, signal, ending, rail, upstairs.gameObject, downstairs.gameObject, houseShannon.gameObject);
+	}
+
+	/// <summary>More states on a character's Animation, as its clips hold them.</summary>
+	static void States(Animation animation, params string[] states)
+	{
+		foreach (var state in states) animation.AddClip(new AnimationClip { length = 1f, name = state }, state);
 	}
 
 	static void Clamped(Animation animation, string state, float length)
@@ -439,6 +535,56 @@ public static class ScenesActOne
 		return stairs;
 	}
 
+	// ---- ElkhornValley: the road's end below the mine, and the ways back to the road ----
+
+	/// <summary>Walkable ground with its MarkerTrigger, Conway on it and his marker.</summary>
+	static void Walkable()
+	{
+		var ground = Ground(40);
+		var conway = Conway("Conway", 0, 0, -4);
+		Activate(ground, conway.gameObject, Marker(conway.GetComponent<NavMeshAgent>()).gameObject);
+	}
+
+	/// <summary>Flat walkable ground with its MarkerTrigger, its top at y 0.</summary>
+	static GameObject Ground(float size)
+	{
+		var ground = Obj("Ground");
+		var box = ground.AddComponent<BoxCollider>();
+		box.size = new Vector3(size, 1, size);
+		box.center = new Vector3(0, -0.5f, 0);
+		ground.AddComponent<MarkerTrigger>();
+		return ground;
+	}
+
+	/// <summary>An actor whose trigger the player walks into, with one action.</summary>
+	static T Spot<T>(string name, string label, string action, float x, float z) where T : ActorAction
+	{
+		var go = Obj(name, null, x, 0, z);
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(3, 3, 3);
+		Scenes.Actor(go, label);
+		var a = go.AddComponent<T>();
+		a.action = action;
+		a.movePlayer = false;
+		go.SetActive(true);
+		return a;
+	}
+
+	/// <summary>The valley where the truck stops: the path up to the mine's portal.</summary>
+	public static void ElkhornValleyIntro()
+	{
+		Walkable();
+		Spot<TravelToSceneAction>("ActorMinePath", "Mine", "Walk up", 0, 6).destinationSceneName = "ElkhornMinePortal";
+	}
+
+	/// <summary>Where the mine lets Conway out (the valley, or the mine's remains): a way back to the road map.</summary>
+	public static void ElkhornValleyWayOut(string label, string action)
+	{
+		Walkable();
+		var leave = Spot<SwitchToOverworldAction>("ActorWayOut", label, action, 0, 6);
+		leave.currentOverworldLocationName = "ElkhornValley";
+	}
+
 	// ---- ElkhornMinePortal ----
 
 	public static void ElkhornMinePortal()
@@ -446,8 +592,8 @@ public static class ScenesActOne
 		var conway = Conway("Conway", 20, 0, 0);
 		var portalConway = conway.gameObject.AddComponent<ElkhornMinePortalConway>();
 		var shannon = Character("Shannon", "Shannon", 0, 0, 2);
+		States(shannon.animation, "ElkhornMineShannonIdleCellphone");
 		var portalShannon = shannon.gameObject.AddComponent<ElkhornMinePortalShannon>();
-		Scenes.Anim(shannon.gameObject, 1f, "ElkhornMineShannonIdleCellphone");
 		portalShannon.cellphone = Obj("Cellphone", shannon.gameObject).transform;
 		var marker = Marker(conway.GetComponent<NavMeshAgent>()).gameObject;
 		Scenes.Place("ConwayEnterPosition", new Vector3(6, 0, 0));
@@ -455,9 +601,16 @@ public static class ScenesActOne
 		Scenes.Place("ShannonArchPosition", new Vector3(0, 0, 4));
 		Scenes.Place("ShannonCollapsePosition", new Vector3(-2, 0, 4));
 
+		// The camera: a view trailing Conway on the actor, over it the shot of Shannon on the phone (held at
+		// first), the encounter of the two and the arch.
 		var rig = Obj("CameraRig");
-		Obj("Actor", rig).AddComponent<CameraActor>();
-		Rig(rig, "Initial", "Encounter", "Arch");
+		var cameraActor = Obj("Actor", rig, 20, 0, 0);
+		cameraActor.AddComponent<CameraActor>();
+		View(Obj("Follow", cameraActor, 20, 8, -12), cameraActor.transform.position, 1);
+		View(Obj("Initial", rig, 0, 3, -6), new Vector3(0, 1, 2), 1);
+		View(Obj("Encounter", rig, 4, 3, -6), new Vector3(3, 1, 1), 0);
+		View(Obj("Arch", rig, 0, 4, -4), new Vector3(0, 1, 5), 0);
+		rig.AddComponent<CameraRig>();
 		var lineLight = Obj("LineLightGlobal");
 		lineLight.AddComponent<LineLightGlobal>();
 
@@ -495,11 +648,46 @@ public static class ScenesActOne
 		p.portalSounds = paSounds;
 		p.elkhornConway = portalConway;
 		p.elkhornShannon = portalShannon;
+		// Shannon ends her call as the stranger comes up the road, and pockets the phone.
 		p.introConversation = Conversation("ElkhornMinePortalIntro",
-			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Shannon\">Hello? Can you hear me?</line></scene></conversation>");
+			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Shannon\" pause=\"false\">Hello? Can you hear me?</line>" +
+			"<line speaker=\"Shannon\" pause=\"false\" event=\"elkhorn-mine-portal-shannon-ends-call\">I'll call you back.</line>" +
+			"<line speaker=\"Shannon\" event=\"elkhorn-mine-portal-shannon-pockets-phone\">(She pockets the phone.)</line></scene></conversation>");
 		p.introConversationPosition = shannon.focus;
+		p.introConversationDialogLineCount = 3;
 
-		Activate(conway.gameObject, shannon.gameObject, marker, rig, lineLight, p.conwayUsingPA, portal);
+		// Shannon, whose talk with the stranger makes them a party; her trigger reaches where Conway stops.
+		var talkShannon = Obj("ActorShannon", shannon.gameObject, 0, 0, 2);
+		talkShannon.layer = 2;
+		Scenes.Trigger(talkShannon).size = new Vector3(10, 3, 10);
+		Scenes.Actor(talkShannon, "Shannon");
+		var meet = talkShannon.AddComponent<DialogAction>();
+		meet.action = "Talk";
+		meet.movePlayer = false;
+		meet.oneTimeOnly = true;
+		meet.condition = "!met-shannon";
+		meet.conversation = Conversation("ElkhornMinePortalShannon",
+			"<conversation endingEvent=\"elkhorn-mine-portal-met-shannon\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Shannon\">I'm Shannon. The mine's this way; I'll come along.</line>" +
+			"<setGameVar name=\"met-shannon\" value=\"true\"/><setGameVar name=\"shannon-companion\" value=\"true\"/></scene></conversation>");
+
+		// The loudspeaker under the arch: Conway calls into the mine, the lights go out and the portal falls in.
+		var pa = Obj("ActorLoudspeaker", null, 1, 0, 5);
+		pa.layer = 2;
+		Scenes.Trigger(pa).size = new Vector3(3, 3, 3);
+		Scenes.Actor(pa, "Loudspeaker");
+		var call = pa.AddComponent<DialogAction>();
+		call.action = "Call";
+		call.movePlayer = false;
+		call.oneTimeOnly = true;
+		call.condition = "met-shannon";
+		call.conversation = Conversation("ElkhornMinePortalPA",
+			"<conversation endingEvent=\"elkhorn-mine-portal-lights-off,elkhorn-mine-portal-collapse\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Conway\" pause=\"false\">Hello? Anyone down there?</line>" +
+			"<line speaker=\"Shannon\" pause=\"false\" event=\"elkhorn-mine-portal-conway-engages-pa\">Let me stand clear.</line>" +
+			"<line speaker=\"Shannon\" event=\"elkhorn-mine-portal-shannon-moves-clear\">The lights...</line></scene></conversation>");
+
+		Activate(conway.gameObject, shannon.gameObject, marker, rig, lineLight, p.conwayUsingPA, portal, pa, Ground(60));
 	}
 
 	// ---- ElkhornMine ----
@@ -525,6 +713,8 @@ public static class ScenesActOne
 		rig.AddComponent<AudioSource>();
 		var tram = rig.AddComponent<ElkhornMineTram>();
 		tram.railLengthAB = tram.railLengthCD = tram.railLengthEF = 20;
+		tram.maxSpeedRange = new Vector2(3, 3);
+		tram.acceleration = 2;
 		tram.railRangeAB = new Vector2(-5, 5);
 		tram.railRangeCD = new Vector2(-8, 2);
 		tram.railRangeEF = new Vector2(-2, 8);
@@ -544,7 +734,13 @@ public static class ScenesActOne
 		var lampSounds = lamp.AddComponent<ElkhornMineTramLightSounds>();
 		lampSounds.tramLightSoundClip = new AudioClip("tram-light-hum", 5f);
 		lampSounds.paDeadAirSound = new AudioClip("pa-dead-air", 5f);
+		// The lamp's switch sits in the screen's lower right corner; its trigger box is in viewport units.
 		var lampButton = Prefabs.Blank("TramLightAction", null);
+		lampButton.transform.position = new Vector3(0.9f, 0.1f, 0);
+		var lampTrigger = lampButton.AddComponent<GUITrigger>();
+		lampTrigger.screenSpace = true;
+		lampTrigger.offset = new Vector2(-0.04f, -0.04f);
+		lampTrigger.extents = new Vector2(0.08f, 0.08f);
 		var lightAction = lampButton.AddComponent<ElkhornMineTramLightAction>();
 		lightAction.tramLight = tramLight;
 
@@ -563,8 +759,11 @@ public static class ScenesActOne
 
 		var tramMarker = Obj("TramMarker");
 		tramMarker.AddComponent<ElkhornMineTramMarker>().tramLight = tramLight;
+		// The mine's floor around the rails takes the clicks that send the tram (the camera, 20 units off, looks on from outside it).
 		var track = Obj("TramTrigger");
-		track.AddComponent<BoxCollider>().size = new Vector3(40, 1, 4);
+		var trackBox = track.AddComponent<BoxCollider>();
+		trackBox.size = new Vector3(20, 1, 20);
+		trackBox.center = new Vector3(0, -0.5f, 0);
 		var trigger = track.AddComponent<ElkhornMineTramTrigger>();
 		trigger.tram = tram;
 		trigger.marker = tramMarker.GetComponent<ElkhornMineTramMarker>();
@@ -574,6 +773,13 @@ public static class ScenesActOne
 		sparkEmitter.contact = contact.transform;
 		sparkEmitter.sparkGlow = Prefabs.Blank("SparkGlow", sparks).transform;
 		sparkEmitter.sparkLight = Obj("SparkLight", sparks).AddComponent<Light>();
+		sparkEmitter.sparkLight.intensity = 1;
+		sparkEmitter.particleCount = 16;
+		sparkEmitter.baseVelocity = new Vector3(0, 2, 0);
+		sparkEmitter.maxVelocityRandom = new Vector3(1, 1, 1);
+		sparkEmitter.minVelocityRandom = new Vector3(-1, 0, -1);
+		sparkEmitter.baseParticleLifeSpan = 0.5f;
+		sparkEmitter.particleLength = 0.1f;
 		sparkEmitter.sparkSound = new AudioClip("spark", 0.5f);
 		sparkEmitter.tramComponent = tram;
 		sparkEmitter.tramLightComponent = tramLight;
@@ -593,9 +799,11 @@ public static class ScenesActOne
 		// Conway rides the tram and is the player the section triggers feel.
 		var conway = Conway("Conway");
 		conway.transform.parent = body.transform;
+		// The walking marker, which the actions lock while they run (the tram has its own).
+		var walkMarker = Marker(conway.GetComponent<NavMeshAgent>()).gameObject;
 		var shannon = Character("Shannon", "Shannon", 0, 0, -3);
+		States(shannon.animation, "ElkhornMineShannonTramMount", "ElkhornMineShannonTiltForward", "ElkhornMineShannonTiltBackward");
 		var rider = shannon.gameObject.AddComponent<ElkhornMineTramCharacter>();
-		Scenes.Anim(shannon.gameObject, 1f, "ElkhornMineShannonTiltForward", "ElkhornMineShannonTiltBackward", "ElkhornMineShannonTramMount");
 		rider.tram = tram;
 		rider.animationForwardName = "ElkhornMineShannonTiltForward";
 		rider.animationBackwardName = "ElkhornMineShannonTiltBackward";
@@ -605,9 +813,63 @@ public static class ScenesActOne
 		mineShannon.tram = tram;
 		mineShannon.shadow = Obj("Shadow", shannon.gameObject).transform;
 
+		// Where each rail's end lies (section a to f) and the turntable between them: the tram's body at that
+		// point of the rail, the rig turned to the rail. The section triggers note where the tram is.
+		var sections = new Dictionary<string, Vector3>();
+		foreach (var end in new[] { new { name = "a", pivot = 0f, s = tram.railRangeAB.x }, new { name = "b", pivot = 0f, s = tram.railRangeAB.y },
+			new { name = "c", pivot = -1f, s = tram.railRangeCD.x }, new { name = "d", pivot = -1f, s = tram.railRangeCD.y },
+			new { name = "e", pivot = 1f, s = tram.railRangeEF.x }, new { name = "f", pivot = 1f, s = tram.railRangeEF.y },
+			new { name = "turntable", pivot = 0f, s = 0f } })
+		{
+			sections[end.name] = Quaternion.Euler(0, end.pivot * 60, 0) * new Vector3(-end.s, 0, 0);
+			var section = Obj("Section" + end.name.ToUpper(), null, sections[end.name].x, 0, sections[end.name].z);
+			section.layer = 2;
+			Scenes.Trigger(section).size = new Vector3(2, 4, 2);
+			section.AddComponent<ElkhornMineSectionTrigger>().sectionName = end.name;
+			section.SetActive(true);
+		}
+
+		// The turntable's switch: its conversation picks the rail and commits the turn.
+		var turn = MineActor<ElkhornMineTurntableAction>("ActorTurntable", "Turntable", "Turn", sections["turntable"]);
+		turn.turntable = turntable;
+		turn.driver = rider;
+		turn.conversation = Conversation("ElkhornMineTurntable",
+			"<conversation endingEvent=\"elkhorn-mine-commit-turntable\"><scene name=\"intro\">" +
+			"<line speaker=\"Shannon\">Which way?</line><setGameVar name=\"elkhorn-mine-found-turntable\" value=\"true\"/>" +
+			RailOption("ab", "Back the way we came") + RailOption("cd", "The left tunnel") + RailOption("ef", "The right tunnel") + "</scene>" +
+			RailScene("ab") + RailScene("cd") + RailScene("ef") + "</conversation>");
+
+		// How the mine ends: at the far end of the right tunnel Conway goes on toward the light alone; at the end
+		// of the left tunnel Shannon asks him to look around with her.
+		var alone = MineActor<DialogAction>("ActorTunnelEnd", "Light ahead", "Go alone", sections["f"]);
+		alone.oneTimeOnly = true;
+		alone.condition = "!elkhorn-mine-shannon-end";
+		alone.conversation = Conversation("ElkhornMineEndingConway",
+			"<conversation endingEvent=\"elkhorn-mine-exit-decision\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Conway\">There's a way out up there. I'll go on.</line>" +
+			"<setGameVar name=\"elkhorn-mine-conway-end\" value=\"true\"/></scene></conversation>");
+		var together = MineActor<DialogAction>("ActorSidePassage", "Side passage", "Look together", sections["d"]);
+		together.oneTimeOnly = true;
+		together.condition = "!elkhorn-mine-conway-end";
+		together.conversation = Conversation("ElkhornMineEndingShannon",
+			"<conversation endingEvent=\"elkhorn-mine-exit-decision\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Shannon\">Let's see what's down here, together.</line>" +
+			"<setGameVar name=\"elkhorn-mine-shannon-end\" value=\"true\"/></scene></conversation>");
+
+		// Conway's ending: a miner's voice down the tunnel, then the way out.
 		var ending = Obj("ConwayEnding");
 		var endingSequence = ending.AddComponent<ElkhornMineConwayEndingSequence>();
-		endingSequence.actorTimerList = new List<ElkhornMineConwayEndingActorTimer>();
+		var voice = MineActor<DialogAction>("ActorMinerVoice", "Voice", "Listen", sections["f"]);
+		voice.oneTimeOnly = true;
+		voice.conversation = Conversation("ElkhornMineVoice",
+			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Voice\">...keep to the rails...</line></scene></conversation>");
+		var exit = MineActor<ElkhornMineExitAction>("ActorExit", "Exit", "Leave", sections["f"]);
+		exit.condition = "elkhorn-mine-conway-end";
+		endingSequence.exitActor = exit.GetComponent<Actor>();
+		endingSequence.actorTimerList = new List<ElkhornMineConwayEndingActorTimer> {
+			new ElkhornMineConwayEndingActorTimer { actor = voice.GetComponent<Actor>(), startTime = 0, endTime = -1 },
+			new ElkhornMineConwayEndingActorTimer { actor = endingSequence.exitActor, startTime = 3, endTime = -1 },
+		};
 
 		var mineObject = Obj("ElkhornMine");
 		var mine = mineObject.AddComponent<ElkhornMine>();
@@ -624,13 +886,73 @@ public static class ScenesActOne
 		mine.openingDialogPosition = shannon.focus;
 		mine.openingConversation = Conversation("ElkhornMineOpening",
 			"<conversation endingEvent=\"complete-mine-collapse-intro-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
-			"<line speaker=\"Shannon\" pause=\"false\" event=\"activate-tram-power\">The power still runs.</line></scene></conversation>");
+			"<line speaker=\"Shannon\" pause=\"false\" event=\"activate-tram-power\">The power still runs.</line>" +
+			"<setGameVar name=\"elkhorn-mine-collapse-happened\" value=\"true\"/></scene></conversation>");
 		mine.shannon = shannon;
 		mine.conwayPoi = conway.GetComponent<CharacterPointOfInterest>();
 		mine.conwayEndingSequence = endingSequence;
 
-		Activate(lineLight, conway.gameObject, rig, lampButton, tramMarker, track, sparks, turntableObject, shannon.gameObject, ending, mineObject,
+		Activate(lineLight, conway.gameObject, walkMarker, rig, lampButton, tramMarker, track, sparks, turntableObject, shannon.gameObject, ending, mineObject,
 			ghosts);
+	}
+
+	/// <summary>An actor by the rails, which the tram's rider comes within reach of.</summary>
+	static T MineActor<T>(string name, string label, string action, Vector3 at) where T : ActorAction
+	{
+		var go = Obj(name, null, at.x, at.y, at.z);
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(2, 4, 2);
+		// The menu is drawn nearer the camera than the floor it stands on.
+		Scenes.Actor(go, label).modalDepthBias = -2f;
+		var a = go.AddComponent<T>();
+		a.action = action;
+		a.movePlayer = false;
+		go.SetActive(true);
+		return a;
+	}
+
+	static string RailOption(string rail, string text)
+	{
+		return "<option goto=\"" + rail + "\">" + text + "</option>";
+	}
+
+	/// <summary>The scene an option goes to: its rail chosen, the others not.</summary>
+	static string RailScene(string rail)
+	{
+		string scene = "<scene name=\"" + rail + "\" nextScene=\"end\"><line speaker=\"Conway\">This way.</line>";
+		foreach (var r in new[] { "ab", "cd", "ef" })
+			scene += "<setGameVar name=\"elkhorn-mine-rail-" + r + "\" value=\"" + (r == rail ? "true" : "false") + "\"/>";
+		return scene + "</scene>";
+	}
+
+	/// <summary>
+	/// The tram rig's rail clips move its body along the rail (each clip, from its start to its end, carries
+	/// the body from railLength/2 to -railLength/2 on its local x; the clips blend by their weights). The
+	/// stand-in's clips have no curves yet: this samples what those curves hold, before the tram reads it.
+	/// </summary>
+	public class TramRailPose : MonoBehaviour
+	{
+		public void Start()
+		{
+			// A warp sets the rail's time and takes the body's place as the tram's target at once.
+			EventManager.AddEventListener("elkhorn-mine-tram-warp", () => {
+				Update();
+				GetComponent<ElkhornMineTram>().ClearTarget();
+			});
+		}
+
+		public void Update()
+		{
+			var tram = GetComponent<ElkhornMineTram>();
+			var body = transform.Find("Tram");
+			float x = 0;
+			foreach (var rail in new[] { new { name = "AB", length = tram.railLengthAB }, new { name = "CD", length = tram.railLengthCD }, new { name = "EF", length = tram.railLengthEF } })
+			{
+				AnimationState state = animation["ElkhornMineTramRail" + rail.name];
+				x += state.weight * rail.length * (0.5f - state.normalizedTime);
+			}
+			body.localPosition = new Vector3(x, 0, 0);
+		}
 	}
 
 	/// <summary>A cluster of ghosts, felt within its trigger: an observer turning to the tram and a walker going its way, one body each.</summary>

@@ -93,7 +93,11 @@ public static class ScenesExtras
 		video.characterWalkByTime = 5;
 		video.cameraDuration = 20;
 		video.cameraZoomRange = new Vector2(40, 20);
-		EventManager.AddEventListener("scene-intro-animation-complete", () => video.gameObject.SetActive(true));
+		// The recording drives the camera itself: the station's rig stands down.
+		EventManager.AddEventListener("scene-intro-animation-complete", () => {
+			CameraRig.main.enabled = false;
+			video.gameObject.SetActive(true);
+		});
 	}
 
 	/// <summary>The `_Console` object: DeveloperConsole, and beside it the shortcuts whose Awake add its aliases.</summary>

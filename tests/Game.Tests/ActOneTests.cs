@@ -10,68 +10,82 @@ public class ActOneTests : GameTest
 		return (T)Object.FindObjectsOfType(typeof(T)).First();
 	}
 
-	[Fact]
-	public void GasStationBasementBreakerAndDie()
+	static void Play(params string[] commands)
 	{
-		EngineHost.LoadScene("GasStation");
-		EngineHost.RunFrames(2);
-		Assert.True(GasStation.main.isDusk);
-
-		// Joseph hands Conway the light, then the staircase takes the party down.
-		EventManager.TriggerEvent("joseph-hands-light-to-conway");
-		GameObject.Find("ActorEntrance").GetComponent<Actor>().Trigger("Go downstairs");
-		Wait(4);
-		Vector3 basement = GameObject.Find("WaypointBasement").transform.position;
-		Assert.Equal(basement, GasStationConway.main.transform.position);
-		Assert.Equal(basement, Marker.main.transform.position);
-
-		// The breaker conversation: night falls, the act has begun and saving comes back.
-		GameStateManager.main.SetGameVar("met-gamers", "true");
-		EventManager.TriggerEvent("reset-circuit-breaker");
-		Assert.True(GameStateManager.main.CheckCondition("reset-circuit-breaker"));
-		Assert.True(GameStateManager.main.CheckCondition("act-one-started"));
-		Assert.True(GasStation.main.isNight);
-
-		// The gamers met, the lamp out: the die at the foot of the stairs shows and can be taken.
-		var d20 = Find<GasStationD20>();
-		Assert.True(d20.actor.enabled);
-		Assert.True(d20.die.renderer.enabled);
-		EventManager.TriggerEvent("grab-d20");
-		Assert.True(GameStateManager.main.CheckCondition("picked-up-d20"));
-		Assert.False(d20.die.renderer.enabled);
+		foreach (string command in commands) Commands.Run(command);
 	}
 
 	[Fact]
-	public void MarquezFarmTvTuningEndsTheAct()
+	public void GasStationLampBasementBreakerDieAndTheTruckByClicks()
 	{
-		Level();
-		GameStateManager.main.SetGameVar("shannon-companion", "true");
-		ScenesActOne.MarquezFarm();
+		EngineHost.LoadScene("GasStation");
+		Wait(45);
+		Assert.True(GasStation.main.isDusk);
 
-		// Conway stands on the porch: the scene clip runs toward the porch's time.
-		Wait(5);
-		float early = MarquezFarm.main.time;
-		Assert.InRange(early, 0.01f, 0.7f);
-		Wait(40);
-		Assert.InRange(MarquezFarm.main.time, 0.69f, 0.7f);
+		// Joseph hands over his lamp (a note on the station now); its button darkens and lights it; the camera trails
+		// Conway, who steps on the grass.
+		Play("click Joseph", "click Talk", "wait 8", "click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 1");
+		Assert.True(GasStationConway.main.lampEnabled);
+		Assert.Equal("step-grass", GasStationConway.main.audio.clip.name);
+		Assert.InRange(Vector3.Distance(GasStationConway.main.transform.position + new Vector3(0, 10, -10), Camera.main.transform.position), 0f, 0.5f);
+		Play("key Escape", "click Notes");
+		Assert.Contains("The station", GUI.lastButtons);
+		Assert.DoesNotContain("The basement", GUI.lastButtons);
+		Play("key Escape", "wait 1", "click LampAction", "wait 1");
+		Assert.False(GasStationConway.main.lampEnabled);
+		Play("click LampAction", "wait 1");
+		Assert.True(GasStationConway.main.lampEnabled);
 
-		// Into the house, then setting up the TV carries the clip past the window, where the set leaves Conway's arms.
-		Marker.main.Drop(GameObject.Find("ConwayTvPosition").transform.position);
-		Wait(5);
-		GameObject.Find("ActorSetupTv").GetComponent<Actor>().Trigger("Set up the TV");
-		Wait(25);
+		// Down the stairs, the breaker: night falls, the act has begun (a note on the basement), the basement's power
+		// hums under its tag.
+		Play("click Entrance", "click Go downstairs", "wait 8", "click Breaker box", "click Reset", "wait 5",
+			"click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 2");
+		Assert.True(GasStation.main.isNight);
+		Assert.True(GameStateManager.main.CheckCondition("act-one-started"));
+		Play("key Escape", "click Notes");
+		Assert.Contains("The basement", GUI.lastButtons);
+		Play("key Escape", "wait 1");
+		Assert.Contains(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.isPlaying && a.clip.name == "gas-station-basement-power");
+
+		// The gamers miss a die; it lies at the foot of the stairs. Then up and away in the truck.
+		Play("click Gamers", "click Talk", "wait 5", "click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 1", "click Die", "click Pick up", "wait 3");
+		Assert.True(GameStateManager.main.CheckCondition("picked-up-d20"));
+		Play("click Stairs", "click Go upstairs", "wait 8", "click Truck", "click Leave", "wait 5");
+		Assert.Equal("Overworld", EngineHost.loadedLevel);
+		Assert.True(GameStateManager.main.CheckCondition("left-gas-station"));
+	}
+
+	[Fact]
+	public void TheRoadMapDrivesToElkhornValleyWhosePathLeadsToTheMinePortal()
+	{
+		EngineHost.LoadScene("Overworld");
+		Play("wait 2", "click ElkhornValley", "click Travel", "wait 10");
+		Assert.Equal("ElkhornValleyIntro", EngineHost.loadedLevel);
+		Play("click Mine", "click Walk up", "wait 10");
+		Assert.Equal("ElkhornMinePortal", EngineHost.loadedLevel);
+	}
+
+	[Fact]
+	public void MarquezFarmStairsTvSetUpAndTunedWithShannonEndTheActByClicks()
+	{
+		// Shannon joined at the mine's portal: the save holds her as a companion when the truck reaches the farm.
+		EngineHost.LoadScene("MarquezFarm");
+		GameStateManager.main.SetGameVar("shannon-companion", "true", true);
+		GameStateManager.main.Save();
+		EngineHost.LoadScene("MarquezFarm");
+
+		Play("wait 5", "click Stairs", "click Go upstairs", "wait 10");
+		Assert.InRange(Vector3.Distance(GameObject.Find("UpstairsLanding").transform.position, MarquezFarmConway.main.transform.position), 0f, 0.51f);
+		Play("click Go downstairs", "wait 10", "click Window", "click Set up the TV", "wait 25");
 		Assert.True(GameStateManager.main.CheckCondition("marquez-farm-setuptv"));
 		Assert.False(MarquezFarmConway.main.carryTv);
 
-		// Shannon tunes it; her conversation's ending event takes the signal to the cave.
-		GameObject.Find("ActorTuneTv").GetComponent<Actor>().Trigger("Tune the TV");
-		Wait(15);
+		// Shannon tunes it; her conversation's ending event takes the signal to the cave and the act ends.
+		Play("click Tune the TV", "wait 15");
 		Assert.True(GameStateManager.main.CheckCondition("marquez-farm-tunetv"));
-		Assert.Equal("(clicked " + DialogManager.DEFAULT_END_BUTTON_TEXT + ")", Commands.Click(DialogManager.DEFAULT_END_BUTTON_TEXT));
-		Wait(15);
+		Play("click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 15");
 		Assert.Equal(MarquezFarmSignalState.Cave, MarquezFarmSignal.main.state);
-
-		Wait(45);
+		Play("wait 45");
 		Assert.Contains("act-one-finished\" value=\"true", SaveFileText());
 		Assert.Equal("EndScene", EngineHost.loadedLevel);
 	}
@@ -103,92 +117,79 @@ public class ActOneTests : GameTest
 	}
 
 	[Fact]
-	public void ElkhornMinePortalMeetingAndCollapse()
+	public void ElkhornMinePortalMeetingLightsAndCollapseByClicks()
 	{
 		EngineHost.LoadScene("ElkhornMinePortal");
 		var portal = Find<ElkhornMinePortal>();
-		var cameras = CameraRig.main.controls;
-		Wait(4);
+		var x = DialogManager.DEFAULT_END_BUTTON_TEXT;
 
-		// Shannon ends her call and turns to the stranger: the camera blends to the encounter.
-		EventManager.TriggerEvent("elkhorn-mine-portal-shannon-ends-call");
-		EventManager.TriggerEvent("elkhorn-mine-portal-shannon-pockets-phone");
-		Wait(5);
-		Assert.Equal(1f, cameras["Encounter"].weight);
-		Assert.Equal(0f, cameras["Initial"].weight);
+		// Shannon ends her call as Conway comes up: the camera cuts from her shot to the encounter's view.
+		Play("wait 8", "click " + x, "wait 12");
+		Assert.Equal(GameObject.Find("Encounter").transform.position, Camera.main.transform.position);
 
-		// The meeting conversation sets met-shannon; she walks to the arch and the encounter blends out.
-		GameStateManager.main.SetGameVar("met-shannon", "true");
-		EventManager.TriggerEvent("elkhorn-mine-portal-met-shannon");
-		EventManager.TriggerEvent("elkhorn-mine-portal-conway-engages-pa");
-		Wait(4);
-		Assert.Equal(0f, cameras["Encounter"].weight);
-		Assert.Equal(1f, cameras["Arch"].weight);
-		Assert.True(GameStateManager.main.CheckCondition("met-shannon"));
+		// Talking makes them a party; she goes to the arch and the view follows Conway again.
+		Play("click Talk", "wait 5", "click " + x, "wait 6");
+		Assert.True(GameStateManager.main.CheckCondition("met-shannon+shannon-companion"));
+		Assert.Equal(GameObject.Find("Follow").transform.position, Camera.main.transform.position);
 
-		// Lights out, then the collapse (its clip's events) travels on to the mine.
-		EventManager.TriggerEvent("elkhorn-mine-portal-lights-off");
-		Wait(2);
-		Assert.True(portal.conwayUsingPA.activeSelf);
+		// The loudspeaker: the lights go out, the portal falls in and the way leads on into the mine.
+		Play("click Loudspeaker", "click Call", "wait 8", "click " + x, "wait 2");
 		Assert.Equal(0f, portal.portalLights.lightMultiplier);
-		EventManager.TriggerEvent("elkhorn-mine-portal-collapse");
 		Assert.True(portal.rubble.gameObject.activeSelf);
-		Wait(6);
-		Assert.Equal(0f, portal.portalLights.conwayLanternTarget);
-		Wait(13);
+		Play("wait 18");
 		Assert.Equal("TitleScene", EngineHost.loadedLevel);
 		Assert.Equal("ElkhornMine", GlobalPersistentState.Get().sceneNameToLoad);
 	}
 
 	[Fact]
-	public void ElkhornMineTramTurntableSectionAndShannonsEnding()
+	public void ElkhornMineTramTurntableDarkAndConwaysEndingByClicks()
 	{
-		Level();
-		GameStateManager.main.SetGameVar("elkhorn-mine-collapse-happened", "true");
-		GameStateManager.main.SetGameVar("elkhorn-mine-section", "d");
-		ScenesActOne.ElkhornMine();
-		EngineHost.RunFrames(2);
+		EngineHost.LoadScene("ElkhornMine");
+		var x = DialogManager.DEFAULT_END_BUTTON_TEXT;
+		var tram = Find<ElkhornMineTram>();
 
-		// The saved section puts the tram back at the end of rail CD.
-		var tram = ElkhornMineTram.main;
-		Assert.True(GameStateManager.main.CheckCondition("elkhorn-mine-rail-cd"));
-		Assert.Equal(-1f, tram.pivot);
-		Assert.Equal(2f * 2 / 20, tram.normalizedPosition, 3);
-		Assert.Equal(tram.transform.TransformPoint(new Vector3(-2, 1, 20)), Camera.main.transform.position);
+		// The opening powers the tram and marks the collapse as past; a click on the floor by the turntable rides there.
+		Play("wait 3", "click " + x, "wait 8", "click SectionTURNTABLE", "wait 6");
+		Assert.True(GameStateManager.main.CheckCondition("elkhorn-mine-collapse-happened"));
+		Assert.Equal("turntable", Var("elkhorn-mine-section"));
+		Assert.InRange(tram.position.magnitude, 0f, 0.5f);
 
-		// A click 60 units down the track: the tram heads for the rail's end (10 units on, from D at 2 to -8), not the click.
-		Cursor.main.position = new Vector3(-60, 0, 0);
-		Find<ElkhornMineTramTrigger>().OnCursorDown();
-		Wait(1);
-		Assert.Equal(-10f, tram.idealVelocity, 0);
-		Assert.True(tram.normalizedPosition < 0.2f);
+		// The turntable's conversation picks the right tunnel: the table turns the tram to rail EF.
+		Play("click Turn", "wait 6", "click The right tunnel", "wait 3", "click " + x, "wait 12");
+		Assert.Equal(1f, tram.pivot);
 
-		// At the turntable its conversation picks rail AB and commits; the table turns the tram to it.
-		EventManager.TriggerEvent("actor-lock");
-		Wait(3);
-		GameStateManager.main.SetGameVar("elkhorn-mine-rail-cd", "false");
-		GameStateManager.main.SetGameVar("elkhorn-mine-rail-ab", "true");
-		EventManager.TriggerEvent("elkhorn-mine-commit-turntable");
-		// The tram runs back to the table's centre first.
-		WaitFor(() => !Find<ElkhornMineTurntable>().trigger.disableInput, 40);
-		Assert.Equal(0f, tram.pivot);
-		Assert.Equal(20f, tram.railLength);
-		Assert.False(Find<ElkhornMineTurntable>().trigger.disableInput);
+		// Lamp off, down the tunnel: the sparks bring the ghosts; at the far end the section is f.
+		var ghost = GameObject.Find("ElkhornMineGhosts").transform.Find("GhostClusterFollowers/GhostObserver/Body").gameObject;
+		Play("click TramLightAction", "wait 2", "click SectionF");
+		WaitFor(() => ghost.activeSelf, 6);
+		Assert.True(ghost.activeSelf);
+		Assert.False(Find<ElkhornMineTramLight>().lightEnabled);
+		Play("wait 6");
+		Assert.Equal("f", Var("elkhorn-mine-section"));
 
-		// Riding into a section trigger notes the section; the exit decision saves it and Shannon's ending leaves.
-		var section = Add<BoxCollider>("SectionTriggerE");
-		section.isTrigger = true;
-		section.gameObject.AddComponent<ElkhornMineSectionTrigger>().sectionName = "e";
-		section.gameObject.SetActive(true);
-		EngineHost.RunFrames(2);
-		Assert.Equal("e", Var("elkhorn-mine-section"));
-		GameStateManager.main.SetGameVar("elkhorn-mine-shannon-end", "true");
-		// Shannon gets off only a tram at rest.
-		WaitFor(() => tram.velocity == 0f, 20);
-		EventManager.TriggerEvent("elkhorn-mine-exit-decision");
-		Assert.Contains("elkhorn-mine-section\" value=\"e", SaveFileText());
-		Wait(15);
+		// Lamp on, the light ahead: going on alone runs Conway's ending, whose exit leads to the valley.
+		Play("click TramLightAction", "wait 2", "click Go alone", "wait 6", "click " + x, "wait 10");
+		Assert.Contains("elkhorn-mine-section\" value=\"f", SaveFileText());
+		Play("click Leave", "wait 5");
+		Assert.Equal("ElkhornValleyOutro", EngineHost.loadedLevel);
+	}
+
+	[Fact]
+	public void ElkhornMinesSidePassageIsShannonsEndingWhoseRemainsLeadBackToTheRoad()
+	{
+		// Saved at the end of the left tunnel after the collapse: the tram is put back there with Shannon aboard.
+		EngineHost.LoadScene("ElkhornMine");
+		GameStateManager.main.SetGameVar("elkhorn-mine-collapse-happened", "true", true);
+		GameStateManager.main.SetGameVar("elkhorn-mine-section", "d", true);
+		GameStateManager.main.Save();
+		EngineHost.LoadScene("ElkhornMine");
+
+		Play("wait 2", "click Look together", "wait 6", "click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 15");
+		Assert.True(GameStateManager.main.CheckCondition("elkhorn-mine-shannon-end+!elkhorn-mine-conway-end"));
 		Assert.Equal("ElkhornMineRemains", EngineHost.loadedLevel);
+		Play("click Way out", "click Leave", "wait 5");
+		Assert.Equal("Overworld", EngineHost.loadedLevel);
+		Assert.Equal("ElkhornValley", Var("overworld-location"));
 	}
 
 	[Fact]
