@@ -925,36 +925,6 @@ public static class ScenesActOne
 		return scene + "</scene>";
 	}
 
-	/// <summary>
-	/// The tram rig's rail clips move its body along the rail (each clip, from its start to its end, carries
-	/// the body from railLength/2 to -railLength/2 on its local x; the clips blend by their weights). The
-	/// stand-in's clips have no curves yet: this samples what those curves hold, before the tram reads it.
-	/// </summary>
-	public class TramRailPose : MonoBehaviour
-	{
-		public void Start()
-		{
-			// A warp sets the rail's time and takes the body's place as the tram's target at once.
-			EventManager.AddEventListener("elkhorn-mine-tram-warp", () => {
-				Update();
-				GetComponent<ElkhornMineTram>().ClearTarget();
-			});
-		}
-
-		public void Update()
-		{
-			var tram = GetComponent<ElkhornMineTram>();
-			var body = transform.Find("Tram");
-			float x = 0;
-			foreach (var rail in new[] { new { name = "AB", length = tram.railLengthAB }, new { name = "CD", length = tram.railLengthCD }, new { name = "EF", length = tram.railLengthEF } })
-			{
-				AnimationState state = animation["ElkhornMineTramRail" + rail.name];
-				x += state.weight * rail.length * (0.5f - state.normalizedTime);
-			}
-			body.localPosition = new Vector3(x, 0, 0);
-		}
-	}
-
 	/// <summary>A cluster of ghosts, felt within its trigger: an observer turning to the tram and a walker going its way, one body each.</summary>
 	static ElkhornMineGhostCluster GhostCluster(string name, GameObject parent, float x, float y, float z, float size)
 	{

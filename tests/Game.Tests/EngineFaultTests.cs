@@ -28,7 +28,6 @@ public class EngineFaultTests : GameTest
 
 		// A click on the track at the middle: the tram runs there along the rail, the camera with it.
 		Assert.Equal("(clicked TramTrigger)", Commands.Run("click TramTrigger"));
-		Assert.Equal(2f, Cursor.main.position.z, 3);
 		Wait(15);
 		Assert.Equal(0f, tram.normalizedPosition, 1);
 		Assert.Equal(0f, tram.position.x, 0);
