@@ -58,13 +58,24 @@ public static class ScenesActThree
 		lysette.conway = conway.transform;
 		Talk(lysette.gameObject, "start-lysette-dialog", KitchenMemoryConversation);
 		Talk(Scenes.Make("Truman", root), "start-overview-dialog", KitchenOverviewConversation);
+		// The overview's conversation ends the scene: the truck leaves the kitchen for the road map.
+		var exit = Scenes.Make("Exit", root);
+		Scenes.Actor(exit).suppress = true;
+		var leave = exit.AddComponent<SwitchToOverworldAction>();
+		leave.action = "Leave";
+		leave.movePlayer = false;
+		leave.currentOverworldLocationName = "LysettesKitchen";
+		var trigger = exit.AddComponent<TriggerActorAction>();
+		trigger.eventName = "leave-kitchen";
+		trigger.actionName = "Leave";
+		trigger.condition = "";
 		root.SetActive(true);
 		return staging;
 	}
 
 	public const string KitchenMemoryConversation = "<conversation endingEvent=\"switch-to-truman\"><scene name=\"intro\">" +
-		"<line speaker=\"Lysette\" pause=\"false\">Coffee's on.</line><option goto=\"end\">Thank you.</option></scene></conversation>";
-	public const string KitchenOverviewConversation = "<conversation><scene name=\"intro\">" +
+		"<setGameVar name=\"act-three-started\" value=\"true\"/><line speaker=\"Lysette\" pause=\"false\">Coffee's on.</line><option goto=\"end\">Thank you.</option></scene></conversation>";
+	public const string KitchenOverviewConversation = "<conversation endingEvent=\"leave-kitchen\"><scene name=\"intro\">" +
 		"<line speaker=\"Truman\" pause=\"false\">The rain's letting up.</line><option goto=\"end\">So it is.</option></scene></conversation>";
 
 	/// <summary>A speaker whose conversation an event of the staging starts, in screen space.</summary>

@@ -39,6 +39,28 @@ public class ActThreeTests : GameTest
 		Assert.Equal(new[] { "start-lysette-dialog", "start-overview-dialog" }, heard);
 	}
 
+	/// <summary>Runs the game until a conversation offers the option (typed out), then clicks it.</summary>
+	static void Answer(string option, float seconds = 60f)
+	{
+		WaitFor(() => Commands.VisibleOptions().Contains(option), seconds);
+		Assert.Equal("(clicked " + option + ")", Commands.Run("click " + option));
+	}
+
+	[Fact]
+	public void KitchenAnsweredTwiceStartsTheActAndLeadsToTheRoadMap()
+	{
+		EngineHost.LoadScene("LysettesKitchen");
+		Answer("Thank you.");
+		Answer("×", 5f);
+		Assert.True(GameStateManager.main.CheckCondition("act-three-started"));
+		Answer("So it is.");
+		Answer("×", 5f);
+		WaitFor(() => EngineHost.loadedLevel == "OverworldActThree", 10f);
+		Assert.Equal("OverworldActThree", Var("current-scene-name"));
+		Wait(1f);
+		Assert.Equal("Travel", Commands.VisibleActions());
+	}
+
 	[Fact]
 	public void HotmkPlacesTheLeaderAtTheEntryOpensTheGateAndTravelsToXanadu()
 	{
