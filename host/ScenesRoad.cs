@@ -12,17 +12,17 @@ public static class ScenesRoad
 	{
 		{ "Overworld", new[] { new[] { "GasStation", "GasStation" }, new[] { "MarquezFarm", "MarquezFarm" }, new[] { "ElkhornValley", "ElkhornValleyIntro" } } },
 		{ "OverworldActTwo", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" }, new[] { "Museum", "MuseumParking" }, new[] { "Forest", "Forest" } } },
-		{ "OverworldActThree", new[] { new[] { "LysettesKitchen", "LysettesKitchen" }, new[] { "Tavern", "TavernActThree" }, new[] { "Distillery", "Distillery" },
+		{ "OverworldActThree", new[] { new[] { "LysettesKitchen", "LysettesKitchen" }, new[] { "Tavern", "Bar" }, new[] { "Distillery", "Distillery" },
 			new[] { "Bureau", "BureauActThree" }, new[] { "GasStation", "GasStationActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "Theater", null } } },
 		{ "Underworld", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" } } },
 		{ "UnderworldActThree", new[] { new[] { "Bureau", "BureauActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "GasStation", "GasStationActThree" } } },
 	};
 
-	public const string BreakdownConversation = "<conversation endingEvent=\"end-breakdown-conversation\"><scene name=\"intro\">"
-		+ "<line speaker=\"Conway\">That sound isn't good.</line></scene></conversation>";
-	public const string ZeroStationConversation = "<conversation endingEvent=\"end-magic-station-conversation\"><scene name=\"intro\">"
+	public const string BreakdownConversation = "<conversation endingEvent=\"end-breakdown-conversation\"><scene name=\"intro\" nextScene=\"end\">"
+		+ "<setGameVar name=\"breakdown-happened\" value=\"true\"/><line speaker=\"Conway\">That sound isn't good.</line></scene></conversation>";
+	public const string ZeroStationConversation = "<conversation endingEvent=\"end-magic-station-conversation\"><scene name=\"intro\" nextScene=\"end\">"
 		+ "<setGameVar name=\"overworld-heard-zero-station\" value=\"true\"/><line speaker=\"Radio\">...keep driving...</line></scene></conversation>";
-	public const string WrongStationConversation = "<conversation endingEvent=\"end-station-hint-conversation\"><scene name=\"intro\">"
+	public const string WrongStationConversation = "<conversation endingEvent=\"end-station-hint-conversation\"><scene name=\"intro\" nextScene=\"end\">"
 		+ "<line speaker=\"Conway\">This isn't the station Harry meant.</line></scene></conversation>";
 
 	public static void Register()
@@ -233,6 +233,7 @@ public static class ScenesRoad
 			var tree = Scenes.Make("_TreeEvent", root).AddComponent<OverworldTreeEvent>();
 			tree.truck = truck.transform;
 			tree.breakdownConversation = new TextAsset(BreakdownConversation);
+			tree.breakdownSound = new AudioClip("breakdown", 2f);
 		}
 		root.SetActive(true);
 	}

@@ -62,6 +62,18 @@ public class ActThreeTests : GameTest
 	}
 
 	[Fact]
+	public void DrivingFarOnTheRoadMapBreaksTheTruckDownAndLeadsToTheBreakdown()
+	{
+		EngineHost.LoadScene("OverworldActThree");
+		Wait(3f);
+		Assert.Equal("(walked toward Bureau; it offers nothing now)", Commands.Run("click Bureau"));
+		Answer("×", 5f);
+		Assert.True(GameStateManager.main.CheckCondition("breakdown-happened"));
+		Assert.Equal("Breakdown", Travelled());
+		Assert.Equal("breakdown", Var("overworld-location"));
+	}
+
+	[Fact]
 	public void HotmkPlacesTheLeaderAtTheEntryOpensTheGateAndTravelsToXanadu()
 	{
 		Level(GameStateManager.Act.ActThree);
