@@ -435,7 +435,8 @@ public static class ScenesActThree
 	public static SkeletonGlitch Skeleton(string name, GameObject parent, Vector3 position)
 	{
 		var go = Scenes.Make(name);
-		go.transform.position = position;
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(4f, 3f, 4f);
 		var trails = go.AddComponent<MeshTrailManager>();
 		trails.motionPoints = new Transform[0];
 		trails.motionRange = new Vector2(0f, 1f);
@@ -443,6 +444,9 @@ public static class ScenesActThree
 		var glitch = go.AddComponent<SkeletonGlitch>();
 		Scenes.Actor(go, name);
 		go.AddComponent<DistillerySkeletonModal>().glitch = glitch;
+		var talk = Do<DialogAction>("Skeleton", go);
+		talk.conversation = new TextAsset(SkeletonConversation) { name = name };
+		go.transform.position = position;
 		go.transform.parent = parent.transform;
 		go.SetActive(true);
 		return glitch;
@@ -459,7 +463,7 @@ public static class ScenesActThree
 	static CharacterManager Rider<T>(string name, GameObject seat, Vector3 position) where T : DistilleryShuttleRider
 	{
 		var go = Scenes.Make(name);
-		go.transform.position = position;
+		go.layer = 2;
 		go.AddComponent<NavMeshAgent>();
 		go.AddComponent<BoxCollider>();
 		var clips = go.AddComponent<Animation>();
@@ -469,21 +473,158 @@ public static class ScenesActThree
 		go.AddComponent<CharacterPointOfInterest>();
 		go.AddComponent<CharacterFollower>();
 		var manager = go.AddComponent<CharacterManager>();
-		manager.focus = Spot("Focus", go, position + Vector3.up * 1.6f);
+		manager.focus = Spot("Focus", go, Vector3.up * 1.6f);
 		go.AddComponent<CharacterCompanion>();
 		go.AddComponent<CharacterSitMovement>();
 		var shadow = Scenes.Make("CharacterShadow", go);
 		shadow.AddComponent<Projector>().material = new Material("shadow");
 		shadow.AddComponent<CharacterShadow>();
 		go.AddComponent<T>().attachment = seat.transform;
+		go.transform.position = position;
 		go.SetActive(true);
 		return manager;
 	}
 
+	/// <summary>A camera control on its offset: the camera stands back along the offset's forward and looks
+	/// back down at the offset's origin.</summary>
 	static CameraControl Control(string name, GameObject rig)
 	{
-		return Scenes.Make(name, Scenes.Make(name + "Offset", rig)).AddComponent<CameraControl>();
+		var control = Scenes.Make(name, Scenes.Make(name + "Offset", rig));
+		control.transform.localPosition = new Vector3(0f, 0f, 40f);
+		control.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+		var camera = control.AddComponent<CameraControl>();
+		camera.fieldOfView = 40f;
+		return camera;
 	}
+
+	/// <summary>Walkable floor: a MarkerTrigger on a box whose top is at the given point.</summary>
+	static MarkerTrigger Floor(string name, GameObject parent, Vector3 top, float width, float depth)
+	{
+		var go = Scenes.Make(name, parent);
+		go.transform.position = top;
+		var box = go.AddComponent<BoxCollider>();
+		box.size = new Vector3(width, 1f, depth);
+		box.center = new Vector3(0f, -0.5f, 0f);
+		return go.AddComponent<MarkerTrigger>();
+	}
+
+	/// <summary>An actor the player walks up to (clicks pass its trigger), with one conversation.</summary>
+	static DialogAction Talker(string name, GameObject parent, Vector3 position, string label, string action, string conversation)
+	{
+		var go = Scenes.Make(name, parent);
+		go.transform.position = position;
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(4f, 3f, 4f);
+		Scenes.Actor(go, label);
+		var talk = Do<DialogAction>(action, go);
+		talk.conversation = new TextAsset(conversation) { name = name };
+		return talk;
+	}
+
+	/// <summary>Puts a part of the rig on what it follows, at its origin.</summary>
+	static void Attach(Transform part, Transform on)
+	{
+		part.parent = on;
+		part.localPosition = Vector3.zero;
+	}
+
+	/// <summary>Shannon's degausser: the clip whose event presses its button, the arm it mixes over, the
+	/// device that degausses the skeletons around her, and the button on the screen that starts it.</summary>
+	static void Degauss(GameObject root, CharacterManager shannon, CharacterManager doolittle)
+	{
+		var go = shannon.gameObject;
+		shannon.animation.AddClip(new AnimationClip { name = "ShannonDegauss", length = 2f }, "ShannonDegauss");
+		shannon.animation["ShannonDegauss"].clip.AddEvent(new AnimationEvent { functionName = "OnPressDegaussButton", time = 0.5f });
+		Scenes.Make("chest", Scenes.Make("torso", Scenes.Make("root", Scenes.Make("ShannonArmature", go))));
+		var degausser = Scenes.Make("Degausser", go);
+		degausser.transform.localPosition = Vector3.zero;
+		degausser.AddComponent<SkeletonDegausser>();
+		var shannonDegauss = go.AddComponent<DistilleryShannon>();
+		shannonDegauss.doolittle = doolittle;
+		shannonDegauss.degausser = degausser.transform;
+		shannonDegauss.turnTo = Scenes.Make("ShannonTurnTo", root).transform;
+		shannonDegauss.click = new AudioClip("degauss-click", 0.2f);
+		shannonDegauss.sounds = new[] { new AudioClip("degauss", 1f) };
+		shannonDegauss.degaussSource = go.AddComponent<AudioSource>();
+		shannonDegauss.degaussLight = Lamp("DegaussLight", go, 0f);
+
+		// The button at the foot of the screen: its click box reaches its extents (viewport units) around it.
+		var button = Prefabs.Blank("Degauss", root);
+		button.transform.position = new Vector3(0.5f, 0.08f, 0f);
+		var trigger = button.AddComponent<GUITrigger>();
+		trigger.screenSpace = true;
+		trigger.extents = new Vector2(0.06f, 0.04f);
+		button.AddComponent<DistilleryDegaussAction>();
+	}
+
+	/// <summary>The graveyard by the church: walking out through its gate meets Junebug and Ezra there; Ezra looks at
+	/// the mausoleum, and Conway and Shannon come back out to leave for the mountain.</summary>
+	static void Graveyard(GameObject root, float surface, CharacterManager shannon, CharacterManager conway, CameraActor shannonActor)
+	{
+		// The gate out of the churchyard: walking through it meets them.
+		var go = Scenes.Make("GraveyardGate", root);
+		go.transform.position = new Vector3(6f, surface, 7f);
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(6f, 10f, 6f);
+		var graveyard = go.AddComponent<DistilleryGraveyard>();
+		graveyard.junebug = Character("Junebug", root, new Vector3(14f, surface, 12f));
+		graveyard.ezra = Character("Ezra", root, new Vector3(16f, surface, 14f));
+		graveyard.junebug.gameObject.layer = graveyard.ezra.gameObject.layer = 2;
+		graveyard.conway = conway;
+		graveyard.shannon = shannon;
+		graveyard.conwayChurchInteriorTargetPosition = Spot("ConwayChurchInterior", root, new Vector3(-1f, surface, -2f));
+		graveyard.shannonChurchInteriorTargetPosition = Spot("ShannonChurchInterior", root, new Vector3(1f, surface, -2f));
+		graveyard.conwayChurchExteriorTargetPosition = Spot("ConwayChurchExterior", root, new Vector3(8f, surface, 7f));
+		graveyard.shannonChurchExteriorTargetPosition = Spot("ShannonChurchExterior", root, new Vector3(9f, surface, 8f));
+		graveyard.junebugTargetPosition = Spot("JunebugTarget", root, new Vector3(11f, surface, 10f));
+		graveyard.ezraTargetPosition = Spot("EzraTarget", root, new Vector3(12f, surface, 11f));
+		graveyard.shannonArrivalPosition = Spot("ShannonArrival", root, new Vector3(9f, surface, 9f));
+		graveyard.conwayArrivalPosition = Spot("ConwayArrival", root, new Vector3(8f, surface, 10f));
+		graveyard.arrivalConversation = new TextAsset(GraveyardArrivalConversation) { name = "GraveyardArrival" };
+		graveyard.conwayAndShannonReturnConversation = new TextAsset(GraveyardReturnConversation) { name = "GraveyardReturn" };
+		graveyard.graves = new System.Collections.Generic.List<Transform> { Spot("Grave", root, new Vector3(13f, surface, 11f)) };
+		graveyard.shannonActor = shannonActor;
+		Talker("Mausoleum", root, new Vector3(12f, surface, 13f), "Mausoleum", "Look", MausoleumConversation);
+
+		// Back up from the tour, the door of the church leads out through the gate.
+		var door = Scenes.Make("ChurchDoor", root);
+		door.transform.position = new Vector3(0f, surface, 0f);
+		door.layer = 2;
+		Scenes.Trigger(door).size = new Vector3(14f, 10f, 14f);
+		Scenes.Actor(door, "Church door");
+		var leave = Do<SetDestinationAction>("Leave", door);
+		leave.destination = Spot("Churchyard", root, new Vector3(10f, surface, 11f));
+		leave.condition = "distillery-completed-truck-sequence";
+		leave.unlockTimeout = 1f;
+	}
+
+	/// <summary>The middle of the floor below, where the shuttle drives.</summary>
+	static readonly Vector3 Underground = new Vector3(0f, 0f, 10f);
+
+	public const string PewConversation = "<conversation><scene name=\"intro\" waitForEvent=\"pew-passengers-seated\" nextScene=\"ride\">" +
+		"<triggerEvent name=\"pew-collect-passengers\"/><line speaker=\"Shannon\" pause=\"false\">Let's sit.</line></scene>" +
+		"<scene name=\"ride\"><goto sceneName=\"up\" condition=\"distillery-met-doolittle\"/><goto sceneName=\"down\" condition=\"!distillery-met-doolittle\"/></scene>" +
+		"<scene name=\"down\" waitForEvent=\"pew-reached-bottom\" nextScene=\"arrive\"><triggerEvent name=\"pew-move-to-bottom\"/>" +
+		"<line speaker=\"Conway\" pause=\"false\">The pew is sinking.</line></scene>" +
+		"<scene name=\"arrive\" nextScene=\"end\"><triggerEvent name=\"pew-release-passengers\"/><triggerEvent name=\"visitors-collected\"/><setGameVar name=\"distillery-met-doolittle\" value=\"true\"/>" +
+		"<setGameVar name=\"distillery-saw-carts\" value=\"true\"/><line speaker=\"Doolittle\" pause=\"false\">Welcome. The shuttle is parked by the altar.</line></scene>" +
+		"<scene name=\"up\" waitForEvent=\"pew-reached-top\" nextScene=\"home\"><triggerEvent name=\"pew-move-to-top\"/>" +
+		"<line speaker=\"Conway\" pause=\"false\">Back up we go.</line></scene>" +
+		"<scene name=\"home\" nextScene=\"end\"><triggerEvent name=\"pew-release-passengers\"/><line speaker=\"Shannon\" pause=\"false\">Fresh air.</line></scene></conversation>";
+	public const string TruckTourConversation = "<conversation endingEvent=\"end-truck-tour\"><scene name=\"intro\">" +
+		"<setGameVar name=\"distillery-started-truck-sequence\" value=\"true\"/><triggerEvent name=\"start-truck-tour\"/><triggerEvent name=\"truck-tour-enter\"/>" +
+		"<line speaker=\"Doolittle\" pause=\"false\">Let me show you the old truck.</line><option goto=\"run\">Start her up.</option></scene>" +
+		"<scene name=\"run\"><triggerEvent name=\"truck-tour-lights-on\"/><triggerEvent name=\"truck-tour-start-engine\"/><triggerEvent name=\"truck-tour-wipers-on\"/>" +
+		"<line speaker=\"Doolittle\" pause=\"false\">Lights, engine, wipers.</line><option goto=\"done\">That'll do.</option></scene>" +
+		"<scene name=\"done\" nextScene=\"end\"><triggerEvent name=\"tear-down-truck-tour\"/><line speaker=\"Doolittle\" pause=\"false\">Back to the tour, then.</line></scene></conversation>";
+	public const string SkeletonConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Skeleton\">...the static's gone. Thank you.</line></scene></conversation>";
+	public const string GraveyardArrivalConversation = "<conversation endingEvent=\"end-arrival-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<line speaker=\"Ezra\">You found the graveyard.</line></scene></conversation>";
+	public const string MausoleumConversation = "<conversation endingEvent=\"conway-and-shannon-return\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<setGameVar name=\"distillery-saw-grave-1\" value=\"true\"/><setGameVar name=\"distillery-completed-graveyard\" value=\"true\"/>" +
+		"<line speaker=\"Ezra\">A name I know.</line></scene></conversation>";
+	public const string GraveyardReturnConversation = "<conversation endingEvent=\"end-return-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<line speaker=\"Shannon\">The mountain is up this road.</line></scene></conversation>";
 
 	static T Do<T>(string action, GameObject actor, string lockEvent = "") where T : ActorAction
 	{
@@ -494,20 +635,24 @@ public static class ScenesActThree
 		return a;
 	}
 
-	/// <summary>A shuttle stop: its trigger, the actor that sends the shuttle there, its shadow.</summary>
+	/// <summary>A shuttle stop: its zone (the floor the shuttle drives on, where the stop is offered while
+	/// the shuttle is in it), the actor that sends the shuttle there, its shadow.</summary>
 	public static DistilleryWaypoint ShuttleStop(string name, GameObject parent, Vector3 position)
 	{
 		var go = Scenes.Make(name);
-		go.transform.position = position;
+		go.layer = 2;
 		var zone = Scenes.Trigger(go);
-		zone.size = new Vector3(6f, 4f, 6f);
-		Scenes.Actor(go, name);
+		zone.size = new Vector3(60f, 10f, 60f);
+		zone.center = Underground - position;
+		// The menu lies on the floor, so it is drawn nearer the camera than the floor it stands on.
+		Scenes.Actor(go, name).modalDepthBias = -2f;
 		Do<DistilleryWaypointAction>("Drive", go);
 		var shadow = Scenes.Make("CharacterShadow", go);
 		shadow.AddComponent<Projector>().material = new Material("shadow");
 		shadow.AddComponent<CharacterShadow>();
 		var waypoint = go.AddComponent<DistilleryWaypoint>();
 		go.AddComponent<DistilleryShuttleWaypoint>();
+		go.transform.position = position;
 		go.transform.parent = parent.transform;
 		go.SetActive(true);
 		return waypoint;
@@ -531,11 +676,11 @@ public static class ScenesActThree
 		float surface = 50f;
 		var warpChurch = Scenes.Place("WarpChurch", new Vector3(0f, surface, 0f));
 		Scenes.Place("WarpAltar", new Vector3(0f, 0f, 5f));
-		Scenes.Place("WarpShuttle", new Vector3(20f, 0f, 0f));
+		Scenes.Place("WarpShuttle", new Vector3(8f, 0f, 1f));
 		var altar = Scenes.Place("BlockingAltar", new Vector3(0f, 0f, 8f));
 
 		var shuttleGo = Scenes.Make("DistilleryShuttle");
-		shuttleGo.transform.position = new Vector3(20f, 0f, 5f);
+		shuttleGo.layer = 2;
 		shuttleGo.AddComponent<NavMeshAgent>();
 		shuttleGo.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 3f);
 		Scenes.Make("Warp", shuttleGo).transform.localPosition = new Vector3(3f, 0f, 0f);
@@ -563,6 +708,8 @@ public static class ScenesActThree
 		frontSeat.transform.localPosition = new Vector3(0.4f, 0.5f, 0.3f);
 		var backSeat = Scenes.Make("BackSeat", shuttle.body.gameObject);
 		backSeat.transform.localPosition = new Vector3(0f, 0.5f, -0.8f);
+		// The shuttle is placed once its parts are made, so that they keep their places on it.
+		shuttleGo.transform.position = new Vector3(8f, 0f, 5f);
 		shuttleGo.SetActive(true);
 
 		var shannon = Rider<DistilleryShuttlePassenger>("Shannon", frontSeat, warpChurch.transform.position);
@@ -579,11 +726,12 @@ public static class ScenesActThree
 		// The camera rig and its controls.
 		var rigGo = Scenes.Make("CameraRig");
 		foreach (var control in new[] { "Shuttle", "Doolittle", "Truck", "Shannon", "Pew", "Ending" }) Control(control, rigGo);
-		Scenes.Make("MausoleumHint", rigGo);
+		// Until the graveyard is done, Shannon's view above looks toward the mausoleum.
+		Scenes.Make("MausoleumHint", rigGo).transform.position = new Vector3(6f, surface, 6f);
 		rigGo.AddComponent<CameraRig>();
 		var cameraRig = rigGo.AddComponent<DistilleryCameraRig>();
-		cameraRig.minFov = 10f;
-		cameraRig.maxFov = 14f;
+		cameraRig.minFov = 30f;
+		cameraRig.maxFov = 40f;
 		cameraRig.shannonActor = Scenes.Make("ShannonCameraActor", root).AddComponent<CameraActor>();
 		cameraRig.doolittleActor = Scenes.Make("DoolittleCameraActor", root).AddComponent<CameraActor>();
 		cameraRig.shuttleDriver = doolittle;
@@ -603,19 +751,31 @@ public static class ScenesActThree
 		cameraRig.pewLookAtTarget = Scenes.Make("PewLookAtTarget", rigGo).transform;
 		cameraRig.doolittleDialogHint = Scenes.Make("DoolittleDialogHint", rigGo).transform;
 		cameraRig.asideDialogHint = Scenes.Make("AsideDialogHint", rigGo).transform;
+		// The offsets ride on what their views follow: the player below, the shuttle, the pew.
+		Attach(cameraRig.doolittleOffset, cameraRig.doolittleActor.transform);
+		Attach(cameraRig.shuttleOffset, cameraRig.shuttleOrigin);
+		Attach(cameraRig.pewOffset, cameraRig.pewLookAt);
+		cameraRig.shannonOffsetOrigin.position = new Vector3(4f, surface, 4f);
 		rigGo.transform.parent = root.transform;
 		rigGo.SetActive(true);
 
 		// The pew lift between the altar below and the church above.
 		var pewGo = Scenes.Make("PewLift", root);
 		var pew = pewGo.AddComponent<DistilleryPew>();
+		pewGo.transform.position = new Vector3(0f, 0f, 4f);
 		pew.pew = Scenes.Make("Pew", pewGo).transform;
 		pew.pewActor = Scenes.Actor(pew.pew.gameObject, "Pew");
+		pew.pew.gameObject.layer = 2;
+		Scenes.Trigger(pew.pew.gameObject).size = new Vector3(4f, 3f, 4f);
+		Do<DialogAction>("Sit", pew.pew.gameObject).conversation = new TextAsset(PewConversation) { name = "Pew" };
+		Attach(cameraRig.pewLookAtTarget, pew.pew);
+		Attach(cameraRig.pewHint, pew.pew);
 		pew.conway = conway;
 		pew.shannon = shannon;
 		pew.conwayStand = Spot("ConwayStand", pew.pew.gameObject, new Vector3(-1f, 0f, 0f));
 		pew.shannonStand = Spot("ShannonStand", pew.pew.gameObject, new Vector3(1f, 0f, 0f));
 		pew.cursorPosition = Scenes.Make("PewCursor", pewGo).transform;
+		pew.pew.localPosition = new Vector3(0f, surface, 0f);
 		pew.surfaceElevation = surface;
 
 		var staging = Scenes.Make("_Staging", root).AddComponent<DistilleryStaging>();
@@ -655,6 +815,8 @@ public static class ScenesActThree
 		blocking.doolittleOutsideStoragePosition = Spot("StorageOutside", root, new Vector3(-16f, 0f, 0f));
 
 		var interactionGo = Scenes.Make("ShuttleInteraction", shuttleGo);
+		interactionGo.layer = 2;
+		interactionGo.transform.localPosition = Vector3.zero;
 		interactionGo.AddComponent<SphereCollider>().isTrigger = true;
 		Scenes.Actor(interactionGo, "Shuttle");
 		Do<DistilleryShuttleMount>("Mount", interactionGo, "mount-shuttle");
@@ -664,17 +826,19 @@ public static class ScenesActThree
 		interaction.doolittle = doolittle; interaction.shannon = shannon; interaction.conway = conway;
 
 		var navigation = Scenes.Make("_Navigation", root).AddComponent<DistilleryNavigation>();
-		navigation.groundMarkerTrigger = Scenes.Make("GroundMarkerTrigger", root).AddComponent<MarkerTrigger>();
-		navigation.controlMarkerTriggers = new[] { Scenes.Make("ControlMarkerTrigger", root).AddComponent<MarkerTrigger>() };
+		// The floor below: walked on off the shuttle (the control triggers), driven on from it (the ground
+		// trigger, just under it); the church's floor above and the graveyard around it.
+		navigation.groundMarkerTrigger = Floor("GroundMarkerTrigger", root, Underground - Vector3.up * 0.02f, 60f, 60f);
+		navigation.controlMarkerTriggers = new[] { Floor("ControlMarkerTrigger", root, Underground, 60f, 60f) };
 		navigation.mashingCatwalkTrigger = Scenes.Make("MashingCatwalkTrigger", root).AddComponent<MarkerTrigger>();
 		navigation.graveyardInteriorTrigger = Scenes.Make("GraveyardInteriorTrigger", root).AddComponent<MarkerTrigger>();
-		navigation.graveyardExteriorTrigger = Scenes.Make("GraveyardExteriorTrigger", root).AddComponent<MarkerTrigger>();
+		navigation.graveyardExteriorTrigger = Floor("GraveyardExteriorTrigger", root, new Vector3(0f, surface - 0.02f, 0f), 60f, 60f);
+		Floor("ChurchFloor", root, new Vector3(0f, surface, 0f), 14f, 14f);
 
 		ShuttleStop("Parked", root, shuttleGo.transform.position);
-		ShuttleStop("Still", root, new Vector3(20f, 0f, 35f));
+		ShuttleStop("Shipping", root, new Vector3(2f, 0f, 14f));
 
 		var truckGo = Scenes.Make("Truck", root);
-		truckGo.transform.position = new Vector3(-30f, 0f, 10f);
 		var truck = truckGo.AddComponent<DistilleryTruckTour>();
 		truck.conway = conway; truck.shannon = shannon; truck.doolittle = doolittle;
 		truck.shuttleInteractionActor = interactionGo.GetComponent<Actor>();
@@ -682,9 +846,13 @@ public static class ScenesActThree
 		foreach (var part in new[] { "hazards", "hazardsGlow1", "hazardsGlow2", "hazardsProjected", "hazardsBulbs", "cab", "door", "glow", "headlights", "wiperLeft", "wiperRight" })
 			typeof(DistilleryTruckTour).GetField(part).SetValue(truck, Part(part, truckGo));
 		foreach (var spot in new[] { "doorStand", "insideStand", "insidePoi", "insideFinishStand", "doolittleInsidePoi", "backOfTruckPosition", "radioPosition", "tiresPosition", "frontOfTruckPosition", "afterTourPosition" })
-			typeof(DistilleryTruckTour).GetField(spot).SetValue(truck, Spot(spot, truckGo, truckGo.transform.position + TruckSpots[spot]));
+			typeof(DistilleryTruckTour).GetField(spot).SetValue(truck, Spot(spot, truckGo, TruckSpots[spot]));
 		truckGo.AddComponent<AudioSource>().clip = new AudioClip("wiper", 1f);
 		truck.lightSource = Lamp("TruckLight", truckGo, 1f);
+		Attach(cameraRig.truckOffset, truckGo.transform);
+		Talker("TruckActor", truckGo, new Vector3(3f, 0f, 0f), "Truck", "Tour", TruckTourConversation);
+		// The truck is placed once its parts and spots are made, so that they keep their places on it.
+		truckGo.transform.position = new Vector3(-4f, 0f, 17f);
 
 		var endingGo = Scenes.Make("_Ending", root);
 		var ending = endingGo.AddComponent<DistilleryEnding>();
@@ -700,7 +868,9 @@ public static class ScenesActThree
 		ending.endTourActor = Scenes.Actor(Scenes.Make("EndTour", endingGo), "Doolittle");
 
 		BottlingLine(root);
-		Skeleton("Skeleton", root, new Vector3(-5f, 0f, 20f));
+		Skeleton("Skeleton", root, new Vector3(-3f, 0f, 10f));
+		Degauss(root, shannon, doolittle);
+		Graveyard(root, surface, shannon, conway, cameraRig.shannonActor);
 		root.SetActive(true);
 		return interaction;
 	}

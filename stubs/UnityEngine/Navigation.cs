@@ -56,12 +56,18 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Open ground: every point is on the mesh.
+		// The walkable ground is the solid collider (not on the layer raycasts ignore) nearest above or
+		// below the point within maxDistance: the point lands on its top. With none there, the ground is
+		// open and the point is on the mesh as it is.
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
 			hit = new NavMeshHit();
 			hit.position = sourcePosition;
-			hit.distance = 0f;
+			float reach = Mathf.Min(maxDistance, 100f);
+			RaycastHit ground;
+			if (Physics.Raycast(sourcePosition + Vector3.up * reach, Vector3.down, out ground, 2f * reach, ~(1 << 2)) && !ground.collider.isTrigger)
+				hit.position = ground.point;
+			hit.distance = Vector3.Distance(sourcePosition, hit.position);
 			return true;
 		}
 	}
@@ -152,6 +158,13 @@ namespace UnityEngine
 		public void Stop()
 		{
 			stopped = true;
+			currentVelocity = Vector3.zero;
+		}
+
+		// As in Unity, an agent switched off loses its path: switched on again it stands where it is.
+		private void OnDisable()
+		{
+			hasTarget = false;
 			currentVelocity = Vector3.zero;
 		}
 

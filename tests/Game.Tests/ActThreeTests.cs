@@ -204,6 +204,52 @@ public class ActThreeTests : GameTest
 		Assert.Equal(2f, bottle.visibility);
 	}
 
+	/// <summary>Runs the host's typed commands, one a line.</summary>
+	static void Play(params string[] lines)
+	{
+		foreach (string line in lines) Commands.Run(line);
+	}
+
+	[Fact]
+	public void DistilleryPlayedByClicksFromThePewDownToTheGraveyardAndTheMountain()
+	{
+		EngineHost.LoadScene("Distillery");
+		var heard = Heard("pew-reached-bottom", "shuttle-passengers-dismounted", "end-truck-tour", "degauss", "pew-reached-top");
+		Wait(3f);
+		Assert.Equal("(walked to Pew)", Commands.Run("click Pew"));
+		Play("click Sit", "wait 50");
+		Assert.Equal("Player", GameObject.Find("Doolittle").tag);
+		Answer("×");
+		Play("wait 2", "click Mount", "wait 15");
+		Assert.True(DistilleryShuttle.main.drivable);
+		Play("click Drive", "wait 25");
+		Assert.Equal("Shipping", DistilleryShuttleWaypoint.GetClosestWaypoint().name);
+		Assert.False(DistilleryShuttle.main.drivable);
+		Assert.Equal("(walked to Truck)", Commands.Run("click Truck"));
+		Play("click Tour");
+		Answer("Start her up.");
+		Answer("That'll do.");
+		Answer("×");
+		Assert.True(GameStateManager.main.CheckCondition("distillery-completed-truck-sequence"));
+		Play("wait 10", "click Degauss", "wait 5");
+		Assert.Equal("(walked to Skeleton)", Commands.Run("click Skeleton"));
+		Assert.Equal("Skeleton", Commands.VisibleActions().Replace("Mount, ", ""));
+		Assert.Equal("(walked to Pew)", Commands.Run("click Pew"));
+		Play("click Sit", "wait 50");
+		Answer("×");
+		Assert.Equal(new[] { "pew-reached-bottom", "shuttle-passengers-dismounted", "end-truck-tour", "degauss", "pew-reached-top" }, heard);
+		Assert.Equal("Player", GameObject.Find("Shannon").tag);
+
+		Play("wait 2", "click Leave");
+		Answer("×", 15f);
+		Assert.Equal("Player", GameObject.Find("Ezra").tag);
+		Play("wait 5", "click Look");
+		Answer("×");
+		Answer("×", 15f);
+		Assert.True(GameStateManager.main.CheckCondition("distillery-completed-graveyard"));
+		Assert.Equal("Hotmk", Travelled());
+	}
+
 	[Fact]
 	public void DistilleryShuttleIsMountedDrivenToAStopAndDismountedThere()
 	{
@@ -219,7 +265,7 @@ public class ActThreeTests : GameTest
 		Assert.True(shuttle.drivable);
 		Assert.Equal(3, shuttle.loadedPassengers);
 
-		var still = GameObject.Find("Still");
+		var still = GameObject.Find("Shipping");
 		still.GetComponent<DistilleryWaypointAction>().OnActionReady();
 		Wait(25f);
 		Assert.True(Vector3.Distance(shuttle.transform.position, still.transform.position) < DistilleryWaypoint.proximity);
@@ -228,11 +274,11 @@ public class ActThreeTests : GameTest
 
 		// Saving keeps the stop; the scene loaded again puts the shuttle and its riders back there.
 		EventManager.TriggerEvent("pre-save");
-		Assert.Equal("Still", Var("distillery-shuttle-waypoint"));
+		Assert.Equal("Shipping", Var("distillery-shuttle-waypoint"));
 		GameStateManager.main.Save();
 		EngineHost.LoadScene("Distillery");
 		Wait(1f);
-		still = GameObject.Find("Still");
+		still = GameObject.Find("Shipping");
 		Assert.Equal(still.transform.position, DistilleryShuttle.main.transform.position);
 		Assert.True(Vector3.Distance(GameObject.Find("Doolittle").transform.position, still.transform.position) < 5f);
 	}
