@@ -151,13 +151,22 @@ public static class ScenesActThree
 		var shannon = Character("Shannon", root, Vector3.right);
 		Marker(root, conway.agent);
 
+		// The camera on its rig in the middle of the mountain: the orbit turns about it, the tilt leans it, and
+		// the camera stands back on the tilt.
 		var rig = Scenes.Make("HotmkCamera", root);
+		rig.transform.position = new Vector3(0f, -6f, 0f);
 		var camera = rig.AddComponent<HotmkCamera>();
 		camera.player = conway;
-		camera.orbitTransform = Scenes.Make("Orbit", root).transform;
+		var orbit = Scenes.Make("Orbit", rig);
+		camera.orbitTransform = orbit.transform;
 		camera.cameraTransform = Camera.main.transform;
-		camera.orbitImmediateTransform = Scenes.Make("OrbitImmediate", root).transform;
-		camera.tiltTransform = Scenes.Make("Tilt", root).transform;
+		camera.orbitImmediateTransform = Scenes.Make("OrbitImmediate", rig).transform;
+		// The orbit leans back so that the tilt raises the camera above the mountain.
+		var lean = Scenes.Make("Lean", orbit);
+		lean.transform.localEulerAngles = new Vector3(-80f, 0f, 0f);
+		camera.tiltTransform = Scenes.Make("Tilt", lean).transform;
+		Camera.main.transform.parent = camera.tiltTransform;
+		foreach (var part in new[] { orbit.transform, lean.transform, camera.tiltTransform }) part.localPosition = Vector3.zero;
 		camera.orbitHintLeft = Scenes.Make("OrbitHintLeft", root);
 		camera.orbitHintRight = Scenes.Make("OrbitHintRight", root);
 		camera.panSmoothing = camera.orbitSmoothing = camera.orbitFactorSmoothing = camera.fovSmoothing = 0.5f;
@@ -166,14 +175,15 @@ public static class ScenesActThree
 		var positioner = Scenes.Make("_Positioner", root).AddComponent<HotmkCharacterPositioner>();
 		positioner.conwayLeaderParty = new System.Collections.Generic.List<CharacterManager> { conway, shannon };
 		positioner.shannonLeaderParty = new System.Collections.Generic.List<CharacterManager> { shannon, conway };
-		positioner.brokenBridge = Spots("BrokenBridge", root, new Vector3(0f, 0f, -20f));
+		positioner.brokenBridge = Spots("BrokenBridge", root, new Vector3(0f, 0f, -14f));
 		positioner.fixedBridge = Spots("FixedBridge", root, new Vector3(0f, -20f, 0f));
 		positioner.donald = Spots("Donald", root, new Vector3(10f, -30f, 5f));
-		positioner.xanadu = Spots("Xanadu", root, new Vector3(-10f, -50f, 5f));
-		positioner.xanaduEnding = Spots("XanaduEnding", root, new Vector3(-12f, -50f, 8f));
+		positioner.xanadu = Spots("Xanadu", root, new Vector3(-10f, -50f, 11f));
+		positioner.xanaduEnding = Spots("XanaduEnding", root, new Vector3(-12f, -50f, 15f));
 
 		var gate = Scenes.Make("Gates", root);
 		gate.transform.position = new Vector3(0f, -10f, 0f);
+		gate.layer = 2;
 		var gateZone = Scenes.Trigger(gate);
 		gateZone.size = new Vector3(4f, 4f, 4f);
 		var gates = gate.AddComponent<HotmkGates>();
@@ -182,8 +192,9 @@ public static class ScenesActThree
 		gates.doorRight = Scenes.Make("DoorRight", gate).transform;
 		gates.doorLeftAngle = 90f;
 		gates.doorRightAngle = -90f;
-		gates.fromGateTrigger = Scenes.Make("FromGate", root).AddComponent<MarkerTrigger>();
-		gates.fromOpeningTrigger = Scenes.Make("FromOpening", root).AddComponent<MarkerTrigger>();
+		// The ground: from the broken bridge down to the gate; past the gate, Donald's ledge and the summit.
+		gates.fromOpeningTrigger = Ground("FromOpening", root, new Vector3(0f, 0f, -13f), new Vector2(12f, 10f), new Vector3(0f, -10f, 0f), new Vector2(10f, 8f));
+		gates.fromGateTrigger = Ground("FromGate", root, new Vector3(11f, -30f, 4f), new Vector2(10f, 12f), new Vector3(-11f, -50f, 12f), new Vector2(10f, 12f));
 		gates.gateHint = Scenes.Make("GateHint", root).AddComponent<BoxCollider>();
 
 		var band = gate.AddComponent<AudioSource>();
@@ -193,9 +204,14 @@ public static class ScenesActThree
 
 		foreach (var clip in new[] { "hotmk-climb", "hotmk-donald", "hotmk-summit" })
 			AudioEventManager.main.clips.Add(new AudioClip(clip, 60f));
-		MusicCue("MusicCueClimb", root, new Vector3(0f, 0f, -10f), "hotmk-climb", false);
-		MusicCue("MusicCueDonald", root, new Vector3(10f, -30f, 0f), "hotmk-donald", false);
-		MusicCue("MusicCueSummit", root, new Vector3(-10f, -50f, 0f), "hotmk-summit", true);
+		// The cues lie on the ways between the places.
+		MusicCue("MusicCueClimb", root, new Vector3(0f, -5f, -7f), "hotmk-climb", false);
+		MusicCue("MusicCueDonald", root, new Vector3(5f, -20f, 2f), "hotmk-donald", false);
+		MusicCue("MusicCueSummit", root, new Vector3(0f, -40f, 8f), "hotmk-summit", true);
+		Talker("GateBell", root, new Vector3(2f, -10f, -1f), "Gate", "Knock", HotmkGateConversation);
+		Talker("Donald", root, new Vector3(12f, -30f, 7f), "Donald", "Talk", HotmkDonaldConversation);
+		// The PDP at the summit: using it leads into the computer.
+		Talker("PDP", root, new Vector3(-12f, -50f, 13f), "PDP", "Use", HotmkPdpConversation);
 		Scenes.Make("_Music", root).AddComponent<HotmkMusic>();
 		Scenes.Make("_UsePdp", root).AddComponent<HotmkUsePdp>();
 		Scenes.Make("_WarpToDistillery", root).AddComponent<HotmkWarpToDistillery>();
@@ -203,11 +219,33 @@ public static class ScenesActThree
 		return positioner;
 	}
 
+	public const string HotmkGateConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\"unlock-gate\"/>" +
+		"<line speaker=\"Conway\">The gate swings open.</line></scene></conversation>";
+	public const string HotmkDonaldConversation = "<conversation><scene name=\"intro\"><setGameVar name=\"hotmk-met-donald\" value=\"true\"/>" +
+		"<line speaker=\"Donald\" pause=\"false\">The computer's up at the summit.</line><option goto=\"end\">We'll go up.</option>" +
+		"<option goto=\"end\" event=\"warp-to-distillery\">Take us back to the distillery.</option></scene></conversation>";
+	public const string HotmkPdpConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\"use-pdp\"/>" +
+		"<line speaker=\"Conway\">The screen flickers on.</line></scene></conversation>";
+
+	/// <summary>Walkable ground: a MarkerTrigger on two boxes, each with its top at a point and its width and depth.</summary>
+	static MarkerTrigger Ground(string name, GameObject parent, Vector3 top1, Vector2 size1, Vector3 top2, Vector2 size2)
+	{
+		var go = Scenes.Make(name, parent);
+		foreach (var box in new[] { new { top = top1, size = size1 }, new { top = top2, size = size2 } })
+		{
+			var c = go.AddComponent<BoxCollider>();
+			c.size = new Vector3(box.size.x, 1f, box.size.y);
+			c.center = box.top - Vector3.up * 0.5f;
+		}
+		return go.AddComponent<MarkerTrigger>();
+	}
+
 	/// <summary>A zone on the path whose music cue the player starts by walking in.</summary>
 	public static HotmkMusicCue MusicCue(string name, GameObject parent, Vector3 position, string clip, bool end)
 	{
 		var zone = Scenes.Make(name, parent);
 		zone.transform.position = position;
+		zone.layer = 2;
 		var box = Scenes.Trigger(zone);
 		box.size = new Vector3(4f, 4f, 4f);
 		var cue = zone.AddComponent<HotmkMusicCue>();

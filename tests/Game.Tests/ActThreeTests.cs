@@ -73,6 +73,46 @@ public class ActThreeTests : GameTest
 		Assert.Equal("breakdown", Var("overworld-location"));
 	}
 
+	/// <summary>The mountain as the host builds it: down from the broken bridge to the gate, which a knock opens,
+	/// and on to Donald's ledge.</summary>
+	static void HotmkToDonald()
+	{
+		EngineHost.LoadScene("Hotmk");
+		Wait(3f);
+		Assert.Equal("(walked to Gate)", Commands.Run("click Gate"));
+		Play("click Knock");
+		Answer("×", 10f);
+		Wait(3f);
+		Assert.Equal("(walked to Donald)", Commands.Run("click Donald"));
+		// The way passed the climb's and Donald's music cues.
+		Assert.True(AudioEventManager.main.GetClip("hotmk-climb").volume > 0f);
+		Assert.True(AudioEventManager.main.GetClip("hotmk-donald").volume > 0f);
+		Play("click Talk");
+	}
+
+	[Fact]
+	public void HotmkPlayedByClicksOpensTheGateAndThePdpAtTheSummitLeadsToXanadu()
+	{
+		HotmkToDonald();
+		Answer("We'll go up.", 10f);
+		Answer("×", 5f);
+		Wait(2f);
+		Assert.True(GameStateManager.main.CheckCondition("hotmk-band-appeared"));
+		Assert.Equal("(walked to PDP)", Commands.Run("click PDP"));
+		Play("click Use");
+		Assert.Equal("Xanadu", Travelled());
+		Assert.Equal("xanadu", Var("hotmk-entry-point"));
+	}
+
+	[Fact]
+	public void HotmkDonaldsWayBackLeadsToTheDistillery()
+	{
+		HotmkToDonald();
+		Answer("Take us back to the distillery.", 10f);
+		Assert.Equal("Distillery", Travelled());
+		Assert.Equal("donald", Var("hotmk-entry-point"));
+	}
+
 	[Fact]
 	public void HotmkPlacesTheLeaderAtTheEntryOpensTheGateAndTravelsToXanadu()
 	{
