@@ -346,10 +346,25 @@ public static class ScenesActThree
 		"<option name=\"verse-1-2\" hint=\"The mountain\"/><option name=\"verse-1-3\" hint=\"The road\"/></verse>" +
 		"<verse name=\"verse-1-1\">down by the river</verse><verse name=\"verse-1-2\">up on the mountain</verse>" +
 		"<verse name=\"verse-1-3\">out on the road</verse><verse name=\"chorus-1\">sing it low</verse>" +
-		"<verse name=\"verse-2\"><option name=\"verse-2-1\" hint=\"The well\"/><option name=\"verse-2-2\" hint=\"The mine\"/></verse></song>";
+		"<verse name=\"verse-2\"><option name=\"verse-2-1\" hint=\"The well\"/><option name=\"verse-2-2\" hint=\"The mine\"/></verse>" +
+		"<verse name=\"verse-2-1\">down in the well</verse><verse name=\"verse-2-2\">deep in the mine</verse><verse name=\"chorus-2\">sing it slow</verse></song>";
 	public const string LyricsTiming = "<lyrics><verse name=\"verse-1-2\"><word word=\"up\" start=\"0.5\" end=\"1\"/>" +
 		"<word word=\"on\" start=\"1\" end=\"1.5\"/><word word=\"the\" start=\"1.5\" end=\"2\"/>" +
 		"<word word=\"mountain\" start=\"2\" end=\"3\"/></verse></lyrics>";
+
+	/// <summary>A bar patron's seat, and the events of the clips that sit them down and stand them up.</summary>
+	static void Seat(CharacterManager character, string prefix, Transform seat)
+	{
+		character.gameObject.AddComponent<BarCharacter>().sitTransform = seat;
+		character.animation[prefix + "SitDown"].clip.AddEvent(new AnimationEvent { functionName = "OnSeated", time = 0.9f });
+		character.animation[prefix + "StandUp"].clip.AddEvent(new AnimationEvent { functionName = "OnStanding", time = 0.9f });
+	}
+
+	public const string StageBanterConversation = "<conversation endingEvent=\"end-stage-banter\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<line speaker=\"Junebug\">This one's for the folks down the road.</line></scene></conversation>";
+	public const string HarryConversation = "<conversation><scene name=\"intro\" nextScene=\"end\">" +
+		"<setGameVar name=\"lower-depths-talked-to-harry-after-song\" value=\"true\"/><setGameVar name=\"lower-depths-harry-gave-zero-directions\" value=\"true\"/>" +
+		"<line speaker=\"Harry\">Looking for the Zero? Tune the radio low on the dial.</line></scene></conversation>";
 
 	/// <summary>The bar: the stage camera rig, the ceiling of tiles over the sky, the band's song with its
 	/// lyrics and verse choices, and the party at their seats.</summary>
@@ -358,7 +373,10 @@ public static class ScenesActThree
 		var root = Scenes.Make("Bar");
 		var rig = Scenes.Make("CameraRig", root);
 		var pivot = Scenes.Make("StagePivot", rig);
-		Scenes.Make("Stage", pivot).AddComponent<CameraControl>();
+		var stage = Scenes.Make("Stage", pivot);
+		stage.transform.position = new Vector3(0f, 4f, -30f);
+		stage.transform.eulerAngles = new Vector3(5f, 0f, 0f);
+		stage.AddComponent<CameraControl>();
 		rig.AddComponent<CameraRig>();
 		var barRig = rig.AddComponent<BarCameraRig>();
 		barRig.pivotSpeed = 0.1f;
@@ -382,14 +400,45 @@ public static class ScenesActThree
 		var blocking = Scenes.Make("_Blocking", root).AddComponent<BarBlocking>();
 		blocking.conway = Character("Conway", root, Vector3.zero, "ConwaySitDown", "ConwaySitLoop", "ConwayStandUp");
 		blocking.conway.tag = "Player";
-		blocking.conway.gameObject.AddComponent<BarCharacter>();
+		Seat(blocking.conway, "Conway", Spot("ConwaySeat", root, new Vector3(0f, 0f, 2f)));
 		blocking.shannon = Character("Shannon", root, Vector3.right, "ShannonSitDown", "ShannonSitLoop", "ShannonStandUp");
-		blocking.shannon.gameObject.AddComponent<BarCharacter>();
+		Seat(blocking.shannon, "Shannon", Spot("ShannonSeat", root, new Vector3(1.5f, 0f, 2f)));
 		blocking.junebug = Character("Junebug", root, new Vector3(0f, 0f, 6f));
 		blocking.johnny = Character("Johnny", root, new Vector3(2f, 0f, 6f));
 		blocking.ezra = Character("Ezra", root, new Vector3(-2f, 0f, 2f));
 		blocking.ezraJukeboxPosition = Scenes.Make("Jukebox", root).transform;
-		Marker(root, blocking.conway.agent);
+		blocking.ezraPerformancePosition = Spot("EzraPerformance", root, new Vector3(-2f, 0f, 4f));
+		foreach (var spot in new[] { "junebugStagePosition", "johnnyStagePosition", "shannonGogglesPosition", "shannonBarPosition", "junebugAfterSetPosition",
+			"johnnyAfterSetPosition", "junebugInitialHarryConversationPosition", "johnnyInitialHarryConversationPosition" })
+			typeof(BarBlocking).GetField(spot).SetValue(blocking, Spot(spot, root, new Vector3(3f, 0f, 4f)));
+		blocking.stageBanterConversation = new TextAsset(StageBanterConversation) { name = "StageBanter" };
+		Marker(root, blocking.conway.GetComponent<NavMeshAgent>());
+		Floor("Floor", root, Vector3.zero, 30f, 30f);
+		// The camera looks down on the room from its mount (the rig keeps it level on the mount); the
+		// stage view stands back from the stage.
+		var mount = Scenes.Make("CameraMount", root);
+		mount.transform.position = new Vector3(0f, 12f, -14f);
+		mount.transform.eulerAngles = new Vector3(40f, 0f, 0f);
+		var cam = Camera.main.transform;
+		cam.parent = mount.transform;
+		cam.localPosition = Vector3.zero;
+		// The party's table (sitting down starts the band's banter), Harry at the bar, the door out.
+		var table = Scenes.Make("Table", root);
+		table.transform.position = new Vector3(3f, 0f, -3f);
+		table.layer = 2;
+		Scenes.Trigger(table).size = new Vector3(4f, 3f, 4f);
+		Scenes.Actor(table, "Table");
+		var sit = Do<EventAction>("Sit", table);
+		sit.eventName = "party-sits";
+		sit.triggerOnce = true;
+		Talker("Harry", root, new Vector3(-4f, 0f, -2f), "Harry", "Talk", HarryConversation).condition = "lower-depths-heard-song";
+		var door = Scenes.Make("Door", root);
+		door.transform.position = new Vector3(5f, 0f, -8f);
+		door.layer = 2;
+		Scenes.Trigger(door).size = new Vector3(3f, 3f, 3f);
+		Scenes.Actor(door, "Door");
+		var leave = Do<SwitchToOverworldAction>("Leave", door);
+		leave.currentOverworldLocationName = "Tavern";
 
 		var music = Scenes.Make("_Music", root);
 		music.AddComponent<AudioSource>();
@@ -401,7 +450,10 @@ public static class ScenesActThree
 		controller.musicClips = new System.Collections.Generic.List<JunebugMusicClip> {
 			Music("intro", 4f, "end-intro"), Music("hold-1", 2f, hold: true), Music("hold-2", 2f, hold: true),
 			Music("hold-3", 2f, hold: true), Music("verse-1-1", 4f, "end-verse", true), Music("verse-1-2", 4f, "end-verse", true),
-			Music("verse-1-3", 4f, "end-verse", true), Music("chorus-1", 4f, "end-chorus-1", true) };
+			Music("verse-1-3", 4f, "end-verse", true), Music("chorus-1", 4f, "end-chorus-1", true),
+			Music("verse-2-1", 4f, "end-verse", true), Music("verse-2-2", 4f, "end-verse", true), Music("chorus-2", 4f, "", true) };
+		// The second chorus is the song's last: the song ends as it does.
+		controller.musicClips[controller.musicClips.Count - 1].clipEvents.Add(new JunebugMusicClipEvent { name = "end-song", time = 3.9f });
 		var lyrics = music.AddComponent<JunebugLyricsPresentation>();
 		lyrics.songDataXml = new TextAsset(SongData);
 		lyrics.textRendererPrefab = EngineHost.Prefab(() => {

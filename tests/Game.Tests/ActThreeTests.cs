@@ -114,6 +114,20 @@ public class ActThreeTests : GameTest
 	}
 
 	[Fact]
+	public void BarPartySitsAtItsTableAndTheBandsBanterLeadsToTheFirstVerse()
+	{
+		EngineHost.LoadScene("Bar");
+		Wait(3f);
+		Assert.Equal("(walked to Table)", Commands.Run("click Table"));
+		Play("click Sit");
+		Answer("×", 20f);
+		WaitFor(() => Commands.VisibleOptions() != "", 20f);
+		Assert.Equal("The river | The mountain | The road", Commands.VisibleOptions());
+		Wait(10f);
+		Assert.True(BarCeiling.main.time > 0f);
+	}
+
+	[Fact]
 	public void HotmkPlacesTheLeaderAtTheEntryOpensTheGateAndTravelsToXanadu()
 	{
 		Level(GameStateManager.Act.ActThree);
