@@ -254,6 +254,16 @@ public static class ScenesActThree
 		return cue;
 	}
 
+	/// <summary>A detail of the bike, seen from its sides: a look at it tells of it.</summary>
+	static void Detail(GameObject go, string label)
+	{
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(10f, 3f, 10f);
+		Scenes.Actor(go, label);
+		Do<DialogAction>("Look", go).conversation = new TextAsset("<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Conway\">The " +
+			label.ToLower() + " looks fine from here.</line></scene></conversation>") { name = label };
+	}
+
 	static BreakdownBikeDetailActorAngleRange Range(Transform follow, float min, float max)
 	{
 		return new BreakdownBikeDetailActorAngleRange { followTransform = follow, minAngle = min, maxAngle = max };
@@ -287,7 +297,7 @@ public static class ScenesActThree
 	{
 		var root = Scenes.Make("Breakdown");
 		var origin = Scenes.Make("BikeCameraOrigin");
-		origin.AddComponent<Animation>();
+		Scenes.Anim(origin, 1f, "BreakdownSpin");
 		origin.AddComponent<BreakdownSpinClip>();
 		origin.AddComponent<BreakdownBikeCameraOrigin>();
 		var arm = Scenes.Make("BikeCameraArm", origin);
@@ -304,7 +314,7 @@ public static class ScenesActThree
 		breakdown.bikeCamera = bikeCamera.GetComponent<Camera>();
 
 		var rig = Scenes.Make("BikeRig", root);
-		rig.AddComponent<Animation>();
+		Scenes.Anim(rig, 10f, "BreakdownDriveBy", "BreakdownPullUp");
 		var bikeObject = Scenes.Make("Bike", rig);
 		var bike = bikeObject.AddComponent<BreakdownBike>();
 		bike.body = Scenes.Make("Body", bikeObject).transform;
@@ -321,14 +331,29 @@ public static class ScenesActThree
 
 		Motorcycle(root, bikeCamera.transform);
 
+		// Conway waits under the tree by the bike; the bike's menu turns the bike camera to each side.
+		var conway = Character("Conway", root, new Vector3(0f, 0f, -3f));
+		conway.tag = "Player";
+		conway.gameObject.layer = 2;
+		Marker(root, conway.GetComponent<NavMeshAgent>());
+		Floor("Ground", root, Vector3.zero, 30f, 30f);
+		var view = Scenes.Make("BikeView", root);
+		view.transform.position = new Vector3(0f, 0f, -3f);
+		view.layer = 2;
+		Scenes.Trigger(view).size = new Vector3(10f, 3f, 10f);
+		Scenes.Actor(view, "Bike");
+		foreach (var turn in new[] { new[] { "Front", "front" }, new[] { "Back", "back" }, new[] { "Junebug's side", "junebug" }, new[] { "Johnny's side", "johnny" } })
+			Do<BreakdownBikeCameraTurnAction>(turn[0], view).side = turn[1];
+
 		var details = Scenes.Make("Details", root);
-		foreach (var side in new[] { "Headlight", "Sidecar", "Exhaust" }) Scenes.Make(side, details);
+		foreach (var side in new[] { new { name = "Headlight", at = new Vector3(0f, 1f, 1.5f) }, new { name = "Sidecar", at = new Vector3(1.5f, 0.5f, 0f) }, new { name = "Exhaust", at = new Vector3(-1.5f, 0.5f, -1f) } })
+			Scenes.Make(side.name, details).transform.position = side.at;
 		var front = Scenes.Make("FrontDetail", details);
-		Scenes.Actor(front, "Headlight");
+		Detail(front, "Headlight");
 		front.AddComponent<BreakdownBikeDetailActor>().actorAngleRanges = new[] {
 			Range(details.transform.Find("Headlight"), 135f, 225f) };
 		var side2 = Scenes.Make("SideDetail", details);
-		Scenes.Actor(side2, "Sidecar");
+		Detail(side2, "Sidecar");
 		side2.AddComponent<BreakdownBikeDetailActor>().actorAngleRanges = new[] {
 			Range(details.transform.Find("Sidecar"), 45f, 135f), Range(details.transform.Find("Exhaust"), 225f, 315f) };
 		root.SetActive(true);

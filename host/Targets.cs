@@ -89,10 +89,12 @@ public static class Targets
 			if (!modal.visible) continue;
 			var icon = modal.icons.FirstOrDefault(i => i && Shows(i.name, text));
 			if (icon == null) continue;
-			var line = icon.GetComponent<GUILine>();
-			Vector3 p = Camera.main.WorldToViewportPoint(icon.transform.position);
-			if (line != null) p += (Vector3)line.screenOffset;
-			return p;
+			// The menu lays its icons out in a row, iconSpacing apart in square units (across, scaled by the
+			// screen's aspect), as its click picks them.
+			int i = modal.icons.IndexOf(icon);
+			Vector2 offset = modal.screenOffset + modal.alignmentOffset + new Vector2((i - (modal.icons.Count - 1) * 0.5f) * modal.iconSpacing, 0);
+			Vector3 p = Camera.main.WorldToViewportPoint(modal.transform.position);
+			return p + new Vector3(offset.x * Camera.main.pixelHeight / Camera.main.pixelWidth, offset.y, 0);
 		}
 		foreach (GUIText gt in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
 			if (Shows(gt.text, text))

@@ -157,6 +157,25 @@ public class ActThreeTests : GameTest
 	}
 
 	[Fact]
+	public void BreakdownBikesMenuTurnsTheBikeCameraAndEachSideShowsItsDetail()
+	{
+		EngineHost.LoadScene("Breakdown");
+		Wait(3f);
+		Assert.Equal("Front, Back, Junebug's side, Johnny's side", Commands.VisibleActions());
+		Play("click Junebug's side", "wait 15");
+		Assert.Same(Breakdown.main.bikeCamera, Camera.main);
+		Assert.Equal(90f, BreakdownBikeCameraOrigin.main.transform.eulerAngles.y, 1);
+		Assert.Equal("Sidecar", Targets.FindActor("Sidecar").follow.name);
+		Play("click Look");
+		Answer("×", 10f);
+		Play("wait 1", "click Front", "wait 15");
+		Assert.Equal(180f, BreakdownBikeCameraOrigin.main.transform.eulerAngles.y, 1);
+		Play("click Look");
+		WaitFor(() => Commands.VisibleOptions() != "", 10f);
+		Assert.Equal("Headlight", Actor.current.GetLabelText());
+	}
+
+	[Fact]
 	public void BikeCameraTurnsToAQuarterAndShowsTheDetailsOfThatSide()
 	{
 		Level(GameStateManager.Act.ActThree);
