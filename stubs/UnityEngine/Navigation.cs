@@ -162,7 +162,7 @@ namespace UnityEngine
 		}
 
 		// As in Unity, an agent switched off loses its path: switched on again it stands where it is.
-		private void OnDisable()
+		private void OnEnable()
 		{
 			hasTarget = false;
 			currentVelocity = Vector3.zero;
