@@ -58,13 +58,24 @@ public static class ScenesActThree
 		lysette.conway = conway.transform;
 		Talk(lysette.gameObject, "start-lysette-dialog", KitchenMemoryConversation);
 		Talk(Scenes.Make("Truman", root), "start-overview-dialog", KitchenOverviewConversation);
+		// The overview's conversation ends the scene: the truck leaves the kitchen for the road map.
+		var exit = Scenes.Make("Exit", root);
+		Scenes.Actor(exit).suppress = true;
+		var leave = exit.AddComponent<SwitchToOverworldAction>();
+		leave.action = "Leave";
+		leave.movePlayer = false;
+		leave.currentOverworldLocationName = "LysettesKitchen";
+		var trigger = exit.AddComponent<TriggerActorAction>();
+		trigger.eventName = "leave-kitchen";
+		trigger.actionName = "Leave";
+		trigger.condition = "";
 		root.SetActive(true);
 		return staging;
 	}
 
 	public const string KitchenMemoryConversation = "<conversation endingEvent=\"switch-to-truman\"><scene name=\"intro\">" +
-		"<line speaker=\"Lysette\" pause=\"false\">Coffee's on.</line><option goto=\"end\">Thank you.</option></scene></conversation>";
-	public const string KitchenOverviewConversation = "<conversation><scene name=\"intro\">" +
+		"<setGameVar name=\"act-three-started\" value=\"true\"/><line speaker=\"Lysette\" pause=\"false\">Coffee's on.</line><option goto=\"end\">Thank you.</option></scene></conversation>";
+	public const string KitchenOverviewConversation = "<conversation endingEvent=\"leave-kitchen\"><scene name=\"intro\">" +
 		"<line speaker=\"Truman\" pause=\"false\">The rain's letting up.</line><option goto=\"end\">So it is.</option></scene></conversation>";
 
 	/// <summary>A speaker whose conversation an event of the staging starts, in screen space.</summary>
@@ -140,13 +151,22 @@ public static class ScenesActThree
 		var shannon = Character("Shannon", root, Vector3.right);
 		Marker(root, conway.agent);
 
+		// The camera on its rig in the middle of the mountain: the orbit turns about it, the tilt leans it, and
+		// the camera stands back on the tilt.
 		var rig = Scenes.Make("HotmkCamera", root);
+		rig.transform.position = new Vector3(0f, -6f, 0f);
 		var camera = rig.AddComponent<HotmkCamera>();
 		camera.player = conway;
-		camera.orbitTransform = Scenes.Make("Orbit", root).transform;
+		var orbit = Scenes.Make("Orbit", rig);
+		camera.orbitTransform = orbit.transform;
 		camera.cameraTransform = Camera.main.transform;
-		camera.orbitImmediateTransform = Scenes.Make("OrbitImmediate", root).transform;
-		camera.tiltTransform = Scenes.Make("Tilt", root).transform;
+		camera.orbitImmediateTransform = Scenes.Make("OrbitImmediate", rig).transform;
+		// The orbit leans back so that the tilt raises the camera above the mountain.
+		var lean = Scenes.Make("Lean", orbit);
+		lean.transform.localEulerAngles = new Vector3(-80f, 0f, 0f);
+		camera.tiltTransform = Scenes.Make("Tilt", lean).transform;
+		Camera.main.transform.parent = camera.tiltTransform;
+		foreach (var part in new[] { orbit.transform, lean.transform, camera.tiltTransform }) part.localPosition = Vector3.zero;
 		camera.orbitHintLeft = Scenes.Make("OrbitHintLeft", root);
 		camera.orbitHintRight = Scenes.Make("OrbitHintRight", root);
 		camera.panSmoothing = camera.orbitSmoothing = camera.orbitFactorSmoothing = camera.fovSmoothing = 0.5f;
@@ -155,14 +175,15 @@ public static class ScenesActThree
 		var positioner = Scenes.Make("_Positioner", root).AddComponent<HotmkCharacterPositioner>();
 		positioner.conwayLeaderParty = new System.Collections.Generic.List<CharacterManager> { conway, shannon };
 		positioner.shannonLeaderParty = new System.Collections.Generic.List<CharacterManager> { shannon, conway };
-		positioner.brokenBridge = Spots("BrokenBridge", root, new Vector3(0f, 0f, -20f));
+		positioner.brokenBridge = Spots("BrokenBridge", root, new Vector3(0f, 0f, -14f));
 		positioner.fixedBridge = Spots("FixedBridge", root, new Vector3(0f, -20f, 0f));
 		positioner.donald = Spots("Donald", root, new Vector3(10f, -30f, 5f));
-		positioner.xanadu = Spots("Xanadu", root, new Vector3(-10f, -50f, 5f));
-		positioner.xanaduEnding = Spots("XanaduEnding", root, new Vector3(-12f, -50f, 8f));
+		positioner.xanadu = Spots("Xanadu", root, new Vector3(-10f, -50f, 11f));
+		positioner.xanaduEnding = Spots("XanaduEnding", root, new Vector3(-12f, -50f, 15f));
 
 		var gate = Scenes.Make("Gates", root);
 		gate.transform.position = new Vector3(0f, -10f, 0f);
+		gate.layer = 2;
 		var gateZone = Scenes.Trigger(gate);
 		gateZone.size = new Vector3(4f, 4f, 4f);
 		var gates = gate.AddComponent<HotmkGates>();
@@ -171,8 +192,9 @@ public static class ScenesActThree
 		gates.doorRight = Scenes.Make("DoorRight", gate).transform;
 		gates.doorLeftAngle = 90f;
 		gates.doorRightAngle = -90f;
-		gates.fromGateTrigger = Scenes.Make("FromGate", root).AddComponent<MarkerTrigger>();
-		gates.fromOpeningTrigger = Scenes.Make("FromOpening", root).AddComponent<MarkerTrigger>();
+		// The ground: from the broken bridge down to the gate; past the gate, Donald's ledge and the summit.
+		gates.fromOpeningTrigger = Ground("FromOpening", root, new Vector3(0f, 0f, -13f), new Vector2(12f, 10f), new Vector3(0f, -10f, 0f), new Vector2(10f, 8f));
+		gates.fromGateTrigger = Ground("FromGate", root, new Vector3(11f, -30f, 4f), new Vector2(10f, 12f), new Vector3(-11f, -50f, 12f), new Vector2(10f, 12f));
 		gates.gateHint = Scenes.Make("GateHint", root).AddComponent<BoxCollider>();
 
 		var band = gate.AddComponent<AudioSource>();
@@ -182,9 +204,14 @@ public static class ScenesActThree
 
 		foreach (var clip in new[] { "hotmk-climb", "hotmk-donald", "hotmk-summit" })
 			AudioEventManager.main.clips.Add(new AudioClip(clip, 60f));
-		MusicCue("MusicCueClimb", root, new Vector3(0f, 0f, -10f), "hotmk-climb", false);
-		MusicCue("MusicCueDonald", root, new Vector3(10f, -30f, 0f), "hotmk-donald", false);
-		MusicCue("MusicCueSummit", root, new Vector3(-10f, -50f, 0f), "hotmk-summit", true);
+		// The cues lie on the ways between the places.
+		MusicCue("MusicCueClimb", root, new Vector3(0f, -5f, -7f), "hotmk-climb", false);
+		MusicCue("MusicCueDonald", root, new Vector3(5f, -20f, 2f), "hotmk-donald", false);
+		MusicCue("MusicCueSummit", root, new Vector3(0f, -40f, 8f), "hotmk-summit", true);
+		Talker("GateBell", root, new Vector3(2f, -10f, -1f), "Gate", "Knock", HotmkGateConversation);
+		Talker("Donald", root, new Vector3(12f, -30f, 7f), "Donald", "Talk", HotmkDonaldConversation);
+		// The PDP at the summit: using it leads into the computer.
+		Talker("PDP", root, new Vector3(-12f, -50f, 13f), "PDP", "Use", HotmkPdpConversation);
 		Scenes.Make("_Music", root).AddComponent<HotmkMusic>();
 		Scenes.Make("_UsePdp", root).AddComponent<HotmkUsePdp>();
 		Scenes.Make("_WarpToDistillery", root).AddComponent<HotmkWarpToDistillery>();
@@ -192,17 +219,49 @@ public static class ScenesActThree
 		return positioner;
 	}
 
+	public const string HotmkGateConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\"unlock-gate\"/>" +
+		"<line speaker=\"Conway\">The gate swings open.</line></scene></conversation>";
+	public const string HotmkDonaldConversation = "<conversation><scene name=\"intro\"><setGameVar name=\"hotmk-met-donald\" value=\"true\"/>" +
+		"<line speaker=\"Donald\" pause=\"false\">The computer's up at the summit.</line><option goto=\"end\">We'll go up.</option>" +
+		"<option goto=\"end\" event=\"warp-to-distillery\">Take us back to the distillery.</option></scene></conversation>";
+	public const string HotmkPdpConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\"use-pdp\"/>" +
+		"<line speaker=\"Conway\">The screen flickers on.</line></scene></conversation>";
+
+	/// <summary>Walkable ground: a MarkerTrigger on two boxes, each with its top at a point and its width and depth.</summary>
+	static MarkerTrigger Ground(string name, GameObject parent, Vector3 top1, Vector2 size1, Vector3 top2, Vector2 size2)
+	{
+		var go = Scenes.Make(name, parent);
+		foreach (var box in new[] { new { top = top1, size = size1 }, new { top = top2, size = size2 } })
+		{
+			var c = go.AddComponent<BoxCollider>();
+			c.size = new Vector3(box.size.x, 1f, box.size.y);
+			c.center = box.top - Vector3.up * 0.5f;
+		}
+		return go.AddComponent<MarkerTrigger>();
+	}
+
 	/// <summary>A zone on the path whose music cue the player starts by walking in.</summary>
 	public static HotmkMusicCue MusicCue(string name, GameObject parent, Vector3 position, string clip, bool end)
 	{
 		var zone = Scenes.Make(name, parent);
 		zone.transform.position = position;
+		zone.layer = 2;
 		var box = Scenes.Trigger(zone);
 		box.size = new Vector3(4f, 4f, 4f);
 		var cue = zone.AddComponent<HotmkMusicCue>();
 		cue.clipName = clip;
 		cue.end = end;
 		return cue;
+	}
+
+	/// <summary>A detail of the bike, seen from its sides: a look at it tells of it.</summary>
+	static void Detail(GameObject go, string label)
+	{
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(10f, 3f, 10f);
+		Scenes.Actor(go, label);
+		Do<DialogAction>("Look", go).conversation = new TextAsset("<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Conway\">The " +
+			label.ToLower() + " looks fine from here.</line></scene></conversation>") { name = label };
 	}
 
 	static BreakdownBikeDetailActorAngleRange Range(Transform follow, float min, float max)
@@ -272,14 +331,29 @@ public static class ScenesActThree
 
 		Motorcycle(root, bikeCamera.transform);
 
+		// Conway waits under the tree by the bike; the bike's menu turns the bike camera to each side.
+		var conway = Character("Conway", root, new Vector3(0f, 0f, -3f));
+		conway.tag = "Player";
+		conway.gameObject.layer = 2;
+		Marker(root, conway.GetComponent<NavMeshAgent>());
+		Floor("Ground", root, Vector3.zero, 30f, 30f);
+		var view = Scenes.Make("BikeView", root);
+		view.transform.position = new Vector3(0f, 0f, -3f);
+		view.layer = 2;
+		Scenes.Trigger(view).size = new Vector3(10f, 3f, 10f);
+		Scenes.Actor(view, "Bike");
+		foreach (var turn in new[] { new[] { "Front", "front" }, new[] { "Back", "back" }, new[] { "Junebug's side", "junebug" }, new[] { "Johnny's side", "johnny" } })
+			Do<BreakdownBikeCameraTurnAction>(turn[0], view).side = turn[1];
+
 		var details = Scenes.Make("Details", root);
-		foreach (var side in new[] { "Headlight", "Sidecar", "Exhaust" }) Scenes.Make(side, details);
+		foreach (var side in new[] { new { name = "Headlight", at = new Vector3(0f, 1f, 1.5f) }, new { name = "Sidecar", at = new Vector3(1.5f, 0.5f, 0f) }, new { name = "Exhaust", at = new Vector3(-1.5f, 0.5f, -1f) } })
+			Scenes.Make(side.name, details).transform.position = side.at;
 		var front = Scenes.Make("FrontDetail", details);
-		Scenes.Actor(front, "Headlight");
+		Detail(front, "Headlight");
 		front.AddComponent<BreakdownBikeDetailActor>().actorAngleRanges = new[] {
 			Range(details.transform.Find("Headlight"), 135f, 225f) };
 		var side2 = Scenes.Make("SideDetail", details);
-		Scenes.Actor(side2, "Sidecar");
+		Detail(side2, "Sidecar");
 		side2.AddComponent<BreakdownBikeDetailActor>().actorAngleRanges = new[] {
 			Range(details.transform.Find("Sidecar"), 45f, 135f), Range(details.transform.Find("Exhaust"), 225f, 315f) };
 		root.SetActive(true);
@@ -297,10 +371,25 @@ public static class ScenesActThree
 		"<option name=\"verse-1-2\" hint=\"The mountain\"/><option name=\"verse-1-3\" hint=\"The road\"/></verse>" +
 		"<verse name=\"verse-1-1\">down by the river</verse><verse name=\"verse-1-2\">up on the mountain</verse>" +
 		"<verse name=\"verse-1-3\">out on the road</verse><verse name=\"chorus-1\">sing it low</verse>" +
-		"<verse name=\"verse-2\"><option name=\"verse-2-1\" hint=\"The well\"/><option name=\"verse-2-2\" hint=\"The mine\"/></verse></song>";
+		"<verse name=\"verse-2\"><option name=\"verse-2-1\" hint=\"The well\"/><option name=\"verse-2-2\" hint=\"The mine\"/></verse>" +
+		"<verse name=\"verse-2-1\">down in the well</verse><verse name=\"verse-2-2\">deep in the mine</verse><verse name=\"chorus-2\">sing it slow</verse></song>";
 	public const string LyricsTiming = "<lyrics><verse name=\"verse-1-2\"><word word=\"up\" start=\"0.5\" end=\"1\"/>" +
 		"<word word=\"on\" start=\"1\" end=\"1.5\"/><word word=\"the\" start=\"1.5\" end=\"2\"/>" +
 		"<word word=\"mountain\" start=\"2\" end=\"3\"/></verse></lyrics>";
+
+	/// <summary>A bar patron's seat, and the events of the clips that sit them down and stand them up.</summary>
+	static void Seat(CharacterManager character, string prefix, Transform seat)
+	{
+		character.gameObject.AddComponent<BarCharacter>().sitTransform = seat;
+		character.animation[prefix + "SitDown"].clip.AddEvent(new AnimationEvent { functionName = "OnSeated", time = 0.9f });
+		character.animation[prefix + "StandUp"].clip.AddEvent(new AnimationEvent { functionName = "OnStanding", time = 0.9f });
+	}
+
+	public const string StageBanterConversation = "<conversation endingEvent=\"end-stage-banter\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<line speaker=\"Junebug\">This one's for the folks down the road.</line></scene></conversation>";
+	public const string HarryConversation = "<conversation><scene name=\"intro\" nextScene=\"end\">" +
+		"<setGameVar name=\"lower-depths-talked-to-harry-after-song\" value=\"true\"/><setGameVar name=\"lower-depths-harry-gave-zero-directions\" value=\"true\"/>" +
+		"<line speaker=\"Harry\">Looking for the Zero? Tune the radio low on the dial.</line></scene></conversation>";
 
 	/// <summary>The bar: the stage camera rig, the ceiling of tiles over the sky, the band's song with its
 	/// lyrics and verse choices, and the party at their seats.</summary>
@@ -309,7 +398,10 @@ public static class ScenesActThree
 		var root = Scenes.Make("Bar");
 		var rig = Scenes.Make("CameraRig", root);
 		var pivot = Scenes.Make("StagePivot", rig);
-		Scenes.Make("Stage", pivot).AddComponent<CameraControl>();
+		var stage = Scenes.Make("Stage", pivot);
+		stage.transform.position = new Vector3(0f, 4f, -30f);
+		stage.transform.eulerAngles = new Vector3(5f, 0f, 0f);
+		stage.AddComponent<CameraControl>();
 		rig.AddComponent<CameraRig>();
 		var barRig = rig.AddComponent<BarCameraRig>();
 		barRig.pivotSpeed = 0.1f;
@@ -333,14 +425,45 @@ public static class ScenesActThree
 		var blocking = Scenes.Make("_Blocking", root).AddComponent<BarBlocking>();
 		blocking.conway = Character("Conway", root, Vector3.zero, "ConwaySitDown", "ConwaySitLoop", "ConwayStandUp");
 		blocking.conway.tag = "Player";
-		blocking.conway.gameObject.AddComponent<BarCharacter>();
+		Seat(blocking.conway, "Conway", Spot("ConwaySeat", root, new Vector3(0f, 0f, 2f)));
 		blocking.shannon = Character("Shannon", root, Vector3.right, "ShannonSitDown", "ShannonSitLoop", "ShannonStandUp");
-		blocking.shannon.gameObject.AddComponent<BarCharacter>();
+		Seat(blocking.shannon, "Shannon", Spot("ShannonSeat", root, new Vector3(1.5f, 0f, 2f)));
 		blocking.junebug = Character("Junebug", root, new Vector3(0f, 0f, 6f));
 		blocking.johnny = Character("Johnny", root, new Vector3(2f, 0f, 6f));
 		blocking.ezra = Character("Ezra", root, new Vector3(-2f, 0f, 2f));
 		blocking.ezraJukeboxPosition = Scenes.Make("Jukebox", root).transform;
-		Marker(root, blocking.conway.agent);
+		blocking.ezraPerformancePosition = Spot("EzraPerformance", root, new Vector3(-2f, 0f, 4f));
+		foreach (var spot in new[] { "junebugStagePosition", "johnnyStagePosition", "shannonGogglesPosition", "shannonBarPosition", "junebugAfterSetPosition",
+			"johnnyAfterSetPosition", "junebugInitialHarryConversationPosition", "johnnyInitialHarryConversationPosition" })
+			typeof(BarBlocking).GetField(spot).SetValue(blocking, Spot(spot, root, new Vector3(3f, 0f, 4f)));
+		blocking.stageBanterConversation = new TextAsset(StageBanterConversation) { name = "StageBanter" };
+		Marker(root, blocking.conway.GetComponent<NavMeshAgent>());
+		Floor("Floor", root, Vector3.zero, 30f, 30f);
+		// The camera looks down on the room from its mount (the rig keeps it level on the mount); the
+		// stage view stands back from the stage.
+		var mount = Scenes.Make("CameraMount", root);
+		mount.transform.position = new Vector3(0f, 12f, -14f);
+		mount.transform.eulerAngles = new Vector3(40f, 0f, 0f);
+		var cam = Camera.main.transform;
+		cam.parent = mount.transform;
+		cam.localPosition = Vector3.zero;
+		// The party's table (sitting down starts the band's banter), Harry at the bar, the door out.
+		var table = Scenes.Make("Table", root);
+		table.transform.position = new Vector3(3f, 0f, -3f);
+		table.layer = 2;
+		Scenes.Trigger(table).size = new Vector3(4f, 3f, 4f);
+		Scenes.Actor(table, "Table");
+		var sit = Do<EventAction>("Sit", table);
+		sit.eventName = "party-sits";
+		sit.triggerOnce = true;
+		Talker("Harry", root, new Vector3(-4f, 0f, -2f), "Harry", "Talk", HarryConversation).condition = "lower-depths-heard-song";
+		var door = Scenes.Make("Door", root);
+		door.transform.position = new Vector3(5f, 0f, -8f);
+		door.layer = 2;
+		Scenes.Trigger(door).size = new Vector3(3f, 3f, 3f);
+		Scenes.Actor(door, "Door");
+		var leave = Do<SwitchToOverworldAction>("Leave", door);
+		leave.currentOverworldLocationName = "Tavern";
 
 		var music = Scenes.Make("_Music", root);
 		music.AddComponent<AudioSource>();
@@ -352,7 +475,10 @@ public static class ScenesActThree
 		controller.musicClips = new System.Collections.Generic.List<JunebugMusicClip> {
 			Music("intro", 4f, "end-intro"), Music("hold-1", 2f, hold: true), Music("hold-2", 2f, hold: true),
 			Music("hold-3", 2f, hold: true), Music("verse-1-1", 4f, "end-verse", true), Music("verse-1-2", 4f, "end-verse", true),
-			Music("verse-1-3", 4f, "end-verse", true), Music("chorus-1", 4f, "end-chorus-1", true) };
+			Music("verse-1-3", 4f, "end-verse", true), Music("chorus-1", 4f, "end-chorus-1", true),
+			Music("verse-2-1", 4f, "end-verse", true), Music("verse-2-2", 4f, "end-verse", true), Music("chorus-2", 4f, "", true) };
+		// The second chorus is the song's last: the song ends as it does.
+		controller.musicClips[controller.musicClips.Count - 1].clipEvents.Add(new JunebugMusicClipEvent { name = "end-song", time = 3.9f });
 		var lyrics = music.AddComponent<JunebugLyricsPresentation>();
 		lyrics.songDataXml = new TextAsset(SongData);
 		lyrics.textRendererPrefab = EngineHost.Prefab(() => {
@@ -424,7 +550,8 @@ public static class ScenesActThree
 	public static SkeletonGlitch Skeleton(string name, GameObject parent, Vector3 position)
 	{
 		var go = Scenes.Make(name);
-		go.transform.position = position;
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(4f, 3f, 4f);
 		var trails = go.AddComponent<MeshTrailManager>();
 		trails.motionPoints = new Transform[0];
 		trails.motionRange = new Vector2(0f, 1f);
@@ -433,6 +560,9 @@ public static class ScenesActThree
 		var glitch = go.AddComponent<SkeletonGlitch>();
 		Scenes.Actor(go, name);
 		go.AddComponent<DistillerySkeletonModal>().glitch = glitch;
+		var talk = Do<DialogAction>("Skeleton", go);
+		talk.conversation = new TextAsset(SkeletonConversation) { name = name };
+		go.transform.position = position;
 		go.transform.parent = parent.transform;
 		go.SetActive(true);
 		return glitch;
@@ -449,7 +579,7 @@ public static class ScenesActThree
 	static CharacterManager Rider<T>(string name, GameObject seat, Vector3 position) where T : DistilleryShuttleRider
 	{
 		var go = Scenes.Make(name);
-		go.transform.position = position;
+		go.layer = 2;
 		go.AddComponent<NavMeshAgent>();
 		go.AddComponent<BoxCollider>();
 		var clips = go.AddComponent<Animation>();
@@ -460,21 +590,158 @@ public static class ScenesActThree
 		go.AddComponent<CharacterPointOfInterest>();
 		go.AddComponent<CharacterFollower>();
 		var manager = go.AddComponent<CharacterManager>();
-		manager.focus = Spot("Focus", go, position + Vector3.up * 1.6f);
+		manager.focus = Spot("Focus", go, Vector3.up * 1.6f);
 		go.AddComponent<CharacterCompanion>();
 		go.AddComponent<CharacterSitMovement>();
 		var shadow = Scenes.Make("CharacterShadow", go);
 		shadow.AddComponent<Projector>().material = new Material("shadow");
 		shadow.AddComponent<CharacterShadow>();
 		go.AddComponent<T>().attachment = seat.transform;
+		go.transform.position = position;
 		go.SetActive(true);
 		return manager;
 	}
 
+	/// <summary>A camera control on its offset: the camera stands back along the offset's forward and looks
+	/// back down at the offset's origin.</summary>
 	static CameraControl Control(string name, GameObject rig)
 	{
-		return Scenes.Make(name, Scenes.Make(name + "Offset", rig)).AddComponent<CameraControl>();
+		var control = Scenes.Make(name, Scenes.Make(name + "Offset", rig));
+		control.transform.localPosition = new Vector3(0f, 0f, 40f);
+		control.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
+		var camera = control.AddComponent<CameraControl>();
+		camera.fieldOfView = 40f;
+		return camera;
 	}
+
+	/// <summary>Walkable floor: a MarkerTrigger on a box whose top is at the given point.</summary>
+	static MarkerTrigger Floor(string name, GameObject parent, Vector3 top, float width, float depth)
+	{
+		var go = Scenes.Make(name, parent);
+		go.transform.position = top;
+		var box = go.AddComponent<BoxCollider>();
+		box.size = new Vector3(width, 1f, depth);
+		box.center = new Vector3(0f, -0.5f, 0f);
+		return go.AddComponent<MarkerTrigger>();
+	}
+
+	/// <summary>An actor the player walks up to (clicks pass its trigger), with one conversation.</summary>
+	static DialogAction Talker(string name, GameObject parent, Vector3 position, string label, string action, string conversation)
+	{
+		var go = Scenes.Make(name, parent);
+		go.transform.position = position;
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(4f, 3f, 4f);
+		Scenes.Actor(go, label);
+		var talk = Do<DialogAction>(action, go);
+		talk.conversation = new TextAsset(conversation) { name = name };
+		return talk;
+	}
+
+	/// <summary>Puts a part of the rig on what it follows, at its origin.</summary>
+	static void Attach(Transform part, Transform on)
+	{
+		part.parent = on;
+		part.localPosition = Vector3.zero;
+	}
+
+	/// <summary>Shannon's degausser: the clip whose event presses its button, the arm it mixes over, the
+	/// device that degausses the skeletons around her, and the button on the screen that starts it.</summary>
+	static void Degauss(GameObject root, CharacterManager shannon, CharacterManager doolittle)
+	{
+		var go = shannon.gameObject;
+		shannon.animation.AddClip(new AnimationClip { name = "ShannonDegauss", length = 2f }, "ShannonDegauss");
+		shannon.animation["ShannonDegauss"].clip.AddEvent(new AnimationEvent { functionName = "OnPressDegaussButton", time = 0.5f });
+		Scenes.Make("chest", Scenes.Make("torso", Scenes.Make("root", Scenes.Make("ShannonArmature", go))));
+		var degausser = Scenes.Make("Degausser", go);
+		degausser.transform.localPosition = Vector3.zero;
+		degausser.AddComponent<SkeletonDegausser>();
+		var shannonDegauss = go.AddComponent<DistilleryShannon>();
+		shannonDegauss.doolittle = doolittle;
+		shannonDegauss.degausser = degausser.transform;
+		shannonDegauss.turnTo = Scenes.Make("ShannonTurnTo", root).transform;
+		shannonDegauss.click = new AudioClip("degauss-click", 0.2f);
+		shannonDegauss.sounds = new[] { new AudioClip("degauss", 1f) };
+		shannonDegauss.degaussSource = go.AddComponent<AudioSource>();
+		shannonDegauss.degaussLight = Lamp("DegaussLight", go, 0f);
+
+		// The button at the foot of the screen: its click box reaches its extents (viewport units) around it.
+		var button = Prefabs.Blank("Degauss", root);
+		button.transform.position = new Vector3(0.5f, 0.08f, 0f);
+		var trigger = button.AddComponent<GUITrigger>();
+		trigger.screenSpace = true;
+		trigger.extents = new Vector2(0.06f, 0.04f);
+		button.AddComponent<DistilleryDegaussAction>();
+	}
+
+	/// <summary>The graveyard by the church: walking out through its gate meets Junebug and Ezra there; Ezra looks at
+	/// the mausoleum, and Conway and Shannon come back out to leave for the mountain.</summary>
+	static void Graveyard(GameObject root, float surface, CharacterManager shannon, CharacterManager conway, CameraActor shannonActor)
+	{
+		// The gate out of the churchyard: walking through it meets them.
+		var go = Scenes.Make("GraveyardGate", root);
+		go.transform.position = new Vector3(6f, surface, 7f);
+		go.layer = 2;
+		Scenes.Trigger(go).size = new Vector3(6f, 10f, 6f);
+		var graveyard = go.AddComponent<DistilleryGraveyard>();
+		graveyard.junebug = Character("Junebug", root, new Vector3(14f, surface, 12f));
+		graveyard.ezra = Character("Ezra", root, new Vector3(16f, surface, 14f));
+		graveyard.junebug.gameObject.layer = graveyard.ezra.gameObject.layer = 2;
+		graveyard.conway = conway;
+		graveyard.shannon = shannon;
+		graveyard.conwayChurchInteriorTargetPosition = Spot("ConwayChurchInterior", root, new Vector3(-1f, surface, -2f));
+		graveyard.shannonChurchInteriorTargetPosition = Spot("ShannonChurchInterior", root, new Vector3(1f, surface, -2f));
+		graveyard.conwayChurchExteriorTargetPosition = Spot("ConwayChurchExterior", root, new Vector3(8f, surface, 7f));
+		graveyard.shannonChurchExteriorTargetPosition = Spot("ShannonChurchExterior", root, new Vector3(9f, surface, 8f));
+		graveyard.junebugTargetPosition = Spot("JunebugTarget", root, new Vector3(11f, surface, 10f));
+		graveyard.ezraTargetPosition = Spot("EzraTarget", root, new Vector3(12f, surface, 11f));
+		graveyard.shannonArrivalPosition = Spot("ShannonArrival", root, new Vector3(9f, surface, 9f));
+		graveyard.conwayArrivalPosition = Spot("ConwayArrival", root, new Vector3(8f, surface, 10f));
+		graveyard.arrivalConversation = new TextAsset(GraveyardArrivalConversation) { name = "GraveyardArrival" };
+		graveyard.conwayAndShannonReturnConversation = new TextAsset(GraveyardReturnConversation) { name = "GraveyardReturn" };
+		graveyard.graves = new System.Collections.Generic.List<Transform> { Spot("Grave", root, new Vector3(13f, surface, 11f)) };
+		graveyard.shannonActor = shannonActor;
+		Talker("Mausoleum", root, new Vector3(12f, surface, 13f), "Mausoleum", "Look", MausoleumConversation);
+
+		// Back up from the tour, the door of the church leads out through the gate.
+		var door = Scenes.Make("ChurchDoor", root);
+		door.transform.position = new Vector3(0f, surface, 0f);
+		door.layer = 2;
+		Scenes.Trigger(door).size = new Vector3(14f, 10f, 14f);
+		Scenes.Actor(door, "Church door");
+		var leave = Do<SetDestinationAction>("Leave", door);
+		leave.destination = Spot("Churchyard", root, new Vector3(10f, surface, 11f));
+		leave.condition = "distillery-completed-truck-sequence";
+		leave.unlockTimeout = 1f;
+	}
+
+	/// <summary>The middle of the floor below, where the shuttle drives.</summary>
+	static readonly Vector3 Underground = new Vector3(0f, 0f, 10f);
+
+	public const string PewConversation = "<conversation><scene name=\"intro\" waitForEvent=\"pew-passengers-seated\" nextScene=\"ride\">" +
+		"<triggerEvent name=\"pew-collect-passengers\"/><line speaker=\"Shannon\" pause=\"false\">Let's sit.</line></scene>" +
+		"<scene name=\"ride\"><goto sceneName=\"up\" condition=\"distillery-met-doolittle\"/><goto sceneName=\"down\" condition=\"!distillery-met-doolittle\"/></scene>" +
+		"<scene name=\"down\" waitForEvent=\"pew-reached-bottom\" nextScene=\"arrive\"><triggerEvent name=\"pew-move-to-bottom\"/>" +
+		"<line speaker=\"Conway\" pause=\"false\">The pew is sinking.</line></scene>" +
+		"<scene name=\"arrive\" nextScene=\"end\"><triggerEvent name=\"pew-release-passengers\"/><triggerEvent name=\"visitors-collected\"/><setGameVar name=\"distillery-met-doolittle\" value=\"true\"/>" +
+		"<setGameVar name=\"distillery-saw-carts\" value=\"true\"/><line speaker=\"Doolittle\" pause=\"false\">Welcome. The shuttle is parked by the altar.</line></scene>" +
+		"<scene name=\"up\" waitForEvent=\"pew-reached-top\" nextScene=\"home\"><triggerEvent name=\"pew-move-to-top\"/>" +
+		"<line speaker=\"Conway\" pause=\"false\">Back up we go.</line></scene>" +
+		"<scene name=\"home\" nextScene=\"end\"><triggerEvent name=\"pew-release-passengers\"/><line speaker=\"Shannon\" pause=\"false\">Fresh air.</line></scene></conversation>";
+	public const string TruckTourConversation = "<conversation endingEvent=\"end-truck-tour\"><scene name=\"intro\">" +
+		"<setGameVar name=\"distillery-started-truck-sequence\" value=\"true\"/><triggerEvent name=\"start-truck-tour\"/><triggerEvent name=\"truck-tour-enter\"/>" +
+		"<line speaker=\"Doolittle\" pause=\"false\">Let me show you the old truck.</line><option goto=\"run\">Start her up.</option></scene>" +
+		"<scene name=\"run\"><triggerEvent name=\"truck-tour-lights-on\"/><triggerEvent name=\"truck-tour-start-engine\"/><triggerEvent name=\"truck-tour-wipers-on\"/>" +
+		"<line speaker=\"Doolittle\" pause=\"false\">Lights, engine, wipers.</line><option goto=\"done\">That'll do.</option></scene>" +
+		"<scene name=\"done\" nextScene=\"end\"><triggerEvent name=\"tear-down-truck-tour\"/><line speaker=\"Doolittle\" pause=\"false\">Back to the tour, then.</line></scene></conversation>";
+	public const string SkeletonConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Skeleton\">...the static's gone. Thank you.</line></scene></conversation>";
+	public const string GraveyardArrivalConversation = "<conversation endingEvent=\"end-arrival-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<line speaker=\"Ezra\">You found the graveyard.</line></scene></conversation>";
+	public const string MausoleumConversation = "<conversation endingEvent=\"conway-and-shannon-return\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<setGameVar name=\"distillery-saw-grave-1\" value=\"true\"/><setGameVar name=\"distillery-completed-graveyard\" value=\"true\"/>" +
+		"<line speaker=\"Ezra\">A name I know.</line></scene></conversation>";
+	public const string GraveyardReturnConversation = "<conversation endingEvent=\"end-return-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<line speaker=\"Shannon\">The mountain is up this road.</line></scene></conversation>";
 
 	static T Do<T>(string action, GameObject actor, string lockEvent = "") where T : ActorAction
 	{
@@ -485,20 +752,24 @@ public static class ScenesActThree
 		return a;
 	}
 
-	/// <summary>A shuttle stop: its trigger, the actor that sends the shuttle there, its shadow.</summary>
+	/// <summary>A shuttle stop: its zone (the floor the shuttle drives on, where the stop is offered while
+	/// the shuttle is in it), the actor that sends the shuttle there, its shadow.</summary>
 	public static DistilleryWaypoint ShuttleStop(string name, GameObject parent, Vector3 position)
 	{
 		var go = Scenes.Make(name);
-		go.transform.position = position;
+		go.layer = 2;
 		var zone = Scenes.Trigger(go);
-		zone.size = new Vector3(6f, 4f, 6f);
-		Scenes.Actor(go, name);
+		zone.size = new Vector3(60f, 10f, 60f);
+		zone.center = Underground - position;
+		// The menu lies on the floor, so it is drawn nearer the camera than the floor it stands on.
+		Scenes.Actor(go, name).modalDepthBias = -2f;
 		Do<DistilleryWaypointAction>("Drive", go);
 		var shadow = Scenes.Make("CharacterShadow", go);
 		shadow.AddComponent<Projector>().material = new Material("shadow");
 		shadow.AddComponent<CharacterShadow>();
 		var waypoint = go.AddComponent<DistilleryWaypoint>();
 		go.AddComponent<DistilleryShuttleWaypoint>();
+		go.transform.position = position;
 		go.transform.parent = parent.transform;
 		go.SetActive(true);
 		return waypoint;
@@ -522,11 +793,11 @@ public static class ScenesActThree
 		float surface = 50f;
 		var warpChurch = Scenes.Place("WarpChurch", new Vector3(0f, surface, 0f));
 		Scenes.Place("WarpAltar", new Vector3(0f, 0f, 5f));
-		Scenes.Place("WarpShuttle", new Vector3(20f, 0f, 0f));
+		Scenes.Place("WarpShuttle", new Vector3(8f, 0f, 1f));
 		var altar = Scenes.Place("BlockingAltar", new Vector3(0f, 0f, 8f));
 
 		var shuttleGo = Scenes.Make("DistilleryShuttle");
-		shuttleGo.transform.position = new Vector3(20f, 0f, 5f);
+		shuttleGo.layer = 2;
 		shuttleGo.AddComponent<NavMeshAgent>();
 		shuttleGo.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 3f);
 		Scenes.Make("Warp", shuttleGo).transform.localPosition = new Vector3(3f, 0f, 0f);
@@ -554,6 +825,8 @@ public static class ScenesActThree
 		frontSeat.transform.localPosition = new Vector3(0.4f, 0.5f, 0.3f);
 		var backSeat = Scenes.Make("BackSeat", shuttle.body.gameObject);
 		backSeat.transform.localPosition = new Vector3(0f, 0.5f, -0.8f);
+		// The shuttle is placed once its parts are made, so that they keep their places on it.
+		shuttleGo.transform.position = new Vector3(8f, 0f, 5f);
 		shuttleGo.SetActive(true);
 
 		var shannon = Rider<DistilleryShuttlePassenger>("Shannon", frontSeat, warpChurch.transform.position);
@@ -570,11 +843,12 @@ public static class ScenesActThree
 		// The camera rig and its controls.
 		var rigGo = Scenes.Make("CameraRig");
 		foreach (var control in new[] { "Shuttle", "Doolittle", "Truck", "Shannon", "Pew", "Ending" }) Control(control, rigGo);
-		Scenes.Make("MausoleumHint", rigGo);
+		// Until the graveyard is done, Shannon's view above looks toward the mausoleum.
+		Scenes.Make("MausoleumHint", rigGo).transform.position = new Vector3(6f, surface, 6f);
 		rigGo.AddComponent<CameraRig>();
 		var cameraRig = rigGo.AddComponent<DistilleryCameraRig>();
-		cameraRig.minFov = 10f;
-		cameraRig.maxFov = 14f;
+		cameraRig.minFov = 30f;
+		cameraRig.maxFov = 40f;
 		cameraRig.shannonActor = Scenes.Make("ShannonCameraActor", root).AddComponent<CameraActor>();
 		cameraRig.doolittleActor = Scenes.Make("DoolittleCameraActor", root).AddComponent<CameraActor>();
 		cameraRig.shuttleDriver = doolittle;
@@ -594,19 +868,31 @@ public static class ScenesActThree
 		cameraRig.pewLookAtTarget = Scenes.Make("PewLookAtTarget", rigGo).transform;
 		cameraRig.doolittleDialogHint = Scenes.Make("DoolittleDialogHint", rigGo).transform;
 		cameraRig.asideDialogHint = Scenes.Make("AsideDialogHint", rigGo).transform;
+		// The offsets ride on what their views follow: the player below, the shuttle, the pew.
+		Attach(cameraRig.doolittleOffset, cameraRig.doolittleActor.transform);
+		Attach(cameraRig.shuttleOffset, cameraRig.shuttleOrigin);
+		Attach(cameraRig.pewOffset, cameraRig.pewLookAt);
+		cameraRig.shannonOffsetOrigin.position = new Vector3(4f, surface, 4f);
 		rigGo.transform.parent = root.transform;
 		rigGo.SetActive(true);
 
 		// The pew lift between the altar below and the church above.
 		var pewGo = Scenes.Make("PewLift", root);
 		var pew = pewGo.AddComponent<DistilleryPew>();
+		pewGo.transform.position = new Vector3(0f, 0f, 4f);
 		pew.pew = Scenes.Make("Pew", pewGo).transform;
 		pew.pewActor = Scenes.Actor(pew.pew.gameObject, "Pew");
+		pew.pew.gameObject.layer = 2;
+		Scenes.Trigger(pew.pew.gameObject).size = new Vector3(4f, 3f, 4f);
+		Do<DialogAction>("Sit", pew.pew.gameObject).conversation = new TextAsset(PewConversation) { name = "Pew" };
+		Attach(cameraRig.pewLookAtTarget, pew.pew);
+		Attach(cameraRig.pewHint, pew.pew);
 		pew.conway = conway;
 		pew.shannon = shannon;
 		pew.conwayStand = Spot("ConwayStand", pew.pew.gameObject, new Vector3(-1f, 0f, 0f));
 		pew.shannonStand = Spot("ShannonStand", pew.pew.gameObject, new Vector3(1f, 0f, 0f));
 		pew.cursorPosition = Scenes.Make("PewCursor", pewGo).transform;
+		pew.pew.localPosition = new Vector3(0f, surface, 0f);
 		pew.surfaceElevation = surface;
 
 		var staging = Scenes.Make("_Staging", root).AddComponent<DistilleryStaging>();
@@ -646,6 +932,8 @@ public static class ScenesActThree
 		blocking.doolittleOutsideStoragePosition = Spot("StorageOutside", root, new Vector3(-16f, 0f, 0f));
 
 		var interactionGo = Scenes.Make("ShuttleInteraction", shuttleGo);
+		interactionGo.layer = 2;
+		interactionGo.transform.localPosition = Vector3.zero;
 		interactionGo.AddComponent<SphereCollider>().isTrigger = true;
 		Scenes.Actor(interactionGo, "Shuttle");
 		Do<DistilleryShuttleMount>("Mount", interactionGo, "mount-shuttle");
@@ -655,17 +943,19 @@ public static class ScenesActThree
 		interaction.doolittle = doolittle; interaction.shannon = shannon; interaction.conway = conway;
 
 		var navigation = Scenes.Make("_Navigation", root).AddComponent<DistilleryNavigation>();
-		navigation.groundMarkerTrigger = Scenes.Make("GroundMarkerTrigger", root).AddComponent<MarkerTrigger>();
-		navigation.controlMarkerTriggers = new[] { Scenes.Make("ControlMarkerTrigger", root).AddComponent<MarkerTrigger>() };
+		// The floor below: walked on off the shuttle (the control triggers), driven on from it (the ground
+		// trigger, just under it); the church's floor above and the graveyard around it.
+		navigation.groundMarkerTrigger = Floor("GroundMarkerTrigger", root, Underground - Vector3.up * 0.02f, 60f, 60f);
+		navigation.controlMarkerTriggers = new[] { Floor("ControlMarkerTrigger", root, Underground, 60f, 60f) };
 		navigation.mashingCatwalkTrigger = Scenes.Make("MashingCatwalkTrigger", root).AddComponent<MarkerTrigger>();
 		navigation.graveyardInteriorTrigger = Scenes.Make("GraveyardInteriorTrigger", root).AddComponent<MarkerTrigger>();
-		navigation.graveyardExteriorTrigger = Scenes.Make("GraveyardExteriorTrigger", root).AddComponent<MarkerTrigger>();
+		navigation.graveyardExteriorTrigger = Floor("GraveyardExteriorTrigger", root, new Vector3(0f, surface - 0.02f, 0f), 60f, 60f);
+		Floor("ChurchFloor", root, new Vector3(0f, surface, 0f), 14f, 14f);
 
 		ShuttleStop("Parked", root, shuttleGo.transform.position);
-		ShuttleStop("Still", root, new Vector3(20f, 0f, 35f));
+		ShuttleStop("Shipping", root, new Vector3(2f, 0f, 14f));
 
 		var truckGo = Scenes.Make("Truck", root);
-		truckGo.transform.position = new Vector3(-30f, 0f, 10f);
 		var truck = truckGo.AddComponent<DistilleryTruckTour>();
 		truck.conway = conway; truck.shannon = shannon; truck.doolittle = doolittle;
 		truck.shuttleInteractionActor = interactionGo.GetComponent<Actor>();
@@ -673,9 +963,13 @@ public static class ScenesActThree
 		foreach (var part in new[] { "hazards", "hazardsGlow1", "hazardsGlow2", "hazardsProjected", "hazardsBulbs", "cab", "door", "glow", "headlights", "wiperLeft", "wiperRight" })
 			typeof(DistilleryTruckTour).GetField(part).SetValue(truck, Part(part, truckGo));
 		foreach (var spot in new[] { "doorStand", "insideStand", "insidePoi", "insideFinishStand", "doolittleInsidePoi", "backOfTruckPosition", "radioPosition", "tiresPosition", "frontOfTruckPosition", "afterTourPosition" })
-			typeof(DistilleryTruckTour).GetField(spot).SetValue(truck, Spot(spot, truckGo, truckGo.transform.position + TruckSpots[spot]));
+			typeof(DistilleryTruckTour).GetField(spot).SetValue(truck, Spot(spot, truckGo, TruckSpots[spot]));
 		truckGo.AddComponent<AudioSource>().clip = new AudioClip("wiper", 1f);
 		truck.lightSource = Lamp("TruckLight", truckGo, 1f);
+		Attach(cameraRig.truckOffset, truckGo.transform);
+		Talker("TruckActor", truckGo, new Vector3(3f, 0f, 0f), "Truck", "Tour", TruckTourConversation);
+		// The truck is placed once its parts and spots are made, so that they keep their places on it.
+		truckGo.transform.position = new Vector3(-4f, 0f, 17f);
 
 		var endingGo = Scenes.Make("_Ending", root);
 		var ending = endingGo.AddComponent<DistilleryEnding>();
@@ -692,7 +986,9 @@ public static class ScenesActThree
 		ending.endTourActor = Scenes.Actor(Scenes.Make("EndTour", endingGo), "Doolittle");
 
 		BottlingLine(root);
-		Skeleton("Skeleton", root, new Vector3(-5f, 0f, 20f));
+		Skeleton("Skeleton", root, new Vector3(-3f, 0f, 10f));
+		Degauss(root, shannon, doolittle);
+		Graveyard(root, surface, shannon, conway, cameraRig.shannonActor);
 		root.SetActive(true);
 		return interaction;
 	}

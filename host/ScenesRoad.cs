@@ -14,18 +14,18 @@ public static class ScenesRoad
 			new[] { "Airplane", "HighwayAirplane" }, new[] { "Wreck", "HardTimesWreck" } } },
 		{ "OverworldActTwo", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" }, new[] { "Museum", "MuseumParking" }, new[] { "Forest", "Forest" },
 			new[] { "Meteor", "MeteorSighting" }, new[] { "Crater", "MeteorCrater" } } },
-		{ "OverworldActThree", new[] { new[] { "LysettesKitchen", "LysettesKitchen" }, new[] { "Tavern", "TavernActThree" }, new[] { "Distillery", "Distillery" },
+		{ "OverworldActThree", new[] { new[] { "LysettesKitchen", "LysettesKitchen" }, new[] { "Tavern", "Bar" }, new[] { "Distillery", "Distillery" },
 			new[] { "Bureau", "BureauActThree" }, new[] { "GasStation", "GasStationActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "Theater", "DriveinTheater" } } },
 		{ "Underworld", new[] { new[] { "Bureau", "Bureau" }, new[] { "Storage", "Storage" }, new[] { "Museum", "MuseumParking" },
 			new[] { "PhilMortonsVan", "PhilMortonsVan" } } },
 		{ "UnderworldActThree", new[] { new[] { "Bureau", "BureauActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "GasStation", "GasStationActThree" } } },
 	};
 
-	public const string BreakdownConversation = "<conversation endingEvent=\"end-breakdown-conversation\"><scene name=\"intro\">"
-		+ "<line speaker=\"Conway\">That sound isn't good.</line></scene></conversation>";
-	public const string ZeroStationConversation = "<conversation endingEvent=\"end-magic-station-conversation\"><scene name=\"intro\">"
+	public const string BreakdownConversation = "<conversation endingEvent=\"end-breakdown-conversation\"><scene name=\"intro\" nextScene=\"end\">"
+		+ "<setGameVar name=\"breakdown-happened\" value=\"true\"/><line speaker=\"Conway\">That sound isn't good.</line></scene></conversation>";
+	public const string ZeroStationConversation = "<conversation endingEvent=\"end-magic-station-conversation\"><scene name=\"intro\" nextScene=\"end\">"
 		+ "<setGameVar name=\"overworld-heard-zero-station\" value=\"true\"/><line speaker=\"Radio\">...keep driving...</line></scene></conversation>";
-	public const string WrongStationConversation = "<conversation endingEvent=\"end-station-hint-conversation\"><scene name=\"intro\">"
+	public const string WrongStationConversation = "<conversation endingEvent=\"end-station-hint-conversation\"><scene name=\"intro\" nextScene=\"end\">"
 		+ "<line speaker=\"Conway\">This isn't the station Harry meant.</line></scene></conversation>";
 
 	public static void Register()
@@ -248,6 +248,7 @@ public static class ScenesRoad
 			var discoverable = icon.AddComponent<OverworldDiscoverableLocationIcon>();
 			discoverable.discoverableCondition = "breakdown-happened";
 			discoverable.triggeredActor = tavern.GetComponent<Actor>();
+			tree.breakdownSound = new AudioClip("breakdown", 2f);
 		}
 		root.SetActive(true);
 	}

@@ -39,6 +39,94 @@ public class ActThreeTests : GameTest
 		Assert.Equal(new[] { "start-lysette-dialog", "start-overview-dialog" }, heard);
 	}
 
+	/// <summary>Runs the game until a conversation offers the option (typed out), then clicks it.</summary>
+	static void Answer(string option, float seconds = 60f)
+	{
+		WaitFor(() => Commands.VisibleOptions().Contains(option), seconds);
+		Assert.Equal("(clicked " + option + ")", Commands.Run("click " + option));
+	}
+
+	[Fact]
+	public void KitchenAnsweredTwiceStartsTheActAndLeadsToTheRoadMap()
+	{
+		EngineHost.LoadScene("LysettesKitchen");
+		Answer("Thank you.");
+		Answer("×", 5f);
+		Assert.True(GameStateManager.main.CheckCondition("act-three-started"));
+		Answer("So it is.");
+		Answer("×", 5f);
+		WaitFor(() => EngineHost.loadedLevel == "OverworldActThree", 10f);
+		Assert.Equal("OverworldActThree", Var("current-scene-name"));
+		Wait(1f);
+		Assert.Equal("Travel", Commands.VisibleActions());
+	}
+
+	[Fact]
+	public void DrivingFarOnTheRoadMapBreaksTheTruckDownAndLeadsToTheBreakdown()
+	{
+		EngineHost.LoadScene("OverworldActThree");
+		Wait(3f);
+		Assert.Equal("(walked toward Bureau; it offers nothing now)", Commands.Run("click Bureau"));
+		Answer("×", 5f);
+		Assert.True(GameStateManager.main.CheckCondition("breakdown-happened"));
+		Assert.Equal("Breakdown", Travelled());
+		Assert.Equal("breakdown", Var("overworld-location"));
+	}
+
+	/// <summary>The mountain as the host builds it: down from the broken bridge to the gate, which a knock opens,
+	/// and on to Donald's ledge.</summary>
+	static void HotmkToDonald()
+	{
+		EngineHost.LoadScene("Hotmk");
+		Wait(3f);
+		Assert.Equal("(walked to Gate)", Commands.Run("click Gate"));
+		Play("click Knock");
+		Answer("×", 10f);
+		Wait(3f);
+		Assert.Equal("(walked to Donald)", Commands.Run("click Donald"));
+		// The way passed the climb's and Donald's music cues.
+		Assert.True(AudioEventManager.main.GetClip("hotmk-climb").volume > 0f);
+		Assert.True(AudioEventManager.main.GetClip("hotmk-donald").volume > 0f);
+		Play("click Talk");
+	}
+
+	[Fact]
+	public void HotmkPlayedByClicksOpensTheGateAndThePdpAtTheSummitLeadsToXanadu()
+	{
+		HotmkToDonald();
+		Answer("We'll go up.", 10f);
+		Answer("×", 5f);
+		Wait(2f);
+		Assert.True(GameStateManager.main.CheckCondition("hotmk-band-appeared"));
+		Assert.Equal("(walked to PDP)", Commands.Run("click PDP"));
+		Play("click Use");
+		Assert.Equal("Xanadu", Travelled());
+		Assert.Equal("xanadu", Var("hotmk-entry-point"));
+	}
+
+	[Fact]
+	public void HotmkDonaldsWayBackLeadsToTheDistillery()
+	{
+		HotmkToDonald();
+		Answer("Take us back to the distillery.", 10f);
+		Assert.Equal("Distillery", Travelled());
+		Assert.Equal("donald", Var("hotmk-entry-point"));
+	}
+
+	[Fact]
+	public void BarPartySitsAtItsTableAndTheBandsBanterLeadsToTheFirstVerse()
+	{
+		EngineHost.LoadScene("Bar");
+		Wait(3f);
+		Assert.Equal("(walked to Table)", Commands.Run("click Table"));
+		Play("click Sit");
+		Answer("×", 20f);
+		WaitFor(() => Commands.VisibleOptions() != "", 20f);
+		Assert.Equal("The river | The mountain | The road", Commands.VisibleOptions());
+		Wait(10f);
+		Assert.True(BarCeiling.main.time > 0f);
+	}
+
 	[Fact]
 	public void HotmkPlacesTheLeaderAtTheEntryOpensTheGateAndTravelsToXanadu()
 	{
@@ -66,6 +154,25 @@ public class ActThreeTests : GameTest
 		EventManager.TriggerEvent("use-pdp");
 		Assert.Equal("xanadu", Var("hotmk-entry-point"));
 		Assert.Equal("Xanadu", Travelled());
+	}
+
+	[Fact]
+	public void BreakdownBikesMenuTurnsTheBikeCameraAndEachSideShowsItsDetail()
+	{
+		EngineHost.LoadScene("Breakdown");
+		Wait(3f);
+		Assert.Equal("Front, Back, Junebug's side, Johnny's side", Commands.VisibleActions());
+		Play("click Junebug's side", "wait 15");
+		Assert.Same(Breakdown.main.bikeCamera, Camera.main);
+		Assert.Equal(90f, BreakdownBikeCameraOrigin.main.transform.eulerAngles.y, 1);
+		Assert.Equal("Sidecar", Targets.FindActor("Sidecar").follow.name);
+		Play("click Look");
+		Answer("×", 10f);
+		Play("wait 1", "click Front", "wait 15");
+		Assert.Equal(180f, BreakdownBikeCameraOrigin.main.transform.eulerAngles.y, 1);
+		Play("click Look");
+		WaitFor(() => Commands.VisibleOptions() != "", 10f);
+		Assert.Equal("Headlight", Actor.current.GetLabelText());
 	}
 
 	[Fact]
@@ -170,6 +277,52 @@ public class ActThreeTests : GameTest
 		Assert.Equal(2f, bottle.visibility);
 	}
 
+	/// <summary>Runs the host's typed commands, one a line.</summary>
+	static void Play(params string[] lines)
+	{
+		foreach (string line in lines) Commands.Run(line);
+	}
+
+	[Fact]
+	public void DistilleryPlayedByClicksFromThePewDownToTheGraveyardAndTheMountain()
+	{
+		EngineHost.LoadScene("Distillery");
+		var heard = Heard("pew-reached-bottom", "shuttle-passengers-dismounted", "end-truck-tour", "degauss", "pew-reached-top");
+		Wait(3f);
+		Assert.Equal("(walked to Pew)", Commands.Run("click Pew"));
+		Play("click Sit", "wait 50");
+		Assert.Equal("Player", GameObject.Find("Doolittle").tag);
+		Answer("×");
+		Play("wait 2", "click Mount", "wait 15");
+		Assert.True(DistilleryShuttle.main.drivable);
+		Play("click Drive", "wait 25");
+		Assert.Equal("Shipping", DistilleryShuttleWaypoint.GetClosestWaypoint().name);
+		Assert.False(DistilleryShuttle.main.drivable);
+		Assert.Equal("(walked to Truck)", Commands.Run("click Truck"));
+		Play("click Tour");
+		Answer("Start her up.");
+		Answer("That'll do.");
+		Answer("×");
+		Assert.True(GameStateManager.main.CheckCondition("distillery-completed-truck-sequence"));
+		Play("wait 10", "click Degauss", "wait 5");
+		Assert.Equal("(walked to Skeleton)", Commands.Run("click Skeleton"));
+		Assert.Equal("Skeleton", Commands.VisibleActions().Replace("Mount, ", ""));
+		Assert.Equal("(walked to Pew)", Commands.Run("click Pew"));
+		Play("click Sit", "wait 50");
+		Answer("×");
+		Assert.Equal(new[] { "pew-reached-bottom", "shuttle-passengers-dismounted", "end-truck-tour", "degauss", "pew-reached-top" }, heard);
+		Assert.Equal("Player", GameObject.Find("Shannon").tag);
+
+		Play("wait 2", "click Leave");
+		Answer("×", 15f);
+		Assert.Equal("Player", GameObject.Find("Ezra").tag);
+		Play("wait 5", "click Look");
+		Answer("×");
+		Answer("×", 15f);
+		Assert.True(GameStateManager.main.CheckCondition("distillery-completed-graveyard"));
+		Assert.Equal("Hotmk", Travelled());
+	}
+
 	[Fact]
 	public void DistilleryShuttleIsMountedDrivenToAStopAndDismountedThere()
 	{
@@ -185,7 +338,7 @@ public class ActThreeTests : GameTest
 		Assert.True(shuttle.drivable);
 		Assert.Equal(3, shuttle.loadedPassengers);
 
-		var still = GameObject.Find("Still");
+		var still = GameObject.Find("Shipping");
 		still.GetComponent<DistilleryWaypointAction>().OnActionReady();
 		Wait(25f);
 		Assert.True(Vector3.Distance(shuttle.transform.position, still.transform.position) < DistilleryWaypoint.proximity);
@@ -194,11 +347,11 @@ public class ActThreeTests : GameTest
 
 		// Saving keeps the stop; the scene loaded again puts the shuttle and its riders back there.
 		EventManager.TriggerEvent("pre-save");
-		Assert.Equal("Still", Var("distillery-shuttle-waypoint"));
+		Assert.Equal("Shipping", Var("distillery-shuttle-waypoint"));
 		GameStateManager.main.Save();
 		EngineHost.LoadScene("Distillery");
 		Wait(1f);
-		still = GameObject.Find("Still");
+		still = GameObject.Find("Shipping");
 		Assert.Equal(still.transform.position, DistilleryShuttle.main.transform.position);
 		Assert.True(Vector3.Distance(GameObject.Find("Doolittle").transform.position, still.transform.position) < 5f);
 	}
