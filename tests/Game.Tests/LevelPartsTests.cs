@@ -159,6 +159,13 @@ public class LevelPartsTests : GameTest
 		EngineHost.LoadScene("Distillery");
 		Wait(2);
 		var trail = GameObject.Find("Skeleton").GetComponent<MeshTrailManager>().meshTrails[0];
+		Assert.False(trail.isVisible);
+		// The pew takes the party down, where the camera sees the skeleton.
+		Commands.Run("click Pew");
+		Commands.Run("click Sit");
+		Wait(50);
+		Commands.Run("click ×");
+		Wait(2);
 		Assert.True(trail.isVisible);
 		Assert.Equal(Time.time, trail.renderer.material.GetFloat("_MeshTime"));
 		Assert.True(trail.renderer.material.GetFloat("_TrailBoost") > 0.9f, "a still skeleton boosts its body instead");
