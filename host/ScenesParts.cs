@@ -15,6 +15,7 @@ public static class ScenesParts
 		Chain("OverworldActThree", TavernArea);
 		Chain("LysettesKitchen", KitchenRain);
 		Chain("Museum", MuseumElevatorCamera);
+		Chain("Hotmk", HotmkGateHint);
 	}
 
 	static void Chain(string level, Action part)
@@ -121,5 +122,18 @@ public static class ScenesParts
 		source.volume = 0.8f;
 		engine.AddComponent<LocalSound>().tags = new List<string> { "truck" };
 		engine.SetActive(true);
+	}
+
+	/// <summary>The mountain's gate hint (the collider HotmkGates switches on when the gate unlocks): a click on
+	/// the open gate drops the marker past it, on the way up to Donald's ledge, through its MarkerHint.</summary>
+	static void HotmkGateHint()
+	{
+		var gateHint = GameObject.Find("GateHint");
+		// The gateway's near side, where the way comes down to it.
+		gateHint.transform.position = GameObject.Find("Gates").transform.position - Vector3.forward * 1.5f;
+		gateHint.GetComponent<BoxCollider>().size = new Vector3(4, 3, 3);
+		var hint = gateHint.AddComponent<MarkerHint>();
+		hint.hint = Scenes.Place("GateHintSpot", new Vector3(7, -30, 3));
+		hint.maxDistance = 1;
 	}
 }

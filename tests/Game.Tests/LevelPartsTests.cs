@@ -234,4 +234,23 @@ public class LevelPartsTests : GameTest
 		Assert.Equal("upper", Var("museum-floor"));
 		Assert.Equal(0f, control.weight);
 	}
+
+	[Fact]
+	public void OnHotmkAClickOnTheOpenGateDropsTheMarkerPastIt()
+	{
+		EngineHost.LoadScene("Hotmk");
+		Wait(3);
+		Assert.Equal("(nothing shows 'GateHint')", Commands.Run("click GateHint"));
+		Commands.Run("click Gate");
+		Commands.Run("click Knock");
+		WaitFor(() => Commands.VisibleOptions().Contains("×"), 10);
+		Commands.Run("click ×");
+		Wait(3);
+
+		Assert.Equal("(clicked GateHint)", Commands.Run("click GateHint"));
+		var spot = GameObject.Find("GateHintSpot").transform.position;
+		Assert.Equal(spot, Marker.main.transform.position);
+		Wait(10);
+		Assert.True(Vector3.Distance(GameObject.Find("Conway").transform.position, spot) < 1.5f, "Conway walks past the gate");
+	}
 }
