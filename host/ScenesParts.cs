@@ -16,6 +16,7 @@ public static class ScenesParts
 		Chain("LysettesKitchen", KitchenRain);
 		Chain("Museum", MuseumElevatorCamera);
 		Chain("Hotmk", HotmkGateHint);
+		Chain("Distillery", DistillerySounds);
 	}
 
 	static void Chain(string level, Action part)
@@ -135,5 +136,23 @@ public static class ScenesParts
 		var hint = gateHint.AddComponent<MarkerHint>();
 		hint.hint = Scenes.Place("GateHintSpot", new Vector3(7, -30, 3));
 		hint.maxDistance = 1;
+	}
+
+	/// <summary>The distillery's surface and underground sounds: each on an object that an EventConditionalObject
+	/// shows and hides on the enable-/disable- events DistilleryStaging fires as the party goes between the surface
+	/// and the underground.</summary>
+	static void DistillerySounds()
+	{
+		foreach (string place in new[] { "surface", "underground" })
+		{
+			var sounds = Scenes.Make(place == "surface" ? "SurfaceSounds" : "UndergroundSounds");
+			var source = sounds.AddComponent<AudioSource>();
+			source.clip = new AudioClip("distillery-" + place, 30);
+			source.loop = true;
+			var shown = sounds.AddComponent<EventConditionalObject>();
+			shown.enableEvent = "enable-" + place + "-sounds";
+			shown.disableEvent = "disable-" + place + "-sounds";
+			sounds.SetActive(true);
+		}
 	}
 }

@@ -253,4 +253,23 @@ public class LevelPartsTests : GameTest
 		Wait(10);
 		Assert.True(Vector3.Distance(GameObject.Find("Conway").transform.position, spot) < 1.5f, "Conway walks past the gate");
 	}
+
+	[Fact]
+	public void TheDistillerysSurfaceSoundsGiveWayToTheUndergroundOnesDownThePew()
+	{
+		EngineHost.LoadScene("Distillery");
+		var surface = GameObject.Find("SurfaceSounds");
+		var underground = GameObject.Find("UndergroundSounds");
+		Wait(2);
+		Assert.True(surface.activeSelf);
+		Assert.False(underground.activeSelf);
+
+		Commands.Run("click Pew");
+		Commands.Run("click Sit");
+		Wait(50);
+		Commands.Run("click ×");
+		Wait(2);
+		Assert.False(surface.activeSelf);
+		Assert.True(underground.activeSelf);
+	}
 }
