@@ -272,4 +272,25 @@ public class LevelPartsTests : GameTest
 		Assert.False(surface.activeSelf);
 		Assert.True(underground.activeSelf);
 	}
+
+	[Fact]
+	public void TheGestureTestScenesCharacterBlendsIdle2InThenIdle3AndExitsTheLayer()
+	{
+		EngineHost.LoadScene("GestureTest");
+		var gestures = GameObject.Find("Gestures").GetComponent<CharacterGestures>();
+		var idle1 = gestures.gesturesByName["Idle1"];
+		Wait(4);
+		var blend = gestures.blends[0];
+		Assert.Equal("Idle2", blend.dominantGesture.name);
+		Assert.Equal(GestureBlendMode.Blend, blend.mode);
+		Assert.InRange(blend.blend, 0.1f, 0.5f);
+		Assert.True(idle1.blendWeight < 0.9f, "Idle1 gives way as Idle2 eases in: " + idle1.blendWeight);
+
+		Wait(6);
+		Assert.Equal("Idle3", blend.dominantGesture.name);
+		Assert.Equal(GestureBlendMode.BlendManual, blend.mode);
+		Wait(3);
+		Assert.Null(blend.dominantGesture);
+		Assert.All(gestures.gestures, g => Assert.Equal(GestureState.Inactive, g.state));
+	}
 }
