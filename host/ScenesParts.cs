@@ -15,6 +15,8 @@ public static class ScenesParts
 		Chain("OverworldActThree", TavernArea);
 		Chain("LysettesKitchen", KitchenRain);
 		Chain("Museum", MuseumElevatorCamera);
+		Chain("Hotmk", HotmkGateHint);
+		Chain("Distillery", DistillerySounds);
 	}
 
 	static void Chain(string level, Action part)
@@ -121,5 +123,36 @@ public static class ScenesParts
 		source.volume = 0.8f;
 		engine.AddComponent<LocalSound>().tags = new List<string> { "truck" };
 		engine.SetActive(true);
+	}
+
+	/// <summary>The mountain's gate hint (the collider HotmkGates switches on when the gate unlocks): a click on
+	/// the open gate drops the marker past it, on the way up to Donald's ledge, through its MarkerHint.</summary>
+	static void HotmkGateHint()
+	{
+		var gateHint = GameObject.Find("GateHint");
+		// The gateway's near side, where the way comes down to it.
+		gateHint.transform.position = GameObject.Find("Gates").transform.position - Vector3.forward * 1.5f;
+		gateHint.GetComponent<BoxCollider>().size = new Vector3(4, 3, 3);
+		var hint = gateHint.AddComponent<MarkerHint>();
+		hint.hint = Scenes.Place("GateHintSpot", new Vector3(7, -30, 3));
+		hint.maxDistance = 1;
+	}
+
+	/// <summary>The distillery's surface and underground sounds: each on an object that an EventConditionalObject
+	/// shows and hides on the enable-/disable- events DistilleryStaging fires as the party goes between the surface
+	/// and the underground.</summary>
+	static void DistillerySounds()
+	{
+		foreach (string place in new[] { "surface", "underground" })
+		{
+			var sounds = Scenes.Make(place == "surface" ? "SurfaceSounds" : "UndergroundSounds");
+			var source = sounds.AddComponent<AudioSource>();
+			source.clip = new AudioClip("distillery-" + place, 30);
+			source.loop = true;
+			var shown = sounds.AddComponent<EventConditionalObject>();
+			shown.enableEvent = "enable-" + place + "-sounds";
+			shown.disableEvent = "disable-" + place + "-sounds";
+			sounds.SetActive(true);
+		}
 	}
 }

@@ -234,4 +234,63 @@ public class LevelPartsTests : GameTest
 		Assert.Equal("upper", Var("museum-floor"));
 		Assert.Equal(0f, control.weight);
 	}
+
+	[Fact]
+	public void OnHotmkAClickOnTheOpenGateDropsTheMarkerPastIt()
+	{
+		EngineHost.LoadScene("Hotmk");
+		Wait(3);
+		Assert.Equal("(nothing shows 'GateHint')", Commands.Run("click GateHint"));
+		Commands.Run("click Gate");
+		Commands.Run("click Knock");
+		WaitFor(() => Commands.VisibleOptions().Contains("×"), 10);
+		Commands.Run("click ×");
+		Wait(3);
+
+		Assert.Equal("(clicked GateHint)", Commands.Run("click GateHint"));
+		var spot = GameObject.Find("GateHintSpot").transform.position;
+		Assert.Equal(spot, Marker.main.transform.position);
+		Wait(10);
+		Assert.True(Vector3.Distance(GameObject.Find("Conway").transform.position, spot) < 1.5f, "Conway walks past the gate");
+	}
+
+	[Fact]
+	public void TheDistillerysSurfaceSoundsGiveWayToTheUndergroundOnesDownThePew()
+	{
+		EngineHost.LoadScene("Distillery");
+		var surface = GameObject.Find("SurfaceSounds");
+		var underground = GameObject.Find("UndergroundSounds");
+		Wait(2);
+		Assert.True(surface.activeSelf);
+		Assert.False(underground.activeSelf);
+
+		Commands.Run("click Pew");
+		Commands.Run("click Sit");
+		Wait(50);
+		Commands.Run("click ×");
+		Wait(2);
+		Assert.False(surface.activeSelf);
+		Assert.True(underground.activeSelf);
+	}
+
+	[Fact]
+	public void TheGestureTestScenesCharacterBlendsIdle2InThenIdle3AndExitsTheLayer()
+	{
+		EngineHost.LoadScene("GestureTest");
+		var gestures = GameObject.Find("Gestures").GetComponent<CharacterGestures>();
+		var idle1 = gestures.gesturesByName["Idle1"];
+		Wait(4);
+		var blend = gestures.blends[0];
+		Assert.Equal("Idle2", blend.dominantGesture.name);
+		Assert.Equal(GestureBlendMode.Blend, blend.mode);
+		Assert.InRange(blend.blend, 0.1f, 0.5f);
+		Assert.True(idle1.blendWeight < 0.9f, "Idle1 gives way as Idle2 eases in: " + idle1.blendWeight);
+
+		Wait(6);
+		Assert.Equal("Idle3", blend.dominantGesture.name);
+		Assert.Equal(GestureBlendMode.BlendManual, blend.mode);
+		Wait(3);
+		Assert.Null(blend.dominantGesture);
+		Assert.All(gestures.gestures, g => Assert.Equal(GestureState.Inactive, g.state));
+	}
 }
