@@ -152,12 +152,13 @@ public static class Commands
 		return button.clickAction != null || (DialogDisplay.main && DialogDisplay.main.clickAnywhereAction != null);
 	}
 
-	/// <summary>Moves the game's cursor to a viewport point through the mouse axes it reads.</summary>
+	/// <summary>Moves the game's cursor to a viewport point through the mouse axes it reads, from where its
+	/// point shows (in screen space too: it may have cast through the camera before a rig moved it).</summary>
 	public static void AimCursor(Vector3 viewport)
 	{
 		Cursor cursor = Cursor.main;
 		Camera cam = Camera.main;
-		Vector3 from = cursor.screenSpace || cursor.haunted ? cursor.screenPosition : cam.WorldToViewportPoint(cursor.transform.position);
+		Vector3 from = cursor.haunted ? cursor.screenPosition : cam.WorldToViewportPoint(cursor.transform.position);
 		float sensitivity = GameSettings.main.cursorSensitivity;
 		float aspect = cam.pixelWidth / cam.pixelHeight;
 		float dy = (viewport.y - from.y) / (sensitivity * aspect);

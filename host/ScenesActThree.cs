@@ -439,11 +439,12 @@ public static class ScenesActThree
 		blocking.stageBanterConversation = new TextAsset(StageBanterConversation) { name = "StageBanter" };
 		Marker(root, blocking.conway.GetComponent<NavMeshAgent>());
 		Floor("Floor", root, Vector3.zero, 30f, 30f);
-		// The camera looks down on the room from its mount (the rig keeps it level on the mount); the
-		// stage view stands back from the stage.
+		// The camera's mount stands where the stage view does, pitched so that the rig's tilt (-4 degrees
+		// as the song starts) looks as the stage view: the cursor casts through the tilted camera before the
+		// camera rig mixes in the stage view, so the verse options are clicked in the view they show in.
 		var mount = Scenes.Make("CameraMount", root);
-		mount.transform.position = new Vector3(0f, 12f, -14f);
-		mount.transform.eulerAngles = new Vector3(40f, 0f, 0f);
+		mount.transform.position = new Vector3(0f, 4f, -30f);
+		mount.transform.eulerAngles = new Vector3(9f, 0f, 0f);
 		var cam = Camera.main.transform;
 		cam.parent = mount.transform;
 		cam.localPosition = Vector3.zero;
@@ -477,8 +478,9 @@ public static class ScenesActThree
 			Music("hold-3", 2f, hold: true), Music("verse-1-1", 4f, "end-verse", true), Music("verse-1-2", 4f, "end-verse", true),
 			Music("verse-1-3", 4f, "end-verse", true), Music("chorus-1", 4f, "end-chorus-1", true),
 			Music("verse-2-1", 4f, "end-verse", true), Music("verse-2-2", 4f, "end-verse", true), Music("chorus-2", 4f, "", true) };
-		// The second chorus is the song's last: the song ends as it does.
-		controller.musicClips[controller.musicClips.Count - 1].clipEvents.Add(new JunebugMusicClipEvent { name = "end-song", time = 3.9f });
+		// The second chorus is the song's last: the song ends as it plays (a clip's events are heard only
+		// until the next clip is scheduled, 2 s before its end).
+		controller.musicClips[controller.musicClips.Count - 1].clipEvents.Add(new JunebugMusicClipEvent { name = "end-song", time = 1.5f });
 		var lyrics = music.AddComponent<JunebugLyricsPresentation>();
 		lyrics.songDataXml = new TextAsset(SongData);
 		lyrics.textRendererPrefab = EngineHost.Prefab(() => {

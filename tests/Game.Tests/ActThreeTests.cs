@@ -114,7 +114,7 @@ public class ActThreeTests : GameTest
 	}
 
 	[Fact]
-	public void BarPartySitsAtItsTableAndTheBandsBanterLeadsToTheFirstVerse()
+	public void BarPartySitsAtItsTableAndSingsTheSongByClicks()
 	{
 		EngineHost.LoadScene("Bar");
 		Wait(3f);
@@ -123,8 +123,16 @@ public class ActThreeTests : GameTest
 		Answer("×", 20f);
 		WaitFor(() => Commands.VisibleOptions() != "", 20f);
 		Assert.Equal("The river | The mountain | The road", Commands.VisibleOptions());
-		Wait(10f);
+		// The options are clicked while the camera holds the stage view; the ceiling rises over the song.
+		Answer("The mountain");
+		Assert.Equal("2", Var("lower-depths-song-verse-1"));
+		Answer("The mine");
+		Assert.Equal("2", Var("lower-depths-song-verse-2"));
 		Assert.True(BarCeiling.main.time > 0f);
+		WaitFor(() => GameStateManager.main.CheckCondition("lower-depths-heard-song"), 60f);
+		Assert.True(GameStateManager.main.CheckCondition("lower-depths-heard-song"));
+		Wait(6f);
+		Assert.Equal(0f, BarCeiling.main.time);
 	}
 
 	[Fact]
