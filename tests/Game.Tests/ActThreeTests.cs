@@ -114,7 +114,7 @@ public class ActThreeTests : GameTest
 	}
 
 	[Fact]
-	public void BarPartySitsAtItsTableAndSingsTheSongByClicks()
+	public void BarSongSungByClicksThenHarrysDirectionsLeadByTheRadioToTheBarricade()
 	{
 		EngineHost.LoadScene("Bar");
 		Wait(3f);
@@ -133,6 +133,24 @@ public class ActThreeTests : GameTest
 		Assert.True(GameStateManager.main.CheckCondition("lower-depths-heard-song"));
 		Wait(6f);
 		Assert.Equal(0f, BarCeiling.main.time);
+
+		// After the song Harry gives his directions: the radio's zero station, then a drive, to the Barricade.
+		Assert.Equal("(walked to Harry)", Commands.Run("click Harry"));
+		Play("click Talk");
+		Answer("×", 10f);
+		Assert.True(GameStateManager.main.CheckCondition("lower-depths-harry-gave-zero-directions"));
+		Wait(2f);
+		Assert.Equal("(walked to Door)", Commands.Run("click Door"));
+		Play("click Leave");
+		WaitFor(() => EngineHost.loadedLevel == "OverworldActThree", 15f);
+		Wait(2f);
+		Play("click SeekUp", "wait 1", "click TuneUp", "click TuneUp", "click TuneUp", "wait 1", "click SeekUp");
+		Answer("×", 15f);
+		Assert.True(GameStateManager.main.CheckCondition("overworld-heard-zero-station"));
+		Wait(2f);
+		Commands.Run("click GasStation");
+		WaitFor(() => EngineHost.loadedLevel == "Barricade", 20f);
+		Assert.Equal("Barricade", EngineHost.loadedLevel);
 	}
 
 	[Fact]
