@@ -672,20 +672,12 @@ public static class ScenesActOne
 			"<setGameVar name=\"met-shannon\" value=\"true\"/><setGameVar name=\"shannon-companion\" value=\"true\"/></scene></conversation>");
 
 		// The loudspeaker under the arch: Conway calls into the mine, the lights go out and the portal falls in.
-		var pa = Obj("ActorLoudspeaker", null, 1, 0, 5);
-		pa.layer = 2;
-		Scenes.Trigger(pa).size = new Vector3(3, 3, 3);
-		Scenes.Actor(pa, "Loudspeaker");
-		var call = pa.AddComponent<DialogAction>();
-		call.action = "Call";
-		call.movePlayer = false;
-		call.oneTimeOnly = true;
-		call.condition = "met-shannon";
-		call.conversation = Conversation("ElkhornMinePortalPA",
+		var pa = Talker("ActorLoudspeaker", "Loudspeaker", 1, 0, 5, "Call", Conversation("ElkhornMinePortalPA",
 			"<conversation endingEvent=\"elkhorn-mine-portal-lights-off,elkhorn-mine-portal-collapse\"><scene name=\"intro\" nextScene=\"end\">" +
 			"<line speaker=\"Conway\" pause=\"false\">Hello? Anyone down there?</line>" +
 			"<line speaker=\"Shannon\" pause=\"false\" event=\"elkhorn-mine-portal-conway-engages-pa\">Let me stand clear.</line>" +
-			"<line speaker=\"Shannon\" event=\"elkhorn-mine-portal-shannon-moves-clear\">The lights...</line></scene></conversation>");
+			"<line speaker=\"Shannon\" event=\"elkhorn-mine-portal-shannon-moves-clear\">The lights...</line></scene></conversation>"));
+		pa.GetComponent<DialogAction>().condition = "met-shannon";
 
 		Activate(conway.gameObject, shannon.gameObject, marker, rig, lineLight, p.conwayUsingPA, portal, pa, Ground(60));
 	}
