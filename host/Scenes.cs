@@ -170,7 +170,9 @@ public static class Scenes
 		Make("_SceneChange", root).AddComponent<SceneChangeManager>();
 		Make("_Audio", root).AddComponent<AudioManager>();
 		Make("_AudioEvents", root).AddComponent<AudioEventManager>();
-		Make("_Graphics", root).AddComponent<GraphicsManager>();
+		var graphics = Make("_Graphics", root);
+		graphics.AddComponent<GraphicsManager>();
+		graphics.AddComponent<ObsoleteManager>();
 		return root;
 	}
 

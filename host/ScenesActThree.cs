@@ -201,6 +201,25 @@ public static class ScenesActThree
 		band.clip = new AudioClip("band", 200f);
 		band.volume = 0f;
 		gate.AddComponent<HotmkGateMusicTrigger>();
+		// The band walks in past the gate when its music starts, stops in the middle till it ends and walks
+		// on out; it is there only until it has played. The party turns to it while it plays.
+		var ramblers = Scenes.Make("BedquiltRamblers", root);
+		ramblers.transform.position = new Vector3(0f, -10f, 4f);
+		ramblers.AddComponent<ConditionalObject>().condition = "!hotmk-band-appeared";
+		var walk = Scenes.Anim(ramblers, 20f, "HotmkBedquiltRamblers");
+		walk.playAutomatically = false;
+		var walkClip = walk["HotmkBedquiltRamblers"].clip;
+		walkClip.SetCurve("Band", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0f, -8f, 20f, 8f));
+		foreach (var axis in new[] { "y", "z" }) walkClip.SetCurve("Band", typeof(Transform), "localPosition." + axis, AnimationCurve.Linear(0f, 0f, 20f, 0f));
+		walkClip.AddEvent(new AnimationEvent { functionName = "OnReachedCenter", time = 10f });
+		var bandMembers = ramblers.AddComponent<HotmkBedquiltRamblers>();
+		bandMembers.speed = 1f;
+		bandMembers.band = Scenes.Make("Band", ramblers).transform;
+		bandMembers.ceilingBacklight = Prefabs.Blank("CeilingBacklight", ramblers).transform;
+		foreach (var member in new[] { conway, shannon })
+			member.gameObject.AddComponent<CharacterEventListener>().responses = new[] {
+				new CharacterEventResponse { eventName = "band-start", type = CharacterEventResponseType.LookAt, target = bandMembers.band.gameObject },
+				new CharacterEventResponse { eventName = "band-end", type = CharacterEventResponseType.ClearLook } };
 
 		foreach (var clip in new[] { "hotmk-climb", "hotmk-donald", "hotmk-summit" })
 			AudioEventManager.main.clips.Add(new AudioClip(clip, 60f));

@@ -468,6 +468,8 @@ public static class ScenesActTwo
 		weather.backlight = Prefabs.Blank("Backlight", weather.gameObject).transform;
 		weather.entranceTruck = Prefabs.Blank("EntranceTruck", weather.gameObject).transform;
 		weather.entranceOutside = Prefabs.Blank("EntranceOutside", weather.gameObject).transform;
+		// The rain's haze over the sky, its texture running down.
+		Prefabs.Blank("RainHaze", weather.gameObject).AddComponent<MuseumRainHaze>().speed = 0.2f;
 
 		// The platform rides its clip from the ground (time 0) to the top (time 1); the clip's events
 		// set the floor halfway and end the ride at either end. Its Up actor stands at the ground, its Down

@@ -13,7 +13,11 @@ public static class ScenesDeveloperTests
 		Test("MineTest", () => Run<MineTest>("MineTest"));
 		Test("ModalTestCameraRotate", () => Run<ModalTestCameraRotate>("ModalTestCameraRotate"));
 		Test("SpringTest", () => Run<SpringTest>("SpringTest"));
-		Test("PuddleTest", () => Run<PuddleTest>("PuddleTest"));
+		// The puddle mirrors the scene in the test's transform, which PuddleTest makes the global one.
+		Test("PuddleTest", () => {
+			Run<PuddleTest>("PuddleTest");
+			Run<MeshReflection>("Puddle", c => c.renderer.materials = new[] { new Material("") { name = "PuddleReflection" } }, true);
+		});
 		Test("RemingtonTypewriterTest", () => Run<RemingtonTypewriterTest>("RemingtonTypewriterTest", c => c.gameObject.AddComponent<GUIText>()));
 		Test("MagritteTestCamera", () => Run<MagritteTestCamera>("MagritteTestCamera"));
 		Test("EventsTest", () => Run<EventsTest>("EventsTest"));

@@ -12,6 +12,7 @@ namespace UnityEngine
 		private Dictionary<string, float> floats = new Dictionary<string, float>();
 		private Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
 		private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		private Dictionary<string, Matrix4x4> matrices = new Dictionary<string, Matrix4x4>();
 
 		internal Material() { name = ""; }
 
@@ -23,6 +24,7 @@ namespace UnityEngine
 			floats = new Dictionary<string, float>(source.floats);
 			textureOffsets = new Dictionary<string, Vector2>(source.textureOffsets);
 			textures = new Dictionary<string, Texture>(source.textures);
+			matrices = new Dictionary<string, Matrix4x4>(source.matrices);
 		}
 
 		// The shader source is not compiled; the material starts empty.
@@ -85,9 +87,16 @@ namespace UnityEngine
 			textures[propertyName] = texture;
 		}
 
-		// No shader reads it back.
 		public void SetMatrix(string propertyName, Matrix4x4 matrix)
 		{
+			matrices[propertyName] = matrix;
+		}
+
+		// Unity API; the zero matrix when never set.
+		public Matrix4x4 GetMatrix(string propertyName)
+		{
+			Matrix4x4 m;
+			return matrices.TryGetValue(propertyName, out m) ? m : new Matrix4x4();
 		}
 
 		// No shader, so no tags: always the default.
@@ -119,10 +128,19 @@ namespace UnityEngine
 		private Shader() { }
 
 		private static readonly Dictionary<string, float> globalFloats = new Dictionary<string, float>();
+		private static readonly Dictionary<string, Color> globalColors = new Dictionary<string, Color>();
 
-		// Only global floats are read back (GetGlobalFloat); colors and matrices are not kept.
+		// Global floats and colors are read back (GetGlobalFloat, GetGlobalColor); matrices are not kept.
 		public static void SetGlobalColor(string propertyName, Color color)
 		{
+			globalColors[propertyName] = color;
+		}
+
+		// Unity API; clear black when never set.
+		public static Color GetGlobalColor(string propertyName)
+		{
+			Color c;
+			return globalColors.TryGetValue(propertyName, out c) ? c : new Color(0f, 0f, 0f, 0f);
 		}
 
 		public static void SetGlobalFloat(string propertyName, float value)
@@ -138,6 +156,7 @@ namespace UnityEngine
 		internal static void ResetGlobals()
 		{
 			globalFloats.Clear();
+			globalColors.Clear();
 		}
 
 		// Unity API; 0 when never set.

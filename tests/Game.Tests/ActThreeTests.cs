@@ -98,6 +98,10 @@ public class ActThreeTests : GameTest
 		Answer("×", 5f);
 		Wait(2f);
 		Assert.True(GameStateManager.main.CheckCondition("hotmk-band-appeared"));
+		// The band has walked in to the middle, where it plays, and the party looks at it.
+		var band = GameObject.Find("Band").transform;
+		Assert.True(Vector3.Distance(new Vector3(0f, -10f, 4f), band.position) < 0.1f, "the band plays in the middle");
+		Assert.Same(band, GameObject.Find("Conway").GetComponent<CharacterPointOfInterest>().poi);
 		Assert.Equal("(walked to PDP)", Commands.Run("click PDP"));
 		Play("click Use");
 		Assert.Equal("Xanadu", Travelled());
@@ -159,8 +163,11 @@ public class ActThreeTests : GameTest
 		Level(GameStateManager.Act.ActThree);
 		GameStateManager.main.SetGameVar("distillery-completed-graveyard", "true");
 		GameStateManager.main.SetGameVar("hotmk-entry-point", "donald");
+		GameStateManager.main.SetGameVar("hotmk-band-appeared", "true");
 		var positioner = ScenesActThree.Hotmk();
 		EngineHost.RunFrames(3);
+		// The band has played on an earlier visit: it is gone.
+		Assert.Null(GameObject.Find("BedquiltRamblers"));
 		var shannon = positioner.shannonLeaderParty[0];
 		Assert.Same(shannon, HotmkCamera.main.player);
 		Assert.Equal("Player", shannon.tag);
@@ -530,6 +537,12 @@ public class ActThreeTests : GameTest
 		Assert.True(band.isPlaying);
 		Assert.True(band.volume > 0.9f);
 		Assert.True(GameStateManager.main.CheckCondition("hotmk-band-appeared"));
+		// At the music's end the party looks away from the band and it walks on out.
+		var look = positioner.conwayLeaderParty[0].GetComponent<CharacterPointOfInterest>();
+		Assert.Same(GameObject.Find("Band").transform, look.poi);
+		Wait(215f);
+		Assert.Null(look.poi);
+		Assert.True(GameObject.Find("Band").transform.localPosition.x > 7f, "the band walks out");
 
 		EventManager.TriggerEvent("warp-to-distillery");
 		EngineHost.RunFrames(2);

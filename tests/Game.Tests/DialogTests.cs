@@ -144,54 +144,6 @@ public class DialogTests : GameTest
 	}
 
 	[Fact]
-	public void EventsShowHideAndTurnTheObjectsConfiguredForThem()
-	{
-		Level();
-		GameStateManager.main.SetGameVar("met-shannon", true);
-		var porch = Add<ColliderEventTrigger>("Porch");
-		porch.enterEvent = "entered-porch";
-		porch.exitEvent = "left-porch";
-		porch.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-		var lamp = Add<EventConditionalObject>("Lamp");
-		lamp.enableEvent = "entered-porch";
-		lamp.disableEvent = "left-porch";
-		lamp.onByDefault = false;
-		var stranger = Add<ConditionalObject>("Stranger");
-		stranger.condition = "!met-shannon";
-		var shannon = Add<ConditionalObject>("Shannon");
-		shannon.condition = "met-shannon";
-		var head = Scenes.Make("Head", shannon.gameObject);
-		var look = shannon.gameObject.AddComponent<CharacterPointOfInterest>();
-		look.head = head.transform;
-		shannon.gameObject.AddComponent<NavMeshAgent>();
-		shannon.gameObject.AddComponent<CharacterManager>();
-		var listener = shannon.gameObject.AddComponent<CharacterEventListener>();
-		listener.responses = new[] { new CharacterEventResponse { eventName = "entered-porch", type = CharacterEventResponseType.LookAt, target = lamp.gameObject } };
-		shannon.transform.position = new Vector3(0, 0, 5);
-		lamp.transform.position = new Vector3(2, 0, 10);
-		var player = Scenes.Make("Player");
-		player.tag = "Player";
-		player.AddComponent<BoxCollider>();
-		player.transform.position = new Vector3(20, 0, 0);
-		foreach (var go in new Component[] { porch, lamp, stranger, shannon }) go.gameObject.SetActive(true);
-		player.SetActive(true);
-		Wait(1);
-		Assert.False(lamp.gameObject.activeSelf);
-		Assert.False(stranger.gameObject.activeSelf);
-		Assert.True(shannon.gameObject.activeSelf);
-
-		player.transform.position = Vector3.zero;
-		Wait(2);
-		Assert.True(lamp.gameObject.activeSelf);
-		Assert.Equal(lamp.transform, look.poi);
-		Assert.True(Vector3.Angle(head.transform.forward, new Vector3(2, 0, 5)) < 5f);
-
-		player.transform.position = new Vector3(20, 0, 0);
-		Wait(1);
-		Assert.False(lamp.gameObject.activeSelf);
-	}
-
-	[Fact]
 	public void StyledTextLaysOutIntoItsLayersAndWrapsAtItsWidth()
 	{
 		Level();

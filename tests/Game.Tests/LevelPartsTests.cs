@@ -176,6 +176,12 @@ public class LevelPartsTests : GameTest
 		Wait(1);
 		Assert.True(trail.renderer.material.GetFloat("_MeshTime") < Time.time - 0.5f, "no trail drawn");
 		Commands.Run("console _Graphics.GraphicsManager.EnableMeshTrails");
+
+		// The managers' ObsoleteManager drifts the _Obsolete colour.
+		Color obsolete = Shader.GetGlobalColor("_Obsolete");
+		Wait(1);
+		Assert.Equal(1f, obsolete.a);
+		Assert.NotEqual(obsolete, Shader.GetGlobalColor("_Obsolete"));
 	}
 
 	[Fact]
@@ -218,16 +224,16 @@ public class LevelPartsTests : GameTest
 	}
 
 	[Fact]
-	public void TheMuseumsElevatorActionBlendsTheCameraToItsControlWhileItRuns()
+	public void TheMuseumsElevatorActionBlendsTheCameraToItsControlWhileItRunsUnderTheRainsHaze()
 	{
 		EngineHost.LoadScene("Museum");
 		Wait(2);
 		var control = CameraRig.main.controls["Elevator"];
 		Assert.Equal(0f, control.weight);
+		Assert.Equal(Time.time * 0.2f, GameObject.Find("RainHaze").renderer.material.mainTextureOffset.y, 4);
 
-		// The Museum's ground takes no walking click in this branch yet: the action starts as scripts
-		// start one (Actor.Trigger), and runs as the menu's icon would run it.
-		GameObject.Find("ElevatorUp").GetComponent<Actor>().Trigger("Up");
+		Commands.Run("click Elevator");
+		Commands.Run("click Up");
 		Wait(1);
 		Assert.True(control.weight > 0.3f, "the camera blends to the elevator: " + control.weight);
 		Wait(10);

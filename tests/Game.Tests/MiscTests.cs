@@ -220,11 +220,6 @@ public class MiscTests : GameTest
 
 		var trail = GameObject.Find("Trail").GetComponent<MeshTrail>();
 
-		var reflective = Prefabs.Blank("Puddle", null);
-		reflective.renderer.materials = new[] { new Material("") { name = "Reflection" } };
-		reflective.AddComponent<MeshReflection>().reflectionTransform = Add<Transform>("Mirror").transform;
-		reflective.SetActive(true);
-
 		var sheet = EngineHost.Prefab(() => {
 			var go = Scenes.Make("RainSheet");
 			go.AddComponent<MeshRenderer>();
@@ -252,7 +247,6 @@ public class MiscTests : GameTest
 		Activate(driver);
 		Activate(follower);
 
-		Activate(Add<ObsoleteManager>("_Obsolete"));
 		var graphics = Add<GraphicsManager>("_Graphics");
 		Activate(graphics);
 
@@ -311,7 +305,9 @@ public class MiscTests : GameTest
 			Load(scene);
 			Assert.Equal(scene, EngineHost.loadedLevel);
 		}
-		Assert.Equal(Load("PuddleTest").transform, MeshReflection.globalReflectionTransform);
+		var mirror = Load("PuddleTest").transform;
+		Assert.Equal(mirror, MeshReflection.globalReflectionTransform);
+		Assert.Equal(mirror.worldToLocalMatrix, GameObject.Find("Puddle").renderer.material.GetMatrix("_World2Reflection"));
 		var magritte = Load("MagritteTestCamera").transform;
 		Wait(1);
 		Assert.Equal(Mathf.Sin(Time.time), magritte.localPosition.x, 3);
