@@ -153,12 +153,14 @@ public static class Commands
 	}
 
 	/// <summary>Moves the game's cursor to a viewport point through the mouse axes it reads, from where its
-	/// point shows (in screen space too: it may have cast through the camera before a rig moved it).</summary>
+	/// point shows (in screen space too: it may have cast through the camera before a rig moved it); from its
+	/// screen position where that point shows nowhere (a camera moved onto or past it, as in Xanadu).</summary>
 	public static void AimCursor(Vector3 viewport)
 	{
 		Cursor cursor = Cursor.main;
 		Camera cam = Camera.main;
-		Vector3 from = cursor.haunted ? cursor.screenPosition : cam.WorldToViewportPoint(cursor.transform.position);
+		Vector3 from = cam.WorldToViewportPoint(cursor.transform.position);
+		if (cursor.haunted || (cursor.screenSpace && from.z < cam.nearClipPlane)) from = cursor.screenPosition;
 		float sensitivity = GameSettings.main.cursorSensitivity;
 		float aspect = cam.pixelWidth / cam.pixelHeight;
 		float dy = (viewport.y - from.y) / (sensitivity * aspect);

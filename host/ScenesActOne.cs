@@ -985,7 +985,22 @@ public static class ScenesActOne
 		fade.activeThreshold = 45;
 		var visage = Prefabs.Blank("Visage", room).AddComponent<DemoVisage>();
 		visage.glow = Prefabs.Blank("VisageGlow", room).transform;
-		Obj("Reader", room).AddComponent<DemoReader>().shadow = Obj("ReaderShadow", room).transform;
+		// The reader by the computer turns to face the visitor, and wobbles as he reads.
+		var readerPivot = Obj("ReaderPivot", room, 2, 0, 3);
+		readerPivot.AddComponent<DemoCharacterPivot>().target = pivot.transform;
+		Obj("Reader", readerPivot, 2, 0, 3).AddComponent<DemoReader>().shadow = Obj("ReaderShadow", readerPivot, 2, 0, 3).transform;
+
+		// The net-art exhibit behind the visitor: a lamp swaying over a table, its light's spot on the floor
+		// following the lamp, the table's shadow swaying with it, and a tree that turns as the visitor does.
+		var netart = Obj("Netart", room, 0, 0, -5).AddComponent<DemoNetart>();
+		netart.lamp = Obj("Lamp", netart.gameObject, 0, 3, -5).transform;
+		netart.lampLight = Obj("LampLight", netart.lamp.gameObject, 0.5f, 2, -5).transform;
+		netart.floor = Prefabs.Blank("Floor", netart.gameObject).transform;
+		netart.floor.position = new Vector3(0.5f, 0, -5);
+		netart.tableShadow = Prefabs.Blank("TableShadow", netart.gameObject).transform;
+		netart.tree = Prefabs.Blank("Tree", netart.gameObject).transform;
+		netart.tree.position = new Vector3(-2, 0, -5);
+		netart.cameraPivot = pivot.transform;
 
 		room.SetActive(true);
 	}

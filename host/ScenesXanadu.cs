@@ -55,11 +55,19 @@ public static class ScenesXanadu
 
 		var root = Scenes.Make("_Xanadu");
 		root.AddComponent<XanaduDisplay>();
+		// The main camera stands where the staging's full view looks at the display, so the distance that
+		// XanaduTesting slides it along (z 30 to 10) keeps it facing the display.
+		Camera.main.transform.position = new Vector3(0, 0, 30);
+		Camera.main.transform.localEulerAngles = new Vector3(357.9f, 180, 0);
 
 		var noise = root.AddComponent<XanaduNoise>();
 		noise.vectorTransform = Child("Vector", root);
 		noise.clicks = new[] { new AudioClip("xanadu-click", 0.1f) };
 		noise.baseClickVolume = 0.2f;
+		// While the simulation is glitched, the noise steps through these settings.
+		root.AddComponent<XanaduNoiseSequencer>().sequence = new[] {
+			new XanaduNoiseSetting { level = 0.8f, scale = 1, speed = 1, minDuration = 0.5f, maxDuration = 2 },
+			new XanaduNoiseSetting { level = 0.2f, scale = 2, speed = 0.5f, minDuration = 1, maxDuration = 4 } };
 
 		var simulationCamera = Scenes.Make("SimulationCamera", root).AddComponent<Camera>();
 		var simulation = root.AddComponent<XanaduSimulation>();

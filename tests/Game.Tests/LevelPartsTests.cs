@@ -81,6 +81,22 @@ public class LevelPartsTests : GameTest
 	}
 
 	[Fact]
+	public void XanadusOptionsStillTakeClicksOnceMidiSetsTheCameraDistance()
+	{
+		EngineHost.LoadScene("Xanadu");
+		Wait(1);
+		Commands.Run("midi 0 0");
+		Choose("Look at the resources.");
+		Wait(1);
+		Assert.Equal("resources", XanaduSimulation.main.activeScene.name);
+		Commands.Run("midi 0 127");
+		Wait(1);
+		Choose("Hire an assistant.");
+		Choose("Back to the resources.");
+		Assert.Equal("1", Var("xanadu-resources-assistants"));
+	}
+
+	[Fact]
 	public void InTheVrActGazingAtJohnnyThenJunebugPlaysEachOnesLinesOnceWithASwigAndEndsTheAct()
 	{
 		EngineHost.LoadScene("LowerDepthsRift");
