@@ -20,7 +20,7 @@ public static class ScenesActTwo
 
 	static readonly List<GameObject> roots = new List<GameObject>();
 
-	static GameObject Root(string name, Vector3 position)
+	public static GameObject Root(string name, Vector3 position)
 	{
 		var go = Scenes.Make(name);
 		go.transform.position = position;
@@ -271,7 +271,9 @@ public static class ScenesActTwo
 		for (int i = 0; i < 4; i++)
 		{
 			clerkActors[i] = ActorAt(clerks[i][0] + "Actor", new Vector3(-8, offices, i * 4), clerks[i][0]);
-			Talk(clerkActors[i], Conversation(clerks[i][1], clerks[i][0], clerks[i][2], i == 3 ? "<triggerEvent name=\"bureau-start-lula-conversation\"/>" : ""));
+			// Lula's search sends Shannon to the boxes of records and back.
+			Talk(clerkActors[i], Conversation(clerks[i][1] + (i == 3 ? ",shannon-return-to-logbook" : ""), clerks[i][0], clerks[i][2],
+				i == 3 ? "<triggerEvent name=\"bureau-start-lula-conversation\"/><triggerEvent name=\"shannon-walk-to-boxes\"/>" : ""));
 		}
 		interception.rebeccaActor = clerkActors[0];
 		interception.edActor = clerkActors[1];
@@ -304,15 +306,22 @@ public static class ScenesActTwo
 		reception.player = conway;
 		reception.receptionistActor = ActorOn(Scenes.Make("ReceptionistTalk", receptionist.gameObject), "Receptionist");
 		// Her conversation starts the act's story (the act menu offers Continue after it), sends the party up to
-		// the offices and opens the elevator to them.
+		// the offices and opens the elevator to them; or she goes to check on the clerks at the TV first. On a
+		// return visit after the collapse, her other conversation checks the party out (bureau-checked-out).
 		Talk(reception.receptionistActor, new TextAsset("<conversation><scene name=\"intro\">"
 			+ "<setGameVar name=\"act-two-started\" value=\"true\"/>"
 			+ "<line speaker=\"Receptionist\">(The receptionist points the way to the elevator.)</line>"
 			+ "<option goto=\"end\" variableChange=\"bureau-elevator-active=true\" event=\"activate-elevator\">Thank you.</option>"
-			+ "</scene></conversation>"));
+			+ "<option goto=\"end\" variableChange=\"bureau-intro-talked-to-receptionist=true\" event=\"receptionist-goes-to-check-on-clerks\">The clerks?</option>"
+			+ "</scene></conversation>")).condition = "!storage-conway-collapsed";
+		Talk(reception.receptionistActor, new TextAsset("<conversation endingEvent=\"end-receptionist-after-collapse-conversation\"><scene name=\"intro\">"
+			+ "<line speaker=\"Receptionist\">(The receptionist asks whether they are checking out.)</line>"
+			+ "<option goto=\"end\" variableChange=\"bureau-checked-out=true\">Check out.</option>"
+			+ "<option goto=\"end\">Not yet.</option>"
+			+ "</scene></conversation>")).condition = "storage-conway-collapsed";
 		// The bell stands at the desk's end, far enough from her that only one of their menus shows at a time.
 		reception.bellActor = ActorAt("ReceptionBell", new Vector3(3.5f, 0, -1.5f), "Bell", "Ring", "reception-ring-bell");
-		reception.grotesques = new List<Actor>();
+		reception.bellActor.gameObject.AddComponent<BureauReceptionistBell>();
 		reception.bellSound = receptionist.gameObject.AddComponent<AudioSource>();
 
 		var recordPlayerObject = Root("BureauRecordPlayer", new Vector3(-4, 5 * BureauFloorHeight, 0));
@@ -329,6 +338,7 @@ public static class ScenesActTwo
 		var lighting = Root("BureauLighting", Vector3.up * 10);
 		lighting.AddComponent<Light>();
 		lighting.AddComponent<BureauLighting>().lights = new[] { lighting.GetComponent<Light>() };
+		reception.grotesques = ScenesBureau.Parts(conway, shannon, bureau, cab, lighting.GetComponent<BureauLighting>());
 
 		// The way out to the truck and the road map.
 		var exit = ActorAt("BureauExit", new Vector3(-4, 0, -7), "Exit");
@@ -360,6 +370,19 @@ public static class ScenesActTwo
 		Scenes.Make("Directional", lighting).AddComponent<Light>();
 		Scenes.Make("Nave", lighting).AddComponent<Light>();
 		var storageLighting = lighting.AddComponent<StorageLighting>();
+		// The lights' hum and switches, and the organ: the one heard here, and the one far off (tagged "organ").
+		var audio = Root("StorageAudio", Vector3.zero).AddComponent<StorageAudio>();
+		audio.lightHum = new AudioClip("light-hum", 10f);
+		audio.lightSwitchOffSound = new AudioClip("light-switch-off", 1f);
+		foreach (string organ in new[] { "Organ", "OrganFarOff" })
+		{
+			var source = Scenes.Make(organ, audio.gameObject).AddComponent<AudioSource>();
+			source.clip = new AudioClip("storage-organ", 30f);
+			source.loop = true;
+			var sound = source.gameObject.AddComponent<LocalSound>();
+			if (organ == "Organ") audio.organPlayer = sound;
+			else sound.tags.Add("organ");
+		}
 
 		var stage = Root("Storage", Vector3.zero);
 		Ground("Floor", stage, Vector3.zero, new Vector3(30, 0, 30));

@@ -174,6 +174,21 @@ public class ActTwoTests : GameTest
 	}
 
 	[Fact]
+	public void BureauAfterTheCollapseTheReceptionistChecksThePartyOutToTheRoadMap()
+	{
+		Load("Storage");
+		Play("wait 3", "click Janitor", "click Talk", "wait 5", "click ×", "wait 14", "click ×", "wait 8", "click Bureau", "click Travel");
+		WaitFor(() => EngineHost.loadedLevel == "Bureau", 15);
+		// She waits at the desk: her Talk is the check-out, whose end cuts saving and leads to the road map 3 s later.
+		Play("wait 3", "click Receptionist", "click Talk", "wait 5", "click Check out.", "wait 1", "click ×", "wait 1");
+		Assert.Equal("Bureau", EngineHost.loadedLevel);
+		Assert.False(PauseMenu.main.canSave);
+		WaitFor(() => EngineHost.loadedLevel != "Bureau", 5);
+		Assert.Equal("OverworldActTwo", EngineHost.loadedLevel);
+		Assert.Equal("true", Var("bureau-checked-out"));
+	}
+
+	[Fact]
 	public void MuseumElevatorUpUmbrellaAndEzrasCallBringTheBirdThatFliesThePartyOff()
 	{
 		Load("Museum");
