@@ -30,7 +30,8 @@ public static class ScenesBureau
 		return sound;
 	}
 
-	/// <summary>The clerks watching the lobby's TV, whom the receptionist checks on (her grotesques).</summary>
+	/// <summary>Builds the parts; returns the clerks watching the lobby's TV, whom the receptionist checks on (her
+	/// grotesques: the runaround's clerks upstairs open one at a time, by BureauRickInterception).</summary>
 	public static List<Actor> Parts(CharacterManager conway, CharacterManager shannon, GameObject bureau, GameObject cab, BureauLighting lighting)
 	{
 		float offices = ScenesActTwo.BureauFloorHeight;
