@@ -410,9 +410,12 @@ public static class ScenesActTwo
 		var ezra = Character("Ezra", new Vector3(3, top, 7));
 		Companion(shannon, conway);
 		Companion(hound, conway);
+		// Conway limps (his umbrella's poses follow the limp's).
+		conway.gameObject.AddComponent<ConwayLimp>();
+		Loops(conway.animation, "ConwayLimpIdle", "ConwayLimpWalk");
 		foreach (var character in new[] { conway, shannon })
 		{
-			var umbrella = character.gameObject.AddComponent<MuseumCharacterUmbrella>();
+			var umbrella = character == conway ? conway.gameObject.AddComponent<MuseumConwayUmbrella>() : character.gameObject.AddComponent<MuseumCharacterUmbrella>();
 			var canopy = Scenes.Make("Umbrella", character.gameObject);
 			Scenes.Anim(canopy, 1f, "UmbrellaOpenClose");
 			Scenes.Anim(character.gameObject, 1f, character.name + "UmbrellaIdle", character.name + "UmbrellaWalk");
@@ -437,7 +440,6 @@ public static class ScenesActTwo
 		var elevatorView = Scenes.Make("Elevator", rig);
 		elevatorView.AddComponent<CameraControl>();
 		elevatorView.transform.position = new Vector3(6, 35, -16);
-		elevatorView.transform.eulerAngles = new Vector3(30, 0, 0);
 		var topView = Scenes.Make("Top", rig);
 		topView.AddComponent<CameraControl>();
 		topView.transform.position = new Vector3(0, top + 14, -18);
@@ -497,6 +499,8 @@ public static class ScenesActTwo
 		elevator.shadow = Prefabs.Blank("Shadow", elevatorObject).transform;
 		elevator.cabLight = Scenes.Make("CabLight", elevatorObject).AddComponent<Light>();
 		elevator.elevationOffset = Point("ElevationOffset", elevatorObject, Vector3.zero);
+		// The Elevator control, which the ride holds and moves, keeps the platform in its view.
+		elevatorView.AddComponent<MuseumElevatorCameraTrack>().platform = elevator.platform;
 		ClipEvents(elevatorObject, "MuseumElevatorPlatform", new[] { 0.5f, 1f, 0f }, new[] { "OnElevatorThreshold", "OnElevatorTop", "OnElevatorGround" });
 
 		// The floors (after the elevator, whose Start a saved upper floor needs first): each one's walkable
@@ -521,13 +525,26 @@ public static class ScenesActTwo
 			Root("Actor" + MuseumExhibits[i] + "LabelStand", new Vector3(Mathf.Sin(angle) * 14, 0, Mathf.Cos(angle) * 14));
 		}
 
-		// The umbrella icon in the screen's corner (viewport position), its click box made by its GUITrigger.
-		var umbrellaButton = Prefabs.Blank("UmbrellaButton", Root("UmbrellaIcon", Vector3.zero));
+		// The umbrella icon in the screen's corner (viewport position): its line art, its hover box made by its
+		// GUITrigger; the screen-space action takes the click where the cursor's point shows in that box.
+		var umbrellaButton = Scenes.Make("UmbrellaButton", Root("UmbrellaIcon", Vector3.zero));
+		umbrellaButton.AddComponent<MeshRenderer>().material = new Material("umbrella-icon");
 		umbrellaButton.transform.position = new Vector3(0.9f, 0.06f, 0);
+		umbrellaButton.transform.localScale = Vector3.one * 0.04f;
+		var umbrellaIcon = umbrellaButton.AddComponent<MuseumUmbrellaIcon>();
+		umbrellaIcon.screenSpace = true;
+		umbrellaIcon.correctAspectRatio = true;
 		var umbrellaTrigger = umbrellaButton.AddComponent<GUITrigger>();
 		umbrellaTrigger.screenSpace = true;
 		umbrellaTrigger.extents = new Vector2(0.06f, 0.08f);
-		umbrellaButton.AddComponent<MuseumUmbrellaAction>().umbrella = conway.GetComponent<MuseumCharacterUmbrella>();
+		var umbrellaOfConway = conway.GetComponent<MuseumCharacterUmbrella>();
+		umbrellaButton.AddComponent<MuseumUmbrellaAction>().umbrella = umbrellaOfConway;
+		var screenSpaceUmbrella = umbrellaButton.AddComponent<ScreenSpaceMuseumUmbrellaAction>();
+		screenSpaceUmbrella.umbrella = umbrellaOfConway;
+		screenSpaceUmbrella.triggerExtents = new Vector2(0.2f, 0.16f);
+
+		MuseumDwellings(conway, shannon, hound, museum, elevation, top);
+		MuseumSoundsAndSigns(weather);
 
 		// The bird's pick-up on the roof: the circling bird, the swooping one, the tossed umbrellas.
 		var circlingObject = Root("MuseumJulianCircling", Vector3.up * (top + 20));
@@ -559,9 +576,193 @@ public static class ScenesActTwo
 		pickup.ezraPosition = Point("EzraPickup", pickupObject, new Vector3(3, 0, 1));
 		pickup.delayUntilPickup = 2f;
 		// Ezra's call brings the bird down.
-		Talk(ActorOn(Scenes.Make("EzraTalk", ezra.gameObject), "Ezra"), Conversation("julian-pickup", "Ezra", "(Ezra calls his brother down from the storm.)"));
+		Talk(ActorOn(Scenes.Make("EzraTalk", ezra.gameObject), "Ezra"), Conversation("julian-pickup", "Ezra", "(Ezra calls his brother down from the storm.)", "<triggerEvent name=\"talk-to-ezra\"/>"));
 
 		ActivateRoots();
+	}
+
+	/// <summary>An exhibit's place on the lower floor's ring (its label stand), raised to a floor.</summary>
+	static Vector3 Exhibit(string name, float y = 0)
+	{
+		float angle = System.Array.IndexOf(MuseumExhibits, name) * Mathf.PI * 2 / MuseumExhibits.Length;
+		return new Vector3(Mathf.Sin(angle) * 14, y, Mathf.Cos(angle) * 14);
+	}
+
+	static Transform[] Blanks(GameObject parent, params string[] names)
+	{
+		return System.Array.ConvertAll(names, n => Prefabs.Blank(n, parent).transform);
+	}
+
+	/// <summary>A trigger box of the museum (on the layer the cursor's ray passes through).</summary>
+	static GameObject Zone(string name, GameObject parent, Vector3 position, Vector3 size)
+	{
+		var go = parent ? Scenes.Make(name, parent) : Root(name, Vector3.zero);
+		go.transform.position = position;
+		go.layer = 2;
+		Scenes.Trigger(go).size = size;
+		return go;
+	}
+
+	/// <summary>The museum's dwellings: the lower ones that light up as the player comes near (and one at the
+	/// edge that takes their light), the greenhouse, houseboat and trailer that the party enters, the cabin and
+	/// Flora's story inside it, a dweller who greets the player, the upper greenhouse that decays with each
+	/// visit; the camera's culls and the bird's body in the ceilings as the camera goes between floors, the
+	/// elevation's hint at the elevator, the hound's body.</summary>
+	static void MuseumDwellings(CharacterManager conway, CharacterManager shannon, CharacterManager hound, Museum museum, MuseumCameraElevation elevation, float top)
+	{
+		// The camera is a trigger body that the culls and ceilings see.
+		var camera = GameObject.Find("Main Camera");
+		camera.layer = 2;
+		camera.AddComponent<SphereCollider>().isTrigger = true;
+		var lowerFloor = museum.lower[0].gameObject;
+		var dwellings = new List<MuseumLowerDwelling>();
+		foreach (var name in new[] { "Houseboat", "Camper" })
+		{
+			var dwelling = Zone(name + "Dwelling", lowerFloor, Exhibit(name), new Vector3(6, 4, 6)).AddComponent<MuseumLowerDwelling>();
+			dwelling.emitObjects = Blanks(dwelling.gameObject, "Windows");
+			dwelling.lightObjects = Blanks(dwelling.gameObject, "Lamp");
+			dwelling.dimmedObjects = Blanks(dwelling.gameObject, "Walls");
+			dwelling.blackoutObjects = Blanks(dwelling.gameObject, "Interior");
+			dwelling.fadeoutObjects = Blanks(dwelling.gameObject, "Dark");
+			dwelling.fadeinObjects = Blanks(dwelling.gameObject, "Lit");
+			dwelling.blends = Blanks(dwelling.gameObject, "Glass");
+			dwelling.lightsOnEvent = dwelling.lightsOffEvent = "";
+			dwellings.Add(dwelling);
+		}
+		var peripheral = Prefabs.Blank("OverpassDwelling", lowerFloor).AddComponent<MuseumPeripheralDwelling>();
+		peripheral.transform.position = Exhibit("Overpass");
+		peripheral.parts = Blanks(peripheral.gameObject, "Deck");
+		peripheral.nearby = dwellings.ToArray();
+		peripheral.intensityFactor = 1;
+		peripheral.minIntensity = 0.1f;
+
+		// Entering: the greenhouse and the trailer take Conway, the houseboat Shannon.
+		var enter = Root("MuseumEnterDwellings", Vector3.zero).AddComponent<MuseumEnterDwellings>();
+		enter.conway = conway;
+		enter.shannon = shannon;
+		enter.dog = hound;
+		foreach (var pair in new[] { new[] { "Greenhouse", "greenhouse" }, new[] { "Houseboat", "houseboat" }, new[] { "ConstructionTrailer", "trailer" } })
+		{
+			Vector3 at = Exhibit(pair[0]);
+			ActorOn(Scenes.Make(pair[0], lowerFloor), pair[0], "Enter", "enter-" + pair[1], "Leave", "exit-" + pair[1]).transform.position = at;
+			typeof(MuseumEnterDwellings).GetField(pair[1] + "EnterDestination").SetValue(enter, Point(pair[0] + "Inside", enter.gameObject, at * 1.1f));
+			typeof(MuseumEnterDwellings).GetField(pair[1] + "ExitDestination").SetValue(enter, Point(pair[0] + "Outside", enter.gameObject, at * 0.85f));
+		}
+
+		// The cabin: Conway goes in alone, Flora's story rises as he does, her talk's end walks him out.
+		var cabin = Root("MuseumConwayCabinInteraction", Vector3.zero).AddComponent<MuseumConwayCabinInteraction>();
+		cabin.conway = conway;
+		cabin.shannon = shannon;
+		cabin.dog = hound;
+		cabin.insideCabinPosition = Point("InsideCabin", cabin.gameObject, Exhibit("Cabin1") * 1.1f);
+		cabin.outsideCabinPosition = Point("OutsideCabin", cabin.gameObject, Exhibit("Cabin1") * 0.8f);
+		cabin.floraStoryAudio = new AudioClip("flora-story", 60);
+		ActorOn(Scenes.Make("Cabin", lowerFloor), "Cabin", "Enter", "conway-enters-cabin").transform.position = Exhibit("Cabin1") * 0.95f;
+		var flora = ActorOn(Scenes.Make("Flora", lowerFloor), "Flora");
+		flora.transform.position = Exhibit("Cabin1") * 1.15f;
+		Talk(flora, Conversation("end-flora-conversation,conway-exits-cabin", "Flora", "(Flora tells of the cabin.)"));
+
+		// A dweller on the lower floor greets the player who comes by the camper.
+		var dweller = Character("Dweller", Exhibit("Camper") * 1.2f);
+		var greeting = Zone("DwellerZone", null, Exhibit("Camper") * 0.9f, new Vector3(8, 4, 8)).AddComponent<MuseumDweller>();
+		greeting.dweller = dweller;
+		greeting.waitPosition = Point("DwellerWait", greeting.gameObject, Vector3.zero);
+		greeting.waitPosition.position = dweller.transform.position;
+		greeting.greetPosition = Point("DwellerGreet", greeting.gameObject, Vector3.zero);
+		greeting.enableEvent = "museum-enter-lower";
+		greeting.disableEvent = "museum-enter-upper";
+
+		// The upper greenhouse: each visit (the player in it, then the camera leaving it) takes it a phase
+		// further, its trees wetter and fewer.
+		var upperGreenhouse = Zone("UpperGreenhouse", museum.upper[0].gameObject, Exhibit("Greenhouse", top), new Vector3(10, 10, 10));
+		var trees = Scenes.Make("Trees", upperGreenhouse);
+		var greenhouse = upperGreenhouse.AddComponent<MuseumGreenhouse>();
+		greenhouse.billboards = new Transform[12];
+		for (int i = 0; i < 12; i++) greenhouse.billboards[i] = Prefabs.Blank("Tree" + i, trees).transform;
+		greenhouse.wetMaterial = new Material("wet-tree");
+		var phases = new List<MuseumUpperDwellingPhase>();
+		foreach (var label in new[] { "Whole", "WithoutFront", "WithoutFrontAndMiddle", "TreesOnly", "HalfTrees", "NoTrees" })
+			phases.Add(new MuseumUpperDwellingPhase { label = label, gameObjects = new[] { Prefabs.Blank(label, upperGreenhouse) } });
+		var decay = upperGreenhouse.AddComponent<MuseumUpperDwelling>();
+		decay.phases = phases.ToArray();
+		Zone("Visit", upperGreenhouse, Exhibit("Greenhouse", top), new Vector3(4, 4, 4)).AddComponent<MuseumUpperDwellingVisit>().dwelling = decay;
+
+		// The upper floor's volume: the storm shows and the lower ceiling hides while the camera is up there.
+		var upperVolume = Zone("UpperCull", null, Vector3.up * (top + 10), new Vector3(80, 20, 80));
+		var hide = upperVolume.AddComponent<MuseumCull>();
+		hide.mode = MuseumCullMode.Hide;
+		hide.target = Prefabs.Blank("StormClouds", museum.gameObject);
+		hide.target.transform.position = Vector3.up * (top + 30);
+		var show = upperVolume.AddComponent<MuseumCull>();
+		show.mode = MuseumCullMode.Show;
+		show.target = Prefabs.Blank("LowerCeiling", museum.gameObject);
+		show.target.transform.position = Vector3.up * (top - 2);
+		// The bird's body shows through the ceiling of the floor the camera is on.
+		var ceilings = new MuseumJulianCeiling[2];
+		for (int i = 0; i < 2; i++)
+		{
+			ceilings[i] = Zone(i == 0 ? "JulianCeilingLower" : "JulianCeilingUpper", null, Vector3.up * (i == 0 ? 10 : top + 10), new Vector3(80, 20, 80)).AddComponent<MuseumJulianCeiling>();
+			ceilings[i].julianBody = Prefabs.Blank("JulianBody", ceilings[i].gameObject).renderer;
+		}
+		ceilings[0].next = ceilings[1];
+		ceilings[1].next = ceilings[0];
+		ceilings[1].julianBody.enabled = false;
+
+		// At the elevator the camera looks up the shaft.
+		var hint = Zone("ElevatorElevationHint", null, new Vector3(6, 6, -2), new Vector3(5, 14, 5)).AddComponent<MuseumCameraElevationHint>();
+		hint.elevation = elevation;
+		hint.target = conway.transform;
+
+		hound.gameObject.AddComponent<MuseumHound>().body = Prefabs.Blank("Body", hound.gameObject).renderer;
+	}
+
+	/// <summary>The museum's sounds (the floors' ambiences under their tags, the elevator, thunder, the tape, the
+	/// umbrella), the truck at the entrance with its hazard lights, the information desk's sign, the dialog
+	/// typography that Ezra's talk switches to his.</summary>
+	static void MuseumSoundsAndSigns(MuseumWeather weather)
+	{
+		var soundsObject = Root("MuseumSounds", Vector3.zero);
+		foreach (var floor in new[] { "downstairs", "upstairs" })
+		{
+			var ambience = Scenes.Make(floor, soundsObject).AddComponent<AudioSource>();
+			ambience.clip = new AudioClip("museum-" + floor, 30);
+			ambience.loop = true;
+			ambience.gameObject.AddComponent<LocalSound>().tags = new List<string> { floor };
+		}
+		var sounds = soundsObject.AddComponent<MuseumSounds>();
+		sounds.thunderSounds = new List<AudioClip> { new AudioClip("thunder-1", 4), new AudioClip("thunder-2", 5) };
+		sounds.elevatorAudio = new AudioClip("museum-elevator", 8);
+		sounds.julianThunderAudio = new AudioClip("julian-thunder", 4);
+		sounds.tapeRunningClip = new AudioClip("tape-running", 10);
+		sounds.tapeStartClip = new AudioClip("tape-start", 1);
+		sounds.tapeStopClip = new AudioClip("tape-stop", 1);
+		sounds.umbrellaOpenClip = new AudioClip("umbrella-open", 1);
+		sounds.umbrellaCloseClip = new AudioClip("umbrella-close", 1);
+
+		var truck = weather.entranceTruck.gameObject.AddComponent<MuseumTruck>();
+		truck.body = Prefabs.Blank("Body", truck.gameObject).transform;
+		truck.hazards = Prefabs.Blank("Hazards", truck.gameObject).transform;
+
+		Prefabs.Blank("InformationSign", Root("InformationDesk", new Vector3(-6, 2, -2))).AddComponent<MuseumBillboard>();
+
+		var typography = Root("MuseumTypography", Vector3.zero).AddComponent<MuseumTypography>();
+		typography.ezraEventName = "talk-to-ezra";
+		typography.defaultTextRendererPrefab = Prefabs.DialogText();
+		typography.defaultTextRendererButtonPrefab = Prefabs.DialogButton();
+		typography.ezraTextRendererPrefab = EzraText<TextRenderer>("EzraDialogText");
+		typography.ezraTextRendererButtonPrefab = EzraText<TextRendererButton>("EzraDialogButton");
+	}
+
+	/// <summary>Ezra's dialog text (a button's too): the dialog layers in his hand.</summary>
+	static GameObject EzraText<T>(string name) where T : TextRenderer
+	{
+		return EngineHost.Prefab(() => {
+			var go = Scenes.Make(name);
+			if (typeof(T) == typeof(TextRendererButton)) go.AddComponent<GUITrigger>().screenSpace = true;
+			foreach (var layer in Prefabs.Text<T>(go, Prefabs.DialogTokens).layers) layer.guiText.material = new Material("ezra-hand");
+			go.SetActive(true);
+			return go;
+		});
 	}
 
 	// MuseumParking (J31): Ezra playing about the lot, Conway by the truck, the two switch zones, the

@@ -14,7 +14,6 @@ public static class ScenesParts
 		Chain("ElkhornMine", ElkhornMineLineArt);
 		Chain("OverworldActThree", TavernArea);
 		Chain("LysettesKitchen", KitchenRain);
-		Chain("Museum", MuseumElevatorCamera);
 		Chain("Hotmk", HotmkGateHint);
 		Chain("Distillery", DistillerySounds);
 	}
@@ -99,16 +98,6 @@ public static class ScenesParts
 		rain.layers = 2;
 		rain.speed = 4;
 		rain.gameObject.SetActive(true);
-	}
-
-	/// <summary>The museum's elevator actions (Up, Down) blend the camera rig's Elevator control, which the
-	/// rig keeps at the elevator, while they run, and back on release.</summary>
-	static void MuseumElevatorCamera()
-	{
-		var control = UnityEngine.Object.FindObjectsOfType(typeof(CameraControl)).Cast<CameraControl>().First(c => c.name == "Elevator");
-		var elevator = UnityEngine.Object.FindObjectsOfType(typeof(MuseumElevator)).Cast<MuseumElevator>().First();
-		foreach (var actor in new[] { elevator.upActor, elevator.downActor })
-			actor.GetComponent<ActorAction>().cameraControl = control;
 	}
 
 	/// <summary>The barricade's sounds: the truck's engine, a LocalSound tagged "truck" that

@@ -223,8 +223,10 @@ public class LevelPartsTests : GameTest
 		Assert.NotEqual(y, rain.sheets[0].transform.localPosition.y);
 	}
 
+	/// <summary>Issue 27: the ride holds the camera on the Elevator control, which moves and looks at the platform,
+	/// and hands it to the Top control at the top.</summary>
 	[Fact]
-	public void TheMuseumsElevatorActionBlendsTheCameraToItsControlWhileItRunsUnderTheRainsHaze()
+	public void TheMuseumsElevatorRideCarriesTheCameraOnItsControlToTheTopUnderTheRainsHaze()
 	{
 		EngineHost.LoadScene("Museum");
 		Wait(2);
@@ -234,11 +236,18 @@ public class LevelPartsTests : GameTest
 
 		Commands.Run("click Elevator");
 		Commands.Run("click Up");
+		var platform = MuseumElevator.main.platform;
+		var camera = Camera.main.transform;
+		WaitFor(() => platform.position.y > 15, 20);
+		Assert.Equal(1f, control.weight);
+		Assert.True(Vector3.Distance(camera.position, control.transform.position) < 0.5f, "mid-ride the camera is at " + camera.position + ", its control at " + control.transform.position);
+		Assert.True(Vector3.Angle(camera.forward, platform.position - camera.position) < 3, "the camera looks at the platform");
+		WaitFor(() => control.weight == 0, 20);
 		Wait(1);
-		Assert.True(control.weight > 0.3f, "the camera blends to the elevator: " + control.weight);
-		Wait(10);
 		Assert.Equal("upper", Var("museum-floor"));
-		Assert.Equal(0f, control.weight);
+		var top = CameraRig.main.controls["Top"];
+		Assert.Equal(1f, top.weight);
+		Assert.True(Vector3.Distance(camera.position, top.transform.position) < 0.01f, "the camera ends on Top: " + camera.position);
 	}
 
 	[Fact]
