@@ -153,6 +153,12 @@ public static class ScenesActTwo
 			+ "<line speaker=\"" + speaker + "\">" + text + "</line></scene></conversation>");
 	}
 
+	/// <summary>A conversation's events fired as its scene starts.</summary>
+	static string Events(params string[] names)
+	{
+		return string.Concat(System.Array.ConvertAll(names, n => "<triggerEvent name=\"" + n + "\"/>"));
+	}
+
 	/// <summary>A clip's animation events, as the asset holds them: the messages at marks of its length.</summary>
 	static void ClipEvents(GameObject go, string state, float[] marks, string[] messages)
 	{
@@ -775,7 +781,17 @@ public static class ScenesActTwo
 		var conway = Character("Conway", new Vector3(-10, 0, 4));
 		var ezra = Character("Ezra", new Vector3(0, 0, 0), "Player");
 		MarkerFor(ezra);
-		var cameraActor = Root("CameraActor", Vector3.zero);
+		// The camera stands far off and narrow over the lot; its rig trails the camera actor (which trails the
+		// player), and widens and looks higher as the player comes out toward the entrance.
+		var rig = Root("CameraRig", Vector3.zero);
+		rig.AddComponent<CameraRig>();
+		var parkingRig = rig.AddComponent<MuseumParkingCameraRig>();
+		parkingRig.focus = Point("Focus", rig, Vector3.up);
+		var view = Scenes.Make("Default", parkingRig.focus.gameObject).AddComponent<CameraControl>();
+		view.transform.localPosition = new Vector3(0, 70, -170);
+		view.transform.LookAt(parkingRig.focus);
+		view.weight = 1;
+		var cameraActor = Scenes.Make("CameraActor", rig);
 		cameraActor.AddComponent<CameraActor>();
 		var lot = Root("MuseumParking", Vector3.zero);
 		Ground("Lot", lot, Vector3.zero, new Vector3(40, 0, 40));
@@ -806,6 +822,28 @@ public static class ScenesActTwo
 		conwayZone.cameraActor = cameraActor.transform;
 		conwayZone.conwayTruckPosition = Point("ConwayTruck", toConway, Vector3.zero);
 
+		// Ezra follows Conway as he comes up to the entrance, and plays again when he walks off.
+		var followZone = Root("EzraFollowZone", new Vector3(4, 0, 8));
+		followZone.layer = 2;
+		Scenes.Trigger(followZone).size = new Vector3(8, 4, 8);
+		var follow = followZone.AddComponent<MuseumParkingEzraFollowZone>();
+		follow.conway = conway;
+		follow.ezra = ezra;
+		var ezraFollower = ezra.GetComponent<CharacterFollower>();
+		ezraFollower.target = conway.agent;
+		ezraFollower.enabled = false;
+
+		// The visitors: Flora, whose talk brings Ezra to her side, and the band, gone once the visitors were
+		// met and it is out of view.
+		var flora = ActorAt("Flora", new Vector3(-4, 0, 8), "Flora");
+		Talk(flora, Conversation("", "Flora", "(Flora tells of the museum.)", "<setGameVar name=\"museum-parking-met-visitors\" value=\"true\"/>" + Events("start-flora-conversation")));
+		var blocking = Root("MuseumParkingBlocking", Vector3.zero).AddComponent<MuseumParkingBlocking>();
+		blocking.ezra = ezra;
+		blocking.ezraStandByFlora = Point("EzraStandByFlora", blocking.gameObject, new Vector3(-3, 0, 7));
+		var band = Prefabs.Blank("Band", Root("BandStand", new Vector3(12, 0, 12))).AddComponent<MuseumParkingBand>();
+		band.bandActor = ActorOn(Scenes.Make("BandActor", band.transform.parent.gameObject), "Band");
+		band.bandMembers = new[] { Prefabs.Blank("Guitarist", band.gameObject), Prefabs.Blank("Drummer", band.gameObject) };
+
 		// The way in: the party travels into the museum.
 		var entrance = ActorAt("MuseumEntrance", new Vector3(4, 0, 10), "Museum");
 		var enter = entrance.gameObject.AddComponent<TravelToSceneAction>();
@@ -834,9 +872,10 @@ public static class ScenesActTwo
 		var stage = Root("ForestKitchen", Vector3.zero);
 		kitchenCamera.shannonStop = Point("ShannonStop", stage, new Vector3(2, 0, 2));
 		kitchenCamera.ezraStop = Point("EzraStop", stage, new Vector3(3, 0, 2));
-		kitchenCamera.doctorConversationOne = Conversation("advance-camera", "Doctor", "(The doctor asks them to sit.)");
-		kitchenCamera.shannonEzraConversation = Conversation("advance-camera", "Shannon", "(Shannon and Ezra talk on the couch.)");
-		kitchenCamera.doctorConversationTwo = Conversation("doctor-complete,hypnotize,hypnotize-camera", "Doctor", "(The doctor begins.)");
+		// The talks turn the TV's sound on, then bring the hypnosis's text and sound in.
+		kitchenCamera.doctorConversationOne = Conversation("advance-camera", "Doctor", "(The doctor asks them to sit.)", Events("tv-sounds"));
+		kitchenCamera.shannonEzraConversation = Conversation("advance-camera", "Shannon", "(Shannon and Ezra talk on the couch.)", Events("hypnosis-light-advance"));
+		kitchenCamera.doctorConversationTwo = Conversation("doctor-complete,hypnotize,hypnotize-camera", "Doctor", "(The doctor begins.)", Events("hypnosis-light-advance", "hypnosis-sounds", "hypnosis-strong"));
 		kitchenCamera.tableConversationPosition = new Vector3(0.5f, 0.6f, 0);
 		kitchenCamera.couchConversationPosition = new Vector3(0.5f, 0.4f, 0);
 		ClipEvents(cameraObject, "ForestKitchenCamera", new[] { 0.3f, 0.6f, 0.9f }, new[] { "OnTable", "OnCouch", "OnTable" });
@@ -854,6 +893,25 @@ public static class ScenesActTwo
 		hypnosis.trees = Prefabs.Blank("Trees", hypnosis.gameObject).transform;
 		hypnosis.truman = Point("Truman", hypnosis.gameObject, new Vector3(0, 0, 2));
 		hypnosis.curtains = Point("Curtains", hypnosis.gameObject, new Vector3(0, 2, 5));
+
+		hypnosis.trees.gameObject.AddComponent<ForestTrees>().timeScale = 0.1f;
+
+		// The hound on the couch, or by Conway's chair if it has a name.
+		var houndPlacement = Root("ForestKitchenHoundPlacement", Vector3.zero).AddComponent<ForestKitchenHoundPlacement>();
+		houndPlacement.conwayHound = Prefabs.Blank("ConwayHound", houndPlacement.gameObject);
+		houndPlacement.couchHound = Prefabs.Blank("CouchHound", houndPlacement.gameObject);
+		// The hypnosis's text, stronger with each beat of it.
+		var hypnosisText = Root("HypnosisText", Vector3.zero);
+		hypnosisText.AddComponent<HypnosisText>();
+		hypnosisText.AddComponent<ForestKitchenHypnosisTextController>();
+		// The forest outside and the TV, its light flickering through its shows.
+		var sounds = Root("ForestKitchenSounds", Vector3.zero).AddComponent<ForestKitchenSounds>();
+		sounds.forestAudioClip = new AudioClip("forest", 30);
+		sounds.compressedForestAudioClip = new AudioClip("forest-compressed", 30);
+		sounds.tvAudioClip = new AudioClip("kitchen-tv", 20);
+		var tv = Root("ForestKitchenTvShow", new Vector3(-2, 1, 3)).AddComponent<ForestKitchenTvShow>();
+		tv.tvLight = tv.gameObject.AddComponent<Light>();
+		tv.colors = new[] { new Color(0.6f, 0.7f, 1f), new Color(1f, 0.9f, 0.7f), Color.white };
 
 		Root("ForestKitchenEnding", Vector3.zero).AddComponent<ForestKitchenEnding>();
 		ActivateRoots();
