@@ -356,11 +356,50 @@ public static class ScenesRoad
 		land.action = "Land";
 		land.movePlayer = false;
 		land.destinationSceneName = "Forest";
+		// Choosing to land sends the bird to the landing's own spot.
+		landing.AddComponent<JulianOverworldVignette>();
 
-		var cam = GameObject.FindWithTag("MainCamera");
-		cam.transform.position = new Vector3(0, 60, 0);
-		cam.transform.eulerAngles = new Vector3(90, 0, 0);
+		JulianOverworldView(root, bird);
 		root.SetActive(true);
+	}
+
+	/// <summary>The flight map's camera high above the bird, following its heading and leaning with its roll,
+	/// with the compass in view; the pulse on the ground under the bird; the wind, pads and wing flaps; the
+	/// notes icon in the screen's corner.</summary>
+	static void JulianOverworldView(GameObject root, JulianOverworldBird bird)
+	{
+		var view = Scenes.Make("_Camera", root).AddComponent<JulianOverworldCamera>();
+		view.julian = bird;
+		view.pivot = Scenes.Make("Pivot", view.gameObject).transform;
+		view.camera_ = GameObject.FindWithTag("MainCamera").transform;
+		view.camera_.parent = view.pivot;
+		view.camera_.localPosition = new Vector3(0, 60, -10);
+		view.camera_.localEulerAngles = new Vector3(80, 0, 0);
+		var compass = Scenes.Make("Compass", view.camera_.gameObject);
+		compass.AddComponent<MeshRenderer>().material = new Material("compass");
+		compass.transform.localPosition = new Vector3(-2.4f, -1.2f, 4);
+		compass.transform.localScale = Vector3.one * 0.05f;
+		compass.AddComponent<JulianOverworldCompass>();
+		view.compass = compass.transform;
+		view.pivotMultiplier = 10;
+		view.rollMultiplier = 1;
+
+		var pulse = Scenes.Make("_Pulse", root).AddComponent<JulianOverworldPulse>();
+		pulse.julian = bird.transform;
+		pulse.pulse = Prefabs.Blank("PulseRing", pulse.gameObject).transform;
+		pulse.timeScale = 1;
+
+		var sounds = Scenes.Make("_Sounds", root).AddComponent<JulianOverworldSounds>();
+		sounds.bird = bird.transform;
+		sounds.windClip = new AudioClip("flight-wind", 30);
+		sounds.padClip = new AudioClip("flight-pad", 30);
+		sounds.outerPadClip = new AudioClip("flight-outer-pad", 30);
+		sounds.flapClip = new AudioClip("wing-flap", 0.5f);
+
+		var notes = Scenes.Make("NotesIcon", root);
+		notes.AddComponent<MeshRenderer>().material = new Material("notes-icon");
+		notes.transform.position = new Vector3(0.94f, 0.92f, 0);
+		notes.AddComponent<JulianOverworldNotesIcon>().triggerExtents = new Vector2(0.12f, 0.1f);
 	}
 
 	/// <summary>The barricade: the truck's stop clip playing, the motorcycle the shake leaves alone.</summary>
