@@ -661,11 +661,11 @@ public static class ScenesActTwo
 		cabin.shannon = shannon;
 		cabin.dog = hound;
 		cabin.insideCabinPosition = Point("InsideCabin", cabin.gameObject, Exhibit("Cabin1") * 1.1f);
-		cabin.outsideCabinPosition = Point("OutsideCabin", cabin.gameObject, Exhibit("Cabin1") * 0.8f);
+		cabin.outsideCabinPosition = Point("OutsideCabin", cabin.gameObject, Exhibit("Cabin1") * 0.75f);
 		cabin.floraStoryAudio = new AudioClip("flora-story", 60);
-		ActorOn(Scenes.Make("Cabin", lowerFloor), "Cabin", "Enter", "conway-enters-cabin").transform.position = Exhibit("Cabin1") * 0.95f;
+		ActorOn(Scenes.Make("Cabin", lowerFloor), "Cabin", "Enter", "conway-enters-cabin").transform.position = Exhibit("Cabin1") * 0.82f;
 		var flora = ActorOn(Scenes.Make("Flora", lowerFloor), "Flora");
-		flora.transform.position = Exhibit("Cabin1") * 1.15f;
+		flora.transform.position = Exhibit("Cabin1") * 1.18f;
 		Talk(flora, Conversation("end-flora-conversation,conway-exits-cabin", "Flora", "(Flora tells of the cabin.)"));
 
 		// A dweller on the lower floor greets the player who comes by the camper.
@@ -678,9 +678,9 @@ public static class ScenesActTwo
 		greeting.enableEvent = "museum-enter-lower";
 		greeting.disableEvent = "museum-enter-upper";
 
-		// The upper greenhouse: each visit (the player in it, then the camera leaving it) takes it a phase
-		// further, its trees wetter and fewer.
-		var upperGreenhouse = Zone("UpperGreenhouse", museum.upper[0].gameObject, Exhibit("Greenhouse", top), new Vector3(10, 10, 10));
+		// The upper greenhouse: each visit (the player in it, then the camera leaving the upper floor's view of
+		// it) takes it a phase further, its trees wetter and fewer.
+		var upperGreenhouse = Zone("UpperGreenhouse", museum.upper[0].gameObject, Vector3.up * (top + 10), new Vector3(80, 24, 80));
 		var trees = Scenes.Make("Trees", upperGreenhouse);
 		var greenhouse = upperGreenhouse.AddComponent<MuseumGreenhouse>();
 		greenhouse.billboards = new Transform[12];
@@ -715,7 +715,7 @@ public static class ScenesActTwo
 		ceilings[1].julianBody.enabled = false;
 
 		// At the elevator the camera looks up the shaft.
-		var hint = Zone("ElevatorElevationHint", null, new Vector3(6, 6, -2), new Vector3(5, 14, 5)).AddComponent<MuseumCameraElevationHint>();
+		var hint = Zone("ElevatorElevationHint", null, new Vector3(6, 6, 0), new Vector3(6, 14, 6)).AddComponent<MuseumCameraElevationHint>();
 		hint.elevation = elevation;
 		hint.target = conway.transform;
 
