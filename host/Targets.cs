@@ -112,6 +112,12 @@ public static class Targets
 				var p = ColliderPoint(go);
 				if (p != null) return p;
 			}
+		// A screen-space icon without a collider (its position is a viewport point, its click box its own
+		// triggerExtents), e.g. the flight map's notes icon.
+		foreach (var go in EngineHost.Objects())
+			if (go.activeInHierarchy && string.Equals(go.name, text, StringComparison.OrdinalIgnoreCase)
+				&& go.GetComponents<MonoBehaviour>().Any(b => b.enabled && b.GetType().GetField("triggerExtents") != null))
+				return go.transform.position;
 		return null;
 	}
 }
