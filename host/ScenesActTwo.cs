@@ -531,11 +531,13 @@ public static class ScenesActTwo
 			Root("Actor" + MuseumExhibits[i] + "LabelStand", new Vector3(Mathf.Sin(angle) * 14, 0, Mathf.Cos(angle) * 14));
 		}
 
-		// The umbrella icon in the screen's corner (viewport position): its line art, its hover box made by its
-		// GUITrigger; the screen-space action takes the click where the cursor's point shows in that box.
-		var umbrellaButton = Scenes.Make("UmbrellaButton", Root("UmbrellaIcon", Vector3.zero));
+		// The umbrella icon in the screen's corner (viewport position). Its screen-space action takes a click
+		// where the cursor's point shows in its box (holding the cursor's press back); the button on it, its line
+		// art, shows and hides with its GUITrigger's box, which takes a click on the rest of that box.
+		var umbrellaIconRoot = Root("UmbrellaIcon", new Vector3(0.9f, 0.06f, 0));
+		umbrellaIconRoot.AddComponent<MeshRenderer>().material = new Material("umbrella-icon");
+		var umbrellaButton = Scenes.Make("UmbrellaButton", umbrellaIconRoot);
 		umbrellaButton.AddComponent<MeshRenderer>().material = new Material("umbrella-icon");
-		umbrellaButton.transform.position = new Vector3(0.9f, 0.06f, 0);
 		umbrellaButton.transform.localScale = Vector3.one * 0.04f;
 		var umbrellaIcon = umbrellaButton.AddComponent<MuseumUmbrellaIcon>();
 		umbrellaIcon.screenSpace = true;
@@ -545,7 +547,7 @@ public static class ScenesActTwo
 		umbrellaTrigger.extents = new Vector2(0.06f, 0.08f);
 		var umbrellaOfConway = conway.GetComponent<MuseumCharacterUmbrella>();
 		umbrellaButton.AddComponent<MuseumUmbrellaAction>().umbrella = umbrellaOfConway;
-		var screenSpaceUmbrella = umbrellaButton.AddComponent<ScreenSpaceMuseumUmbrellaAction>();
+		var screenSpaceUmbrella = umbrellaIconRoot.AddComponent<ScreenSpaceMuseumUmbrellaAction>();
 		screenSpaceUmbrella.umbrella = umbrellaOfConway;
 		screenSpaceUmbrella.triggerExtents = new Vector2(0.2f, 0.16f);
 
