@@ -186,9 +186,11 @@ public static class ScenesActOne
 		var agent = conway.AddComponent<NavMeshAgent>();
 		conway.AddComponent<BoxCollider>();
 		var conwayAnimation = Scenes.Anim(conway, 1f, "GasStationConwayLamp", "ConwayIdle", "ConwayWalk", "ConwayRun",
-			"ConwayLedgeDrop", "ConwayLedgeLand", "ConwayLedgeJump", "ConwayLedgeClimb");
+			"ConwayLedgeDrop", "ConwayLedgeLand", "ConwayLedgeJump", "ConwayLedgeClimb", "ConwayIdleLamp", "ConwayWalkLamp", "ConwayRunLamp");
 		Footfalls(conwayAnimation, "Conway");
-		conway.AddComponent<CharacterPlatformMovement>();
+		// The lamp clip's ends call the movement, which lays the lamp-carrying gait over the plain one.
+		Events(conwayAnimation, "GasStationConwayLamp", "OnLampStart", 0f, "OnLampEnd", 1f);
+		conway.AddComponent<GasStationConwayPlatformMovement>();
 		conway.AddComponent<AudioSource>();
 		conway.AddComponent<AudioReverbFilter>();
 		conway.AddComponent<GasStationConwayFootsteps>().footstepCollections = ConwaySteps();
@@ -298,8 +300,93 @@ public static class ScenesActOne
 		pickUp.condition = "met-gamers";
 		d20.die = Prefabs.Blank("Die", die).transform;
 
+		// The level's start (a frame in, once every Start has listened) and the hold on any companions until Conway is back up.
+		station.AddComponent<GasStationIntroduction>();
+		var companions = Obj("GasStationCompanions");
+		companions.AddComponent<GasStationCompanions>();
+		// Joseph's glasses, the lamp button's icon and the hound's outline over its armature.
+		bone.transform.Find("glasses").gameObject.AddComponent<JosephGlasses>();
+		var lampLines = Prefabs.Blank("LampActionLines", lampButton);
+		lampLines.transform.position = lampButton.transform.position;
+		lampLines.transform.localScale = new Vector3(0.08f, 0.08f, 1);
+		lampLines.AddComponent<GasStationLampActionLines>().screenSpace = true;
+		HoundArmature(Obj("HoundArmature", hound, -5, 0, 1));
+		var houndLines = Scenes.Make("HoundLines", hound);
+		houndLines.AddComponent<MeshRenderer>().material = new Material("blank");
+		houndLines.AddComponent<HoundLines>();
+
+		// The shop's door: near it the entrance glows; the cursor on it brightens the glow, a click drops the marker
+		// in the doorway, and standing there takes Conway down (the foot of the basement stairs, back up).
+		var door = Obj("GasStationEntrance", null, 5, 0, 1);
+		var doorway = Scenes.Trigger(door);
+		doorway.size = new Vector3(1, 2, 1);
+		doorway.center = new Vector3(0, 0.5f, 0);
+		door.AddComponent<GasStationEntrance>();
+		Scenes.Place("GasStationStaircase", new Vector3(-2.5f, -6, 1.5f));
+		var entranceArea = Obj("GasStationEntranceArea", null, 3, 0, 0);
+		entranceArea.layer = 2;
+		Scenes.Trigger(entranceArea).size = new Vector3(8, 3, 6);
+		entranceArea.AddComponent<GasStationEntranceArea>();
+		// The pumps, where the barricade's nav layer opens to Conway once the die is found.
+		var barricade = Obj("GasStationBarracade", null, -7, 0, -2.5f);
+		barricade.layer = 2;
+		Scenes.Trigger(barricade).size = new Vector3(5, 3, 5);
+		barricade.AddComponent<GasStationBarracade>();
+
+		// The basement's engine, which runs with the power, and its sign, legible by lamplight.
+		var engine = Obj("GasStationEngine", null, 7, -6, 8);
+		Prefabs.Blank("UndergroundEngine", engine);
+		Scenes.Anim(engine, 2f, "GasStationEngineRun");
+		engine.AddComponent<GasStationEngine>();
+		var sign = Talker("ActorBasementSign", "Sign", -8, -6, 9, "Read", Conversation("GasStationBasementSign",
+			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Conway\">(A sign: the gamers' table, this way.)</line></scene></conversation>"));
+		sign.AddComponent<GasStationBasementSign>();
+		// The computer in the basement wakes with the power; its screen glows while Conway uses it.
+		var computer = Talker("ActorComputer", "Computer", 6, -6, 2, "Use", Conversation("GasStationComputer",
+			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Conway\">(The screen scrolls: a cave, a lamp, a road.)</line></scene></conversation>"));
+		computer.GetComponent<DialogAction>().oneTimeOnly = false;
+		computer.AddComponent<GasStationComputer>();
+		var computerMarker = Prefabs.Blank("ActorComputerMarker", null);
+		computerMarker.transform.position = computer.transform.position;
+		// Carrington waits by the pumps once Conway has left the station and come back, and Joseph keeps quiet until they've met.
+		var carrington = Talker("GasStationCarrington", "Carrington", 1, 0, 4, "Talk", Conversation("GasStationCarrington",
+			"<conversation endingEvent=\"meet-carrington\"><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Carrington\">(Carrington nods to Conway.)</line>" +
+			"<setGameVar name=\"met-carrington\" value=\"true\"/></scene></conversation>"));
+		carrington.AddComponent<GasStationCarrington>().josephActor = talkJoseph.GetComponent<Actor>();
+
 		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, ground, entrance, die, hound,
-			talkJoseph, basementFloor, gamers, talkGamers, breaker, basementStairs, truckActor, sounds.gameObject);
+			talkJoseph, basementFloor, gamers, talkGamers, breaker, basementStairs, truckActor, sounds.gameObject, companions, door, entranceArea,
+			barricade, engine, sign, computer, computerMarker, carrington);
+	}
+
+	/// <summary>The hound's bones, as its model holds them: tail, four legs of five bones each, neck and ears.</summary>
+	static void HoundArmature(GameObject armature)
+	{
+		var root = Scenes.Make("Root", armature);
+		var hip = Scenes.Make("Hip", root);
+		root.transform.localPosition = hip.transform.localPosition = Vector3.zero;
+		var torso = Scenes.Make("Torso", root);
+		torso.transform.localPosition = new Vector3(0, 0, 0.6f);
+		Chain(hip, 0, 0, -0.2f, "Tail1", "Tail2", "Tail3", "Tail4");
+		foreach (var side in new[] { "L", "R" })
+		{
+			Chain(hip, side == "L" ? -0.1f : 0.1f, -0.12f, 0, "BackLeg1_" + side, "BackLeg2_" + side, "BackLeg3_" + side, "BackLeg4_" + side, "BackLeg5_" + side);
+			Chain(torso, side == "L" ? -0.1f : 0.1f, -0.12f, 0, "FrontLeg1_" + side, "FrontLeg2_" + side, "FrontLeg3_" + side, "FrontLeg4_" + side, "FrontLeg5_" + side);
+		}
+		var neck = Scenes.Make("Neck", torso);
+		Chain(neck, -0.05f, 0.1f, 0, "Ear_L", "EarTip_L");
+		Chain(neck, 0.05f, 0.1f, 0, "Ear_R", "EarTip_R");
+	}
+
+	/// <summary>A chain of bones under the parent, each a step on from the last.</summary>
+	static void Chain(GameObject parent, float dx, float dy, float dz, params string[] bones)
+	{
+		foreach (var name in bones)
+		{
+			var bone = Scenes.Make(name, parent);
+			bone.transform.localPosition = new Vector3(dx, dy, dz);
+			parent = bone;
+		}
 	}
 
 	/// <summary>An actor whose trigger the player walks into (clicks pass through it to the ground), with one conversation.</summary>
