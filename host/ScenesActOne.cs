@@ -15,6 +15,7 @@ public static class ScenesActOne
 		Scenes.LevelContents["ElkhornMineRemains"] = () => ElkhornValleyWayOut("Way out", "Leave");
 		Scenes.LevelContents["ElkhornMinePortal"] = ElkhornMinePortal;
 		Scenes.LevelContents["ElkhornMine"] = ElkhornMine;
+		Scenes.LevelContents["ElkhornMine"] += ElkhornMineParts;
 		Scenes.LevelContents["DemoRoomA"] = DemoRoomA;
 		EngineHost.RegisterScene("IGFDemoEndingScene", IGFDemoEndingScene);
 	}
@@ -60,8 +61,13 @@ public static class ScenesActOne
 		go.tag = "Marker";
 		go.layer = 2;
 		Prefabs.Blank("StakeHalo", go);
-		Prefabs.Blank("Ring", go);
-		Scenes.Anim(go, 1f, "Marker", "MarkerHit");
+		// The marker's line art: the ring, the stake driven in where it drops, the horseshoe thrown at it and the arrow.
+		Prefabs.Blank("Ring", go).AddComponent<MarkerRing>();
+		Prefabs.Blank("Stake", go).AddComponent<MarkerStake>();
+		Prefabs.Blank("Horseshoe", go).AddComponent<MarkerHorseshoe>();
+		Prefabs.Blank("Arrow", go).AddComponent<MarkerArrow>();
+		// The drop's clip sounds the stake's hit, then the horseshoe's.
+		Events(Scenes.Anim(go, 1f, "Marker", "MarkerHit"), "Marker", "OnStakeHit", 0.2f, "OnHorseshoeHit", 0.5f);
 		Scenes.Trigger(go);
 		go.AddComponent<AudioSource>();
 		var marker = go.AddComponent<Marker>();
@@ -973,6 +979,87 @@ public static class ScenesActOne
 
 		Activate(lineLight, conway.gameObject, walkMarker, rig, lampButton, tramMarker, track, sparks, turntableObject, shannon.gameObject, ending, mineObject,
 			ghosts);
+	}
+
+	/// <summary>What the mine holds beside the tram's run: the lamp button's icon, the floor where the tram's marker
+	/// glows, the tram's trim and the power line its arm runs on, the highway's light far down the right tunnel
+	/// (culled until the camera comes near), a mandolin swinging harder in the dark and the tape loop in the left
+	/// tunnel, which runs in the dark and, when the lamp comes back on by it, has Cale talk.</summary>
+	static void ElkhornMineParts()
+	{
+		var tramLight = (ElkhornMineTramLight)Object.FindObjectsOfType(typeof(ElkhornMineTramLight))[0];
+		var tram = (ElkhornMineTram)Object.FindObjectsOfType(typeof(ElkhornMineTram))[0];
+		var body = tram.transform.Find("Tram");
+		var contact = body.Find("Contact");
+		var button = GameObject.Find("TramLightAction");
+		var icon = Prefabs.Blank("TramLightActionLines", button);
+		icon.transform.position = button.transform.position;
+		icon.transform.localScale = new Vector3(0.08f, 0.08f, 1);
+		icon.AddComponent<ElkhornMineLampActionLines>().screenSpace = true;
+		var markerFloor = Prefabs.Blank("TramMarkerFloor", null);
+		markerFloor.AddComponent<ElkhornMineTramMarkerRenderer>();
+		var trim = Scenes.Make("TramTrimLines", body.gameObject);
+		trim.AddComponent<MeshRenderer>().material = new Material("blank");
+		var trimLines = trim.AddComponent<ElkhornMineTramTrimLines>();
+		trimLines.color = Color.white;
+		trimLines.armJoint = contact;
+		trimLines.bodyJoint = body;
+		var powerLine = Prefabs.Blank("PowerLine", null);
+		powerLine.transform.position = new Vector3(0, 3, 0);
+		powerLine.AddComponent<ElkhornMinePowerLine>().armContact = contact;
+
+		// The right tunnel's far end (section F), and where the camera beside the tram looks on from there.
+		Vector3 far = Quaternion.Euler(0, 60, 0) * new Vector3(-tram.railRangeEF.y, 0, 0);
+		var highway = Obj("HighwayLight", null, far.x, 2, far.z);
+		highway.AddComponent<Light>();
+		highway.AddComponent<ElkhornMineHighwayLight>().intensity = 1;
+		var camera = Camera.main.gameObject;
+		camera.layer = 2;
+		Scenes.Trigger(camera);
+		Vector3 farView = Quaternion.Euler(0, 60, 0) * new Vector3(-tram.railRangeEF.y, tram.cameraHeight, tram.cameraDistance);
+		var cull = Obj("HighwayCull", null, farView.x, farView.y, farView.z);
+		cull.layer = 2;
+		Scenes.Trigger(cull).size = new Vector3(6, 4, 6);
+		var culled = cull.AddComponent<ElkhornMineCull>();
+		culled.target = highway;
+		culled.mode = ElkhornMineCullMode.Hide;
+
+		var mandolin = Obj("Mandolin", null, -3, 2, 3);
+		var swing = mandolin.AddComponent<ElkhornMineMandolin>();
+		swing.speed = 1;
+		swing.minSwing = 2;
+		swing.maxSwing = 20;
+		swing.body = Prefabs.Blank("MandolinBody", mandolin).transform;
+		swing.lines = Prefabs.Blank("MandolinLines", mandolin).transform;
+		swing.tramLight = tramLight;
+
+		// The tape loop at the left tunnel's far end (section C).
+		Vector3 c = Quaternion.Euler(0, -60, 0) * new Vector3(-tram.railRangeCD.x, 0, 0);
+		var listen = MineActor<DialogAction>("ActorTapePlayer", "Tape player", "Listen", c);
+		listen.condition = "!elkhorn-mine-found-tape-player";
+		listen.conversation = Conversation("ElkhornMineTapePlayer", "<conversation><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Conway\">(A loop of tape, playing to itself.)</line><setGameVar name=\"elkhorn-mine-found-tape-player\" value=\"true\"/></scene></conversation>");
+		var tape = Obj("TapeLoop", null, c.x, c.y, c.z);
+		tape.layer = 2;
+		Scenes.Trigger(tape).size = new Vector3(4, 4, 4);
+		foreach (var sound in new[] { "tape-loop", "tape-loop-hiss" })
+		{
+			var source = tape.AddComponent<AudioSource>();
+			source.clip = new AudioClip(sound, 8f);
+			source.loop = true;
+		}
+		var loop = tape.AddComponent<ElkhornMineTapeLoop>();
+		loop.tramLight = tramLight;
+		loop.loop = Prefabs.Blank("Loop", tape).transform;
+		loop.reel1 = Obj("Reel1", tape, c.x - 0.3f, c.y, c.z).transform;
+		loop.reel2 = Obj("Reel2", tape, c.x + 0.3f, c.y, c.z).transform;
+		loop.tapeActor = listen.GetComponent<Actor>();
+		loop.afterHearingTapeDialogPosition = Obj("CalePosition", tape, c.x, c.y + 2, c.z).transform;
+		loop.afterHearingTapeConversation = Conversation("ElkhornMineAfterHearingTape",
+			"<conversation endingEvent=\"after-hearing-tape-done\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Cale\">Who's there? That tape's been running since the lights went.</line>" +
+			"<setGameVar name=\"elkhorn-mine-found-tape-player\" value=\"true\"/></scene></conversation>");
+		Activate(highway, cull, mandolin, tape, powerLine, markerFloor);
 	}
 
 	/// <summary>An actor by the rails, which the tram's rider comes within reach of.</summary>
