@@ -52,6 +52,12 @@ public static class Commands
 
 	public static string Click(string text)
 	{
+		// `click` alone: a click in the middle of the screen, for what waits for any click.
+		if (text.Length == 0)
+		{
+			Press(new Vector3(0.5f, 0.5f, 0));
+			return "(clicked the screen)";
+		}
 		if (GUI.lastButtons.Any(b => string.Equals(b.Trim(), text, StringComparison.OrdinalIgnoreCase)))
 		{
 			EngineHost.ClickButton(text);

@@ -496,7 +496,9 @@ public static class ScenesActOne
 		hillRail.endTime = 0.5f;
 
 		// The house stairs, west of the porch: up to the room with the window, and down again.
-		var upstairs = Stairs("ActorStairsUp", "Go upstairs", MarquezFarmHouseActionMode.Enter, -6, 0, 12, Scenes.Place("StairsBottom", new Vector3(-6, 0, 12)),
+		// The way in: the house action ("House"), which, while Shannon helps Conway along, a stand-in for it holds back
+		// until she has let go of him (then it goes on into the house).
+		var upstairs = Stairs("ActorHouse", "House", MarquezFarmHouseActionMode.Enter, -6, 0, 12, Scenes.Place("StairsBottom", new Vector3(-6, 0, 12)),
 			Scenes.Place("UpstairsLanding", new Vector3(-6, 3, 16)));
 		upstairs.startTime = 0.72f;
 		upstairs.endTime = 0.76f;
@@ -513,10 +515,42 @@ public static class ScenesActOne
 
 		var weaver = Obj("Weaver", null, 3, 0, 12);
 		weaver.AddComponent<CharacterPointOfInterest>();
+		// The Weaver, who talks once the light is on; her TV, which (with the set set up) takes Conway in to its screen
+		// until she is gone.
 		var actorWeaver = Obj("ActorWeaver", null, 3, 0, 12);
 		Scenes.Actor(actorWeaver);
-		var actorTv = Obj("ActorTv", null, 1, 0, 14);
-		actorTv.AddComponent<BoxCollider>();
+		var weaverTalk = actorWeaver.AddComponent<DialogAction>();
+		weaverTalk.action = "Talk";
+		weaverTalk.movePlayer = false;
+		weaverTalk.oneTimeOnly = true;
+		weaverTalk.conversation = Conversation("MarquezFarmWeaver", "<conversation><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Weaver\">You'll want to look at the TV before you go.</line></scene></conversation>");
+		var actorTv = Obj("ActorTv", null, 4, 0, 16);
+		actorTv.layer = 2;
+		// (Setting the TV up leaves Conway at the window, in reach of its actors; this one's menu beside the tuning's.)
+		Scenes.Trigger(actorTv).size = new Vector3(7, 3, 3);
+		Scenes.Actor(actorTv, "Screen");
+		var tvAction = actorTv.AddComponent<MarquezFarmTvAction>();
+		tvAction.action = "Look";
+		tvAction.movePlayer = false;
+		tvAction.condition = "marquez-farm-lightswitch+!marquez-farm-weaver-gone";
+		tvAction.startTime = 0.78f;
+		tvAction.endTime = 0.8f;
+		tvAction.conversation = Conversation("MarquezFarmTv", "<conversation endingEvent=\"marquez-farm-weaver-gone\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Weaver\">See? Keep your eyes on it.</line></scene></conversation>");
+		tvAction.dialogPosition = actorTv.transform;
+		// The light switch by the door.
+		var lightswitch = Obj("ActorLightswitch", null, 3.5f, 0, 13.5f);
+		lightswitch.layer = 2;
+		Scenes.Trigger(lightswitch).size = new Vector3(2, 3, 2);
+		Scenes.Actor(lightswitch, "Light switch");
+		var flip = lightswitch.AddComponent<MarquezFarmLightswitch>();
+		flip.action = "Switch on";
+		flip.movePlayer = false;
+		flip.condition = "!marquez-farm-lightswitch";
+		flip.conversationFile = Conversation("MarquezFarmLightswitch", "<conversation endingEvent=\"marquez-farm-lightswitch\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Conway\">(The light comes on. Someone's in the chair.)</line></scene></conversation>");
+		flip.conversationPosition = lightswitch.transform;
 
 		var setup = Obj("ActorSetupTv", null, 1, 0, 16);
 		setup.layer = 2;
@@ -596,7 +630,70 @@ public static class ScenesActOne
 		floorBox.center = new Vector3(0, -0.5f, 0);
 		upstairsFloor.AddComponent<MarkerTrigger>();
 		Activate(farm, conway.gameObject, marker, porch, Ground(60), upstairsFloor, weaver, actorWeaver, actorTv, setup, shannon, tuning,
-			tuningLight.gameObject, tune, signal, ending, rail, upstairs.gameObject, downstairs.gameObject, houseShannon.gameObject);
+			tuningLight.gameObject, tune, signal, ending, rail, upstairs.gameObject, downstairs.gameObject, houseShannon.gameObject, lightswitch);
+		MarquezFarmParts(conway, shannon.GetComponent<CharacterManager>(), upstairs.GetComponent<Actor>(), shannonStairs.root);
+	}
+
+	/// <summary>The farm's parts around the house: Shannon helping Conway down the hill (from the hilltop to the house,
+	/// where the stand-in for the way in lets her go), the stairs' foot where the two pass each other, the band heard from
+	/// the porch once the Weaver is gone, the figure crossing the foreground and a horse grazing.</summary>
+	static void MarquezFarmParts(CharacterManager conway, CharacterManager shannon, Actor house, Transform shannonRoot)
+	{
+		States(conway.animation, "MarquezFarmConwayLimpIdleShannon", "MarquezFarmConwayLimpWalkShannon");
+		States(shannon.animation, "MarquezFarmShannonLimpIdleConway", "MarquezFarmShannonLimpWalkConway");
+		var helpZone = Obj("MarquezFarmShannonHelp", null, 0, 0, 0);
+		helpZone.layer = 2;
+		Scenes.Trigger(helpZone).size = new Vector3(4, 4, 2);
+		var help = helpZone.AddComponent<MarquezFarmShannonHelp>();
+		help.conway = conway;
+		help.shannon = shannon;
+		help.conwayRoot = conway.transform.Find("ConwayArmature/root");
+		help.shannonRoot = shannonRoot;
+		help.startpoint = Scenes.Place("ShannonHelpStart", new Vector3(0, 0, -1));
+		help.endpoint = house.GetComponent<ActorAction>().playerPosition;
+		var helpStairs = Obj("ActorStairsUp", null, house.transform.position.x, house.transform.position.y, house.transform.position.z);
+		helpStairs.layer = 2;
+		Scenes.Trigger(helpStairs).size = new Vector3(3, 3, 3);
+		// (Its Start, which holds back the way in, comes before the actor's, which stills its actions until they run.)
+		var letGo = helpStairs.AddComponent<MarquezFarmShannonHelpStairs>();
+		Scenes.Actor(helpStairs, "Stairs");
+		letGo.action = "Go upstairs";
+		letGo.movePlayer = false;
+		letGo.realActor = house;
+
+		var avoidance = Obj("MarquezFarmAvoidance", null, -6, 0, 11.5f);
+		avoidance.layer = 2;
+		Scenes.Trigger(avoidance).size = new Vector3(4, 4, 3);
+		avoidance.AddComponent<MarquezFarmAvoidance>();
+
+		var band = Obj("BedquiltRamblers", null, 0, 0, 6);
+		band.layer = 2;
+		Scenes.Trigger(band).size = new Vector3(8, 4, 2);
+		band.AddComponent<AudioSource>().clip = new AudioClip("bedquilt-ramblers", 180f);
+		band.AddComponent<AudioReverbFilter>();
+		band.AddComponent<AudioHighPassFilter>();
+		band.AddComponent<MarquezFarmBedquiltRamblersTrigger>();
+
+		// The figure: its clip runs half way, holds, then on to its end and back to the start.
+		var figure = Obj("ForegroundFigure", null, -10, 0, -5);
+		Prefabs.Blank("WeaverBody", figure);
+		Events(Scenes.Anim(figure, 10f, "MarquezFarmForegroundFigure"), "MarquezFarmForegroundFigure", "OnStart", 0f, "OnHalfway", 5f, "OnEnd", 10f);
+		figure.AddComponent<MarquezFarmForegroundFigure>();
+		var yard = Obj("ForegroundFigureTrigger", null, 0, 0, 2);
+		yard.layer = 2;
+		Scenes.Trigger(yard).size = new Vector3(30, 4, 20);
+		yard.AddComponent<MarquezFarmForegroundFigureTrigger>();
+
+		var horse = Obj("Horse", null, 10, 0, 5);
+		var horseRoot = Scenes.Make("Root", Obj("HorseArmature", horse, 10, 0, 5));
+		horseRoot.transform.localPosition = Vector3.zero;
+		Chain(horseRoot, 0, 0, 0.8f, "Torso", "Neck1");
+		Chain(horseRoot, 0, 0, -0.8f, "Hip", "Tail1");
+		Scenes.Anim(horse, 4f, "MarquezHorseIdle", "MarquezHorseGrazing", "MarquezHorseTailwag", "MarquezHorseTailflick1", "MarquezHorseTailflick2");
+		var grazing = horse.AddComponent<MarquezFarmHorse>();
+		grazing.offset = 1;
+		grazing.speed = 1;
+		Activate(helpZone, helpStairs, avoidance, band, figure, yard, horse);
 	}
 
 	/// <summary>More states on a character's Animation, as its clips hold them.</summary>

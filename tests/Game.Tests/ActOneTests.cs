@@ -74,7 +74,8 @@ public class ActOneTests : GameTest
 		GameStateManager.main.Save();
 		EngineHost.LoadScene("MarquezFarm");
 
-		Play("wait 5", "click Stairs", "click Go upstairs", "wait 10");
+		// (Shannon first lets go of Conway, then he goes on in.)
+		Play("wait 5", "click Stairs", "click Go upstairs", "wait 15");
 		Assert.InRange(Vector3.Distance(GameObject.Find("UpstairsLanding").transform.position, MarquezFarmConway.main.transform.position), 0f, 0.51f);
 		Play("click Go downstairs", "wait 10", "click Window", "click Set up the TV", "wait 25");
 		Assert.True(GameStateManager.main.CheckCondition("marquez-farm-setuptv"));
@@ -106,7 +107,7 @@ public class ActOneTests : GameTest
 		// Up the stairs: the climb carries the clip to the stairs' end time, Conway to the landing and Shannon after him.
 		Marker.main.Warp(GameObject.Find("StairsBottom").transform.position);
 		GameObject.Find("ActorStairsUp").GetComponent<Actor>().Trigger("Go upstairs");
-		Wait(10);
+		Wait(15);
 		// (Shannon's climb has him step half a unit aside from the stair top.)
 		Assert.InRange(Vector3.Distance(GameObject.Find("UpstairsLanding").transform.position, MarquezFarmConway.main.transform.position), 0f, 0.51f);
 		Assert.InRange(MarquezFarm.main.time, 0.3f, 0.76f);
