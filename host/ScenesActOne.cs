@@ -344,7 +344,7 @@ public static class ScenesActOne
 		Prefabs.Blank("UndergroundEngine", engine);
 		Scenes.Anim(engine, 2f, "GasStationEngineRun");
 		engine.AddComponent<GasStationEngine>();
-		var sign = Talker("ActorBasementSign", "Sign", -8, -6, 9, "Read", Conversation("GasStationBasementSign",
+		var sign = Talker("ActorBasementSign", "Sign", -8, -6, 10, "Read", Conversation("GasStationBasementSign",
 			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Conway\">(A sign: the gamers' table, this way.)</line></scene></conversation>"));
 		sign.AddComponent<GasStationBasementSign>();
 		// The computer in the basement wakes with the power; its screen glows while Conway uses it.
