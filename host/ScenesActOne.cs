@@ -306,8 +306,13 @@ public static class ScenesActOne
 		pickUp.condition = "met-gamers";
 		d20.die = Prefabs.Blank("Die", die).transform;
 
-		// The level's start (a frame in, once every Start has listened) and the hold on any companions until Conway is back up.
+		// The level's start (a frame in, once every Start has listened) and the hold on the companions (Shannon, once she
+		// has come along) until Conway is back up from the basement, where they wait by Joseph.
 		station.AddComponent<GasStationIntroduction>();
+		var shannon = Character("ShannonCompanion", "Shannon", -3, 0, -1);
+		var companion = shannon.gameObject.AddComponent<CharacterCompanion>();
+		companion.condition = "shannon-companion";
+		companion.target = conway.AddComponent<CharacterManager>();
 		var companions = Obj("GasStationCompanions");
 		companions.AddComponent<GasStationCompanions>();
 		// Joseph's glasses, the lamp button's icon and the hound's outline over its armature.
@@ -361,7 +366,7 @@ public static class ScenesActOne
 		carrington.AddComponent<GasStationCarrington>().josephActor = talkJoseph.GetComponent<Actor>();
 
 		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, ground, entrance, die, hound,
-			talkJoseph, basementFloor, gamers, talkGamers, breaker, basementStairs, truckActor, sounds.gameObject, companions, door, entranceArea,
+			talkJoseph, basementFloor, gamers, talkGamers, breaker, basementStairs, truckActor, sounds.gameObject, shannon.gameObject, companions, door, entranceArea,
 			barricade, engine, sign, computer, computerMarker, carrington);
 	}
 
