@@ -385,6 +385,7 @@ public static class ScenesActOne
 			Chain(torso, side == "L" ? -0.1f : 0.1f, -0.12f, 0, "FrontLeg1_" + side, "FrontLeg2_" + side, "FrontLeg3_" + side, "FrontLeg4_" + side, "FrontLeg5_" + side);
 		}
 		var neck = Scenes.Make("Neck", torso);
+		neck.transform.localPosition = new Vector3(0, 0.2f, 0.2f);
 		Chain(neck, -0.05f, 0.1f, 0, "Ear_L", "EarTip_L");
 		Chain(neck, 0.05f, 0.1f, 0, "Ear_R", "EarTip_R");
 	}
