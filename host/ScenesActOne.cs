@@ -15,6 +15,7 @@ public static class ScenesActOne
 		Scenes.LevelContents["ElkhornMineRemains"] = () => ElkhornValleyWayOut("Way out", "Leave");
 		Scenes.LevelContents["ElkhornMinePortal"] = ElkhornMinePortal;
 		Scenes.LevelContents["ElkhornMine"] = ElkhornMine;
+		Scenes.LevelContents["ElkhornMine"] += ElkhornMineParts;
 		Scenes.LevelContents["DemoRoomA"] = DemoRoomA;
 		EngineHost.RegisterScene("IGFDemoEndingScene", IGFDemoEndingScene);
 	}
@@ -60,8 +61,13 @@ public static class ScenesActOne
 		go.tag = "Marker";
 		go.layer = 2;
 		Prefabs.Blank("StakeHalo", go);
-		Prefabs.Blank("Ring", go);
-		Scenes.Anim(go, 1f, "Marker", "MarkerHit");
+		// The marker's line art: the ring, the stake driven in where it drops, the horseshoe thrown at it and the arrow.
+		Prefabs.Blank("Ring", go).AddComponent<MarkerRing>();
+		Prefabs.Blank("Stake", go).AddComponent<MarkerStake>();
+		Prefabs.Blank("Horseshoe", go).AddComponent<MarkerHorseshoe>();
+		Prefabs.Blank("Arrow", go).AddComponent<MarkerArrow>();
+		// The drop's clip sounds the stake's hit, then the horseshoe's.
+		Events(Scenes.Anim(go, 1f, "Marker", "MarkerHit"), "Marker", "OnStakeHit", 0.2f, "OnHorseshoeHit", 0.5f);
 		Scenes.Trigger(go);
 		go.AddComponent<AudioSource>();
 		var marker = go.AddComponent<Marker>();
@@ -186,9 +192,11 @@ public static class ScenesActOne
 		var agent = conway.AddComponent<NavMeshAgent>();
 		conway.AddComponent<BoxCollider>();
 		var conwayAnimation = Scenes.Anim(conway, 1f, "GasStationConwayLamp", "ConwayIdle", "ConwayWalk", "ConwayRun",
-			"ConwayLedgeDrop", "ConwayLedgeLand", "ConwayLedgeJump", "ConwayLedgeClimb");
+			"ConwayLedgeDrop", "ConwayLedgeLand", "ConwayLedgeJump", "ConwayLedgeClimb", "ConwayIdleLamp", "ConwayWalkLamp", "ConwayRunLamp");
 		Footfalls(conwayAnimation, "Conway");
-		conway.AddComponent<CharacterPlatformMovement>();
+		// The lamp clip's ends call the movement, which lays the lamp-carrying gait over the plain one.
+		Events(conwayAnimation, "GasStationConwayLamp", "OnLampStart", 0f, "OnLampEnd", 1f);
+		conway.AddComponent<GasStationConwayPlatformMovement>();
 		conway.AddComponent<AudioSource>();
 		conway.AddComponent<AudioReverbFilter>();
 		conway.AddComponent<GasStationConwayFootsteps>().footstepCollections = ConwaySteps();
@@ -298,8 +306,99 @@ public static class ScenesActOne
 		pickUp.condition = "met-gamers";
 		d20.die = Prefabs.Blank("Die", die).transform;
 
+		// The level's start (a frame in, once every Start has listened) and the hold on the companions (Shannon, once she
+		// has come along) until Conway is back up from the basement, where they wait by Joseph.
+		station.AddComponent<GasStationIntroduction>();
+		var shannon = Character("ShannonCompanion", "Shannon", -3, 0, -1);
+		var companion = shannon.gameObject.AddComponent<CharacterCompanion>();
+		companion.condition = "shannon-companion";
+		companion.target = conway.AddComponent<CharacterManager>();
+		var companions = Obj("GasStationCompanions");
+		companions.AddComponent<GasStationCompanions>();
+		// Joseph's glasses, the lamp button's icon and the hound's outline over its armature.
+		bone.transform.Find("glasses").gameObject.AddComponent<JosephGlasses>();
+		var lampLines = Prefabs.Blank("LampActionLines", lampButton);
+		lampLines.transform.position = lampButton.transform.position;
+		lampLines.transform.localScale = new Vector3(0.08f, 0.08f, 1);
+		lampLines.AddComponent<GasStationLampActionLines>().screenSpace = true;
+		HoundArmature(Obj("HoundArmature", hound, -5, 0, 1));
+		var houndLines = Scenes.Make("HoundLines", hound);
+		houndLines.AddComponent<MeshRenderer>().material = new Material("blank");
+		houndLines.AddComponent<HoundLines>();
+
+		// The shop's door: near it the entrance glows; the cursor on it brightens the glow, a click drops the marker
+		// in the doorway, and standing there takes Conway down (the foot of the basement stairs, back up).
+		var door = Obj("GasStationEntrance", null, 5, 0, 1);
+		var doorway = Scenes.Trigger(door);
+		doorway.size = new Vector3(1, 2, 1);
+		doorway.center = new Vector3(0, 0.5f, 0);
+		door.AddComponent<GasStationEntrance>();
+		Scenes.Place("GasStationStaircase", new Vector3(-2.5f, -6, 1.5f));
+		var entranceArea = Obj("GasStationEntranceArea", null, 3, 0, 0);
+		entranceArea.layer = 2;
+		Scenes.Trigger(entranceArea).size = new Vector3(8, 3, 6);
+		entranceArea.AddComponent<GasStationEntranceArea>();
+		// The pumps, where the barricade's nav layer opens to Conway once the die is found.
+		var barricade = Obj("GasStationBarracade", null, -7, 0, -2.5f);
+		barricade.layer = 2;
+		Scenes.Trigger(barricade).size = new Vector3(5, 3, 5);
+		barricade.AddComponent<GasStationBarracade>();
+
+		// The basement's engine, which runs with the power, and its sign, legible by lamplight.
+		var engine = Obj("GasStationEngine", null, 7, -6, 8);
+		Prefabs.Blank("UndergroundEngine", engine);
+		Scenes.Anim(engine, 2f, "GasStationEngineRun");
+		engine.AddComponent<GasStationEngine>();
+		var sign = Talker("ActorBasementSign", "Sign", -8, -6, 10, "Read", Conversation("GasStationBasementSign",
+			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Conway\">(A sign: the gamers' table, this way.)</line></scene></conversation>"));
+		sign.AddComponent<GasStationBasementSign>();
+		// The computer in the basement wakes with the power; its screen glows while Conway uses it.
+		var computer = Talker("ActorComputer", "Computer", 6, -6, 2, "Use", Conversation("GasStationComputer",
+			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Conway\">(The screen scrolls: a cave, a lamp, a road.)</line></scene></conversation>"));
+		computer.GetComponent<DialogAction>().oneTimeOnly = false;
+		computer.AddComponent<GasStationComputer>();
+		var computerMarker = Prefabs.Blank("ActorComputerMarker", null);
+		computerMarker.transform.position = computer.transform.position;
+		// Carrington waits by the pumps once Conway has left the station and come back, and Joseph keeps quiet until they've met.
+		var carrington = Talker("GasStationCarrington", "Carrington", 1, 0, 4, "Talk", Conversation("GasStationCarrington",
+			"<conversation endingEvent=\"meet-carrington\"><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Carrington\">(Carrington nods to Conway.)</line>" +
+			"<setGameVar name=\"met-carrington\" value=\"true\"/></scene></conversation>"));
+		carrington.AddComponent<GasStationCarrington>().josephActor = talkJoseph.GetComponent<Actor>();
+
 		Activate(station, traffic, truck, joseph, josephLamp, lampButton, rig, conway, lineLight, marker, ground, entrance, die, hound,
-			talkJoseph, basementFloor, gamers, talkGamers, breaker, basementStairs, truckActor, sounds.gameObject);
+			talkJoseph, basementFloor, gamers, talkGamers, breaker, basementStairs, truckActor, sounds.gameObject, shannon.gameObject, companions, door, entranceArea,
+			barricade, engine, sign, computer, computerMarker, carrington);
+	}
+
+	/// <summary>The hound's bones, as its model holds them: tail, four legs of five bones each, neck and ears.</summary>
+	static void HoundArmature(GameObject armature)
+	{
+		var root = Scenes.Make("Root", armature);
+		var hip = Scenes.Make("Hip", root);
+		root.transform.localPosition = hip.transform.localPosition = Vector3.zero;
+		var torso = Scenes.Make("Torso", root);
+		torso.transform.localPosition = new Vector3(0, 0, 0.6f);
+		Chain(hip, 0, 0, -0.2f, "Tail1", "Tail2", "Tail3", "Tail4");
+		foreach (var side in new[] { "L", "R" })
+		{
+			Chain(hip, side == "L" ? -0.1f : 0.1f, -0.12f, 0, "BackLeg1_" + side, "BackLeg2_" + side, "BackLeg3_" + side, "BackLeg4_" + side, "BackLeg5_" + side);
+			Chain(torso, side == "L" ? -0.1f : 0.1f, -0.12f, 0, "FrontLeg1_" + side, "FrontLeg2_" + side, "FrontLeg3_" + side, "FrontLeg4_" + side, "FrontLeg5_" + side);
+		}
+		var neck = Scenes.Make("Neck", torso);
+		neck.transform.localPosition = new Vector3(0, 0.2f, 0.2f);
+		Chain(neck, -0.05f, 0.1f, 0, "Ear_L", "EarTip_L");
+		Chain(neck, 0.05f, 0.1f, 0, "Ear_R", "EarTip_R");
+	}
+
+	/// <summary>A chain of bones under the parent, each a step on from the last.</summary>
+	static void Chain(GameObject parent, float dx, float dy, float dz, params string[] bones)
+	{
+		foreach (var name in bones)
+		{
+			var bone = Scenes.Make(name, parent);
+			bone.transform.localPosition = new Vector3(dx, dy, dz);
+			parent = bone;
+		}
 	}
 
 	/// <summary>An actor whose trigger the player walks into (clicks pass through it to the ground), with one conversation.</summary>
@@ -403,7 +502,9 @@ public static class ScenesActOne
 		hillRail.endTime = 0.5f;
 
 		// The house stairs, west of the porch: up to the room with the window, and down again.
-		var upstairs = Stairs("ActorStairsUp", "Go upstairs", MarquezFarmHouseActionMode.Enter, -6, 0, 12, Scenes.Place("StairsBottom", new Vector3(-6, 0, 12)),
+		// The way in: the house action ("House"), which, while Shannon helps Conway along, a stand-in for it holds back
+		// until she has let go of him (then it goes on into the house).
+		var upstairs = Stairs("ActorHouse", "House", MarquezFarmHouseActionMode.Enter, -6, 0, 12, Scenes.Place("StairsBottom", new Vector3(-6, 0, 12)),
 			Scenes.Place("UpstairsLanding", new Vector3(-6, 3, 16)));
 		upstairs.startTime = 0.72f;
 		upstairs.endTime = 0.76f;
@@ -420,10 +521,42 @@ public static class ScenesActOne
 
 		var weaver = Obj("Weaver", null, 3, 0, 12);
 		weaver.AddComponent<CharacterPointOfInterest>();
+		// The Weaver, who talks once the light is on; her TV, which (with the set set up) takes Conway in to its screen
+		// until she is gone.
 		var actorWeaver = Obj("ActorWeaver", null, 3, 0, 12);
 		Scenes.Actor(actorWeaver);
-		var actorTv = Obj("ActorTv", null, 1, 0, 14);
-		actorTv.AddComponent<BoxCollider>();
+		var weaverTalk = actorWeaver.AddComponent<DialogAction>();
+		weaverTalk.action = "Talk";
+		weaverTalk.movePlayer = false;
+		weaverTalk.oneTimeOnly = true;
+		weaverTalk.conversation = Conversation("MarquezFarmWeaver", "<conversation><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Weaver\">You'll want to look at the TV before you go.</line></scene></conversation>");
+		var actorTv = Obj("ActorTv", null, 4, 0, 16);
+		actorTv.layer = 2;
+		// (Setting the TV up leaves Conway at the window, in reach of its actors; this one's menu beside the tuning's.)
+		Scenes.Trigger(actorTv).size = new Vector3(7, 3, 3);
+		Scenes.Actor(actorTv, "Screen");
+		var tvAction = actorTv.AddComponent<MarquezFarmTvAction>();
+		tvAction.action = "Look";
+		tvAction.movePlayer = false;
+		tvAction.condition = "marquez-farm-lightswitch+!marquez-farm-weaver-gone";
+		tvAction.startTime = 0.78f;
+		tvAction.endTime = 0.8f;
+		tvAction.conversation = Conversation("MarquezFarmTv", "<conversation endingEvent=\"marquez-farm-weaver-gone\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Weaver\">See? Keep your eyes on it.</line></scene></conversation>");
+		tvAction.dialogPosition = actorTv.transform;
+		// The light switch by the door.
+		var lightswitch = Obj("ActorLightswitch", null, 3.5f, 0, 13.5f);
+		lightswitch.layer = 2;
+		Scenes.Trigger(lightswitch).size = new Vector3(2, 3, 2);
+		Scenes.Actor(lightswitch, "Light switch");
+		var flip = lightswitch.AddComponent<MarquezFarmLightswitch>();
+		flip.action = "Switch on";
+		flip.movePlayer = false;
+		flip.condition = "!marquez-farm-lightswitch";
+		flip.conversationFile = Conversation("MarquezFarmLightswitch", "<conversation endingEvent=\"marquez-farm-lightswitch\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Conway\">(The light comes on. Someone's in the chair.)</line></scene></conversation>");
+		flip.conversationPosition = lightswitch.transform;
 
 		var setup = Obj("ActorSetupTv", null, 1, 0, 16);
 		setup.layer = 2;
@@ -503,7 +636,70 @@ public static class ScenesActOne
 		floorBox.center = new Vector3(0, -0.5f, 0);
 		upstairsFloor.AddComponent<MarkerTrigger>();
 		Activate(farm, conway.gameObject, marker, porch, Ground(60), upstairsFloor, weaver, actorWeaver, actorTv, setup, shannon, tuning,
-			tuningLight.gameObject, tune, signal, ending, rail, upstairs.gameObject, downstairs.gameObject, houseShannon.gameObject);
+			tuningLight.gameObject, tune, signal, ending, rail, upstairs.gameObject, downstairs.gameObject, houseShannon.gameObject, lightswitch);
+		MarquezFarmParts(conway, shannon.GetComponent<CharacterManager>(), upstairs.GetComponent<Actor>(), shannonStairs.root);
+	}
+
+	/// <summary>The farm's parts around the house: Shannon helping Conway down the hill (from the hilltop to the house,
+	/// where the stand-in for the way in lets her go), the stairs' foot where the two pass each other, the band heard from
+	/// the porch once the Weaver is gone, the figure crossing the foreground and a horse grazing.</summary>
+	static void MarquezFarmParts(CharacterManager conway, CharacterManager shannon, Actor house, Transform shannonRoot)
+	{
+		States(conway.animation, "MarquezFarmConwayLimpIdleShannon", "MarquezFarmConwayLimpWalkShannon");
+		States(shannon.animation, "MarquezFarmShannonLimpIdleConway", "MarquezFarmShannonLimpWalkConway");
+		var helpZone = Obj("MarquezFarmShannonHelp", null, 0, 0, 0);
+		helpZone.layer = 2;
+		Scenes.Trigger(helpZone).size = new Vector3(4, 4, 2);
+		var help = helpZone.AddComponent<MarquezFarmShannonHelp>();
+		help.conway = conway;
+		help.shannon = shannon;
+		help.conwayRoot = conway.transform.Find("ConwayArmature/root");
+		help.shannonRoot = shannonRoot;
+		help.startpoint = Scenes.Place("ShannonHelpStart", new Vector3(0, 0, -1));
+		help.endpoint = house.GetComponent<ActorAction>().playerPosition;
+		var helpStairs = Obj("ActorStairsUp", null, house.transform.position.x, house.transform.position.y, house.transform.position.z);
+		helpStairs.layer = 2;
+		Scenes.Trigger(helpStairs).size = new Vector3(3, 3, 3);
+		// (Its Start, which holds back the way in, comes before the actor's, which stills its actions until they run.)
+		var letGo = helpStairs.AddComponent<MarquezFarmShannonHelpStairs>();
+		Scenes.Actor(helpStairs, "Stairs");
+		letGo.action = "Go upstairs";
+		letGo.movePlayer = false;
+		letGo.realActor = house;
+
+		var avoidance = Obj("MarquezFarmAvoidance", null, -6, 0, 11.5f);
+		avoidance.layer = 2;
+		Scenes.Trigger(avoidance).size = new Vector3(4, 4, 3);
+		avoidance.AddComponent<MarquezFarmAvoidance>();
+
+		var band = Obj("BedquiltRamblers", null, 0, 0, 6);
+		band.layer = 2;
+		Scenes.Trigger(band).size = new Vector3(8, 4, 2);
+		band.AddComponent<AudioSource>().clip = new AudioClip("bedquilt-ramblers", 180f);
+		band.AddComponent<AudioReverbFilter>();
+		band.AddComponent<AudioHighPassFilter>();
+		band.AddComponent<MarquezFarmBedquiltRamblersTrigger>();
+
+		// The figure: its clip runs half way, holds, then on to its end and back to the start.
+		var figure = Obj("ForegroundFigure", null, -10, 0, -5);
+		Prefabs.Blank("WeaverBody", figure);
+		Events(Scenes.Anim(figure, 10f, "MarquezFarmForegroundFigure"), "MarquezFarmForegroundFigure", "OnStart", 0f, "OnHalfway", 5f, "OnEnd", 10f);
+		figure.AddComponent<MarquezFarmForegroundFigure>();
+		var yard = Obj("ForegroundFigureTrigger", null, 0, 0, 2);
+		yard.layer = 2;
+		Scenes.Trigger(yard).size = new Vector3(30, 4, 20);
+		yard.AddComponent<MarquezFarmForegroundFigureTrigger>();
+
+		var horse = Obj("Horse", null, 10, 0, 5);
+		var horseRoot = Scenes.Make("Root", Obj("HorseArmature", horse, 10, 0, 5));
+		horseRoot.transform.localPosition = Vector3.zero;
+		Chain(horseRoot, 0, 0, 0.8f, "Torso", "Neck1");
+		Chain(horseRoot, 0, 0, -0.8f, "Hip", "Tail1");
+		Scenes.Anim(horse, 4f, "MarquezHorseIdle", "MarquezHorseGrazing", "MarquezHorseTailwag", "MarquezHorseTailflick1", "MarquezHorseTailflick2");
+		var grazing = horse.AddComponent<MarquezFarmHorse>();
+		grazing.offset = 1;
+		grazing.speed = 1;
+		Activate(helpZone, helpStairs, avoidance, band, figure, yard, horse);
 	}
 
 	/// <summary>More states on a character's Animation, as its clips hold them.</summary>
@@ -886,6 +1082,87 @@ public static class ScenesActOne
 
 		Activate(lineLight, conway.gameObject, walkMarker, rig, lampButton, tramMarker, track, sparks, turntableObject, shannon.gameObject, ending, mineObject,
 			ghosts);
+	}
+
+	/// <summary>What the mine holds beside the tram's run: the lamp button's icon, the floor where the tram's marker
+	/// glows, the tram's trim and the power line its arm runs on, the highway's light far down the right tunnel
+	/// (culled until the camera comes near), a mandolin swinging harder in the dark and the tape loop in the left
+	/// tunnel, which runs in the dark and, when the lamp comes back on by it, has Cale talk.</summary>
+	static void ElkhornMineParts()
+	{
+		var tramLight = (ElkhornMineTramLight)Object.FindObjectsOfType(typeof(ElkhornMineTramLight))[0];
+		var tram = (ElkhornMineTram)Object.FindObjectsOfType(typeof(ElkhornMineTram))[0];
+		var body = tram.transform.Find("Tram");
+		var contact = body.Find("Contact");
+		var button = GameObject.Find("TramLightAction");
+		var icon = Prefabs.Blank("TramLightActionLines", button);
+		icon.transform.position = button.transform.position;
+		icon.transform.localScale = new Vector3(0.08f, 0.08f, 1);
+		icon.AddComponent<ElkhornMineLampActionLines>().screenSpace = true;
+		var markerFloor = Prefabs.Blank("TramMarkerFloor", null);
+		markerFloor.AddComponent<ElkhornMineTramMarkerRenderer>();
+		var trim = Scenes.Make("TramTrimLines", body.gameObject);
+		trim.AddComponent<MeshRenderer>().material = new Material("blank");
+		var trimLines = trim.AddComponent<ElkhornMineTramTrimLines>();
+		trimLines.color = Color.white;
+		trimLines.armJoint = contact;
+		trimLines.bodyJoint = body;
+		var powerLine = Prefabs.Blank("PowerLine", null);
+		powerLine.transform.position = new Vector3(0, 3, 0);
+		powerLine.AddComponent<ElkhornMinePowerLine>().armContact = contact;
+
+		// The right tunnel's far end (section F), and where the camera beside the tram looks on from there.
+		Vector3 far = Quaternion.Euler(0, 60, 0) * new Vector3(-tram.railRangeEF.y, 0, 0);
+		var highway = Obj("HighwayLight", null, far.x, 2, far.z);
+		highway.AddComponent<Light>();
+		highway.AddComponent<ElkhornMineHighwayLight>().intensity = 1;
+		var camera = Camera.main.gameObject;
+		camera.layer = 2;
+		Scenes.Trigger(camera);
+		Vector3 farView = Quaternion.Euler(0, 60, 0) * new Vector3(-tram.railRangeEF.y, tram.cameraHeight, tram.cameraDistance);
+		var cull = Obj("HighwayCull", null, farView.x, farView.y, farView.z);
+		cull.layer = 2;
+		Scenes.Trigger(cull).size = new Vector3(6, 4, 6);
+		var culled = cull.AddComponent<ElkhornMineCull>();
+		culled.target = highway;
+		culled.mode = ElkhornMineCullMode.Hide;
+
+		var mandolin = Obj("Mandolin", null, -3, 2, 3);
+		var swing = mandolin.AddComponent<ElkhornMineMandolin>();
+		swing.speed = 1;
+		swing.minSwing = 2;
+		swing.maxSwing = 20;
+		swing.body = Prefabs.Blank("MandolinBody", mandolin).transform;
+		swing.lines = Prefabs.Blank("MandolinLines", mandolin).transform;
+		swing.tramLight = tramLight;
+
+		// The tape loop at the left tunnel's far end (section C).
+		Vector3 c = Quaternion.Euler(0, -60, 0) * new Vector3(-tram.railRangeCD.x, 0, 0);
+		var listen = MineActor<DialogAction>("ActorTapePlayer", "Tape player", "Listen", c);
+		listen.condition = "!elkhorn-mine-found-tape-player";
+		listen.conversation = Conversation("ElkhornMineTapePlayer", "<conversation><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Conway\">(A loop of tape, playing to itself.)</line><setGameVar name=\"elkhorn-mine-found-tape-player\" value=\"true\"/></scene></conversation>");
+		var tape = Obj("TapeLoop", null, c.x, c.y, c.z);
+		tape.layer = 2;
+		Scenes.Trigger(tape).size = new Vector3(4, 4, 4);
+		foreach (var sound in new[] { "tape-loop", "tape-loop-hiss" })
+		{
+			var source = tape.AddComponent<AudioSource>();
+			source.clip = new AudioClip(sound, 8f);
+			source.loop = true;
+		}
+		var loop = tape.AddComponent<ElkhornMineTapeLoop>();
+		loop.tramLight = tramLight;
+		loop.loop = Prefabs.Blank("Loop", tape).transform;
+		loop.reel1 = Obj("Reel1", tape, c.x - 0.3f, c.y, c.z).transform;
+		loop.reel2 = Obj("Reel2", tape, c.x + 0.3f, c.y, c.z).transform;
+		loop.tapeActor = listen.GetComponent<Actor>();
+		loop.afterHearingTapeDialogPosition = Obj("CalePosition", tape, c.x, c.y + 2, c.z).transform;
+		loop.afterHearingTapeConversation = Conversation("ElkhornMineAfterHearingTape",
+			"<conversation endingEvent=\"after-hearing-tape-done\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Cale\">Who's there? That tape's been running since the lights went.</line>" +
+			"<setGameVar name=\"elkhorn-mine-found-tape-player\" value=\"true\"/></scene></conversation>");
+		Activate(highway, cull, mandolin, tape, powerLine, markerFloor);
 	}
 
 	/// <summary>An actor by the rails, which the tram's rider comes within reach of.</summary>
