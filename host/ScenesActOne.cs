@@ -286,7 +286,7 @@ public static class ScenesActOne
 		Prefabs.Blank("GamerTableLines", table).SetActive(false);
 		gamers.AddComponent<GasStationGamers>();
 		var talkGamers = Talker("ActorGamers", "Gamers", -4, -6, 6, "Talk", Conversation("GasStationGamers",
-			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Emily\">Want to play? We're missing a die.</line>" +
+			"<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Emily\" event=\"met-gamers\">Want to play? We're missing a die.</line>" +
 			"<setGameVar name=\"met-gamers\" value=\"true\"/></scene></conversation>"));
 		var breaker = Talker("ActorBreaker", "Breaker box", 5, -6, 6, "Reset", Conversation("GasStationBreaker",
 			"<conversation endingEvent=\"reset-circuit-breaker\"><scene name=\"intro\" nextScene=\"end\">" +
