@@ -98,6 +98,7 @@ public static class ScenesActThree
 	public static Marker Marker(GameObject parent, NavMeshAgent follower)
 	{
 		var go = Scenes.Make("Marker");
+		go.layer = 2;
 		Scenes.Anim(go, 1f, "Marker", "MarkerHit");
 		Scenes.Trigger(go);
 		Scenes.Make("StakeHalo", go);
@@ -132,7 +133,7 @@ public static class ScenesActThree
 	static System.Collections.Generic.List<Transform> Spots(string name, GameObject parent, Vector3 at)
 	{
 		var spots = new System.Collections.Generic.List<Transform>();
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < 3; i++)
 		{
 			var spot = Scenes.Make(name + i, parent).transform;
 			spot.position = at + Vector3.right * 2f * i;
@@ -149,6 +150,7 @@ public static class ScenesActThree
 		var conway = Character("Conway", root, Vector3.zero);
 		conway.tag = "Player";
 		var shannon = Character("Shannon", root, Vector3.right);
+		var junebug = Character("Junebug", root, -Vector3.right);
 		Marker(root, conway.agent);
 
 		// The camera on its rig in the middle of the mountain: the orbit turns about it, the tilt leans it, and
@@ -173,8 +175,8 @@ public static class ScenesActThree
 		camera.panMaxSpeed = camera.orbitMaxSpeed = camera.orbitFactorMaxSpeed = camera.fovMaxSpeed = 10f;
 
 		var positioner = Scenes.Make("_Positioner", root).AddComponent<HotmkCharacterPositioner>();
-		positioner.conwayLeaderParty = new System.Collections.Generic.List<CharacterManager> { conway, shannon };
-		positioner.shannonLeaderParty = new System.Collections.Generic.List<CharacterManager> { shannon, conway };
+		positioner.conwayLeaderParty = new System.Collections.Generic.List<CharacterManager> { conway, shannon, junebug };
+		positioner.shannonLeaderParty = new System.Collections.Generic.List<CharacterManager> { shannon, conway, junebug };
 		positioner.brokenBridge = Spots("BrokenBridge", root, new Vector3(0f, 0f, -14f));
 		positioner.fixedBridge = Spots("FixedBridge", root, new Vector3(0f, -20f, 0f));
 		positioner.donald = Spots("Donald", root, new Vector3(10f, -30f, 5f));
@@ -192,9 +194,13 @@ public static class ScenesActThree
 		gates.doorRight = Scenes.Make("DoorRight", gate).transform;
 		gates.doorLeftAngle = 90f;
 		gates.doorRightAngle = -90f;
-		// The ground: from the broken bridge down to the gate; past the gate, Donald's ledge and the summit.
+		// The ground: from the broken bridge down to the gate; past the gate, Donald's ledge and the summit. A party
+		// that enters there (back from the distillery or the computer) walks on the ledges' own ground, which
+		// lies on the gate's.
 		gates.fromOpeningTrigger = Ground("FromOpening", root, new Vector3(0f, 0f, -13f), new Vector2(12f, 10f), new Vector3(0f, -10f, 0f), new Vector2(10f, 8f));
 		gates.fromGateTrigger = Ground("FromGate", root, new Vector3(11f, -30f, 4f), new Vector2(10f, 12f), new Vector3(-11f, -50f, 12f), new Vector2(10f, 12f));
+		Ground("Ledges", root, new Vector3(11f, -29.95f, 4f), new Vector2(10f, 12f), new Vector3(-11f, -49.95f, 12f), new Vector2(10f, 12f))
+			.gameObject.AddComponent<ConditionalObject>().condition = "hotmk-entry-point=donald|hotmk-entry-point=xanadu";
 		gates.gateHint = Scenes.Make("GateHint", root).AddComponent<BoxCollider>();
 
 		var band = gate.AddComponent<AudioSource>();
@@ -228,15 +234,107 @@ public static class ScenesActThree
 		MusicCue("MusicCueDonald", root, new Vector3(5f, -20f, 2f), "hotmk-donald", false);
 		MusicCue("MusicCueSummit", root, new Vector3(0f, -40f, 8f), "hotmk-summit", true);
 		Talker("GateBell", root, new Vector3(2f, -10f, -1f), "Gate", "Knock", HotmkGateConversation);
-		Talker("Donald", root, new Vector3(12f, -30f, 7f), "Donald", "Talk", HotmkDonaldConversation);
+		var donald = Talker("Donald", root, new Vector3(12f, -30f, 7f), "Donald", "Talk", HotmkDonaldConversation).gameObject;
 		// The PDP at the summit: using it leads into the computer.
-		Talker("PDP", root, new Vector3(-12f, -50f, 13f), "PDP", "Use", HotmkPdpConversation);
+		var pdp = Talker("PDP", root, new Vector3(-12f, -50f, 13f), "PDP", "Use", HotmkPdpConversation).gameObject;
 		Scenes.Make("_Music", root).AddComponent<HotmkMusic>();
 		Scenes.Make("_UsePdp", root).AddComponent<HotmkUsePdp>();
 		Scenes.Make("_WarpToDistillery", root).AddComponent<HotmkWarpToDistillery>();
+		HotmkParts(root, conway, shannon, junebug, camera, donald, pdp);
 		root.SetActive(true);
 		return positioner;
 	}
+
+	/// <summary>The mountain's staging: the truck and the bike parked on the highway by the broken bridge (turned
+	/// to the side the player is on), the bridge seen from that side, the lookout at the top where the camera
+	/// orbits, the boardwalk by Donald's ledge that becomes the entry point, the fire and the lighting that
+	/// follow the camera down, Lula and the intern by Donald, Johnny with Junebug's walk to him, the ending's looks, and the PDP's reel.</summary>
+	static void HotmkParts(GameObject root, CharacterManager conway, CharacterManager shannon, CharacterManager junebug, HotmkCamera camera, GameObject donaldGo, GameObject pdp)
+	{
+		var truck = Spot("TruckParking", root, new Vector3(-4f, 0f, -16f));
+		var hazards = Part("Hazards", truck.gameObject);
+		var parked = Scenes.Make("Truck", truck.gameObject).AddComponent<HotmkTruck>();
+		parked.body = Part("Body", parked.gameObject);
+		parked.hazards = hazards;
+		var bike = Scenes.Make("Motorcycle", Spot("BikeParking", root, new Vector3(-6f, 0f, -16f)).gameObject).AddComponent<HotmkMotorcycle>();
+		bike.body = Part("Body", bike.gameObject);
+		var highway = Scenes.Make("Highway", root).AddComponent<HotmkHighway>();
+		highway.bridgeFront = Part("BridgeFront", highway.gameObject);
+		highway.bridgeBack = Part("BridgeBack", highway.gameObject);
+
+		var lookout = Scenes.Make("Lookout", root);
+		lookout.transform.position = new Vector3(0f, 0.5f, -17.5f);
+		lookout.layer = 2;
+		Scenes.Trigger(lookout).size = new Vector3(12f, 2f, 1f);
+		lookout.AddComponent<HotmkOrbitBoundary>().party = new System.Collections.Generic.List<CharacterManager> { conway, shannon, junebug };
+		var boardwalk = Scenes.Make("Boardwalk", root);
+		boardwalk.transform.position = new Vector3(11f, -29f, 4f);
+		boardwalk.layer = 2;
+		Scenes.Trigger(boardwalk).size = new Vector3(10f, 2f, 12f);
+		boardwalk.AddComponent<HotmkSetSavedPositionToBoardwalk>();
+
+		var fire = Scenes.Make("Fire", root).AddComponent<HotmkFire>();
+		fire.transform.position = new Vector3(14f, -30f, 1f);
+		fire.lightSourceSpeed = fire.glowSpeed = 2f;
+		fire.lightSourceAmplitude = 0.2f;
+		fire.glowAmplitude = 0.5f;
+		fire.fireLightAmplitude = 0.3f;
+		fire.smokeRotateSpeed = 10f;
+		fire.shadowLightSource = Scenes.Make("ShadowLightSource", fire.gameObject).transform;
+		fire.glow = Part("Glow", fire.gameObject);
+		fire.fireLight = Lamp("FireLight", fire.gameObject, 1f);
+		fire.smoke = Part("Smoke", fire.gameObject);
+		var lighting = Scenes.Make("_Lighting", root).AddComponent<HotmkLighting>();
+		lighting.ambientLight = Lamp("AmbientLight", root, 0.4f);
+		lighting.fireLight = fire.fireLight;
+		lighting.playerGlowNear = 10f;
+		lighting.playerGlowFar = 30f;
+		lighting.player = conway.transform;
+		lighting.playerGlow = Part("PlayerGlow", camera.orbitTransform.gameObject);
+		lighting.ceiling = Part("Ceiling", root);
+		lighting.drips = Part("Drips", root);
+		lighting.ambientGlow = Part("AmbientGlow", root);
+
+		// Lula by the fire, and the intern beside her, whose actor stands before her toward the camera.
+		var lula = Scenes.Make("Lula", root);
+		lula.transform.position = new Vector3(14f, -30f, 7f);
+		var lulaLook = lula.AddComponent<CharacterPointOfInterest>();
+		lulaLook.head = Spot("Head", lula, lula.transform.position + Vector3.up * 1.6f);
+		lulaLook.manual = true;
+		var intern = Spot("Intern", root, new Vector3(8f, -30f, 8f));
+		var internActor = Scenes.Make("InternActor", root);
+		internActor.transform.position = intern.position;
+		internActor.layer = 2;
+		internActor.AddComponent<SphereCollider>().isTrigger = true;
+		Scenes.Actor(internActor, "Intern");
+		internActor.AddComponent<HotmkInternActorFollower>().target = intern;
+
+		var blocking = Scenes.Make("_JunebugAndJohnny", root).AddComponent<HotmkJunebugAndJohnnyBlocking>();
+		blocking.junebug = junebug;
+		blocking.johnnyBeginningStand = Spot("JohnnyBeginningStand", root, new Vector3(10f, -30f, 0f));
+		blocking.johnnyEndingStand = Spot("JohnnyEndingStand", root, new Vector3(-9f, -50f, 9f));
+		Talker("Johnny", root, new Vector3(9f, -30f, 1f), "Johnny", "Talk", HotmkJohnnyConversation);
+
+		var ending = Scenes.Make("_Ending", root).AddComponent<HotmkEnding>();
+		ending.poiLula = lulaLook.head;
+		ending.poiDonald = Spot("Head", donaldGo, donaldGo.transform.position + Vector3.up * 1.6f);
+		ending.poiMiddle = Spot("PoiMiddle", root, new Vector3(10f, -29f, 4f));
+		ending.poiFloor = Spot("PoiFloor", root, new Vector3(10f, -30f, 2f));
+		var donald = donaldGo.AddComponent<CharacterPointOfInterest>();
+		donald.head = ending.poiDonald;
+		donald.manual = true;
+		ending.donald = donald;
+		ending.lula = lulaLook;
+		ending.party = new[] { conway, shannon, junebug };
+		ending.conway = conway;
+		ending.shannon = shannon;
+		ending.junebug = junebug;
+
+		Scenes.Make("Reel", pdp).AddComponent<HotmkSpin>().eulerSpin = new Vector3(0f, 0f, 90f);
+	}
+
+	public const string HotmkJohnnyConversation = "<conversation endingEvent=\"end-junebug-johnny-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<triggerEvent name=\"junebug-walk-to-johnny-beginning\"/><line speaker=\"Johnny\">Junebug, come see this.</line></scene></conversation>";
 
 	public const string HotmkGateConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\"unlock-gate\"/>" +
 		"<line speaker=\"Conway\">The gate swings open.</line></scene></conversation>";
@@ -304,6 +402,27 @@ public static class ScenesActThree
 		bike.headlight = Scenes.Make("Headlight", go).transform;
 		bike.headlight.localPosition = new Vector3(0f, 1f, 1.2f);
 		bike.currentCamera = camera;
+		// Close up it rides on: its wheels' blur discs turn, it drifts back and forth along the road, the
+		// road's glare shows from behind, and its bumps (its clip's events) sound while the bike camera shows it.
+		var closeup = go.AddComponent<BreakdownBikeCloseup>();
+		closeup.spokeBlurSpeed = 720f;
+		closeup.blurFrontWheel = Scenes.Make("BlurFrontWheel", go).transform;
+		closeup.blurBackWheel = Scenes.Make("BlurBackWheel", go).transform;
+		closeup.blurSidecarWheel = Scenes.Make("BlurSidecarWheel", go).transform;
+		closeup.glare = Part("RoadGlare", go);
+		closeup.currentCamera = camera;
+		closeup.root = go.transform;
+		var bumps = go.AddComponent<BreakdownBikeBumpSounds>();
+		bumps.bumpOne = new AudioClip("bike-bump-front", 0.3f);
+		bumps.bumpTwo = new AudioClip("bike-bump-rear", 0.3f);
+		var ride = Scenes.Anim(go, 3f, "BreakdownBikeRide");
+		ride.wrapMode = WrapMode.Loop;
+		ride["BreakdownBikeRide"].clip.AddEvent(new AnimationEvent { functionName = "OnBump", time = 1.5f });
+		// Its body, which the debris on the road meets.
+		go.layer = 2;
+		var body = go.AddComponent<BoxCollider>();
+		body.size = new Vector3(1.2f, 1.5f, 2.5f);
+		body.center = new Vector3(0f, 0.75f, 0f);
 		go.transform.parent = parent.transform;
 		go.SetActive(true);
 		return bike;
@@ -349,6 +468,21 @@ public static class ScenesActThree
 		junebug.SetActive(true);
 
 		Motorcycle(root, bikeCamera.transform);
+		// Debris by the road, which the bike kicks aside as it meets it.
+		var debris = Scenes.Make("Debris");
+		debris.transform.position = new Vector3(0.9f, 0f, 0.5f);
+		debris.layer = 2;
+		Scenes.Trigger(debris).size = new Vector3(0.5f, 0.5f, 0.5f);
+		var debrisClip = Scenes.Anim(debris, 2f, "BreakdownDebris");
+		debrisClip.playAutomatically = false;
+		debrisClip["BreakdownDebris"].wrapMode = WrapMode.ClampForever;
+		Part("Can", Scenes.Make("Object", debris));
+		var kicked = debris.AddComponent<BreakdownDebris>();
+		kicked.transformDebris = true;
+		kicked.finalOffset = new Vector3(1f, 0f, -0.5f);
+		kicked.finalEulers = new Vector3(0f, 90f, 90f);
+		debris.transform.parent = root.transform;
+		debris.SetActive(true);
 
 		// Conway waits under the tree by the bike; the bike's menu turns the bike camera to each side.
 		var conway = Character("Conway", root, new Vector3(0f, 0f, -3f));
@@ -356,13 +490,28 @@ public static class ScenesActThree
 		conway.gameObject.layer = 2;
 		Marker(root, conway.GetComponent<NavMeshAgent>());
 		Floor("Ground", root, Vector3.zero, 30f, 30f);
+		// The bike's menu stands above the bike, clear of the ground, the hound and the details' menus in each
+		// view; its trigger reaches down to Conway under the tree.
 		var view = Scenes.Make("BikeView", root);
-		view.transform.position = new Vector3(0f, 0f, -3f);
+		view.transform.position = new Vector3(0f, 2.5f, 0f);
 		view.layer = 2;
-		Scenes.Trigger(view).size = new Vector3(10f, 3f, 10f);
+		var viewZone = Scenes.Trigger(view);
+		viewZone.size = new Vector3(10f, 3f, 10f);
+		viewZone.center = new Vector3(0f, -2.5f, -3f);
 		Scenes.Actor(view, "Bike");
 		foreach (var turn in new[] { new[] { "Front", "front" }, new[] { "Back", "back" }, new[] { "Junebug's side", "junebug" }, new[] { "Johnny's side", "johnny" } })
 			Do<BreakdownBikeCameraTurnAction>(turn[0], view).side = turn[1];
+
+		// The truck under the tree, in sight of every view, leaves for the road map (which has no title card, so
+		// no conversation's travel leads there), where it stands where it broke down; leaving completes the breakdown.
+		var truck = Scenes.Make("Truck", root);
+		truck.transform.position = new Vector3(-2.5f, 0f, -2f);
+		truck.layer = 2;
+		Scenes.Trigger(truck).size = new Vector3(3f, 3f, 3f);
+		Scenes.Actor(truck, "Truck");
+		var leave = Do<SwitchToOverworldAction>("Leave", truck);
+		leave.currentOverworldLocationName = "breakdown";
+		leave.leavingAreaFlagName = "breakdown-completed";
 
 		var details = Scenes.Make("Details", root);
 		foreach (var side in new[] { new { name = "Headlight", at = new Vector3(0f, 1f, 1.5f) }, new { name = "Sidecar", at = new Vector3(1.5f, 0.5f, 0f) }, new { name = "Exhaust", at = new Vector3(-1.5f, 0.5f, -1f) } })

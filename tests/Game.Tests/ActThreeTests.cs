@@ -118,6 +118,21 @@ public class ActThreeTests : GameTest
 	}
 
 	[Fact]
+	public void HotmkEnteredAtDonaldsLedgeAfterTheWayBackWalksOnToThePdp()
+	{
+		HotmkToDonald();
+		Answer("Take us back to the distillery.", 10f);
+		Assert.Equal("Distillery", Travelled());
+		// The distillery's graveyard leads back to the mountain, where the party stands at Donald's ledge.
+		SceneChangeManager.main.TravelToScene("Hotmk", true, true);
+		Assert.Equal("Hotmk", Travelled());
+		Assert.True(Vector3.Distance(new Vector3(10f, -30f, 5f), GameObject.FindWithTag("Player").transform.position) < 1f);
+		Assert.Equal("(walked to PDP)", Commands.Run("click PDP"));
+		Play("click Use");
+		Assert.Equal("Xanadu", Travelled());
+	}
+
+	[Fact]
 	public void BarSongSungByClicksThenHarrysDirectionsLeadByTheRadioToTheBarricade()
 	{
 		EngineHost.LoadScene("Bar");
@@ -206,6 +221,25 @@ public class ActThreeTests : GameTest
 		Play("click Look");
 		WaitFor(() => Commands.VisibleOptions() != "", 10f);
 		Assert.Equal("Headlight", Actor.current.GetLabelText());
+	}
+
+	[Fact]
+	public void BreakdownEachOfTheFourViewsTakesItsMenusClickAndItsDetailsLook()
+	{
+		EngineHost.LoadScene("Breakdown");
+		Wait(3f);
+		foreach (var view in new[] { new { side = "Front", yaw = 180f, detail = "Headlight" }, new { side = "Back", yaw = 0f, detail = "" },
+			new { side = "Junebug's side", yaw = 90f, detail = "Sidecar" }, new { side = "Johnny's side", yaw = 270f, detail = "Sidecar" } })
+		{
+			Play("click " + view.side, "wait 30");
+			Assert.True(Mathf.Abs(Mathf.DeltaAngle(view.yaw, BreakdownBikeCameraOrigin.main.transform.eulerAngles.y)) < 1f, view.side);
+			if (view.detail == "") continue;
+			Play("click Look");
+			WaitFor(() => Commands.VisibleOptions() != "", 10f);
+			Assert.Equal(view.detail, Actor.current.GetLabelText());
+			Answer("×", 10f);
+			Wait(2f);
+		}
 	}
 
 	[Fact]
