@@ -638,8 +638,6 @@ public static class ScenesActThree
 		music.AddComponent<AudioSource>();
 		music.AddComponent<AudioSource>();
 		var controller = music.AddComponent<JunebugMusicController>();
-		// Dances are picked by the performance on stage, which this scene does not stage.
-		controller.danceAtRandom = false;
 		controller.lyricsTimingXml = new TextAsset(LyricsTiming);
 		controller.musicClips = new System.Collections.Generic.List<JunebugMusicClip> {
 			Music("intro", 4f, "end-intro"), Music("hold-1", 2f, hold: true), Music("hold-2", 2f, hold: true),
@@ -658,8 +656,63 @@ public static class ScenesActThree
 			return go;
 		});
 		lyrics.textRendererButtonPrefab = Prefabs.DialogButton();
+		BarParts(root, sky);
 		root.SetActive(true);
 		return controller;
+	}
+
+	/// <summary>The bar's staging: the house lights, the window's view, the stage and Christmas lights and the sky
+	/// (its stars and shooting stars) that the ceiling's opening brings up; and the performance on stage, Junebug
+	/// dancing to the song's clips and Johnny's keytar on its strap, shown once the stage lights are up.</summary>
+	static void BarParts(GameObject root, BarSky sky)
+	{
+		var staging = Scenes.Make("_Staging", root).AddComponent<BarStaging>();
+		staging.mainLight = Lamp("MainLight", root, 1f);
+		staging.windowLight = Lamp("WindowLight", root, 0f);
+		staging.junebugLight = Lamp("JunebugLight", root, 0f);
+		foreach (var part in new[] { "outside", "outsideGlow", "outsideLines", "outsideTrees", "stageLights", "stageLightGlow", "christmasLights",
+			"christmasLightsGlow", "skyBlackout", "junebugGlow", "foregroundGlow", "junebugDress" })
+			typeof(BarStaging).GetField(part).SetValue(staging, Part(part, staging.gameObject));
+		staging.ceilingLights = new[] { Part("CeilingLight1", staging.gameObject), Part("CeilingLight2", staging.gameObject) };
+		staging.overheadLightTransform = Spot("OverheadLight", root, new Vector3(0f, 5f, 0f));
+		staging.stageLightTransform = Spot("StageLight", root, new Vector3(2f, 4f, 6f));
+		staging.overheadLightColor = new Color(1f, 0.9f, 0.7f, 1f);
+		staging.stageLightColor = new Color(0.6f, 0.7f, 1f, 1f);
+		staging.overheadLightRange = 20f;
+		staging.stageLightRange = 12f;
+		staging.overheadLightIntensity = 1f;
+		staging.stageLightIntensity = 0.8f;
+		staging.dimmedLightIntensity = 0.3f;
+		staging.junebugLightIntensity = 1f;
+		foreach (var clip in new[] { "neon-signs", "bar-room-tone" }) AudioEventManager.main.clips.Add(new AudioClip(clip, 30f));
+
+		var stars = Prefabs.Blank("Stars", sky.yaw.gameObject).AddComponent<BarStars>();
+		stars.starCount = 200;
+		stars.starOffset = 50f;
+		var shooting = Scenes.Make("ShootingStars", sky.yaw.gameObject).AddComponent<BarShootingStars>();
+		shooting.root = shooting.transform;
+		shooting.starCount = 5;
+		shooting.starPrefab = EngineHost.Prefab(() => {
+			var go = Scenes.Make("ShootingStar");
+			Part("Star", go).localPosition = new Vector3(0f, 0f, 50f);
+			go.SetActive(true);
+			return go;
+		});
+		staging.skyElements = new[] { stars.transform, shooting.transform, sky.moon };
+
+		var performance = Scenes.Make("Performance", root);
+		performance.transform.position = new Vector3(0f, 0f, 8f);
+		var junebug = Scenes.Anim(Scenes.Make("StageJunebug", performance), 4f, "JunebugDanceIdle1", "JunebugDanceIdle2",
+			"JunebugDanceMove1", "JunebugDanceMove2", "JunebugDanceMove3", "JunebugDanceMove4", "JunebugDanceMove5", "JunebugDanceMove6");
+		var johnny = Scenes.Make("StageJohnny", performance);
+		johnny.transform.localPosition = new Vector3(2f, 0f, 0f);
+		var bar = performance.AddComponent<BarPerformance>();
+		bar.junebug = junebug;
+		bar.johnny = Scenes.Anim(johnny, 4f, "JohnnyKeytar");
+		var keytar = Prefabs.Blank("Keytar", johnny).AddComponent<BarJohnnyKeytar>();
+		keytar.strapColor = new Color(0.3f, 0.2f, 0.1f, 1f);
+		for (int i = 1; i <= 6; i++)
+			typeof(BarJohnnyKeytar).GetField("strap_" + i).SetValue(keytar, Spot("Strap" + i, johnny, johnny.transform.position + new Vector3(0.1f * i - 0.35f, 1.2f + 0.05f * (i % 2), 0f)));
 	}
 
 	static DistilleryBottlingStop Stop(string name, float location, string eventNamePrefix = "")

@@ -17,6 +17,16 @@ public static class ScenesParts
 		Chain("Museum", MuseumElevatorCamera);
 		Chain("Hotmk", HotmkGateHint);
 		Chain("Distillery", DistillerySounds);
+		Chain("MarquezFarm", WeaverGlasses);
+	}
+
+	/// <summary>The Weaver's glasses (where their name points: no level holds other glasses lines of that
+	/// shape), line art at her eyes.</summary>
+	static void WeaverGlasses()
+	{
+		var glasses = Prefabs.Blank("Glasses", GameObject.Find("Weaver"));
+		glasses.transform.localPosition = new Vector3(0, 1.6f, 0);
+		glasses.AddComponent<WeaverGlassesLines>();
 	}
 
 	static void Chain(string level, Action part)

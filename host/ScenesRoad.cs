@@ -376,6 +376,24 @@ public static class ScenesRoad
 		var truck = Scenes.Make("Truck", root).AddComponent<BarricadeTruck>();
 		truck.body = Scenes.Make("Body", truck.gameObject).transform;
 		Scenes.Make("_AudioFade", root).AddComponent<BarricadeTruckAudioFade>();
+		// The camera keeps the barricade in sight; the horses by it idle out of step and flick their tails.
+		var focus = Scenes.Make("CameraFocus", root);
+		focus.transform.position = new Vector3(0, 1, 12);
+		Scenes.Make("_Camera", root).AddComponent<BarricadeCamera>().cameraFocus = focus.transform;
+		for (int i = 0; i < 2; i++)
+		{
+			var horse = Scenes.Make("Horse" + i, root);
+			horse.transform.position = new Vector3(-3 + 6 * i, 0, 14);
+			var armature = Scenes.Make("Root", Scenes.Make("HorseArmature", horse));
+			Scenes.Make("Neck1", Scenes.Make("Torso", armature));
+			Scenes.Make("Tail1", Scenes.Make("Hip", armature));
+			var clips = Scenes.Anim(horse, 4, "BarricadeHorseIdle", "BarricadeHorseTailwag", "BarricadeHorseTailflick1", "BarricadeHorseTailflick2");
+			clips.wrapMode = WrapMode.Loop;
+			clips.playAutomatically = false;
+			var idle = horse.AddComponent<BarricadeHorse>();
+			idle.offset = 1.5f * i;
+			idle.speed = 1;
+		}
 		root.SetActive(true);
 		anim.Play("BarricadeTruckStop");
 	}

@@ -243,6 +243,31 @@ public static class ScenesXanadu
 		display.dialogZoneLayerMask = 1 << 8;
 		display.dialogAdvanceDuration = 3;
 
+		// The audience at the tables behind: each watches Junebug while she moves, else its own table or the
+		// room, and turns to the barfly once the gaze has been away from the bar a while; their coughs and applause.
+		root.AddComponent<LowerDepthsRiftAct>();
+		var audience = Scenes.Make("_Audience", root).AddComponent<LowerDepthsRiftAudience>();
+		audience.mainPoi = junebug.focus;
+		audience.auxPoi = new[] { barman.transform, johnny.focus };
+		audience.barflyPoi = Child("Barfly", root);
+		audience.barflyPoi.position = new Vector3(4, 0.4f, -4);
+		var coughs = new System.Collections.Generic.List<AudioSource>();
+		for (int i = 0; i < 3; i++)
+		{
+			var member = Drinker("Patron" + i, root, new Vector3(-3 + 3 * i, 0, -5));
+			member.poi.gameObject.layer = 2;
+			member.poi.transform.rotation = Quaternion.identity;
+			var watcher = member.poi.gameObject.AddComponent<LowerDepthsRiftAudienceMember>();
+			watcher.attentionSpeed = 1 + i * 0.5f;
+			watcher.localPoi = i == 1 ? new[] { Child("Table", member.poi.gameObject) } : new Transform[0];
+			coughs.Add(member.poi.gameObject.AddComponent<AudioSource>());
+		}
+		var sounds = audience.gameObject.AddComponent<LowerDepthsRiftAudienceSounds>();
+		audience.gameObject.AddComponent<AudioSource>().clip = new AudioClip("applause", 4);
+		sounds.coughSources = coughs;
+		sounds.coughClips = new System.Collections.Generic.List<AudioClip>();
+		for (int i = 0; i < 5; i++) sounds.coughClips.Add(new AudioClip("cough-" + i, 0.5f));
+
 		root.SetActive(true);
 		return root;
 	}
