@@ -470,7 +470,7 @@ public static class ScenesActThree
 		Motorcycle(root, bikeCamera.transform);
 		// Debris by the road, which the bike kicks aside as it meets it.
 		var debris = Scenes.Make("Debris");
-		debris.transform.position = new Vector3(0.9f, 0f, 0.5f);
+		debris.transform.position = new Vector3(0.4f, 0.2f, 1.2f);
 		debris.layer = 2;
 		Scenes.Trigger(debris).size = new Vector3(0.5f, 0.5f, 0.5f);
 		var debrisClip = Scenes.Anim(debris, 2f, "BreakdownDebris");

@@ -71,6 +71,12 @@ public class ActThreeTests : GameTest
 		Assert.True(GameStateManager.main.CheckCondition("breakdown-happened"));
 		Assert.Equal("Breakdown", Travelled());
 		Assert.Equal("breakdown", Var("overworld-location"));
+		// The truck under the tree leaves for the road map, where it stands where it broke down.
+		Play("wait 3", "click Truck", "click Leave");
+		WaitFor(() => EngineHost.loadedLevel == "OverworldActThree", 10f);
+		Wait(2f);
+		Assert.True(GameStateManager.main.CheckCondition("breakdown-completed"));
+		Assert.True(Vector3.Distance(OverworldTruck.main.transform.position, new Vector3(-1f, 0f, 4f)) < 0.1f);
 	}
 
 	/// <summary>The mountain as the host builds it: down from the broken bridge to the gate, which a knock opens,
