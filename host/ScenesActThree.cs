@@ -274,7 +274,7 @@ public static class ScenesActThree
 		boardwalk.AddComponent<HotmkSetSavedPositionToBoardwalk>();
 
 		var fire = Scenes.Make("Fire", root).AddComponent<HotmkFire>();
-		fire.transform.position = new Vector3(14f, -30f, 1f);
+		fire.transform.position = new Vector3(9f, -30f, 6.5f);
 		fire.lightSourceSpeed = fire.glowSpeed = 2f;
 		fire.lightSourceAmplitude = 0.2f;
 		fire.glowAmplitude = 0.5f;
@@ -295,13 +295,13 @@ public static class ScenesActThree
 		lighting.drips = Part("Drips", root);
 		lighting.ambientGlow = Part("AmbientGlow", root);
 
-		// Lula by the fire, and the intern beside her, whose actor stands before her toward the camera.
-		var lula = Scenes.Make("Lula", root);
-		lula.transform.position = new Vector3(14f, -30f, 7f);
+		// Lula by the fire (her talk with Donald turns the party's looks), and the intern, whose actor stands
+		// before him toward the camera.
+		var lula = Talker("Lula", root, new Vector3(7f, -30f, 9.5f), "Lula", "Talk", HotmkEndingConversation).gameObject;
 		var lulaLook = lula.AddComponent<CharacterPointOfInterest>();
 		lulaLook.head = Spot("Head", lula, lula.transform.position + Vector3.up * 1.6f);
 		lulaLook.manual = true;
-		var intern = Spot("Intern", root, new Vector3(8f, -30f, 8f));
+		var intern = Spot("Intern", root, new Vector3(10f, -30f, 2f));
 		var internActor = Scenes.Make("InternActor", root);
 		internActor.transform.position = intern.position;
 		internActor.layer = 2;
@@ -311,9 +311,9 @@ public static class ScenesActThree
 
 		var blocking = Scenes.Make("_JunebugAndJohnny", root).AddComponent<HotmkJunebugAndJohnnyBlocking>();
 		blocking.junebug = junebug;
-		blocking.johnnyBeginningStand = Spot("JohnnyBeginningStand", root, new Vector3(10f, -30f, 0f));
+		blocking.johnnyBeginningStand = Spot("JohnnyBeginningStand", root, new Vector3(15f, -30f, 8.5f));
 		blocking.johnnyEndingStand = Spot("JohnnyEndingStand", root, new Vector3(-9f, -50f, 9f));
-		Talker("Johnny", root, new Vector3(9f, -30f, 1f), "Johnny", "Talk", HotmkJohnnyConversation);
+		Talker("Johnny", root, new Vector3(16.2f, -30f, 9.5f), "Johnny", "Talk", HotmkJohnnyConversation);
 
 		var ending = Scenes.Make("_Ending", root).AddComponent<HotmkEnding>();
 		ending.poiLula = lulaLook.head;
@@ -333,6 +333,10 @@ public static class ScenesActThree
 		Scenes.Make("Reel", pdp).AddComponent<HotmkSpin>().eulerSpin = new Vector3(0f, 0f, 90f);
 	}
 
+	public const string HotmkEndingConversation = "<conversation endingEvent=\"nobody-speaking,hotmk-ending-ended\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<triggerEvent name=\"hotmk-ending-started\"/><line speaker=\"Lula\" pause=\"false\" event=\"lula-speaking\">You came back down.</line>" +
+		"<line speaker=\"Donald\" pause=\"false\" event=\"donald-speaking\">They always do.</line><line speaker=\"Conway\" pause=\"false\" event=\"conway-looks-floor\">I suppose.</line>" +
+		"<line speaker=\"Shannon\" pause=\"false\" event=\"shannon-looks-conway\">Conway?</line><line speaker=\"Conway\" pause=\"false\" event=\"party-speaking\">Let's go.</line></scene></conversation>";
 	public const string HotmkJohnnyConversation = "<conversation endingEvent=\"end-junebug-johnny-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
 		"<triggerEvent name=\"junebug-walk-to-johnny-beginning\"/><line speaker=\"Johnny\">Junebug, come see this.</line></scene></conversation>";
 
