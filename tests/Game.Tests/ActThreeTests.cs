@@ -71,6 +71,12 @@ public class ActThreeTests : GameTest
 		Assert.True(GameStateManager.main.CheckCondition("breakdown-happened"));
 		Assert.Equal("Breakdown", Travelled());
 		Assert.Equal("breakdown", Var("overworld-location"));
+		// The truck under the tree leaves for the road map, where it stands where it broke down.
+		Play("wait 3", "click Truck", "click Leave");
+		WaitFor(() => EngineHost.loadedLevel == "OverworldActThree", 10f);
+		Wait(2f);
+		Assert.True(GameStateManager.main.CheckCondition("breakdown-completed"));
+		Assert.True(Vector3.Distance(OverworldTruck.main.transform.position, new Vector3(-1f, 0f, 4f)) < 0.1f);
 	}
 
 	/// <summary>The mountain as the host builds it: down from the broken bridge to the gate, which a knock opens,
@@ -115,6 +121,21 @@ public class ActThreeTests : GameTest
 		Answer("Take us back to the distillery.", 10f);
 		Assert.Equal("Distillery", Travelled());
 		Assert.Equal("donald", Var("hotmk-entry-point"));
+	}
+
+	[Fact]
+	public void HotmkEnteredAtDonaldsLedgeAfterTheWayBackWalksOnToThePdp()
+	{
+		HotmkToDonald();
+		Answer("Take us back to the distillery.", 10f);
+		Assert.Equal("Distillery", Travelled());
+		// The distillery's graveyard leads back to the mountain, where the party stands at Donald's ledge.
+		SceneChangeManager.main.TravelToScene("Hotmk", true, true);
+		Assert.Equal("Hotmk", Travelled());
+		Assert.True(Vector3.Distance(new Vector3(10f, -30f, 5f), GameObject.FindWithTag("Player").transform.position) < 1f);
+		Assert.Equal("(walked to PDP)", Commands.Run("click PDP"));
+		Play("click Use");
+		Assert.Equal("Xanadu", Travelled());
 	}
 
 	[Fact]
@@ -206,6 +227,25 @@ public class ActThreeTests : GameTest
 		Play("click Look");
 		WaitFor(() => Commands.VisibleOptions() != "", 10f);
 		Assert.Equal("Headlight", Actor.current.GetLabelText());
+	}
+
+	[Fact]
+	public void BreakdownEachOfTheFourViewsTakesItsMenusClickAndItsDetailsLook()
+	{
+		EngineHost.LoadScene("Breakdown");
+		Wait(3f);
+		foreach (var view in new[] { new { side = "Front", yaw = 180f, detail = "Headlight" }, new { side = "Back", yaw = 0f, detail = "" },
+			new { side = "Junebug's side", yaw = 90f, detail = "Sidecar" }, new { side = "Johnny's side", yaw = 270f, detail = "Sidecar" } })
+		{
+			Play("click " + view.side, "wait 30");
+			Assert.True(Mathf.Abs(Mathf.DeltaAngle(view.yaw, BreakdownBikeCameraOrigin.main.transform.eulerAngles.y)) < 1f, view.side);
+			if (view.detail == "") continue;
+			Play("click Look");
+			WaitFor(() => Commands.VisibleOptions() != "", 10f);
+			Assert.Equal(view.detail, Actor.current.GetLabelText());
+			Answer("×", 10f);
+			Wait(2f);
+		}
 	}
 
 	[Fact]
