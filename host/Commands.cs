@@ -2,7 +2,7 @@
 // button showing TEXT, or the mouse axes that the game's own Cursor reads aim it at the clickable text or
 // object showing TEXT and the button is pressed there, so that the Cursor's own raycast finds it. A click on
 // an actor's label (the text its action menu shows) clicks the ground beside the actor, so that the player
-// walks there, and waits until its action menu shows.
+// walks there, and waits until its action menu shows. A click says what the cursor's ray met, or that nothing took it.
 // `midi CONTROL VALUE` sends a control change through the stand-in MIDI device that the host lists.
 using System;
 using System.Linq;
@@ -67,8 +67,28 @@ public static class Commands
 		Vector3? viewport = Targets.FindViewportPoint(text);
 		if (viewport == null) return "(nothing shows '" + text + "')";
 		if (!Cursor.main || !Cursor.main.enabled) return "(the cursor is hidden now)";
-		Press(viewport.Value);
-		return "(clicked " + text + ")";
+		Collider hit = Aim(viewport.Value);
+		bool anywhere = DialogDisplay.main && DialogDisplay.main.clickAnywhereAction != null;
+		string said = hit == null ? (anywhere ? ": nothing there; the conversation took the click" : ": nothing there took the click") : ", but the click hit " + (hit.transform.parent ? hit.transform.parent.name + "/" : "") + hit.name;
+		for (Transform t = hit ? hit.transform : null; t != null; t = t.parent)
+			if (Shows(t.gameObject, text)) said = "";
+		PressButton();
+		return "(clicked " + text + said + ")";
+	}
+
+	/// <summary>Whether the object is what shows TEXT (its name, text or action icon), as Targets finds it.</summary>
+	static bool Shows(GameObject go, string text)
+	{
+		if (string.Equals(go.name, text, StringComparison.OrdinalIgnoreCase)) return true;
+		var tr = go.GetComponent<TextRenderer>();
+		var modal = go.GetComponent<ActionModal>();
+		var gt = go.GetComponent<GUIText>();
+		var tm = go.GetComponent<TextMesh>();
+		return (tr && Targets.TextOf(tr).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
+			|| (modal && modal.visible && (modal.text ?? "").Trim().Equals(text.Trim(), StringComparison.OrdinalIgnoreCase))
+			|| (modal && modal.visible && modal.icons.Any(i => i && i.name.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0))
+			|| (gt && gt.text != null && gt.text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
+			|| (tm && tm.text != null && tm.text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
 	}
 
 	/// <summary>The VR act's gaze cursor without a headset: the mouse axes turn its ray (RiftCursor.UpdateInputRay,
@@ -115,10 +135,24 @@ public static class Commands
 		return "(walked to " + text + ")";
 	}
 
-	static void Press(Vector3 viewport)
+	/// <summary>Aims the cursor there; gives what its own ray meets (null: nothing).</summary>
+	static Collider Aim(Vector3 viewport)
 	{
 		AimCursor(viewport);
 		EngineHost.RunFrames(2);
+		RaycastHit hit;
+		var ray = Camera.main.ViewportPointToRay(Cursor.main.screenPosition);
+		return Physics.Raycast(ray, out hit, Mathf.Infinity, Cursor.main.mask) ? hit.collider : null;
+	}
+
+	static void Press(Vector3 viewport)
+	{
+		Aim(viewport);
+		PressButton();
+	}
+
+	static void PressButton()
+	{
 		// The button is held a few frames, as a player's click lasts longer than one frame.
 		for (int i = 0; i < 4; i++)
 		{

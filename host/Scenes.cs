@@ -109,10 +109,12 @@ public static class Scenes
 		return go.transform;
 	}
 
-	/// <summary>An actor as the inspector holds it: no label, or one shown whatever the variables.</summary>
+	/// <summary>An actor as the inspector holds it: no label, or one shown whatever the variables. Its menu's box
+	/// stands a unit nearer the camera than the actor's spot, which often lies in the ground's plane.</summary>
 	public static Actor Actor(GameObject go, string label = null)
 	{
 		var actor = go.AddComponent<Actor>();
+		actor.modalDepthBias = -1f;
 		actor.labels = new List<ActorLabel>();
 		if (label != null) actor.labels.Add(new ActorLabel { condition = "", text = label });
 		return actor;

@@ -806,7 +806,8 @@ public static class ScenesActOne
 		mineShannon.shadow = Obj("Shadow", shannon.gameObject).transform;
 
 		// Where each rail's end lies (section a to f) and the turntable between them: the tram's body at that
-		// point of the rail, the rig turned to the rail. The section triggers note where the tram is.
+		// point of the rail, the rig turned to the rail. The section triggers note where the tram is; each end's box
+		// holds its own stretch of rail only (d and e lie 2 units from the turntable, 2 apart).
 		var sections = new Dictionary<string, Vector3>();
 		foreach (var end in new[] { new { name = "a", pivot = 0f, s = tram.railRangeAB.x }, new { name = "b", pivot = 0f, s = tram.railRangeAB.y },
 			new { name = "c", pivot = -1f, s = tram.railRangeCD.x }, new { name = "d", pivot = -1f, s = tram.railRangeCD.y },
@@ -816,7 +817,7 @@ public static class ScenesActOne
 			sections[end.name] = Quaternion.Euler(0, end.pivot * 60, 0) * new Vector3(-end.s, 0, 0);
 			var section = Obj("Section" + end.name.ToUpper(), null, sections[end.name].x, 0, sections[end.name].z);
 			section.layer = 2;
-			Scenes.Trigger(section).size = new Vector3(2, 4, 2);
+			Scenes.Trigger(section).size = end.name == "turntable" ? new Vector3(2, 4, 2) : new Vector3(1, 4, 1);
 			section.AddComponent<ElkhornMineSectionTrigger>().sectionName = end.name;
 			section.SetActive(true);
 		}
@@ -1010,9 +1011,15 @@ public static class ScenesActOne
 		sounds.introSound = new AudioClip("mine-intro", 5f);
 		sounds.environmentalSound = new AudioClip("mine-environment", 30f);
 
-		var cartObject = Obj("MineEntranceCart");
-		Obj("Cart", cartObject);
-		Scenes.Anim(cartObject, 30f, "MineEntranceCart");
+		// The cart rolls along x past the entrance once the scene sends it in; its clip stops it there (PauseCart)
+		// until the scene resumes it.
+		var cartObject = Obj("MineEntranceCart", null, 0, 0, 22);
+		Obj("Cart", cartObject, -20, 0, 22);
+		var cartAnimation = Scenes.Anim(cartObject, 30f, "MineEntranceCart");
+		cartAnimation.playAutomatically = false;
+		var cartClip = cartAnimation["MineEntranceCart"].clip;
+		cartClip.SetCurve("Cart", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0, -20, 30, 40));
+		cartClip.AddEvent(new AnimationEvent { functionName = "PauseCart", time = 10f });
 		cartObject.AddComponent<MineEntranceCart>().bandPosition = Obj("BandPosition").transform;
 
 		var talk = Obj("ActorShannon", null, 2, 0, 0);

@@ -1,5 +1,5 @@
-// Part of the headless stand-in for the Unity engine: colliders by their bounds, Physics.Raycast against them,
-// and trigger messages (OnTriggerEnter/Stay/Exit) from bounds overlap once a frame.
+// Part of the headless stand-in for the Unity engine: colliders by their bounds, Physics.Raycast against them (a box
+// collider as its turned box), and trigger messages (OnTriggerEnter/Stay/Exit) from bounds overlap once a frame.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -96,14 +96,34 @@ namespace UnityEngine
 			foreach (var c in LiveColliders())
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				Bounds b = c.bounds;
-				if (!b.IntersectRay(ray, out float d) || d > distance || d >= best) continue;
+				Vector3 normal;
+				if (!Hit(c, ray, out float d, out normal) || d > distance || d >= best) continue;
 				best = d;
 				found = true;
-				Vector3 p = ray.GetPoint(d);
-				hitInfo = new RaycastHit { collider = c, point = p, normal = FaceNormal(b, p) };
+				hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(d), normal = normal };
 			}
 			return found;
+		}
+
+		// A box collider is met as the box its transform turns and scales, in its own axes; the other kinds by their bounds.
+		static bool Hit(Collider c, Ray ray, out float d, out Vector3 normal)
+		{
+			normal = Vector3.zero;
+			Vector3 s = c.transform.lossyScale;
+			if (c is BoxCollider && s.x * s.y * s.z != 0f)
+			{
+				Transform t = c.transform;
+				Vector3 o = t.InverseTransformPoint(ray.origin), dir = t.InverseTransformPoint(ray.origin + ray.direction) - o;
+				Bounds local = c.LocalBounds();
+				if (dir.magnitude < 1e-12f || !local.IntersectRay(new Ray(o, dir), out d)) { d = 0f; return false; }
+				normal = t.TransformDirection(FaceNormal(local, o + dir.normalized * d));
+				d /= dir.magnitude;
+				return true;
+			}
+			Bounds b = c.bounds;
+			if (!b.IntersectRay(ray, out d)) return false;
+			normal = FaceNormal(b, ray.GetPoint(d));
+			return true;
 		}
 
 		static Vector3 FaceNormal(Bounds b, Vector3 p)

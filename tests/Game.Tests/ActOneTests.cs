@@ -193,6 +193,21 @@ public class ActOneTests : GameTest
 	}
 
 	[Fact]
+	public void ElkhornMineSavedAtTheLeftTunnelsEndContinuesThere()
+	{
+		// Issue 27: each section's box holds its own stretch of rail, so at D the section noted is d.
+		EngineHost.LoadScene("ElkhornMine");
+		var x = DialogManager.DEFAULT_END_BUTTON_TEXT;
+		Play("wait 3", "click " + x, "wait 8", "click SectionTURNTABLE", "wait 6", "click Turn", "wait 6", "click The left tunnel",
+			"wait 3", "click " + x, "wait 12", "click SectionD", "wait 8");
+		Vector3 atD = ElkhornMineTram.main.position;
+		Assert.Equal("d", Var("elkhorn-mine-section"));
+		Play("key Escape", "click Save and Quit", "wait 7", "click Continue Act I", "wait 10");
+		Assert.Equal("ElkhornMine", EngineHost.loadedLevel);
+		Assert.True(Vector3.Distance(atD, ElkhornMineTram.main.position) < 0.1f);
+	}
+
+	[Fact]
 	public void ElkhornMineGhostsShowInTheDarkNearTheTram()
 	{
 		Level();
