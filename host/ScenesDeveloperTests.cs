@@ -56,14 +56,16 @@ public static class ScenesDeveloperTests
 				c.navMesh = Prefabs.Blank("NavMesh", null);
 			});
 		});
+		// The tires stand on the bumpy road, which rises and falls under them (the body's normal is up for left
+		// tires at +x).
 		Test("TruckTest,TruckTestBumpyRoad", () => {
-			Run<TruckTestBumpyRoad>("TruckTestBumpyRoad", c => c.magnitude = 1);
+			var road = Run<TruckTestBumpyRoad>("TruckTestBumpyRoad", c => c.magnitude = 1);
 			Run<TruckTest>("TruckTest", c => {
 				c.spring = 0.1f; c.damping = 0.9f; c.timescale = 0.5f;
-				c.tireFrontLeft = Scenes.Place("TireFL", new Vector3(-1, 1, 1));
-				c.tireFrontRight = Scenes.Place("TireFR", new Vector3(1, 1, 1));
-				c.tireBackLeft = Scenes.Place("TireBL", new Vector3(-1, 1, -1));
-				c.tireBackRight = Scenes.Place("TireBR", new Vector3(1, 1, -1));
+				c.tireFrontLeft = Tire("TireFL", road, 1, 1);
+				c.tireFrontRight = Tire("TireFR", road, -1, 1);
+				c.tireBackLeft = Tire("TireBL", road, 1, -1);
+				c.tireBackRight = Tire("TireBR", road, -1, -1);
 			});
 		});
 		Test("ModalTest,ModalTestObject,EdgeModalTest,TestHauntMouse,MouseEventTest,DialogBoxTest,TextButtonTest", ModalTest);
@@ -90,6 +92,13 @@ public static class ScenesDeveloperTests
 				Scenes.BuildLevel("LowerDepthsRift", GameStateManager.Act.TheEntertainment);
 				RiftTest();
 			});
+	}
+
+	static Transform Tire(string name, Component road, float x, float z)
+	{
+		var tire = Scenes.Place(name, new Vector3(x, 1, z));
+		tire.parent = road.transform;
+		return tire;
 	}
 
 	/// <summary>Registers the scene under each of the comma-separated names.</summary>
@@ -125,13 +134,22 @@ public static class ScenesDeveloperTests
 		var modal = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("ActionModal"))).GetComponent<ActionModal>();
 		Run<ModalTest>("ModalTest", c => c.modal = modal);
 		Run<ModalTestObject>("ModalTestObject", c => c.gameObject.AddComponent<BoxCollider>().center = new Vector3(3, 0, 0)).modal = modal;
-		Scenes.Place("Conway", Vector3.zero);
+		// Conway is the player whom Joseph's trigger (behind the test menu) reaches, so Joseph's menu shows.
+		var conway = Scenes.Place("Conway", Vector3.zero);
+		conway.tag = "Player";
+		conway.gameObject.layer = 2;
+		conway.gameObject.AddComponent<BoxCollider>();
 		((GameObject)UnityEngine.Object.Instantiate(Prefabs.DialogBox())).AddComponent<DialogBoxTest>();
 		((GameObject)UnityEngine.Object.Instantiate(Prefabs.DialogButton())).AddComponent<TextButtonTest>();
 		var actor = Scenes.Actor(Scenes.Make("Joseph"));
-		var talk = actor.gameObject.AddComponent<EventAction>();
+		actor.transform.position = new Vector3(0, 0, 4);
+		actor.gameObject.layer = 2;
+		Scenes.Trigger(actor.gameObject).size = new Vector3(4, 4, 10);
+		var talk = actor.gameObject.AddComponent<DialogAction>();
 		talk.action = "Talk";
-		talk.eventName = "talk-to-joseph";
+		talk.movePlayer = false;
+		talk.positionDialogInScreenSpace = true;
+		talk.conversation = ScenesActTwo.Conversation("talk-to-joseph", "Joseph", "Evening.");
 		actor.gameObject.SetActive(true);
 		Run<TestHauntMouse>("TestHauntMouse", c => c.targetActor = actor);
 	}
@@ -200,12 +218,12 @@ public static class ScenesDeveloperTests
 		go.SetActive(true);
 	}
 
-	/// <summary>The MIDI controls (on the port "test-port", when a device is there) driving the shader globals,
+	/// <summary>The MIDI controls (on the port of the device the host lists) driving the shader globals,
 	/// the Xanadu display's ghosting and noise, a scaled object and the camera.</summary>
 	static void MidiControlTest()
 	{
 		Run<MidiControl>("_Midi", c => {
-			c.portName = "test-port";
+			c.portName = Commands.midiDevice.Name;
 			c.maxControls = 8;
 			c.resolution = 127;
 			c.smoothing = 0.1f;
@@ -216,7 +234,8 @@ public static class ScenesDeveloperTests
 			c.gameObject.AddComponent<XanaduTesting>();
 		});
 		Run<MidiControlTest>("_MidiControlTest", c => c.obj = c.transform);
-		Run<BarTest>("_BarTest");
+		// The bar's camera sweeps from -10 to 10 every ten seconds, unless control 0 holds it.
+		Run<BarTest>("_BarTest", c => c.speed = 0.1f);
 	}
 
 	/// <summary>A mesh trail spinning in place under its trail root.</summary>

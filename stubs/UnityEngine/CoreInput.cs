@@ -9,7 +9,7 @@ namespace UnityEngine
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		B = 98, C = 99, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, M = 109, N = 110, O = 111,
 		Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Z = 122,
-		RightArrow = 275, LeftArrow = 276, End = 279
+		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, End = 279
 	}
 
 	public static class Input
@@ -56,7 +56,15 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return buttonsDown.Contains(button); }
 		public static bool GetMouseButtonDown(int button) { return buttonsDown.Contains(button); }
 		public static bool GetButtonDown(string buttonName) { return axes.TryGetValue(buttonName, out var v) && v != 0; }
-		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
+
+		// A queued axis, or, as Unity's default input does, Horizontal and Vertical from the arrow keys.
+		public static float GetAxis(string axisName)
+		{
+			if (axes.TryGetValue(axisName, out var v)) return v;
+			if (axisName == "Horizontal") return (down.Contains(KeyCode.RightArrow) ? 1f : 0f) - (down.Contains(KeyCode.LeftArrow) ? 1f : 0f);
+			if (axisName == "Vertical") return (down.Contains(KeyCode.UpArrow) ? 1f : 0f) - (down.Contains(KeyCode.DownArrow) ? 1f : 0f);
+			return 0f;
+		}
 	}
 
 	public static class Screen

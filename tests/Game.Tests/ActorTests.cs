@@ -61,6 +61,8 @@ public class ActorTests : GameTest
 		area.size = new Vector3(3, 2, 3);
 		var actor = go.AddComponent<Actor>();
 		actor.labels = new List<ActorLabel> { new ActorLabel { condition = "", text = "Attendant" } };
+		// Its menu's box stands nearer the camera than the ground's face, in whose plane the attendant stands.
+		actor.modalDepthBias = -1f;
 		return actor;
 	}
 

@@ -152,34 +152,27 @@ public class MiscTests : GameTest
 	[Fact]
 	public void AMidiControlChangeDrivesItsSmoothedShaderGlobal()
 	{
-		var device = new Midi.InputDevice("test-port");
-		Midi.InputDevice.InstalledDevices.Add(device);
-		try
-		{
-			Load("MidiControlTest");
-			var control = MidiControl.main;
-			var display = XanaduDisplay.main;
-			var scaled = GameObject.Find("_MidiControlTest");
+		// The host's listed device, whose port the scene opens.
+		var device = Commands.midiDevice;
+		Load("MidiControlTest");
+		var control = MidiControl.main;
+		var display = XanaduDisplay.main;
+		var scaled = GameObject.Find("_MidiControlTest");
 
-			device.Receive(0, 127);
-			device.Receive(1, 127);
-			device.Receive(3, 127);
-			device.Receive(9, 127);
-			EngineHost.RunFrames(2);
-			float early = Shader.GetGlobalFloat("_Midi3");
-			Wait(2);
+		device.Receive(0, 127);
+		device.Receive(1, 127);
+		device.Receive(3, 127);
+		device.Receive(9, 127);
+		EngineHost.RunFrames(2);
+		float early = Shader.GetGlobalFloat("_Midi3");
+		Wait(2);
 
-			Assert.InRange(early, 0.01f, 0.9f);
-			Assert.InRange(Shader.GetGlobalFloat("_Midi3"), 0.99f, 1.01f);
-			Assert.Equal(3, control.ccActive.Count);
-			Assert.Equal(1f, display.ghosting, 2);
-			Assert.Equal(5f, scaled.transform.localScale.x, 1);
-			Assert.Equal(new Vector3(10, 0, 10), Camera.main.transform.localPosition, new Vector3Comparer());
-		}
-		finally
-		{
-			Midi.InputDevice.InstalledDevices.Remove(device);
-		}
+		Assert.InRange(early, 0.01f, 0.9f);
+		Assert.InRange(Shader.GetGlobalFloat("_Midi3"), 0.99f, 1.01f);
+		Assert.Equal(3, control.ccActive.Count);
+		Assert.Equal(1f, display.ghosting, 2);
+		Assert.Equal(5f, scaled.transform.localScale.x, 1);
+		Assert.Equal(new Vector3(10, 0, 10), Camera.main.transform.localPosition, new Vector3Comparer());
 	}
 
 	[Fact]
@@ -332,7 +325,9 @@ public class MiscTests : GameTest
 		var truck = GameObject.Find("TruckTest");
 		Wait(4);
 		Assert.NotEqual(0f, bumpy.transform.position.y);
-		Assert.Equal(new Vector3(0, 1, 0), truck.transform.position, new Vector3Comparer());
+		// The truck rides on its tires, which stand on the road; its body's up stays up.
+		Assert.Equal(bumpy.transform.position.y + 1, truck.transform.position.y, 1);
+		Assert.Equal(Vector3.up, truck.transform.up, new Vector3Comparer());
 
 		var chaser = Load("AccelerationTest");
 		Wait(4);
