@@ -6,6 +6,7 @@
 // `midi CONTROL VALUE` sends a control change through the stand-in MIDI device that the host lists.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Commands
@@ -67,13 +68,21 @@ public static class Commands
 		Vector3? viewport = Targets.FindViewportPoint(text);
 		if (viewport == null) return "(nothing shows '" + text + "')";
 		if (!Cursor.main || !Cursor.main.enabled) return "(the cursor is hidden now)";
-		Collider hit = Aim(viewport.Value);
 		bool anywhere = DialogDisplay.main && DialogDisplay.main.clickAnywhereAction != null;
-		string said = hit == null ? (anywhere ? ": nothing there; the conversation took the click" : ": nothing there took the click") : ", but the click hit " + (hit.transform.parent ? hit.transform.parent.name + "/" : "") + hit.name;
-		for (Transform t = hit ? hit.transform : null; t != null; t = t.parent)
-			if (Shows(t.gameObject, text)) said = "";
-		PressButton();
-		return "(clicked " + text + said + ")";
+		AimCursor(viewport.Value);
+		EngineHost.RunFrames(2);
+		// A text just shown is laid out in these frames: the cursor follows it to where it shows now.
+		Vector3? now = Targets.FindViewportPoint(text);
+		if (now != null && now.Value != viewport.Value)
+		{
+			AimCursor(now.Value);
+			EngineHost.RunFrames(2);
+		}
+		string hit = PressButton(text);
+		// The end button's click is the conversation's click anywhere.
+		if (anywhere && DialogManager.DEFAULT_END_BUTTON_TEXT.IndexOf(text.Trim(), StringComparison.OrdinalIgnoreCase) >= 0) return "(clicked " + text + ")";
+		if (hit == null) return "(clicked " + text + (anywhere ? ": nothing there; the conversation took the click)" : ": nothing there took the click)");
+		return "(clicked " + text + (hit == "" ? "" : ", but the click hit " + hit) + ")";
 	}
 
 	/// <summary>Whether the object is what shows TEXT (its name, text or action icon), as Targets finds it.</summary>
@@ -135,31 +144,33 @@ public static class Commands
 		return "(walked to " + text + ")";
 	}
 
-	/// <summary>Aims the cursor there; gives what its own ray meets (null: nothing).</summary>
-	static Collider Aim(Vector3 viewport)
+	static void Press(Vector3 viewport)
 	{
 		AimCursor(viewport);
 		EngineHost.RunFrames(2);
-		RaycastHit hit;
-		var ray = Camera.main.ViewportPointToRay(Cursor.main.screenPosition);
-		return Physics.Raycast(ray, out hit, Mathf.Infinity, Cursor.main.mask) ? hit.collider : null;
-	}
-
-	static void Press(Vector3 viewport)
-	{
-		Aim(viewport);
 		PressButton();
 	}
 
-	static void PressButton()
+	static readonly FieldInfo pressedOn = typeof(Cursor).GetField("activeCollider", BindingFlags.NonPublic | BindingFlags.Instance);
+
+	/// <summary>Holds the button; says what the cursor's own press went down on, as it was then: "" when it
+	/// shows the text clicked, else its name (null: nothing).</summary>
+	static string PressButton(string text = null)
 	{
+		string hit = null;
 		// The button is held a few frames, as a player's click lasts longer than one frame.
 		for (int i = 0; i < 4; i++)
 		{
 			EngineHost.PressMouseButton(0);
 			EngineHost.RunFrames(1);
+			var on = pressedOn.GetValue(Cursor.main) as Collider;
+			if (hit != null || on == null || text == null) continue;
+			hit = (on.transform.parent ? on.transform.parent.name + "/" : "") + on.name;
+			for (Transform t = on.transform; t != null; t = t.parent)
+				if (Shows(t.gameObject, text)) hit = "";
 		}
 		EngineHost.RunFrames(3);
+		return hit;
 	}
 
 	/// <summary>The action icons that the shown action menus offer, named as `click` takes them (a player
