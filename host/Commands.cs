@@ -2,10 +2,11 @@
 // button showing TEXT, or the mouse axes that the game's own Cursor reads aim it at the clickable text or
 // object showing TEXT and the button is pressed there, so that the Cursor's own raycast finds it. A click on
 // an actor's label (the text its action menu shows) clicks the ground beside the actor, so that the player
-// walks there, and waits until its action menu shows.
+// walks there, and waits until its action menu shows. A click says what the cursor's ray met, or that nothing took it.
 // `midi CONTROL VALUE` sends a control change through the stand-in MIDI device that the host lists.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Commands
@@ -73,8 +74,36 @@ public static class Commands
 		Vector3? viewport = Targets.FindViewportPoint(text);
 		if (viewport == null) return "(nothing shows '" + text + "')";
 		if (!Cursor.main || !Cursor.main.enabled) return "(the cursor is hidden now)";
-		Press(viewport.Value);
-		return "(clicked " + text + ")";
+		bool anywhere = DialogDisplay.main && DialogDisplay.main.clickAnywhereAction != null;
+		AimCursor(viewport.Value);
+		EngineHost.RunFrames(2);
+		// A text just shown is laid out in these frames: the cursor follows it to where it shows now.
+		Vector3? now = Targets.FindViewportPoint(text);
+		if (now != null && now.Value != viewport.Value)
+		{
+			AimCursor(now.Value);
+			EngineHost.RunFrames(2);
+		}
+		string hit = PressButton(text);
+		// The end button's click is the conversation's click anywhere.
+		if (anywhere && DialogManager.DEFAULT_END_BUTTON_TEXT.IndexOf(text.Trim(), StringComparison.OrdinalIgnoreCase) >= 0) return "(clicked " + text + ")";
+		if (hit == null) return "(clicked " + text + (anywhere ? ": nothing there; the conversation took the click)" : ": nothing there took the click)");
+		return "(clicked " + text + (hit == "" ? "" : ", but the click hit " + hit) + ")";
+	}
+
+	/// <summary>Whether the object is what shows TEXT (its name, text or action icon), as Targets finds it.</summary>
+	static bool Shows(GameObject go, string text)
+	{
+		if (string.Equals(go.name, text, StringComparison.OrdinalIgnoreCase)) return true;
+		var tr = go.GetComponent<TextRenderer>();
+		var modal = go.GetComponent<ActionModal>();
+		var gt = go.GetComponent<GUIText>();
+		var tm = go.GetComponent<TextMesh>();
+		return (tr && Targets.TextOf(tr).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
+			|| (modal && modal.visible && (modal.text ?? "").Trim().Equals(text.Trim(), StringComparison.OrdinalIgnoreCase))
+			|| (modal && modal.visible && modal.icons.Any(i => i && i.name.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0))
+			|| (gt && gt.text != null && gt.text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
+			|| (tm && tm.text != null && tm.text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
 	}
 
 	/// <summary>The VR act's gaze cursor without a headset: the mouse axes turn its ray (RiftCursor.UpdateInputRay,
@@ -125,13 +154,29 @@ public static class Commands
 	{
 		AimCursor(viewport);
 		EngineHost.RunFrames(2);
+		PressButton();
+	}
+
+	static readonly FieldInfo pressedOn = typeof(Cursor).GetField("activeCollider", BindingFlags.NonPublic | BindingFlags.Instance);
+
+	/// <summary>Holds the button; says what the cursor's own press went down on, as it was then: "" when it
+	/// shows the text clicked, else its name (null: nothing).</summary>
+	static string PressButton(string text = null)
+	{
+		string hit = null;
 		// The button is held a few frames, as a player's click lasts longer than one frame.
 		for (int i = 0; i < 4; i++)
 		{
 			EngineHost.PressMouseButton(0);
 			EngineHost.RunFrames(1);
+			var on = pressedOn.GetValue(Cursor.main) as Collider;
+			if (hit != null || on == null || text == null) continue;
+			hit = (on.transform.parent ? on.transform.parent.name + "/" : "") + on.name;
+			for (Transform t = on.transform; t != null; t = t.parent)
+				if (Shows(t.gameObject, text)) hit = "";
 		}
 		EngineHost.RunFrames(3);
+		return hit;
 	}
 
 	/// <summary>The action icons that the shown action menus offer, named as `click` takes them (a player
