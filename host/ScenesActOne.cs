@@ -570,11 +570,18 @@ public static class ScenesActOne
 		return a;
 	}
 
-	/// <summary>The valley where the truck stops: the path up to the mine's portal.</summary>
+	/// <summary>The valley where the truck stops: the path up to the mine's portal, whose conversation travels there.</summary>
 	public static void ElkhornValleyIntro()
 	{
 		Walkable();
-		Spot<TravelToSceneAction>("ActorMinePath", "Mine", "Walk up", 0, 6).destinationSceneName = "ElkhornMinePortal";
+		var path = Spot<DialogAction>("ActorMinePath", "Mine", "Walk up", 0, 6);
+		path.conversation = Conversation("ElkhornValleyPath",
+			"<conversation><scene name=\"intro\" nextScene=\"travel:ElkhornMinePortal\"><line speaker=\"Conway\" pause=\"false\">The mine's up this path.</line></scene></conversation>");
+		// Go: Conway walks to the foot of the path. Cross: the party goes over the creek to its far bank.
+		var go = path.gameObject.AddComponent<TravelAction>();
+		go.action = "Go";
+		go.movePlayer = false;
+		Spot<MoveAction>("ActorCreek", "Creek", "Cross", 4, 2).endpoint = Scenes.Place("CreekFarBank", new Vector3(7, 0, 3));
 	}
 
 	/// <summary>Where the mine lets Conway out (the valley, or the mine's remains): a way back to the road map.</summary>

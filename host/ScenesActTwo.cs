@@ -635,7 +635,8 @@ public static class ScenesActTwo
 		kitchenCamera.ezraStop = Point("EzraStop", stage, new Vector3(3, 0, 2));
 		kitchenCamera.doctorConversationOne = Conversation("advance-camera", "Doctor", "(The doctor asks them to sit.)");
 		kitchenCamera.shannonEzraConversation = Conversation("advance-camera", "Shannon", "(Shannon and Ezra talk on the couch.)");
-		kitchenCamera.doctorConversationTwo = Conversation("doctor-complete,hypnotize,hypnotize-camera", "Doctor", "(The doctor begins.)");
+		kitchenCamera.doctorConversationTwo = Conversation("doctor-complete,hypnotize,hypnotize-camera", "Doctor", "(The doctor begins.)",
+			"<triggerEvent name=\"dialog-darken-slow\"/>");
 		kitchenCamera.tableConversationPosition = new Vector3(0.5f, 0.6f, 0);
 		kitchenCamera.couchConversationPosition = new Vector3(0.5f, 0.4f, 0);
 		ClipEvents(cameraObject, "ForestKitchenCamera", new[] { 0.3f, 0.6f, 0.9f }, new[] { "OnTable", "OnCouch", "OnTable" });

@@ -121,12 +121,29 @@ public static class ScenesRoad
 		controls.buttonPixelOffset = 100; controls.boxPixelWidth = 300; controls.boxPixelHeight = 50;
 		controls.transform.position = new Vector3(0.5f, 0, 0);
 		controls.number = Scenes.Make("Frequency", controls.gameObject).AddComponent<GUIText>();
+		// The frequency's digits waver like the signal.
+		controls.number.gameObject.AddComponent<GUITextSignal>();
 		controls.box = Prefabs.Blank("Box", controls.gameObject).transform;
-		controls.increaseButton = TuneButton(controls.gameObject, "TuneUp", false, 1);
-		controls.decreaseButton = TuneButton(controls.gameObject, "TuneDown", false, -1);
-		controls.seekIncreaseButton = TuneButton(controls.gameObject, "SeekUp", true, 1);
-		controls.seekDecreaseButton = TuneButton(controls.gameObject, "SeekDown", true, -1);
+		controls.increaseButton = TuneButton<OverworldRadioIncreaseLines>(controls.gameObject, "TuneUp", false, 1);
+		controls.decreaseButton = TuneButton<OverworldRadioDecreaseLines>(controls.gameObject, "TuneDown", false, -1);
+		controls.seekIncreaseButton = TuneButton<OverworldRadioSeekIncreaseLines>(controls.gameObject, "SeekUp", true, 1);
+		controls.seekDecreaseButton = TuneButton<OverworldRadioSeekDecreaseLines>(controls.gameObject, "SeekDown", true, -1);
+		// The radio's switch beside the tuner: off mutes the stations and hides the tuner.
+		ScreenButton<OverworldRadioMuteButton>("RadioMute", parent, new Vector3(0.9f, 0.06f, 0));
 		return tuner;
+	}
+
+	/// <summary>An icon in a corner of the screen that takes clicks (a screen-space GUITrigger around it).</summary>
+	static T ScreenButton<T>(string name, GameObject parent, Vector3 at) where T : Component
+	{
+		var go = Prefabs.Blank(name, parent);
+		go.transform.position = at;
+		go.transform.localScale = Vector3.one * 0.03f;
+		var trigger = go.AddComponent<GUITrigger>();
+		trigger.screenSpace = true;
+		trigger.offset = new Vector2(0, 0);
+		trigger.extents = new Vector2(0.03f, 0.03f);
+		return go.AddComponent<T>();
 	}
 
 	static void Station(GameObject radio, string name, float frequency, float bandwidth, bool magic, string condition)
@@ -140,9 +157,11 @@ public static class ScenesRoad
 		station.condition = condition;
 	}
 
-	static Transform TuneButton(GameObject parent, string name, bool seek, int direction)
+	static Transform TuneButton<T>(GameObject parent, string name, bool seek, int direction) where T : GUILine
 	{
 		var go = Prefabs.Blank(name, parent);
+		// The button's sign: plus and minus step, the chevrons seek.
+		go.AddComponent<T>().screenSpace = true;
 		var trigger = go.AddComponent<GUITrigger>();
 		trigger.screenSpace = true;
 		var button = go.AddComponent<OverworldRadioTuneButton>();
@@ -173,10 +192,20 @@ public static class ScenesRoad
 		roadMesh.RecalculateBounds();
 		road.AddComponent<MeshFilter>().sharedMesh = roadMesh;
 		road.AddComponent<MeshRenderer>().material = new Material("road");
+		// The road's area, which the truck is in while it drives on the road.
+		Scenes.Trigger(road).size = new Vector3(60, 2, 2);
 		road.AddComponent<OverworldRoadTitleTrigger>();
 
+		// The road's name in the map's corner (the roads push their names onto it as the truck drives on them).
 		var label = Scenes.Make("RoadLabel", root).AddComponent<OverworldLabel>();
 		label.labelText = LabelText(label.gameObject, out label.labelBox);
+		label.labelText.transform.position = new Vector3(0.85f, 0.95f, 0);
+		var title = label.gameObject.AddComponent<OverworldRoadmapTitleDisplay>();
+		title.textRenderer = Prefabs.Text(Scenes.Make("TitleText", label.gameObject));
+		title.textRenderer.transform.position = new Vector3(0.85f, 0.95f, 0);
+		title.backdrop = Prefabs.Blank("TitleBackdrop", label.gameObject).transform;
+		// The notes, opened from the map by their icon.
+		ScreenButton<OverworldNotesIcon>("NotesIcon", root, new Vector3(0.06f, 0.06f, 0)).gameObject.AddComponent<IconNotesLines>().screenSpace = true;
 
 		var cam = GameObject.FindWithTag("MainCamera");
 		cam.transform.position = new Vector3(0, 20, 0);
@@ -261,6 +290,17 @@ public static class ScenesRoad
 		sounds.countryRoadSound = new AudioClip("country-road", 30f);
 		sounds.engineDrivingSound = new AudioClip("engine-driving", 5f);
 		sounds.engineIdleSound = new AudioClip("engine-idle", 5f);
+		// The places' own sounds, which their conversations' events play and fade over the road's.
+		var go = sounds.gameObject;
+		var baitShop = go.AddComponent<OverworldBaitShopSounds>();
+		baitShop.tankSound = new AudioClip("bait-shop-tanks", 30f);
+		baitShop.flashbackBirdSound = new AudioClip("bait-shop-flashback-bird", 30f);
+		baitShop.radioSound = new AudioClip("bait-shop-radio", 30f);
+		var church = go.AddComponent<OverworldChurchSounds>();
+		church.chorusLoop = new AudioClip("church-chorus", 30f);
+		church.chorusTapeLoop = new AudioClip("church-chorus-tape", 30f);
+		go.AddComponent<OverworldGuitarPlayerSounds>().guitarLoop = new AudioClip("guitar-loop", 30f);
+		go.AddComponent<OverworldMuseumSounds>().museumAmbience = new AudioClip("museum-ambience", 30f);
 	}
 
 	/// <summary>Julian riding along over the road map: the bird circles the truck, set beside it at the start.</summary>
@@ -275,6 +315,10 @@ public static class ScenesRoad
 		bird.smoothTime = 0.5f; bird.rollMultiplier = 1; bird.elevationRange = new Vector2(2, 4);
 		bird.wings = Prefabs.Blank("Wings", julian).transform;
 		julian.AddComponent<OverworldJulianFollower>();
+		// The bird's wings beat as it circles (quiet while the road's sounds are faded out).
+		var flaps = julian.AddComponent<OverworldJulianSounds>();
+		flaps.flapClip = new AudioClip("julian-flap", 0.5f);
+		flaps.flapVolume = 0.5f;
 	}
 
 	public static void Underworld(string level)

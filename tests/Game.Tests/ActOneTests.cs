@@ -61,7 +61,10 @@ public class ActOneTests : GameTest
 		EngineHost.LoadScene("Overworld");
 		Play("wait 2", "click ElkhornValley", "click Travel", "wait 10");
 		Assert.Equal("ElkhornValleyIntro", EngineHost.loadedLevel);
-		Play("click Mine", "click Walk up", "wait 10");
+		// The path's conversation ends in its travel option, which leads on to the portal through its title card.
+		Play("click Mine", "click Walk up", "wait 5");
+		Assert.Equal("ElkhornValleyIntro", EngineHost.loadedLevel);
+		Play("click (travel)", "wait 10");
 		Assert.Equal("ElkhornMinePortal", EngineHost.loadedLevel);
 	}
 

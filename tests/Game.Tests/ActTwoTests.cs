@@ -268,6 +268,9 @@ public class ActTwoTests : GameTest
 			Play("click ×");
 		}
 		Assert.Single(heard);
+		// The doctor's conversation darkens the screen (dialog-darken-slow): the DialogFader's overlay shows.
+		Assert.True(Find("DialogFader").renderer.enabled);
+		Assert.InRange(DialogBox.overlayAlbedo, 0f, 0.99f);
 		Assert.Equal("false", Var("act-two-finished"));
 		WaitFor(() => EngineHost.loadedLevel == "EndSceneActTwo", 40);
 		Assert.Equal("EndSceneActTwo", EngineHost.loadedLevel);

@@ -140,6 +140,8 @@ public class RoadTests : GameTest
 
 		ClickAt(new Vector3(20, 0, -20));
 		Wait(4);
+		// The truck crossed the road: its name shows in the map's corner.
+		Assert.Equal("MAIN ST", OverworldLabel.main.labelText.text);
 		Assert.True(Vector3.Distance(GameObject.Find("Bike").transform.position, OverworldTruck.main.transform.position) < 4, "the bike follows the truck");
 		Wait(6);
 		Assert.Equal(1, conversations);
@@ -303,6 +305,9 @@ public class RoadTests : GameTest
 		Assert.True(GameObject.Find("Truck").GetComponent<Actor>().suppress);
 		WaitFor(() => heard.Count == 4, 30);
 		Assert.Equal(new[] { "pre-begin-meteor-event", "begin-meteor-event", "enter-meteor", "meteor-crashed" }, heard);
+		// While Shannon's conversation shows, the screen-wide DialogOverlay covers the ground that a click would walk to.
+		Assert.True(Marker.main.unlocked);
+		Assert.Equal("(no ground to walk on beside 'Truck')", Commands.Run("click Truck"));
 		EndConversation();
 		DriveBack("Drive away", "OverworldActTwo", "Meteor");
 		Assert.Contains("name=\"meteor-saw-impact\" value=\"true\"", SaveFileText());
