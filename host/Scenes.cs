@@ -168,9 +168,10 @@ public static class Scenes
 		// The screen's dark overlay, which the dialog-darken/lighten events fade (the demo build's DemoCoya feeds
 		// the dialog box from its own fader), and the screen-wide trigger that takes a conversation's clicks off the ground.
 		if (act != GameStateManager.Act.LimitsAndDemonstrations) Prefabs.Blank("DialogFader", dialog).AddComponent<DialogFader>();
-		// It lies behind the conversation's texts as the camera looks on (DialogOverlay moves it on by 10).
-		var overlay = Make("Overlay", dialog);
-		overlay.transform.position = new Vector3(0, 0, 30);
+		// Its screen-space trigger takes its depth from where it stands: far enough along z (DialogOverlay moves it
+		// on by 10) to lie behind the conversation's texts and before the ground as the levels' cameras look on.
+		var overlay = Make("DialogOverlay", dialog);
+		overlay.transform.position = new Vector3(0, 0, 70);
 		overlay.AddComponent<DialogOverlay>();
 		var pause = Make("_PauseMenu", root).AddComponent<PauseMenu>();
 		pause.notesXmlFile = Data("Notes.xml");

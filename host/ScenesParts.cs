@@ -17,6 +17,15 @@ public static class ScenesParts
 		Chain("Museum", MuseumElevatorCamera);
 		Chain("Hotmk", HotmkGateHint);
 		Chain("Distillery", DistillerySounds);
+		Chain("Hotmk", HotmkDialogOverlay);
+	}
+
+	/// <summary>The mountain's camera looks down and back along z from high above, where the managers' DialogOverlay
+	/// (its trigger's depth follows from where it stands) would come before the conversation's texts: here it stands
+	/// far along z, behind the camera.</summary>
+	static void HotmkDialogOverlay()
+	{
+		GameObject.Find("DialogOverlay").transform.position = new Vector3(0, 0, 600);
 	}
 
 	static void Chain(string level, Action part)

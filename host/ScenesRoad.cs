@@ -21,6 +21,18 @@ public static class ScenesRoad
 		{ "UnderworldActThree", new[] { new[] { "Bureau", "BureauActThree" }, new[] { "Storage", "StorageActThree" }, new[] { "GasStation", "GasStationActThree" } } },
 	};
 
+	/// <summary>The places on a road map that the truck stops at for a conversation, whose events play the place's
+	/// sounds (OverworldBaitShopSounds, OverworldChurchSounds, OverworldGuitarPlayerSounds, OverworldMuseumSounds).</summary>
+	public static readonly Dictionary<string, string[][]> Stops = new Dictionary<string, string[][]>
+	{
+		{ "Overworld", new[] {
+			new[] { "BaitShop", "Go in", "bait-shop-start,bait-shop-inside", "Cashier", "(Bait tanks bubble along the wall.)", "bait-shop-outside,bait-shop-end" },
+			new[] { "Church", "Listen", "play-church-sound,church-crossfade-to-tape", "Conway", "(A chorus, then a tape of it.)", "end-church-scene" } } },
+		{ "OverworldActTwo", new[] {
+			new[] { "GuitarPlayer", "Listen", "play-guitar-sound", "Conway", "(A man plays guitar by the road.)", "fade-out-guitar-sound" },
+			new[] { "MuseumGrounds", "Listen", "play-museum-sound", "Shannon", "(The museum hums behind its fence.)", "fade-out-museum-sound" } } },
+	};
+
 	public const string BreakdownConversation = "<conversation endingEvent=\"end-breakdown-conversation\"><scene name=\"intro\" nextScene=\"end\">"
 		+ "<setGameVar name=\"breakdown-happened\" value=\"true\"/><line speaker=\"Conway\">That sound isn't good.</line></scene></conversation>";
 	public const string ZeroStationConversation = "<conversation endingEvent=\"end-magic-station-conversation\"><scene name=\"intro\" nextScene=\"end\">"
@@ -252,6 +264,22 @@ public static class ScenesRoad
 			action.showTitles = action.incrementSceneNumber = GameStateManager.main.sceneNameMap.ContainsKey(place[1]);
 		}
 		RoadSounds(root);
+		string[][] stops;
+		if (Stops.TryGetValue(level, out stops))
+			for (int i = 0; i < stops.Length; i++)
+			{
+				string[] stop = stops[i];
+				// Across the road from the first places.
+				var go = Solid(stop[0], root, new Vector3(-15 + i * 6, 0, -4), new Vector3(2, 2, 2), true);
+				go.layer = 2;
+				PlaceActor(go, stop[0]);
+				var talk = go.AddComponent<DialogAction>();
+				talk.action = stop[1];
+				talk.movePlayer = false;
+				talk.positionDialogInScreenSpace = true;
+				talk.conversation = new TextAsset("<conversation endingEvent=\"" + stop[5] + "\"><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\""
+					+ stop[2].Replace(",", "\"/><triggerEvent name=\"") + "\"/><line speaker=\"" + stop[3] + "\">" + stop[4] + "</line></scene></conversation>");
+			}
 		if (level == "OverworldActTwo") Julian(root, truck);
 		if (level != "Overworld") Radio(root, level == "OverworldActThree");
 		if (level == "OverworldActThree")
