@@ -167,6 +167,14 @@ public static class Scenes
 		var dialog = Make("_Dialog", root);
 		dialog.AddComponent<DialogDisplay>();
 		dialog.AddComponent<DialogManager>();
+		// The screen's dark overlay, which the dialog-darken/lighten events fade (the demo build's DemoCoya feeds
+		// the dialog box from its own fader), and the screen-wide trigger that takes a conversation's clicks off the ground.
+		if (act != GameStateManager.Act.LimitsAndDemonstrations) Prefabs.Blank("DialogFader", dialog).AddComponent<DialogFader>();
+		// Its screen-space trigger takes its depth from where it stands: far enough along z (DialogOverlay moves it
+		// on by 10) to lie behind the conversation's texts and before the ground as the levels' cameras look on.
+		var overlay = Make("DialogOverlay", dialog);
+		overlay.transform.position = new Vector3(0, 0, 70);
+		overlay.AddComponent<DialogOverlay>();
 		var pause = Make("_PauseMenu", root).AddComponent<PauseMenu>();
 		pause.notesXmlFile = Data("Notes.xml");
 		Make("_SceneChange", root).AddComponent<SceneChangeManager>();

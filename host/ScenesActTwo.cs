@@ -897,10 +897,10 @@ public static class ScenesActTwo
 		var stage = Root("ForestKitchen", Vector3.zero);
 		kitchenCamera.shannonStop = Point("ShannonStop", stage, new Vector3(2, 0, 2));
 		kitchenCamera.ezraStop = Point("EzraStop", stage, new Vector3(3, 0, 2));
-		// The talks turn the TV's sound on, then bring the hypnosis's text and sound in.
+		// The talks turn the TV's sound on, then bring the hypnosis's text and sound in, darkening the screen.
 		kitchenCamera.doctorConversationOne = Conversation("advance-camera", "Doctor", "(The doctor asks them to sit.)", Events("tv-sounds"));
 		kitchenCamera.shannonEzraConversation = Conversation("advance-camera", "Shannon", "(Shannon and Ezra talk on the couch.)", Events("hypnosis-light-advance"));
-		kitchenCamera.doctorConversationTwo = Conversation("doctor-complete,hypnotize,hypnotize-camera", "Doctor", "(The doctor begins.)", Events("hypnosis-light-advance", "hypnosis-sounds", "hypnosis-strong"));
+		kitchenCamera.doctorConversationTwo = Conversation("doctor-complete,hypnotize,hypnotize-camera", "Doctor", "(The doctor begins.)", Events("hypnosis-light-advance", "hypnosis-sounds", "hypnosis-strong", "dialog-darken-slow"));
 		kitchenCamera.tableConversationPosition = new Vector3(0.5f, 0.6f, 0);
 		kitchenCamera.couchConversationPosition = new Vector3(0.5f, 0.4f, 0);
 		ClipEvents(cameraObject, "ForestKitchenCamera", new[] { 0.3f, 0.6f, 0.9f }, new[] { "OnTable", "OnCouch", "OnTable" });

@@ -17,6 +17,7 @@ public static class ScenesParts
 		Chain("Hotmk", HotmkGateHint);
 		Chain("Distillery", DistillerySounds);
 		Chain("MarquezFarm", WeaverGlasses);
+		Chain("Hotmk", HotmkDialogOverlay);
 	}
 
 	/// <summary>The Weaver's glasses (where their name points: no level holds other glasses lines of that
@@ -26,6 +27,15 @@ public static class ScenesParts
 		var glasses = Prefabs.Blank("Glasses", GameObject.Find("Weaver"));
 		glasses.transform.localPosition = new Vector3(0, 1.6f, 0);
 		glasses.AddComponent<WeaverGlassesLines>();
+	}
+
+
+	/// <summary>The mountain's camera looks down and back along z from high above, where the managers' DialogOverlay
+	/// (its trigger's depth follows from where it stands) would come before the conversation's texts: here it stands
+	/// far along z, behind the camera.</summary>
+	static void HotmkDialogOverlay()
+	{
+		GameObject.Find("DialogOverlay").transform.position = new Vector3(0, 0, 600);
 	}
 
 	static void Chain(string level, Action part)
