@@ -2,7 +2,7 @@
 // would hold them (a level's console: ScenesExtras.cs).
 using UnityEngine;
 
-public static class ScenesActThree
+public static partial class ScenesActThree
 {
 	public static void Register()
 	{
@@ -550,7 +550,7 @@ public static class ScenesActThree
 		bottling.autoStart = true;
 		bottling.bottlePrefab = BottlePrefab();
 		bottling.stops = new[] { Stop("BarrelStack", 0f), Stop("Rinser", 3f, "rinse-"), Stop("Filler", 6f, "fill-"),
-			Stop("Cooling", 9f), Stop("Capper", 12f, "cap-"), Stop("Labeler", 15f, "label-"), Stop("Return", 18f) };
+			Stop("Cooling", 9f, "cool-"), Stop("Capper", 12f, "cap-"), Stop("Labeler", 15f, "label-"), Stop("Return", 18f) };
 		var rinser = Station<DistilleryBottlingRinser>("Rinser", line, 1, "rinse-0");
 		rinser.arm = Scenes.Make("Arm", rinser.gameObject).transform;
 		rinser.clamp = Scenes.Make("Clamp", rinser.gameObject).transform;
@@ -559,6 +559,9 @@ public static class ScenesActThree
 		var filler = Station<DistilleryBottlingFiller>("Filler", line, 2, "fill-0");
 		filler.nozzles = Scenes.Make("Nozzles", filler.gameObject).transform;
 		filler.streams = Scenes.Make("Streams", filler.gameObject).transform;
+		// The cooling stop has no machine of its own: it holds the bottles a while.
+		var cooling = Scenes.Make("Cooling", line).AddComponent<DistilleryBottlingPlaceholderStation>();
+		cooling.eventName = "cool-0";
 		Station<DistilleryBottlingCapper>("Capper", line, 4, "cap-0").arm = Scenes.Make("Arm", line).transform;
 		Station<DistilleryBottlingLabeler>("Labeler", line, 5, "label-0").arm = Scenes.Make("Arm", line).transform;
 		line.transform.parent = parent.transform;
@@ -597,7 +600,7 @@ public static class ScenesActThree
 	}
 
 	/// <summary>A distillery character: a walker who can sit (the pew) and ride the shuttle on its seat.</summary>
-	static CharacterManager Rider<T>(string name, GameObject seat, Vector3 position) where T : DistilleryShuttleRider
+	static CharacterManager Rider<T>(string name, GameObject seat, Vector3 position, System.Action<GameObject> before = null) where T : DistilleryShuttleRider
 	{
 		var go = Scenes.Make(name);
 		go.layer = 2;
@@ -618,6 +621,7 @@ public static class ScenesActThree
 		shadow.AddComponent<Projector>().material = new Material("shadow");
 		shadow.AddComponent<CharacterShadow>();
 		go.AddComponent<T>().attachment = seat.transform;
+		if (before != null) before(go);
 		go.transform.position = position;
 		go.SetActive(true);
 		return manager;
@@ -686,8 +690,11 @@ public static class ScenesActThree
 		shannonDegauss.degaussSource = go.AddComponent<AudioSource>();
 		shannonDegauss.degaussLight = Lamp("DegaussLight", go, 0f);
 
-		// The button at the foot of the screen: its click box reaches its extents (viewport units) around it.
-		var button = Prefabs.Blank("Degauss", root);
+		// The button at the foot of the screen, drawn by its icon's lines: its click box reaches its extents
+		// (viewport units) around it.
+		var button = Scenes.Make("Degauss", root);
+		button.AddComponent<MeshRenderer>().material = new Material("blank");
+		button.AddComponent<DistilleryDegaussIcon>().screenSpace = true;
 		button.transform.position = new Vector3(0.5f, 0.08f, 0f);
 		var trigger = button.AddComponent<GUITrigger>();
 		trigger.screenSpace = true;
@@ -739,22 +746,21 @@ public static class ScenesActThree
 	/// <summary>The middle of the floor below, where the shuttle drives.</summary>
 	static readonly Vector3 Underground = new Vector3(0f, 0f, 10f);
 
-	public const string PewConversation = "<conversation><scene name=\"intro\" waitForEvent=\"pew-passengers-seated\" nextScene=\"ride\">" +
+	public const string PewDownConversation = "<conversation><scene name=\"intro\" waitForEvent=\"pew-reached-bottom\" nextScene=\"arrive\">" +
+		"<triggerEvent name=\"elevator-rumble\"/><triggerEvent name=\"pew-move-to-bottom\"/><line speaker=\"Conway\" pause=\"false\">The pew is sinking.</line></scene>" +
+		"<scene name=\"arrive\" nextScene=\"end\"><triggerEvent name=\"pew-release-passengers\"/><triggerEvent name=\"start-tv-hum\"/><setGameVar name=\"distillery-met-doolittle\" value=\"true\"/>" +
+		"<setGameVar name=\"distillery-saw-carts\" value=\"true\"/><line speaker=\"Doolittle\" pause=\"false\">Welcome. The shuttle is parked by the altar.</line></scene></conversation>";
+	public const string PewConversation = "<conversation><scene name=\"intro\" waitForEvent=\"pew-passengers-seated\" nextScene=\"up\">" +
 		"<triggerEvent name=\"pew-collect-passengers\"/><line speaker=\"Shannon\" pause=\"false\">Let's sit.</line></scene>" +
-		"<scene name=\"ride\"><goto sceneName=\"up\" condition=\"distillery-met-doolittle\"/><goto sceneName=\"down\" condition=\"!distillery-met-doolittle\"/></scene>" +
-		"<scene name=\"down\" waitForEvent=\"pew-reached-bottom\" nextScene=\"arrive\"><triggerEvent name=\"pew-move-to-bottom\"/>" +
-		"<line speaker=\"Conway\" pause=\"false\">The pew is sinking.</line></scene>" +
-		"<scene name=\"arrive\" nextScene=\"end\"><triggerEvent name=\"pew-release-passengers\"/><triggerEvent name=\"visitors-collected\"/><setGameVar name=\"distillery-met-doolittle\" value=\"true\"/>" +
-		"<setGameVar name=\"distillery-saw-carts\" value=\"true\"/><line speaker=\"Doolittle\" pause=\"false\">Welcome. The shuttle is parked by the altar.</line></scene>" +
 		"<scene name=\"up\" waitForEvent=\"pew-reached-top\" nextScene=\"home\"><triggerEvent name=\"pew-move-to-top\"/>" +
 		"<line speaker=\"Conway\" pause=\"false\">Back up we go.</line></scene>" +
 		"<scene name=\"home\" nextScene=\"end\"><triggerEvent name=\"pew-release-passengers\"/><line speaker=\"Shannon\" pause=\"false\">Fresh air.</line></scene></conversation>";
 	public const string TruckTourConversation = "<conversation endingEvent=\"end-truck-tour\"><scene name=\"intro\">" +
-		"<setGameVar name=\"distillery-started-truck-sequence\" value=\"true\"/><triggerEvent name=\"start-truck-tour\"/><triggerEvent name=\"truck-tour-enter\"/>" +
+		"<setGameVar name=\"distillery-started-truck-sequence\" value=\"true\"/><triggerEvent name=\"start-truck-tour\"/><triggerEvent name=\"truck-tour-enter\"/><triggerEvent name=\"lower-tv-hum\"/>" +
 		"<line speaker=\"Doolittle\" pause=\"false\">Let me show you the old truck.</line><option goto=\"run\">Start her up.</option></scene>" +
-		"<scene name=\"run\"><triggerEvent name=\"truck-tour-lights-on\"/><triggerEvent name=\"truck-tour-start-engine\"/><triggerEvent name=\"truck-tour-wipers-on\"/>" +
+		"<scene name=\"run\"><triggerEvent name=\"truck-tour-lights-on\"/><triggerEvent name=\"truck-tour-start-engine\"/><triggerEvent name=\"truck-tour-wipers-on\"/><triggerEvent name=\"play-dispatcher-1\"/>" +
 		"<line speaker=\"Doolittle\" pause=\"false\">Lights, engine, wipers.</line><option goto=\"done\">That'll do.</option></scene>" +
-		"<scene name=\"done\" nextScene=\"end\"><triggerEvent name=\"tear-down-truck-tour\"/><line speaker=\"Doolittle\" pause=\"false\">Back to the tour, then.</line></scene></conversation>";
+		"<scene name=\"done\" nextScene=\"end\"><triggerEvent name=\"stop-cb-radio\"/><triggerEvent name=\"tear-down-truck-tour\"/><line speaker=\"Doolittle\" pause=\"false\">Back to the tour, then.</line></scene></conversation>";
 	public const string SkeletonConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Skeleton\">...the static's gone. Thank you.</line></scene></conversation>";
 	public const string GraveyardArrivalConversation = "<conversation endingEvent=\"end-arrival-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
 		"<line speaker=\"Ezra\">You found the graveyard.</line></scene></conversation>";
@@ -809,7 +815,7 @@ public static class ScenesActThree
 	public static DistilleryShuttleInteraction Distillery()
 	{
 		var root = Scenes.Make("Distillery");
-		foreach (var clip in new[] { "inside", "outside", "periphery", "drink-music", "ominous-church" })
+		foreach (var clip in new[] { "inside", "outside", "periphery", "drink-music", "ominous-church", "tv-hum" })
 			AudioEventManager.main.clips.Add(new AudioClip(clip, 10f));
 		float surface = 50f;
 		var warpChurch = Scenes.Place("WarpChurch", new Vector3(0f, surface, 0f));
@@ -850,9 +856,9 @@ public static class ScenesActThree
 		shuttleGo.transform.position = new Vector3(8f, 0f, 5f);
 		shuttleGo.SetActive(true);
 
-		var shannon = Rider<DistilleryShuttlePassenger>("Shannon", frontSeat, warpChurch.transform.position);
+		var shannon = Rider<DistilleryShuttlePassenger>("Shannon", frontSeat, warpChurch.transform.position, Footsteps);
 		var conway = Rider<DistilleryShuttlePassenger>("Conway", backSeat, warpChurch.transform.position - Vector3.forward * 2f);
-		var doolittle = Rider<DistilleryShuttleDriver>("Doolittle", driverSeat, altar.transform.position);
+		var doolittle = Rider<DistilleryShuttleDriver>("Doolittle", driverSeat, altar.transform.position, go => Glitch(go));
 		var driver = doolittle.GetComponent<DistilleryShuttleDriver>();
 		driver.lookLeft = Scenes.Make("LookLeft", shuttleGo).transform;
 		driver.lookRight = Scenes.Make("LookRight", shuttleGo).transform;
@@ -905,7 +911,17 @@ public static class ScenesActThree
 		pew.pewActor = Scenes.Actor(pew.pew.gameObject, "Pew");
 		pew.pew.gameObject.layer = 2;
 		Scenes.Trigger(pew.pew.gameObject).size = new Vector3(4f, 3f, 4f);
-		Do<DialogAction>("Sit", pew.pew.gameObject).conversation = new TextAsset(PewConversation) { name = "Pew" };
+		// At the top the pew collects its passengers and the distillery's dialog takes them down; below, the
+		// way up is one conversation.
+		var sitDown = Do<EventAction>("Sit", pew.pew.gameObject);
+		sitDown.eventName = "pew-collect-passengers";
+		sitDown.condition = "!distillery-met-doolittle";
+		var sitUp = Do<DialogAction>("Sit", pew.pew.gameObject);
+		sitUp.conversation = new TextAsset(PewConversation) { name = "Pew" };
+		sitUp.condition = "distillery-met-doolittle";
+		var dialog = Scenes.Make("_Dialog", root).AddComponent<DistilleryDialog>();
+		dialog.screenDialogPosition = new Vector3(0.5f, 0.7f, 0f);
+		dialog.pewConversation = new TextAsset(PewDownConversation) { name = "PewDown" };
 		Attach(cameraRig.pewLookAtTarget, pew.pew);
 		Attach(cameraRig.pewHint, pew.pew);
 		pew.conway = conway;
@@ -956,7 +972,8 @@ public static class ScenesActThree
 		interactionGo.layer = 2;
 		interactionGo.transform.localPosition = Vector3.zero;
 		interactionGo.AddComponent<SphereCollider>().isTrigger = true;
-		Scenes.Actor(interactionGo, "Shuttle");
+		// Its menu is drawn nearer the camera than the shuttle that the cursor drags it by.
+		Scenes.Actor(interactionGo, "Shuttle").modalDepthBias = -3f;
 		Do<DistilleryShuttleMount>("Mount", interactionGo, "mount-shuttle");
 		Do<DistilleryShuttleUnmount>("Dismount", interactionGo, "dismount-shuttle");
 		var interaction = interactionGo.AddComponent<DistilleryShuttleInteraction>();
@@ -973,7 +990,7 @@ public static class ScenesActThree
 		navigation.graveyardExteriorTrigger = Floor("GraveyardExteriorTrigger", root, new Vector3(0f, surface - 0.02f, 0f), 60f, 60f);
 		Floor("ChurchFloor", root, new Vector3(0f, surface, 0f), 14f, 14f);
 
-		ShuttleStop("Parked", root, shuttleGo.transform.position);
+		var parked = ShuttleStop("Parked", root, shuttleGo.transform.position);
 		ShuttleStop("Shipping", root, new Vector3(2f, 0f, 14f));
 
 		var truckGo = Scenes.Make("Truck", root);
@@ -987,6 +1004,14 @@ public static class ScenesActThree
 			typeof(DistilleryTruckTour).GetField(spot).SetValue(truck, Spot(spot, truckGo, TruckSpots[spot]));
 		truckGo.AddComponent<AudioSource>().clip = new AudioClip("wiper", 1f);
 		truck.lightSource = Lamp("TruckLight", truckGo, 1f);
+		var radio = Scenes.Make("CBRadio", truckGo);
+		radio.transform.localPosition = TruckSpots["radioPosition"];
+		radio.AddComponent<AudioSource>();
+		var voices = radio.AddComponent<DistilleryCBRadioVoices>();
+		voices.dispatcherClips = new System.Collections.Generic.List<AudioClip>();
+		for (int i = 1; i <= 7; i++) voices.dispatcherClips.Add(new AudioClip("cb-dispatcher-" + i, 3f));
+		voices.driverClip1 = new AudioClip("cb-driver-1", 3f);
+		voices.driverClip2 = new AudioClip("cb-driver-2", 3f);
 		Attach(cameraRig.truckOffset, truckGo.transform);
 		Talker("TruckActor", truckGo, new Vector3(3f, 0f, 0f), "Truck", "Tour", TruckTourConversation);
 		// The truck is placed once its parts and spots are made, so that they keep their places on it.
@@ -996,17 +1021,25 @@ public static class ScenesActThree
 		var ending = endingGo.AddComponent<DistilleryEnding>();
 		Scenes.Anim(conway.gameObject, 1f, "ConwayWhiskeyShot");
 		ending.doolittle = doolittle; ending.conway = conway; ending.shannon = shannon;
-		foreach (var spot in new[] { "doolittleStand", "doolittleStandInitial", "conwayStand", "conwayStandInitial", "shannonStand", "shannonStandInitial", "poiAddingMachine" })
-			typeof(DistilleryEnding).GetField(spot).SetValue(ending, Spot(spot, endingGo, altar.transform.position - Vector3.forward * 2f));
-		foreach (var part in new[] { "altarCameraHint", "edgeCameraHint", "wall", "cave", "ending", "pew", "distillation", "miscStructures", "endingTrigger", "controlRoomTrigger", "endingObstacles" })
+		// Where they stand first, before the altar, and then at it.
+		var stands = new[] { "doolittleStand", "doolittleStandInitial", "conwayStand", "conwayStandInitial", "shannonStand", "shannonStandInitial", "poiAddingMachine" };
+		for (int i = 0; i < stands.Length; i++)
+			typeof(DistilleryEnding).GetField(stands[i]).SetValue(ending, Spot(stands[i], endingGo, altar.transform.position + new Vector3(i / 2 - 1.5f, 0f, i % 2 == 0 ? -1f : -2f)));
+		foreach (var part in new[] { "altarCameraHint", "edgeCameraHint", "wall", "cave", "ending", "pew", "distillation", "miscStructures", "controlRoomTrigger", "endingObstacles" })
 			typeof(DistilleryEnding).GetField(part).SetValue(ending, Scenes.Make(part, endingGo));
 		ending.altarLight = Lamp("AltarLight", endingGo, 1f);
 		ending.altarLightAmbient = Lamp("AltarLightAmbient", endingGo, 0.5f);
 		ending.endingGlow = Part("EndingGlow", endingGo);
-		ending.drinkActor = Scenes.Actor(Scenes.Make("Drink", endingGo), "Drink");
-		ending.endTourActor = Scenes.Actor(Scenes.Make("EndTour", endingGo), "Doolittle");
+		EndingActors(ending, altar);
+		// The ending's view: from far off, narrowly, at the altar.
+		Attach(rigGo.transform.Find("EndingOffset"), altar);
 
 		BottlingLine(root);
+		ShuttleParts(root, shuttleGo, parked.GetComponent<Actor>());
+		SurfaceParts(root, surface, shannon, cameraRig);
+		UndergroundParts(root, pew, doolittle, shannon, conway, cameraRig);
+		TapeRecorder(doolittle);
+		PersonnelStorage(root, doolittle, conway, shannon);
 		Skeleton("Skeleton", root, new Vector3(-3f, 0f, 10f));
 		Degauss(root, shannon, doolittle);
 		Graveyard(root, surface, shannon, conway, cameraRig.shannonActor);
