@@ -1032,7 +1032,9 @@ public static partial class ScenesActThree
 		ending.endingGlow = Part("EndingGlow", endingGo);
 		EndingActors(ending, altar);
 		// The ending's view: from far off, narrowly, at the altar.
-		Attach(rigGo.transform.Find("EndingOffset"), altar);
+		var endingOffset = rigGo.transform.Find("EndingOffset");
+		Attach(endingOffset, altar);
+		endingOffset.localEulerAngles = new Vector3(-20f, 45f, 0f);
 
 		BottlingLine(root);
 		ShuttleParts(root, shuttleGo, parked.GetComponent<Actor>());

@@ -257,10 +257,13 @@ public static partial class ScenesActThree
 		var look = Talker("Altar", endingGo, altar.position, "Altar", "Look", AltarConversation);
 		look.gameObject.GetComponent<BoxCollider>().size = new Vector3(8f, 3f, 8f);
 		look.oneTimeOnly = true;
+		// The altar's menus are drawn nearer the camera than the marker dropped before it.
+		look.GetComponent<Actor>().modalDepthBias = -3f;
 		ending.endingTrigger = look.gameObject;
 
 		var drinkGo = Zone("Drink", endingGo, altar.position, new Vector3(8f, 3f, 8f));
 		ending.drinkActor = Scenes.Actor(drinkGo, "Drink");
+		ending.drinkActor.modalDepthBias = -3f;
 		var drink = Do<EventAction>("Drink", drinkGo);
 		drink.eventName = "conway-shot";
 		drink.icon = EngineHost.Prefab(() => {

@@ -414,7 +414,7 @@ public class ActThreeTests : GameTest
 	}
 
 	[Fact]
-	public void ThePewSwitchesThePlayerAtEachEndAndTheEndingTravelsToTheBureau()
+	public void ThePewSwitchesThePlayerAtEachEnd()
 	{
 		EngineHost.LoadScene("Distillery");
 		var heard = Heard("pew-passengers-seated", "pew-reached-bottom", "pew-reached-top", "pew-passengers-standing");
@@ -428,15 +428,14 @@ public class ActThreeTests : GameTest
 		EventManager.TriggerEvent("pew-collect-passengers");
 		Wait(12f);
 		Assert.Equal(new[] { "pew-passengers-seated" }, heard);
-		EventManager.TriggerEvent("pew-move-to-bottom");
+		// Seated at the top, the distillery's dialog takes them down and lets them stand there.
 		Wait(32f);
-		Assert.Equal("pew-reached-bottom", heard[heard.Count - 1]);
+		Assert.Contains("pew-reached-bottom", heard);
 		Assert.True(shannon.transform.position.y < 1f);
 		Assert.Equal("Player", doolittle.tag);
 		Assert.Equal("Untagged", shannon.tag);
 		Assert.Same(doolittle.GetComponent<NavMeshAgent>(), Marker.main.follower);
 
-		pew.ReleasePassengers();
 		Wait(5f);
 		Assert.Equal("pew-passengers-standing", heard[heard.Count - 1]);
 		pew.CollectPassengers();
@@ -446,11 +445,29 @@ public class ActThreeTests : GameTest
 		Assert.Equal("pew-reached-top", heard[heard.Count - 1]);
 		Assert.Equal("Player", shannon.tag);
 		Assert.Equal("Untagged", doolittle.tag);
+	}
 
-		EventManager.TriggerEvent("end-scene");
+	[Fact]
+	public void AfterTheTruckTheEndOfTheTourLeadsToConwaysDrinkAtTheAltarAndTheBureau()
+	{
+		Level(GameStateManager.Act.ActThree);
+		foreach (string done in new[] { "distillery-met-doolittle", "distillery-saw-carts", "distillery-completed-truck-sequence" })
+			GameStateManager.main.SetGameVar(done, "true");
+		ScenesActThree.Distillery();
+		Wait(2f);
+		// Dismounting the shuttle after the truck, Doolittle ends the tour; back at the altar the ending begins.
+		Play("click Mount", "wait 15", "click Dismount");
+		Answer("×", 15f);
+		Assert.True(GameStateManager.main.CheckCondition("distillery-tour-completed"));
+		Wait(2f);
+		Assert.Equal("(walked toward Drink; it offers nothing now)", Commands.Run("click Drink"));
+		Assert.True(DistilleryEnding.main.endingHasStarted);
+		Play("wait 3", "click Look");
+		Answer("×");
+		// The cursor is led to the drink and takes it; Conway drinks, and his last words end the scene.
+		Answer("×", 20f);
+		Assert.True(GameStateManager.main.CheckCondition("distillery-conway-drank"));
 		Assert.True(GameStateManager.main.CheckCondition("distillery-scene-completed"));
-		Wait(7.5f);
-		Assert.Equal("Distillery", EngineHost.loadedLevel);
 		Assert.Equal("BureauActThree", Travelled());
 	}
 
