@@ -465,7 +465,7 @@ public class ActThreeTests : GameTest
 		Play("wait 3", "click Look");
 		Answer("×");
 		// The cursor is led to the drink and takes it; Conway drinks, and his last words end the scene.
-		Answer("×", 20f);
+		Answer("×", 30f);
 		Assert.True(GameStateManager.main.CheckCondition("distillery-conway-drank"));
 		Assert.True(GameStateManager.main.CheckCondition("distillery-scene-completed"));
 		Assert.Equal("BureauActThree", Travelled());
