@@ -87,6 +87,7 @@ public static class Commands
 		string hit = PressButton(text);
 		// The end button's click is the conversation's click anywhere.
 		if (anywhere && DialogManager.DEFAULT_END_BUTTON_TEXT.IndexOf(text.Trim(), StringComparison.OrdinalIgnoreCase) >= 0) return "(clicked " + text + ")";
+		if (hit == null && Targets.ScreenIcon(text) != null) return "(clicked " + text + ")";
 		if (hit == null) return "(clicked " + text + (anywhere ? ": nothing there; the conversation took the click)" : ": nothing there took the click)");
 		return "(clicked " + text + (hit == "" ? "" : ", but the click hit " + hit) + ")";
 	}

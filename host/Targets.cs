@@ -114,10 +114,15 @@ public static class Targets
 			}
 		// A screen-space icon without a collider (its position is a viewport point, its click box its own
 		// triggerExtents), e.g. the flight map's notes icon.
-		foreach (var go in EngineHost.Objects())
-			if (go.activeInHierarchy && string.Equals(go.name, text, StringComparison.OrdinalIgnoreCase)
-				&& go.GetComponents<MonoBehaviour>().Any(b => b.enabled && b.GetType().GetField("triggerExtents") != null))
-				return go.transform.position;
+		var icon = ScreenIcon(text);
+		if (icon != null) return icon.transform.position;
 		return null;
+	}
+
+	/// <summary>The screen-space icon named TEXT that reads the mouse itself, with no collider to hit.</summary>
+	public static GameObject ScreenIcon(string text)
+	{
+		return EngineHost.Objects().FirstOrDefault(go => go.activeInHierarchy && string.Equals(go.name, text, StringComparison.OrdinalIgnoreCase)
+			&& go.GetComponents<MonoBehaviour>().Any(b => b.enabled && b.GetType().GetField("triggerExtents") != null));
 	}
 }
