@@ -403,10 +403,12 @@ public static class ScenesActTwo
 		cutscene.janitorInChurch = Root("JanitorInChurch", new Vector3(-3, 0, 6));
 		cutscene.janitorByConway = Root("JanitorByConway", new Vector3(0, 0, 3));
 		var janitor = ActorOn(Scenes.Make("JanitorTalk", cutscene.janitorInChurch), "Janitor");
-		Talk(janitor, Conversation("janitor-conversation-end,conway-collapses", "Janitor", "(The janitor shows them the records.)"))
-			.condition = "!storage-conway-collapsed";
+		// While he talks, Shannon goes to the records and the organ there plays; at its end she is back, and the
+		// lights go out with Conway's collapse (on again as he comes to).
+		Talk(janitor, Conversation("shannon-come-back,janitor-conversation-end,conway-collapses,lights-off", "Janitor", "(The janitor shows them the records.)",
+			Events("shannon-go-to-records", "play-organ"))).condition = "!storage-conway-collapsed";
 		cutscene.collapseConversation = Conversation("end-collapse-conversation", "Janitor", "(Conway comes to.)",
-			"<setGameVar name=\"storage-conway-collapsed\" value=\"true\"/><triggerEvent name=\"end-flashback\"/>");
+			"<setGameVar name=\"storage-conway-collapsed\" value=\"true\"/>" + Events("end-flashback", "lights-on"));
 
 		var exit = ActorAt("StorageExit", new Vector3(4, 0, -4), "Exit");
 		var leave = exit.gameObject.AddComponent<SwitchToUnderworldAction>();
