@@ -18,6 +18,7 @@ public static class ScenesParts
 		Chain("Distillery", DistillerySounds);
 		Chain("MarquezFarm", WeaverGlasses);
 		Chain("Hotmk", HotmkDialogOverlay);
+		Chain("Distillery", DistilleryDialogOverlay);
 	}
 
 	/// <summary>The Weaver's glasses (where their name points: no level holds other glasses lines of that
@@ -32,10 +33,17 @@ public static class ScenesParts
 
 	/// <summary>The mountain's camera looks down and back along z from high above, where the managers' DialogOverlay
 	/// (its trigger's depth follows from where it stands) would come before the conversation's texts: here it stands
-	/// far along z, behind the camera.</summary>
+	/// far along z, beyond them and before the ground (at Donald's ledge, where the camera looks back along z, behind it).</summary>
 	static void HotmkDialogOverlay()
 	{
 		GameObject.Find("DialogOverlay").transform.position = new Vector3(0, 0, 600);
+	}
+
+	/// <summary>The Distillery's cameras look back along z: here the overlay stands (after its Start's move of 10 along z)
+	/// at z -40, some 28 units beyond the conversation's texts as the camera looks, well before the ground.</summary>
+	static void DistilleryDialogOverlay()
+	{
+		GameObject.Find("DialogOverlay").transform.position = new Vector3(0, 0, -50);
 	}
 
 	static void Chain(string level, Action part)
