@@ -46,7 +46,7 @@ public static class ScenesXanadu
 	/// The Xanadu room: the vector display with its simulation scenes, the noise, the staging and the
 	/// typewriter, the assistants game, and the opening conversation whose first line shows the pdp:
 	/// the scripts load no simulation scene when the level loads (only the debug keys do), so what the
-	/// screen first shows comes from the conversation's events (display-pdp, display-resources) and from
+	/// screen first shows comes from the conversation's events (display-pdp, display-resources, back-to-hotmk) and from
 	/// a title's nextScene. researchResults and opening default to the data files.
 	/// </summary>
 	public static GameObject Xanadu(TextAsset researchResults = null, TextAsset opening = null)
@@ -102,6 +102,8 @@ public static class ScenesXanadu
 		resources.pieLines = new[] { Child("Pie1", resourcesRoot), Child("Pie2", resourcesRoot) };
 		resources.barLines = new[] { Child("Bar1", resourcesRoot), Child("Bar2", resourcesRoot) };
 		resources.screens = new[] { Scenes.Make("Screen1", resourcesRoot), Scenes.Make("Screen2", resourcesRoot) };
+		// The mountain's lines, which the display goes back to as the computer is left (back-to-hotmk).
+		Prefabs.Blank("HotmkLines", scene("hotmk")).AddComponent<XanaduVectorLines>();
 		scene("road").AddComponent<XanaduRoad>();
 		scene("tunnel").AddComponent<XanaduTunnel>();
 		var skeletonRoot = scene("skeleton");

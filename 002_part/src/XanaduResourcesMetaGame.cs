@@ -331,14 +331,17 @@ public class XanaduResourcesMetaGame : MonoBehaviour
 		GameStateManager.main.SetGameVar("xanadu-resources-assistants", hiredAssistants.Count);
 		
 		todayAvailableAssistantCount--;
+		GameStateManager.main.SetGameVar("xanadu-resources-today-available-assistants", todayAvailableAssistantCount);
 	}
 	
 	private void OnWeaverFollowsStrangers()
 	{
 		// If weaver was never hired, the count still goes down by one.
 		hiredAssistants.Remove("weaver");
+		GameStateManager.main.SetGameVar("xanadu-resources-weaver-available", false);
 		GameStateManager.main.SetGameVar("xanadu-resources-assistants", hiredAssistants.Count);
 		
 		todayAvailableAssistantCount--;
+		GameStateManager.main.SetGameVar("xanadu-resources-today-available-assistants", todayAvailableAssistantCount);
 	}
 }

@@ -58,6 +58,36 @@ public class LevelPartsTests : GameTest
 		Assert.EndsWith(" typed up a miner's story.", second[0]);
 		Assert.Equal(new[] { "6", "0" }, first.Skip(1));
 		Assert.Equal(new[] { "9", "3" }, second.Skip(1));
+
+		// The third hire is the weaver. Once the mold is deep enough the day's end shows the skeletons, which
+		// the weaver follows out of sight; the next time, with the weaver gone, one of the other two.
+		Choose("Look at the resources.");
+		Choose("Hire an assistant.");
+		Assert.Equal("weaver", Var("xanadu-resources-last-hire"));
+		Choose("Back to the resources.");
+		var skeletons = XanaduSimulation.main.scenes.First(s => s.name == "pdp").root.GetComponent<XanaduPdp>().skeletons.gameObject;
+		bool atResources = true;
+		foreach (var (follower, left) in new[] { ("The weaver", "2"), ("An assistant", "1") })
+		{
+			for (int day = 0; !skeletons.activeSelf; day++)
+			{
+				Assert.True(day < 6, "the mold brings the skeletons within six days");
+				if (!atResources) Choose("Look at the resources.");
+				atResources = false;
+				Choose("End the day.");
+				WaitFor(() => skeletons.activeSelf || Commands.VisibleOptions().Contains("Leave the computer."), 30);
+			}
+			WaitFor(() => !skeletons.activeSelf, 10);
+			WaitFor(() => Commands.VisibleOptions().Contains("Leave the computer."), 30);
+			Assert.Contains(follower + " follows the strangers out of sight.", Shown());
+			Assert.Equal(left, Var("xanadu-resources-assistants"));
+			Assert.Equal(left, Var("xanadu-resources-today-available-assistants"));
+			Assert.Equal("false", Var("xanadu-resources-weaver-available"));
+		}
+
+		Choose("Leave the computer.");
+		Assert.Equal("hotmk", XanaduSimulation.main.activeScene.name);
+		Assert.True(XanaduSimulation.main.activeScene.root.activeSelf);
 	}
 
 	[Fact]
