@@ -78,6 +78,7 @@ public class LevelPartsTests : GameTest
 				WaitFor(() => skeletons.activeSelf || Commands.VisibleOptions().Contains("Leave the computer."), 30);
 			}
 			WaitFor(() => !skeletons.activeSelf, 10);
+			Assert.False(skeletons.activeSelf, "the skeletons leave with the follower");
 			WaitFor(() => Commands.VisibleOptions().Contains("Leave the computer."), 30);
 			Assert.Contains(follower + " follows the strangers out of sight.", Shown());
 			Assert.Equal(left, Var("xanadu-resources-assistants"));
