@@ -22,16 +22,36 @@ public static class ScenesRoad
 	};
 
 	/// <summary>The places on a road map that the truck stops at for a conversation, whose events play the place's
-	/// sounds (OverworldBaitShopSounds, OverworldChurchSounds, OverworldGuitarPlayerSounds, OverworldMuseumSounds).</summary>
+	/// sounds (OverworldBaitShopSounds, OverworldChurchSounds, OverworldGuitarPlayerSounds, OverworldMuseumSounds):
+	/// the place, its action, then the events that start it, the speaker and line, the events that end it, or else
+	/// the whole conversation. Act II's stops fade the radio out while the place is heard (OverworldRadioTuner).</summary>
 	public static readonly Dictionary<string, string[][]> Stops = new Dictionary<string, string[][]>
 	{
 		{ "Overworld", new[] {
-			new[] { "BaitShop", "Go in", "bait-shop-start,bait-shop-inside", "Cashier", "(Bait tanks bubble along the wall.)", "bait-shop-outside,bait-shop-end" },
-			new[] { "Church", "Listen", "play-church-sound,church-crossfade-to-tape", "Conway", "(A chorus, then a tape of it.)", "end-church-scene" } } },
+			new[] { "BaitShop", "Go in", BaitShopConversation },
+			new[] { "Church", "Listen", ChurchConversation } } },
 		{ "OverworldActTwo", new[] {
-			new[] { "GuitarPlayer", "Listen", "play-guitar-sound", "Conway", "(A man plays guitar by the road.)", "fade-out-guitar-sound" },
-			new[] { "MuseumGrounds", "Listen", "play-museum-sound", "Shannon", "(The museum hums behind its fence.)", "fade-out-museum-sound" } } },
+			new[] { "GuitarPlayer", "Listen", "play-guitar-sound,fade-out-radio", "Conway", "(A man plays guitar by the road.)", "fade-out-guitar-sound" },
+			new[] { "MuseumGrounds", "Listen", "play-museum-sound,fade-out-radio", "Shannon", "(The museum hums behind its fence.)", "fade-out-museum-sound" } } },
 	};
+
+	/// <summary>Inside the bait shop: the cashier, asked about the game, turns the radio on; Conway goes up to the
+	/// tanks, whose bubbling takes him back to a flashback (the birds fade in) and out of it again.</summary>
+	public const string BaitShopConversation = "<conversation endingEvent=\"bait-shop-outside,bait-shop-end\"><scene name=\"intro\">"
+		+ "<triggerEvent name=\"bait-shop-start\"/><triggerEvent name=\"bait-shop-inside\"/><line speaker=\"Cashier\" pause=\"false\">Morning.</line>"
+		+ "<option goto=\"radio\" condition=\"!asked-bait-shop-cashier-about-basketball\" variableChange=\"asked-bait-shop-cashier-about-basketball=true\">Who's playing tonight?</option>"
+		+ "<option goto=\"tanks\">(Look at the tanks.)</option></scene>"
+		+ "<scene name=\"radio\" nextScene=\"tanks\"><line speaker=\"Cashier\" event=\"bait-shop-radio-on\">(She turns the radio up: the game is on.)</line></scene>"
+		+ "<scene name=\"tanks\" nextScene=\"end\"><line speaker=\"Conway\" event=\"bait-shop-approach-tanks\">(Bait tanks bubble along the wall.)</line>"
+		+ "<line event=\"bait-shop-flashback\">(Birds over still water, a long time ago.)</line>"
+		+ "<line event=\"bait-shop-flashback-end\" pause=\"false\">(The tanks bubble on.)</line></scene></conversation>";
+
+	/// <summary>By the church: the chorus, a tape of it, the chorus again, then the chorus breaks off and the tape
+	/// winds down.</summary>
+	public const string ChurchConversation = "<conversation endingEvent=\"end-church-scene\"><scene name=\"intro\" nextScene=\"end\">"
+		+ "<triggerEvent name=\"play-church-sound\"/><triggerEvent name=\"church-crossfade-to-tape\"/><line speaker=\"Conway\">(A chorus, then a tape of it.)</line>"
+		+ "<line speaker=\"Conway\" event=\"church-crossfade-to-chorus\">(The chorus again.)</line>"
+		+ "<line speaker=\"Conway\" event=\"church-stop-tape\" pause=\"false\">(The chorus breaks off; the tape winds down.)</line></scene></conversation>";
 
 	public const string BreakdownConversation = "<conversation endingEvent=\"end-breakdown-conversation\"><scene name=\"intro\" nextScene=\"end\">"
 		+ "<setGameVar name=\"breakdown-happened\" value=\"true\"/><line speaker=\"Conway\">That sound isn't good.</line></scene></conversation>";
@@ -277,7 +297,7 @@ public static class ScenesRoad
 				talk.action = stop[1];
 				talk.movePlayer = false;
 				talk.positionDialogInScreenSpace = true;
-				talk.conversation = new TextAsset("<conversation endingEvent=\"" + stop[5] + "\"><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\""
+				talk.conversation = new TextAsset(stop.Length == 3 ? stop[2] : "<conversation endingEvent=\"" + stop[5] + "\"><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\""
 					+ stop[2].Replace(",", "\"/><triggerEvent name=\"") + "\"/><line speaker=\"" + stop[3] + "\">" + stop[4] + "</line></scene></conversation>");
 			}
 		if (level == "OverworldActTwo") Julian(root, truck);

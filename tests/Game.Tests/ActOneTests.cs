@@ -59,7 +59,18 @@ public class ActOneTests : GameTest
 	public void TheRoadMapDrivesToElkhornValleyWhosePathLeadsToTheMinePortal()
 	{
 		EngineHost.LoadScene("Overworld");
-		Play("wait 2", "click ElkhornValley", "click Travel", "wait 10");
+		// Across the road the bait shop's cashier, asked about the game, turns the radio on; by the tanks the
+		// flashback's birds fade in, and out again once it ends.
+		Play("wait 2", "click BaitShop", "click Go in", "wait 8", "click Who's playing tonight?", "wait 5", "click ...", "wait 5", "click ...");
+		Assert.True(GameStateManager.main.CheckCondition("asked-bait-shop-cashier-about-basketball"));
+		Play("wait 10");
+		System.Func<float> birdVolume = () => Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().First(a => a.clip != null && a.clip.name == "bait-shop-flashback-bird").volume;
+		float birds = birdVolume();
+		Assert.InRange(birds, 0.05f, 0.1f);
+		Play("click ...", "wait 8");
+		Assert.True(birdVolume() < birds / 4, "the birds fade out");
+		Play("click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 2");
+		Play("click ElkhornValley", "click Travel", "wait 10");
 		Assert.Equal("ElkhornValleyIntro", EngineHost.loadedLevel);
 		// The path's conversation ends in its travel option, which leads on to the portal through its title card.
 		Play("click Mine", "click Walk up", "wait 5");
