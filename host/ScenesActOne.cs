@@ -1254,12 +1254,27 @@ public static class ScenesActOne
 			go.AddComponent<DemoActor>();
 		}
 		cameraPivot.cyoaActor = room.transform.Find("ActorCyoa").GetComponent<Actor>();
-		// The story on the computer (a placeholder): it darkens the room; its end lightens it and ends the demo.
+		// The story on the computer (a placeholder): it darkens the room as the computer starts up; its sections
+		// (the office, the drive, the hike, the cave, the way out) fade their sounds in and out, each line's event
+		// voices its speaker (the computer's screen text, Lula, or neither); its end lightens the room and ends the demo.
 		var story = cameraPivot.cyoaActor.gameObject.AddComponent<DialogAction>();
 		story.action = "Read";
 		story.movePlayer = false;
 		story.conversation = Conversation("DemoCyoa", "<conversation endingEvent=\"cyoa-lighten,end-demo\"><scene name=\"intro\">"
-			+ "<line event=\"cyoa-darken\">(The story on the screen.)</line><option goto=\"end\">Read to the end</option></scene></conversation>");
+			+ "<line event=\"cyoa-darken,cyoa-computer-startup\" pause=\"false\">(The computer starts up.)</line>"
+			+ "<line event=\"computer-speak,cyoa-office\" pause=\"false\">YOU ARE AT YOUR DESK IN THE OFFICE.</line>"
+			+ "<line speaker=\"Lula\" event=\"lula-speak\" pause=\"false\">Another day of filing.</line>"
+			+ "<option goto=\"driving\">Leave work early.</option></scene>"
+			+ "<scene name=\"driving\"><line event=\"computer-speak,cyoa-driving\" pause=\"false\">YOU DRIVE OUT ALONG THE HIGHWAY.</line>"
+			+ "<option goto=\"hiking\">Stop at the trailhead.</option></scene>"
+			+ "<scene name=\"hiking\"><line event=\"computer-speak,cyoa-start-hiking\" pause=\"false\">YOU HIKE UP THE TRAIL.</line>"
+			+ "<line speaker=\"Lula\" event=\"lula-speak\" pause=\"false\">There's a cave up here.</line>"
+			+ "<option goto=\"cave\">Go into the cave.</option></scene>"
+			+ "<scene name=\"cave\"><line event=\"computer-speak,cyoa-end-hiking,cyoa-start-cave\" pause=\"false\">IT IS DARK IN THE CAVE.</line>"
+			+ "<line event=\"other-speak\" pause=\"false\">(Water drips somewhere.)</line>"
+			+ "<option goto=\"conclusion\">Go back out.</option></scene>"
+			+ "<scene name=\"conclusion\" nextScene=\"end\"><line event=\"computer-speak,cyoa-end-cave\" pause=\"false\">YOU COME OUT INTO THE LIGHT.</line>"
+			+ "<line event=\"other-speak,cyoa-end-conclusion\" pause=\"false\">(The screen goes still: the end.)</line></scene></conversation>");
 
 		var painting = Obj("Painting", room, 0, 1, 10);
 		var fade = painting.AddComponent<DemoRotaryFade>();

@@ -281,13 +281,24 @@ public class ActOneTests : GameTest
 		Wait(10);
 		Assert.InRange(DemoFader.opacity, 0.15f, 0.25f);
 		Assert.True(GameObject.Find("Fader").renderer.enabled);
-		Commands.Click("Read to the end");
-		Wait(1);
+		// The story's sections in turn, each choice once it is typed out; in the cave its loop has faded in and the
+		// hike's out.
+		foreach (string choice in new[] { "Leave work early.", "Stop at the trailhead.", "Go into the cave.", "Go back out." })
+		{
+			WaitFor(() => Commands.VisibleOptions().Contains(choice), 15);
+			Commands.Click(choice);
+			if (choice != "Go into the cave.") continue;
+			Wait(5);
+			var loops = Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>().Where(a => a.clip != null).ToDictionary(a => a.clip.name, a => a.volume);
+			Assert.Equal(0.2f, loops["caveSound"], 2);
+			Assert.Equal(0f, loops["hikingSound"], 2);
+		}
+		WaitFor(() => Commands.VisibleOptions().Contains(DialogManager.DEFAULT_END_BUTTON_TEXT), 15);
 		Commands.Click(DialogManager.DEFAULT_END_BUTTON_TEXT);
-		Wait(3);
+		Wait(5);
 		Assert.Equal(0f, DemoFader.opacity);
 		Assert.False(GameObject.Find("Fader").renderer.enabled);
-		Wait(11);
+		Wait(9);
 		Assert.False(EngineHost.quitRequested);
 		Wait(2);
 		Assert.True(EngineHost.quitRequested);
