@@ -109,12 +109,14 @@ public static class ScenesActOne
 		Events(stationAnimation, "GasStationNight", "OnNight", 5f);
 		Events(stationAnimation, "GasStationBasement", "OnBasement", 0f);
 		// The moves between surface and basement run 1 s clips at a fifth of their speed: 5 s, the staircase's warp time.
+		// So does the power's, which lifts GasStation's power from 0 to 1 (its ends stop it).
 		foreach (var part in new[] { "DuskBasement", "NightBasement", "Dialog", "Power" })
 		{
-			float length = part.EndsWith("Basement") ? 1f : 5f;
+			float length = part.EndsWith("Basement") || part == "Power" ? 1f : 5f;
 			stationAnimation["GasStation" + part].clip.length = length;
 			Events(stationAnimation, "GasStation" + part, "On" + part + "Start", 0f, "On" + part + "End", length);
 		}
+		stationAnimation["GasStationPower"].clip.SetCurve("", typeof(GasStation), "power", AnimationCurve.Linear(0, 0, 1, 1));
 		station.AddComponent<GasStation>();
 
 		var traffic = Obj("GasStationTraffic");

@@ -1,7 +1,7 @@
 // Part of the headless stand-in for the Unity engine (UnityEngine.dll): the legacy Animation
 // component, its states and clips with their curves. States keep their times, weights and wrap
 // behaviour and advance with the frames; after the frame's Updates the curves of the enabled states pose
-// what they animate (a transform's local position), each at its state's time.
+// what they animate (a transform's local position, a component's float field), each at its state's time.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,14 +25,15 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 
 		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
-		internal readonly List<(string path, string property, AnimationCurve curve)> curves = new List<(string, string, AnimationCurve)>();
+		internal readonly List<(string path, System.Type type, string property, AnimationCurve curve)> curves = new List<(string, System.Type, string, AnimationCurve)>();
 
-		// The clip's curves are part of the asset: the host's scene builders set them. Only a Transform's
-		// localPosition.x, .y and .z are posed.
+		// The clip's curves are part of the asset: the host's scene builders set them. A Transform's
+		// localPosition.x, .y and .z are posed, and on another component (a script) the float field of that
+		// name, as Unity animates a script's public float.
 		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
 		{
-			curves.RemoveAll(c => c.path == relativePath && c.property == propertyName);
-			if (curve != null) curves.Add((relativePath, propertyName, curve));
+			curves.RemoveAll(c => c.path == relativePath && c.type == type && c.property == propertyName);
+			if (curve != null) curves.Add((relativePath, type, propertyName, curve));
 		}
 
 		// The clip's events are part of the asset: the host's scene builders add them.
@@ -370,10 +371,10 @@ namespace UnityEngine
 					else if (ended != null && ended.TryGetValue(s, out float end)) posing.Add((s, end));
 				}
 			if (posing.Count == 0) return;
-			var bindings = new HashSet<(string, string)>();
+			var bindings = new HashSet<(string, System.Type, string)>();
 			foreach (var p in posing)
-				foreach (var c in p.state.clip.curves) bindings.Add((c.path, c.property));
-			foreach (var (path, property) in bindings)
+				foreach (var c in p.state.clip.curves) bindings.Add((c.path, c.type, c.property));
+			foreach (var (path, type, property) in bindings)
 			{
 				float sum = 0f, left = 1f;
 				foreach (var layer in posing.Select(p => p.state.layer).Distinct().OrderByDescending(l => l))
@@ -383,7 +384,7 @@ namespace UnityEngine
 					{
 						if (p.state.layer != layer) continue;
 						foreach (var c in p.state.clip.curves)
-							if (c.path == path && c.property == property)
+							if (c.path == path && c.type == type && c.property == property)
 							{
 								layerWeight += p.state.weight;
 								layerSum += p.state.weight * c.curve.Evaluate(p.at);
@@ -394,14 +395,22 @@ namespace UnityEngine
 					sum += layerSum * scale;
 					left -= layerWeight * scale;
 				}
-				if (left < 1f) Set(path, property, sum / (1f - left));
+				if (left < 1f) Set(path, type, property, sum / (1f - left));
 			}
 		}
 
-		void Set(string path, string property, float value)
+		void Set(string path, System.Type type, string property, float value)
 		{
 			Transform target = path == "" ? transform : transform.Find(path);
 			if (target == null) return;
+			if (type != null && type != typeof(Transform))
+			{
+				// A component's float field (public or serialized), on the component of that type at the path.
+				Component component = target.gameObject.GetComponent(type);
+				var field = type.GetField(property, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+				if (component != null && field != null && field.FieldType == typeof(float)) field.SetValue(component, value);
+				return;
+			}
 			Vector3 p = target.localPosition;
 			switch (property)
 			{

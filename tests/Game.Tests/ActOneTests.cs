@@ -46,6 +46,10 @@ public class ActOneTests : GameTest
 		Assert.Contains("The basement", GUI.lastButtons);
 		Play("key Escape", "wait 1");
 		Assert.Contains(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.isPlaying && a.clip.name == "gas-station-basement-power");
+		// The power's clip has lifted the station's power, and the basement's engine runs with it.
+		Play("wait 2");
+		Assert.Equal(1f, GasStation.main.power);
+		Assert.True(GameObject.Find("GasStationEngine").GetComponent<Animation>()["GasStationEngineRun"].enabled);
 
 		// The gamers miss a die; it lies at the foot of the stairs. Then up and away in the truck.
 		Play("click Gamers", "click Talk", "wait 5", "click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 1", "click Die", "click Pick up", "wait 3");
