@@ -267,11 +267,12 @@ public static class ScenesActOne
 		sounds.basementPowerOnSounds = new AudioClip("gas-station-basement-power", 30f);
 		sounds.ambientMusic = new AudioClip("gas-station-music", 120f);
 
-		// Joseph by the pumps: his conversation hands Conway the lamp.
+		// Joseph by the pumps: his conversation, the story of the way down (the road's traffic and the surface's sounds
+		// hold off while he tells it), hands Conway the lamp.
 		Scenes.Place("ActorJosephStand", new Vector3(0, 0, 3));
 		var talkJoseph = Talker("ActorJoseph", "Joseph", -1, 0, 2, "Talk", Conversation("GasStationJoseph",
-			"<conversation endingEvent=\"indicate-basement-door\"><scene name=\"intro\" nextScene=\"end\">" +
-			"<line speaker=\"Joseph\" pause=\"false\">The power's out. Breaker's in the basement.</line>" +
+			"<conversation endingEvent=\"end-hallway-story,indicate-basement-door\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Joseph\" pause=\"false\" event=\"start-hallway-story\">The power's out. Breaker's in the basement, down the hallway past the shop.</line>" +
 			"<line speaker=\"Joseph\" event=\"joseph-hands-light-to-conway\">Take this lamp.</line>" +
 			"<setGameVar name=\"met-joseph\" value=\"true\"/></scene></conversation>"));
 
@@ -609,8 +610,12 @@ public static class ScenesActOne
 		tuneTv.shannonTuning = tuning.transform;
 		tuneTv.shannonTuningLight = tuningLight;
 		tuneTv.tuneTvDialogPosition = tuning.transform;
+		// Her dial catches the cave and loses it, back to the barn, before she finds it ("There.": the act's end tunes it in).
 		tuneTv.tuneTvDialog = Conversation("MarquezFarmTuneTv",
-			"<conversation endingEvent=\"marquez-farm-enter-krz\"><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Shannon\">There.</line></scene></conversation>");
+			"<conversation endingEvent=\"marquez-farm-enter-krz\"><scene name=\"intro\" nextScene=\"end\">" +
+			"<line speaker=\"Shannon\" pause=\"false\" event=\"marquez-farm-tune-to-cave\">(She turns the dial. A cave drifts in over the barn.)</line>" +
+			"<line speaker=\"Shannon\" pause=\"false\" event=\"marquez-farm-tune-to-barn\">(It slips away, back to the barn.)</line>" +
+			"<line speaker=\"Shannon\">There.</line></scene></conversation>");
 
 		var signal = Obj("MarquezFarmSignal");
 		var farmSignal = signal.AddComponent<MarquezFarmSignal>();
@@ -821,6 +826,7 @@ public static class ScenesActOne
 
 		var portal = Obj("ElkhornMinePortal");
 		var paSounds = portal.AddComponent<ElkhornMinePortalPASounds>();
+		paSounds.deadAirLoop = new AudioClip("pa-dead-air", 5f);
 		var lights = portal.AddComponent<ElkhornMinePortalLights>();
 		lights.player = conway.transform;
 		lights.outside = Prefabs.Blank("Outside", portal).transform;
@@ -876,10 +882,11 @@ public static class ScenesActOne
 			"<line speaker=\"Shannon\">I'm Shannon. The mine's this way; I'll come along.</line>" +
 			"<setGameVar name=\"met-shannon\" value=\"true\"/><setGameVar name=\"shannon-companion\" value=\"true\"/></scene></conversation>");
 
-		// The loudspeaker under the arch: Conway calls into the mine, the lights go out and the portal falls in.
+		// The loudspeaker under the arch: Conway's call comes on over the PA's dead air, the lights go out and the portal
+		// falls in.
 		var pa = Talker("ActorLoudspeaker", "Loudspeaker", 1, 0, 5, "Call", Conversation("ElkhornMinePortalPA",
 			"<conversation endingEvent=\"elkhorn-mine-portal-lights-off,elkhorn-mine-portal-collapse\"><scene name=\"intro\" nextScene=\"end\">" +
-			"<line speaker=\"Conway\" pause=\"false\">Hello? Anyone down there?</line>" +
+			"<line speaker=\"Conway\" pause=\"false\" event=\"elkhorn-mine-portal-pa-on\">Hello? Anyone down there?</line>" +
 			"<line speaker=\"Shannon\" pause=\"false\" event=\"elkhorn-mine-portal-conway-engages-pa\">Let me stand clear.</line>" +
 			"<line speaker=\"Shannon\" event=\"elkhorn-mine-portal-shannon-moves-clear\">The lights...</line></scene></conversation>"));
 		pa.GetComponent<DialogAction>().condition = "met-shannon";

@@ -24,7 +24,12 @@ public class ActOneTests : GameTest
 
 		// Joseph hands over his lamp (a note on the station now); its button darkens and lights it; the camera trails
 		// Conway, who steps on the grass.
-		Play("click Joseph", "click Talk", "wait 8", "click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 1");
+		// His talk, the story of the way down, holds off the road's traffic until its end.
+		var traffic = GameObject.Find("GasStationTraffic");
+		Play("click Joseph", "click Talk", "wait 8");
+		Assert.False(traffic.activeSelf);
+		Play("click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 1");
+		Assert.True(traffic.activeSelf);
 		Assert.True(GasStationConway.main.lampEnabled);
 		Assert.Equal("step-grass", GasStationConway.main.audio.clip.name);
 		Assert.InRange(Vector3.Distance(GasStationConway.main.transform.position + new Vector3(0, 10, -10), Camera.main.transform.position), 0f, 0.5f);
@@ -88,8 +93,14 @@ public class ActOneTests : GameTest
 		Assert.True(GameStateManager.main.CheckCondition("marquez-farm-setuptv"));
 		Assert.False(MarquezFarmConway.main.carryTv);
 
-		// Shannon tunes it; her conversation's ending event takes the signal to the cave and the act ends.
-		Play("click Tune the TV", "wait 15");
+		// Shannon tunes it: her dial catches the cave and loses it, both showing while it slips back to the barn; her
+		// conversation's ending event takes the signal to the cave and the act ends.
+		Play("click Tune the TV", "wait 6.5");
+		Assert.Equal(MarquezFarmSignalState.Tune, MarquezFarmSignal.main.state);
+		Assert.Equal(0f, MarquezFarmSignal.main.timeTarget);
+		Assert.NotNull(GameObject.Find("MarquezFarmSignal/Cave"));
+		Play("wait 8.5");
+		Assert.Equal(MarquezFarmSignalState.Barn, MarquezFarmSignal.main.state);
 		Assert.True(GameStateManager.main.CheckCondition("marquez-farm-tunetv"));
 		Play("click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 15");
 		Assert.Equal(MarquezFarmSignalState.Cave, MarquezFarmSignal.main.state);
@@ -141,7 +152,10 @@ public class ActOneTests : GameTest
 		Assert.Equal(GameObject.Find("Follow").transform.position, Camera.main.transform.position);
 
 		// The loudspeaker: the lights go out, the portal falls in and the way leads on into the mine.
-		Play("click Loudspeaker", "click Call", "wait 8", "click " + x, "wait 2");
+		Play("click Loudspeaker", "click Call", "wait 8");
+		// Conway's call comes on over the PA's dead air.
+		Assert.Contains(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.isPlaying && a.loop && a.clip.name == "pa-dead-air");
+		Play("click " + x, "wait 2");
 		Assert.Equal(0f, portal.portalLights.lightMultiplier);
 		Assert.True(portal.rubble.gameObject.activeSelf);
 		Play("wait 18");
