@@ -312,7 +312,8 @@ public static partial class ScenesActThree
 		var blocking = Scenes.Make("_JunebugAndJohnny", root).AddComponent<HotmkJunebugAndJohnnyBlocking>();
 		blocking.junebug = junebug;
 		blocking.johnnyBeginningStand = Spot("JohnnyBeginningStand", root, new Vector3(15f, -30f, 8.5f));
-		blocking.johnnyEndingStand = Spot("JohnnyEndingStand", root, new Vector3(-9f, -50f, 9f));
+		// After the ending's talk with Lula and Donald, Junebug's walk to Johnny ends on his other side, by the fire.
+		blocking.johnnyEndingStand = Spot("JohnnyEndingStand", root, new Vector3(14f, -30f, 9.8f));
 		Talker("Johnny", root, new Vector3(16.2f, -30f, 9.5f), "Johnny", "Talk", HotmkJohnnyConversation);
 
 		var ending = Scenes.Make("_Ending", root).AddComponent<HotmkEnding>();
@@ -334,11 +335,12 @@ public static partial class ScenesActThree
 	}
 
 	public const string HotmkEndingConversation = "<conversation endingEvent=\"nobody-speaking,hotmk-ending-ended\"><scene name=\"intro\" nextScene=\"end\">" +
-		"<triggerEvent name=\"hotmk-ending-started\"/><line speaker=\"Lula\" pause=\"false\" event=\"lula-speaking\">You came back down.</line>" +
+		"<triggerEvent name=\"hotmk-ending-started\"/><setGameVar name=\"hotmk-talked-to-donald-and-lula-after-xanadu\" value=\"true\"/><line speaker=\"Lula\" pause=\"false\" event=\"lula-speaking\">You came back down.</line>" +
 		"<line speaker=\"Donald\" pause=\"false\" event=\"donald-speaking\">They always do.</line><line speaker=\"Conway\" pause=\"false\" event=\"conway-looks-floor\">I suppose.</line>" +
 		"<line speaker=\"Shannon\" pause=\"false\" event=\"shannon-looks-conway\">Conway?</line><line speaker=\"Conway\" pause=\"false\" event=\"party-speaking\">Let's go.</line></scene></conversation>";
 	public const string HotmkJohnnyConversation = "<conversation endingEvent=\"end-junebug-johnny-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
-		"<triggerEvent name=\"junebug-walk-to-johnny-beginning\"/><line speaker=\"Johnny\">Junebug, come see this.</line></scene></conversation>";
+		"<triggerEvent name=\"junebug-walk-to-johnny-beginning\" condition=\"!hotmk-talked-to-donald-and-lula-after-xanadu\"/>" +
+		"<triggerEvent name=\"junebug-walk-to-johnny-ending\" condition=\"hotmk-talked-to-donald-and-lula-after-xanadu\"/><line speaker=\"Johnny\">Junebug, come see this.</line></scene></conversation>";
 
 	public const string HotmkGateConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\"unlock-gate\"/>" +
 		"<line speaker=\"Conway\">The gate swings open.</line></scene></conversation>";
@@ -544,7 +546,10 @@ public static partial class ScenesActThree
 		"<verse name=\"verse-1-1\">down by the river</verse><verse name=\"verse-1-2\">up on the mountain</verse>" +
 		"<verse name=\"verse-1-3\">out on the road</verse><verse name=\"chorus-1\">sing it low</verse>" +
 		"<verse name=\"verse-2\"><option name=\"verse-2-1\" hint=\"The well\"/><option name=\"verse-2-2\" hint=\"The mine\"/></verse>" +
-		"<verse name=\"verse-2-1\">down in the well</verse><verse name=\"verse-2-2\">deep in the mine</verse><verse name=\"chorus-2\">sing it slow</verse></song>";
+		"<verse name=\"verse-2-1\">down in the well</verse><verse name=\"verse-2-2\">deep in the mine</verse><verse name=\"chorus-2\">sing it slow</verse>" +
+		"<verse name=\"verse-3\"><option name=\"verse-3-1\" hint=\"The stars\"/><option name=\"verse-3-2\" hint=\"The morning\"/></verse>" +
+		"<verse name=\"verse-3-1\">under the stars</verse><verse name=\"verse-3-2\">into the morning</verse><verse name=\"chorus-3\">sing it once more</verse>" +
+		"<verse name=\"chorus-3-bridge\">and when the road runs out</verse></song>";
 	public const string LyricsTiming = "<lyrics><verse name=\"verse-1-2\"><word word=\"up\" start=\"0.5\" end=\"1\"/>" +
 		"<word word=\"on\" start=\"1\" end=\"1.5\"/><word word=\"the\" start=\"1.5\" end=\"2\"/>" +
 		"<word word=\"mountain\" start=\"2\" end=\"3\"/></verse></lyrics>";
@@ -559,7 +564,7 @@ public static partial class ScenesActThree
 
 	public const string StageBanterConversation = "<conversation endingEvent=\"end-stage-banter\"><scene name=\"intro\" nextScene=\"end\">" +
 		"<line speaker=\"Junebug\">This one's for the folks down the road.</line></scene></conversation>";
-	public const string HarryConversation = "<conversation><scene name=\"intro\" nextScene=\"end\">" +
+	public const string HarryConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\"band-approaches-bar-after-set\"/>" +
 		"<setGameVar name=\"lower-depths-talked-to-harry-after-song\" value=\"true\"/><setGameVar name=\"lower-depths-harry-gave-zero-directions\" value=\"true\"/>" +
 		"<line speaker=\"Harry\">Looking for the Zero? Tune the radio low on the dial.</line></scene></conversation>";
 
@@ -608,6 +613,9 @@ public static partial class ScenesActThree
 		foreach (var spot in new[] { "junebugStagePosition", "johnnyStagePosition", "shannonGogglesPosition", "shannonBarPosition", "junebugAfterSetPosition",
 			"johnnyAfterSetPosition", "junebugInitialHarryConversationPosition", "johnnyInitialHarryConversationPosition" })
 			typeof(BarBlocking).GetField(spot).SetValue(blocking, Spot(spot, root, new Vector3(3f, 0f, 4f)));
+		// After the set Junebug and Johnny come over to the bar, by Harry.
+		blocking.junebugAfterSetPosition.position = new Vector3(-3f, 0f, -0.5f);
+		blocking.johnnyAfterSetPosition.position = new Vector3(-1.5f, 0f, -0.5f);
 		blocking.stageBanterConversation = new TextAsset(StageBanterConversation) { name = "StageBanter" };
 		Marker(root, blocking.conway.GetComponent<NavMeshAgent>());
 		Floor("Floor", root, Vector3.zero, 30f, 30f);
@@ -647,10 +655,17 @@ public static partial class ScenesActThree
 			Music("intro", 4f, "end-intro"), Music("hold-1", 2f, hold: true), Music("hold-2", 2f, hold: true),
 			Music("hold-3", 2f, hold: true), Music("verse-1-1", 4f, "end-verse", true), Music("verse-1-2", 4f, "end-verse", true),
 			Music("verse-1-3", 4f, "end-verse", true), Music("chorus-1", 4f, "end-chorus-1", true),
-			Music("verse-2-1", 4f, "end-verse", true), Music("verse-2-2", 4f, "end-verse", true), Music("chorus-2", 4f, "", true) };
-		// The second chorus is the song's last: the song ends as it plays (a clip's events are heard only
-		// until the next clip is scheduled, 2 s before its end).
-		controller.musicClips[controller.musicClips.Count - 1].clipEvents.Add(new JunebugMusicClipEvent { name = "end-song", time = 1.5f });
+			Music("verse-2-1", 4f, "end-verse", true), Music("verse-2-2", 4f, "end-verse", true), Music("chorus-2", 4f, "end-chorus-2", true),
+			Music("verse-3-1", 4f, "end-verse", true), Music("verse-3-2", 4f, "end-verse", true), Music("chorus-3", 8f, "", true) };
+		// A clip's events are heard only until the next clip is scheduled, 2 s before its end. The band comes in
+		// fully a second into the intro, and the stage view starts its sway with it; the third chorus is the
+		// song's last: its bridge is sung, the sway stops and the song ends as it plays.
+		controller.musicClips[0].clipEvents.Add(new JunebugMusicClipEvent { name = "intro-full-instrumentation", time = 1f });
+		controller.musicClips[0].clipEvents.Add(new JunebugMusicClipEvent { name = "start-pivot", time = 1f });
+		var lastChorus = controller.musicClips[controller.musicClips.Count - 1];
+		lastChorus.clipEvents.Add(new JunebugMusicClipEvent { name = "sing-bridge", time = 3f });
+		lastChorus.clipEvents.Add(new JunebugMusicClipEvent { name = "stop-pivot", time = 5.5f });
+		lastChorus.clipEvents.Add(new JunebugMusicClipEvent { name = "end-song", time = 5.5f });
 		var lyrics = music.AddComponent<JunebugLyricsPresentation>();
 		lyrics.songDataXml = new TextAsset(SongData);
 		lyrics.textRendererPrefab = EngineHost.Prefab(() => {

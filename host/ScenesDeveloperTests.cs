@@ -86,6 +86,9 @@ public static class ScenesDeveloperTests
 		EngineHost.RegisterScene("BarJunebugSongTest", () => {
 			Scenes.BuildLevel("Bar", GameStateManager.Act.ActThree);
 			Run<BarJunebugSongTest>("BarJunebugSongTest");
+			// The song's test is over with the song: its last chorus ends the scene too, and the bar's staging quits.
+			var clips = JunebugMusicController.main.musicClips;
+			clips[clips.Count - 1].clipEvents.Add(new JunebugMusicClipEvent { name = "end-scene", time = 5.5f });
 		});
 		foreach (var name in "RiftTestActor,RiftTestActorLook,RiftTestCursor,RiftTestDialog,RiftTestDialog2,RiftTestFollow,RiftTestModal,RiftTestModalAction,RiftTestModalGlobals,RiftTestSmoothDepth".Split(','))
 			EngineHost.RegisterScene(name, () => {

@@ -108,6 +108,21 @@ public class ActThreeTests : GameTest
 		var band = GameObject.Find("Band").transform;
 		Assert.True(Vector3.Distance(new Vector3(0f, -10f, 4f), band.position) < 0.1f, "the band plays in the middle");
 		Assert.Same(band, GameObject.Find("Conway").GetComponent<CharacterPointOfInterest>().poi);
+		// The ending's talk with Lula and Donald; after it Johnny's talk walks Junebug to his other side until it ends.
+		Assert.Equal("(walked to Lula)", Commands.Run("click Lula"));
+		Play("click Talk");
+		Answer("×", 20f);
+		Assert.True(GameStateManager.main.CheckCondition("hotmk-talked-to-donald-and-lula-after-xanadu"));
+		Wait(2f);
+		Assert.Equal("(walked to Johnny)", Commands.Run("click Johnny"));
+		Play("wait 1", "click Talk");
+		var junebug = GameObject.Find("Junebug").GetComponent<CharacterManager>();
+		var stand = GameObject.Find("JohnnyEndingStand").transform.position;
+		WaitFor(() => Vector3.Distance(stand, junebug.transform.position) < 0.7f, 6f);
+		Assert.True(Vector3.Distance(stand, junebug.transform.position) < 0.7f, "Junebug stands by Johnny");
+		Answer("×", 10f);
+		Assert.Equal(GameObject.Find("Shannon").GetComponent<NavMeshAgent>(), junebug.follower.target);
+		Wait(2f);
 		Assert.Equal("(walked to PDP)", Commands.Run("click PDP"));
 		Play("click Use");
 		Assert.Equal("Xanadu", Travelled());
@@ -148,20 +163,35 @@ public class ActThreeTests : GameTest
 		Answer("×", 20f);
 		WaitFor(() => Commands.VisibleOptions() != "", 20f);
 		Assert.Equal("The river | The mountain | The road", Commands.VisibleOptions());
+		// The band came in fully with the intro: Junebug dances, and the stage view sways.
+		Assert.True(GameObject.Find("StageJunebug").GetComponent<Animation>()["JunebugDanceMove2"].weight > 0f);
+		var sway = GameObject.Find("StagePivot").transform;
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(0f, sway.localEulerAngles.y)) > 0.1f);
 		// The options are clicked while the camera holds the stage view; the ceiling rises over the song.
 		Answer("The mountain");
 		Assert.Equal("2", Var("lower-depths-song-verse-1"));
 		Answer("The mine");
 		Assert.Equal("2", Var("lower-depths-song-verse-2"));
 		Assert.True(BarCeiling.main.time > 0f);
+		// The second chorus's end offers the third verse, whose chorus sings the bridge and ends the song.
+		Answer("The stars");
+		Assert.Equal("1", Var("lower-depths-song-verse-3"));
+		var lyrics = GameObject.Find("LyricsText(Clone)").GetComponent<TextRenderer>();
+		WaitFor(() => lyrics.layers.Exists(l => l.guiText.text.Contains("road runs out")), 20f);
+		Assert.True(lyrics.layers.Exists(l => l.guiText.text.Contains("road runs out")));
 		WaitFor(() => GameStateManager.main.CheckCondition("lower-depths-heard-song"), 60f);
 		Assert.True(GameStateManager.main.CheckCondition("lower-depths-heard-song"));
 		Wait(6f);
 		Assert.Equal(0f, BarCeiling.main.time);
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(0f, sway.localEulerAngles.y)) < 0.01f, "the sway has stopped");
 
 		// After the song Harry gives his directions: the radio's zero station, then a drive, to the Barricade.
 		Assert.Equal("(walked to Harry)", Commands.Run("click Harry"));
 		Play("click Talk");
+		// The band comes over to the bar after its set.
+		var johnny = GameObject.Find("Johnny").transform;
+		WaitFor(() => Vector3.Distance(new Vector3(-1.5f, 0f, -0.5f), johnny.position) < 1f, 10f);
+		Assert.True(Vector3.Distance(new Vector3(-1.5f, 0f, -0.5f), johnny.position) < 1f, "Johnny is at the bar");
 		Answer("×", 10f);
 		Assert.True(GameStateManager.main.CheckCondition("lower-depths-harry-gave-zero-directions"));
 		Wait(2f);
