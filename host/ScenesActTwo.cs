@@ -265,8 +265,11 @@ public static class ScenesActTwo
 		rickWorker.torso = Point("Torso", rick, Vector3.up);
 		rickWorker.defaultTarget = Point("DefaultTarget", rick, new Vector3(0, 1.5f, 2));
 		interception.rickWorker = rickWorker;
-		interception.conversationXmlFile = Conversation("end-rick-interception-conversation", "Rick", "(Rick sends you to Rebecca.)",
-			"<setGameVar name=\"bureau-intercepted-by-rick\" value=\"true\"/>");
+		// As Rick holds the party up, the musician goes to the lobby's pipe organ and the ambience makes room for it;
+		// it plays from his conversation's end through the runaround (the crabs come out, the record player waits)
+		// and stops with Lula's.
+		interception.conversationXmlFile = Conversation("end-rick-interception-conversation,start-pipe-organ", "Rick", "(Rick sends you to Rebecca.)",
+			"<setGameVar name=\"bureau-intercepted-by-rick\" value=\"true\"/>" + Events("musician-enter", "before-start-pipe-organ", "bureau-runaround-rebecca"));
 		string[][] clerks = {
 			new[] { "Rebecca", "bureau-runaround-ed", "(Rebecca sends you to Ed.)" },
 			new[] { "Ed", "bureau-runaround-ellen", "(Ed sends you to Ellen.)" },
@@ -278,7 +281,7 @@ public static class ScenesActTwo
 		{
 			clerkActors[i] = ActorAt(clerks[i][0] + "Actor", new Vector3(-8, offices, i * 4), clerks[i][0]);
 			// Lula's search sends Shannon to the boxes of records and back.
-			Talk(clerkActors[i], Conversation(clerks[i][1] + (i == 3 ? ",shannon-return-to-logbook" : ""), clerks[i][0], clerks[i][2],
+			Talk(clerkActors[i], Conversation(clerks[i][1] + (i == 3 ? ",shannon-return-to-logbook,stop-pipe-organ,musician-exit" : ""), clerks[i][0], clerks[i][2],
 				i == 3 ? "<triggerEvent name=\"bureau-start-lula-conversation\"/><triggerEvent name=\"shannon-walk-to-boxes\"/>" : ""));
 		}
 		interception.rebeccaActor = clerkActors[0];
@@ -312,17 +315,18 @@ public static class ScenesActTwo
 		reception.player = conway;
 		reception.receptionistActor = ActorOn(Scenes.Make("ReceptionistTalk", receptionist.gameObject), "Receptionist");
 		// Her conversation starts the act's story (the act menu offers Continue after it), sends the party up to
-		// the offices and opens the elevator to them; or she goes to check on the clerks at the TV first. On a
-		// return visit after the collapse, her other conversation checks the party out (bureau-checked-out).
+		// the offices and opens the elevator to them (the TV goes off, and she goes back in); or she goes to check on
+		// the clerks at the TV first. On a return visit after the collapse, her other conversation checks the party
+		// out (bureau-checked-out), and the harbour's water and the tugboat's motor fade.
 		Talk(reception.receptionistActor, new TextAsset("<conversation><scene name=\"intro\">"
 			+ "<setGameVar name=\"act-two-started\" value=\"true\"/>"
 			+ "<line speaker=\"Receptionist\">(The receptionist points the way to the elevator.)</line>"
-			+ "<option goto=\"end\" variableChange=\"bureau-elevator-active=true\" event=\"activate-elevator\">Thank you.</option>"
+			+ "<option goto=\"end\" variableChange=\"bureau-elevator-active=true\" event=\"activate-elevator,tv-off,tv-audio-off,receptionist-exit\">Thank you.</option>"
 			+ "<option goto=\"end\" variableChange=\"bureau-intro-talked-to-receptionist=true\" event=\"receptionist-goes-to-check-on-clerks\">The clerks?</option>"
 			+ "</scene></conversation>")).condition = "!storage-conway-collapsed";
 		Talk(reception.receptionistActor, new TextAsset("<conversation endingEvent=\"end-receptionist-after-collapse-conversation\"><scene name=\"intro\">"
 			+ "<line speaker=\"Receptionist\">(The receptionist asks whether they are checking out.)</line>"
-			+ "<option goto=\"end\" variableChange=\"bureau-checked-out=true\">Check out.</option>"
+			+ "<option goto=\"end\" variableChange=\"bureau-checked-out=true\" event=\"fade-water-and-motor\">Check out.</option>"
 			+ "<option goto=\"end\">Not yet.</option>"
 			+ "</scene></conversation>")).condition = "storage-conway-collapsed";
 		// The bell stands at the desk's end, far enough from her that only one of their menus shows at a time.
@@ -403,10 +407,10 @@ public static class ScenesActTwo
 		cutscene.janitorInChurch = Root("JanitorInChurch", new Vector3(-3, 0, 6));
 		cutscene.janitorByConway = Root("JanitorByConway", new Vector3(0, 0, 3));
 		var janitor = ActorOn(Scenes.Make("JanitorTalk", cutscene.janitorInChurch), "Janitor");
-		// While he talks, Shannon goes to the records and the organ there plays; at its end she is back, and the
-		// lights go out with Conway's collapse (on again as he comes to).
+		// While he talks, Shannon goes to the records and the organ there plays, and a first light switches off; at
+		// its end she is back, and the other lights go out with Conway's collapse (on again as he comes to).
 		Talk(janitor, Conversation("shannon-come-back,janitor-conversation-end,conway-collapses,lights-off", "Janitor", "(The janitor shows them the records.)",
-			Events("shannon-go-to-records", "play-organ"))).condition = "!storage-conway-collapsed";
+			Events("shannon-go-to-records", "play-organ", "switch-off-single-light"))).condition = "!storage-conway-collapsed";
 		cutscene.collapseConversation = Conversation("end-collapse-conversation", "Janitor", "(Conway comes to.)",
 			"<setGameVar name=\"storage-conway-collapsed\" value=\"true\"/>" + Events("end-flashback", "lights-on"));
 
@@ -582,6 +586,8 @@ public static class ScenesActTwo
 		// The bird's pick-up on the roof: the circling bird, the swooping one, the tossed umbrellas.
 		var circlingObject = Root("MuseumJulianCircling", Vector3.up * (top + 20));
 		var circling = circlingObject.AddComponent<MuseumJulianCircling>();
+		// Its arc (degrees a second) swings it out of the camera's view and back in a few seconds.
+		circling.speed = 30f;
 		var circlingBird = Scenes.Make("Julian", circlingObject);
 		Loops(circlingBird.AddComponent<Animation>(), "JulianFlightFlap");
 		circling.julian = circlingBird.transform;
@@ -608,8 +614,8 @@ public static class ScenesActTwo
 		pickup.houndPosition = Point("HoundPickup", pickupObject, new Vector3(-1, 0, 0));
 		pickup.ezraPosition = Point("EzraPickup", pickupObject, new Vector3(3, 0, 1));
 		pickup.delayUntilPickup = 2f;
-		// Ezra's call brings the bird down.
-		Talk(ActorOn(Scenes.Make("EzraTalk", ezra.gameObject), "Ezra"), Conversation("julian-pickup", "Ezra", "(Ezra calls his brother down from the storm.)", "<triggerEvent name=\"talk-to-ezra\"/>"));
+		// Ezra's call brings the bird down; the circling one leaves once out of view.
+		Talk(ActorOn(Scenes.Make("EzraTalk", ezra.gameObject), "Ezra"), Conversation("julian-pickup", "Ezra", "(Ezra calls his brother down from the storm.)", Events("talk-to-ezra", "stop-julian-circling")));
 
 		ActivateRoots();
 	}
@@ -682,7 +688,8 @@ public static class ScenesActTwo
 			typeof(MuseumEnterDwellings).GetField(pair[1] + "ExitDestination").SetValue(enter, Point(pair[0] + "Outside", enter.gameObject, at * 0.85f));
 		}
 
-		// The cabin: Conway goes in alone, Flora's story rises as he does, her talk's end walks him out.
+		// The cabin: Conway goes in alone, Flora's story rises as he does; her talk starts the tape and its end stops
+		// it and walks him out.
 		var cabin = Root("MuseumConwayCabinInteraction", Vector3.zero).AddComponent<MuseumConwayCabinInteraction>();
 		cabin.conway = conway;
 		cabin.shannon = shannon;
@@ -693,7 +700,7 @@ public static class ScenesActTwo
 		ActorOn(Scenes.Make("Cabin", lowerFloor), "Cabin", "Enter", "conway-enters-cabin").transform.position = Exhibit("Cabin1") * 0.82f;
 		var flora = ActorOn(Scenes.Make("Flora", lowerFloor), "Flora");
 		flora.transform.position = Exhibit("Cabin1") * 1.18f;
-		Talk(flora, Conversation("end-flora-conversation,conway-exits-cabin", "Flora", "(Flora tells of the cabin.)"));
+		Talk(flora, Conversation("end-flora-conversation,conway-exits-cabin,stop-tape", "Flora", "(Flora tells of the cabin.)", Events("start-tape")));
 
 		// A dweller on the lower floor greets the player who comes by the camper.
 		var dweller = Character("Dweller", Exhibit("Camper") * 1.2f);
@@ -899,10 +906,11 @@ public static class ScenesActTwo
 		var stage = Root("ForestKitchen", Vector3.zero);
 		kitchenCamera.shannonStop = Point("ShannonStop", stage, new Vector3(2, 0, 2));
 		kitchenCamera.ezraStop = Point("EzraStop", stage, new Vector3(3, 0, 2));
-		// The talks turn the TV's sound on, then bring the hypnosis's text and sound in, darkening the screen.
-		kitchenCamera.doctorConversationOne = Conversation("advance-camera", "Doctor", "(The doctor asks them to sit.)", Events("tv-sounds"));
-		kitchenCamera.shannonEzraConversation = Conversation("advance-camera", "Shannon", "(Shannon and Ezra talk on the couch.)", Events("hypnosis-light-advance"));
-		kitchenCamera.doctorConversationTwo = Conversation("doctor-complete,hypnotize,hypnotize-camera", "Doctor", "(The doctor begins.)", Events("hypnosis-light-advance", "hypnosis-sounds", "hypnosis-strong", "dialog-darken-slow"));
+		// The talks turn the TV's sound on, then bring the hypnosis's text and sound in; each darkens the screen as it
+		// starts and lightens it at its end, the last slowly, after the hypnosis.
+		kitchenCamera.doctorConversationOne = Conversation("advance-camera,dialog-lighten-fast", "Doctor", "(The doctor asks them to sit.)", Events("tv-sounds", "dialog-darken-fast"));
+		kitchenCamera.shannonEzraConversation = Conversation("advance-camera,dialog-lighten-instant", "Shannon", "(Shannon and Ezra talk on the couch.)", Events("hypnosis-light-advance", "dialog-darken-instant"));
+		kitchenCamera.doctorConversationTwo = Conversation("doctor-complete,hypnotize,hypnotize-camera,dialog-lighten-slow", "Doctor", "(The doctor begins.)", Events("hypnosis-light-advance", "hypnosis-sounds", "hypnosis-strong", "dialog-darken-slow"));
 		kitchenCamera.tableConversationPosition = new Vector3(0.5f, 0.6f, 0);
 		kitchenCamera.couchConversationPosition = new Vector3(0.5f, 0.4f, 0);
 		ClipEvents(cameraObject, "ForestKitchenCamera", new[] { 0.3f, 0.6f, 0.9f }, new[] { "OnTable", "OnCouch", "OnTable" });

@@ -44,6 +44,8 @@ public static class ScenesBureau
 		tv.transform.localPosition = new Vector3(-2, 1, 0);
 		tv.AddComponent<BureauTvShow>();
 		Sound("TvSound", tv, "tv-show", "tv");
+		// The TV's drone, which fades as the pipe organ is about to start.
+		Sound("TvDrone", tv, "bureau-drone", "tv-drone");
 		var grotesques = new List<Actor>();
 		foreach (string label in new[] { "Clerk", "Old clerk" })
 		{
@@ -225,6 +227,8 @@ public static class ScenesBureau
 		var sailboat = Prefabs.Blank("BureauSailboat", harbour).AddComponent<BureauSailboat>();
 		sailboat.timeScale = 0.5f;
 		sailboat.magnitude = new Vector3(3, 0, 2);
+		// The harbour's water, which fades with the tugboat's motor as the party checks out.
+		Sound("Water", harbour, "harbour-water", "water", "outside");
 		var tugboat = Scenes.Make("BureauTugboat", harbour).AddComponent<BureauTugboat>();
 		tugboat.tugboat = Prefabs.Blank("Tugboat", tugboat.gameObject).transform;
 		var wooly = Prefabs.Blank("Wooly", tugboat.tugboat.gameObject);

@@ -46,7 +46,7 @@ public class BureauSounds : MonoBehaviour {
 	}
 	
 	void OnBeforeStartPipeOrgan () {
-		AudioManager.FadeTagToTarget("inside", 0.3f, crossfadeDuration, false);
+		AudioManager.FadeTagToTarget("inside", crossfadeDuration, 0.3f, false);
 		AudioManager.FadeOutTag("tv-drone", crossfadeDuration, false);
 	}
 	

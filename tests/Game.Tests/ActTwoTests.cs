@@ -53,12 +53,20 @@ public class ActTwoTests : GameTest
 	public void BureauRunaroundIsPlayedByTalkingToTheClerksAfterRick()
 	{
 		Load("Bureau");
-		Play("wait 8", "click Bell", "click Ring", "wait 12", "click Receptionist", "click Talk", "wait 6", "click Thank you.", "wait 1", "click ×", "wait 1",
-			"click Elevator", "click CallUp", "wait 4", "click Ride", "wait 12", "click One", "wait 30", "click ×", "wait 1");
+		Play("wait 8", "click Bell", "click Ring", "wait 12", "click Receptionist", "click Talk", "wait 6", "click Thank you.", "wait 1", "click ×", "wait 1");
+		// Her Thank you. sends her back in: she can't be talked to again.
+		Assert.True(Find("ReceptionistTalk").GetComponent<Actor>().suppress);
+		Play("click Elevator", "click CallUp", "wait 4", "click Ride", "wait 12", "click One", "wait 30", "click ×", "wait 1");
 		// On the offices' floor, Rick stops the party on its way to the clerks.
 		Assert.Equal("(walked toward Rebecca; it offers nothing now)", Play("click Rebecca"));
+		var recordPlayer = Find("RecordPlayerActor").GetComponent<Actor>();
+		Assert.False(recordPlayer.suppress);
 		Play("click ×", "wait 2");
 		Assert.True(GameStateManager.main.CheckCondition("bureau-intercepted-by-rick"));
+		// Rick's conversation ends as the pipe organ starts: the hermit crabs come out, the record player waits.
+		Assert.Equal("true", Var("bureau-hermit-crabs"));
+		Assert.True(Find("BureauCrabs").transform.Find("Crabs").gameObject.activeSelf);
+		Assert.True(recordPlayer.suppress);
 		Assert.False(PauseMenu.main.canSave);
 		Assert.Equal("(walked toward Ed; it offers nothing now)", Play("click Ed"));
 		foreach (string clerk in new[] { "Rebecca", "Ed", "Ellen", "Lula" })
@@ -66,8 +74,9 @@ public class ActTwoTests : GameTest
 			Assert.Equal("(walked to " + clerk + ")", Play("click " + clerk));
 			Play("click Talk", "wait 5", "click ×", "wait 1");
 		}
-		// Saving comes back after Lula's conversation.
+		// Saving comes back after Lula's conversation, and the organ stops.
 		Assert.True(PauseMenu.main.canSave);
+		Assert.False(recordPlayer.suppress);
 	}
 
 	[Fact]
@@ -144,7 +153,12 @@ public class ActTwoTests : GameTest
 	public void StorageJanitorsTalkEndsInTheCollapseThenTheUnderworldAndItsMuseumExit()
 	{
 		Load("Storage");
-		Play("wait 3", "click Janitor", "click Talk", "wait 5", "click ×", "wait 1");
+		Play("wait 3", "click Janitor", "click Talk", "wait 5");
+		// As he talks, a first light switches off.
+		var lights = Find("StorageLighting").GetComponentsInChildren<Light>();
+		Assert.False(lights[0].enabled);
+		Assert.True(lights[1].enabled);
+		Play("click ×", "wait 1");
 		// Conway collapses: the lights go, saving is off, and the collapse conversation waits 12 s.
 		Assert.False(PauseMenu.main.canSave);
 		Assert.All(Find("StorageLighting").GetComponentsInChildren<Light>(), l => Assert.False(l.enabled));
@@ -207,6 +221,10 @@ public class ActTwoTests : GameTest
 		var heard = Heard("julian-lightning");
 		Assert.Equal("(walked to Ezra)", Play("click Ezra"));
 		Play("click Talk", "wait 5", "click ×");
+		// The circling bird stops circling: it leaves once out of view, before the pick-up's flight.
+		WaitFor(() => Find("MuseumJulianCircling").transform.position.y > 900, 30);
+		Assert.Equal("Museum", EngineHost.loadedLevel);
+		Assert.True(Find("MuseumJulianCircling").transform.position.y > 900);
 		WaitFor(() => EngineHost.loadedLevel == "JulianOverworld", 40);
 		Assert.Equal("JulianOverworld", EngineHost.loadedLevel);
 		Assert.Single(heard);
@@ -287,6 +305,11 @@ public class ActTwoTests : GameTest
 		Assert.True(Find("DialogFader").renderer.enabled);
 		Assert.InRange(DialogBox.overlayAlbedo, 0f, 0.99f);
 		Assert.Equal("false", Var("act-two-finished"));
+		// After the hypnosis the screen lightens again.
+		WaitFor(() => DialogBox.overlayAlbedo == 1f, 5.5f);
+		Assert.Equal("Forest", EngineHost.loadedLevel);
+		Assert.Equal(1f, DialogBox.overlayAlbedo);
+		Assert.False(Find("DialogFader").renderer.enabled);
 		WaitFor(() => EngineHost.loadedLevel == "EndSceneActTwo", 40);
 		Assert.Equal("EndSceneActTwo", EngineHost.loadedLevel);
 		Assert.Contains("name=\"act-two-finished\" value=\"true\"", SaveFileText());
