@@ -173,7 +173,7 @@ public class DistilleryBlocking : MonoBehaviour {
     }
 
     public void OnPewCollectPassengers() {
-        // The Marker stays locked until the pew reaches the bottom, where OnPewReachedBottom
+        // The Marker stays locked until the pew reaches the bottom or the top, where OnPewReachedBottom or OnPewReachedTop
         // unlocks it.
         Marker.main.Lock();
 
@@ -186,6 +186,8 @@ public class DistilleryBlocking : MonoBehaviour {
     public void OnPewReachedTop() {
         shannon.Follow(conway);
         conway.ClearFollow();
+
+        Marker.main.Unlock(false);
     }
 
     public void OnPewMoveToBottom() {
