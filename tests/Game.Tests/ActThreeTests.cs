@@ -126,11 +126,30 @@ public class ActThreeTests : GameTest
 	[Fact]
 	public void HotmkEnteredAtDonaldsLedgeAfterTheWayBackWalksOnToThePdp()
 	{
+		// The distillery's first visit is saved: the truck's tour and the graveyard are done.
+		Level(GameStateManager.Act.ActThree);
+		foreach (string done in new[] { "distillery-met-doolittle", "distillery-saw-carts", "distillery-completed-truck-sequence", "distillery-saw-grave-1", "distillery-completed-graveyard" })
+			GameStateManager.main.SetGameVar(done, "true");
+		GameStateManager.main.Save();
 		HotmkToDonald();
 		Answer("Take us back to the distillery.", 10f);
 		Assert.Equal("Distillery", Travelled());
-		// The distillery's graveyard leads back to the mountain, where the party stands at Donald's ledge.
-		SceneChangeManager.main.TravelToScene("Hotmk", true, true);
+		// The pew goes back up, the church door leads out to Ezra, and after his talk the party walks to the
+		// mausoleum, whose look leads back to the mountain, where the party stands at Donald's ledge.
+		Play("wait 3");
+		Assert.Equal("(walked to Pew)", Commands.Run("click Pew"));
+		Play("click Sit");
+		Answer("×");
+		Play("wait 2");
+		Assert.True(Marker.main.unlocked, "the party walks at the top");
+		Play("click Leave");
+		Answer("×", 15f);
+		Assert.True(GameStateManager.main.CheckCondition("distillery-completed-second-graveyard-conversation"));
+		Play("wait 3");
+		Assert.Equal("(walked to Mausoleum)", Commands.Run("click Mausoleum"));
+		Play("click Look");
+		Answer("×");
+		Answer("×", 15f);
 		Assert.Equal("Hotmk", Travelled());
 		Assert.True(Vector3.Distance(new Vector3(10f, -30f, 5f), GameObject.FindWithTag("Player").transform.position) < 1f);
 		Assert.Equal("(walked to PDP)", Commands.Run("click PDP"));
