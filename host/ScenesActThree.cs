@@ -961,12 +961,30 @@ public static partial class ScenesActThree
 		"<scene name=\"up\" waitForEvent=\"pew-reached-top\" nextScene=\"home\"><triggerEvent name=\"pew-move-to-top\"/>" +
 		"<line speaker=\"Conway\" pause=\"false\">Back up we go.</line></scene>" +
 		"<scene name=\"home\" nextScene=\"end\"><triggerEvent name=\"pew-release-passengers\"/><line speaker=\"Shannon\" pause=\"false\">Fresh air.</line></scene></conversation>";
+	// The truck tour: Doolittle climbs into the cab and starts her up while the party stands at the front (lights,
+	// engine, wipers), then the party walks round the back (the hazards), the tires, the cab's side (the CB radio,
+	// with the cab lit) and back to the front, where he switches everything off and climbs out (the tour still on, so
+	// that the door shuts behind him), and the party steps away. The view closes in a seventh at each step and the
+	// distillery darkens with the hazards, the radio and the lights going out.
 	public const string TruckTourConversation = "<conversation endingEvent=\"end-truck-tour\"><scene name=\"intro\">" +
 		"<setGameVar name=\"distillery-started-truck-sequence\" value=\"true\"/><triggerEvent name=\"start-truck-tour\"/><triggerEvent name=\"truck-tour-enter\"/><triggerEvent name=\"lower-tv-hum\"/>" +
 		"<line speaker=\"Doolittle\" pause=\"false\">Let me show you the old truck.</line><option goto=\"run\">Start her up.</option></scene>" +
-		"<scene name=\"run\"><triggerEvent name=\"truck-tour-lights-on\"/><triggerEvent name=\"truck-tour-start-engine\"/><triggerEvent name=\"truck-tour-wipers-on\"/><triggerEvent name=\"play-dispatcher-1\"/>" +
-		"<line speaker=\"Doolittle\" pause=\"false\">Lights, engine, wipers.</line><option goto=\"done\">That'll do.</option></scene>" +
-		"<scene name=\"done\" nextScene=\"end\"><triggerEvent name=\"stop-cb-radio\"/><triggerEvent name=\"tear-down-truck-tour\"/><line speaker=\"Doolittle\" pause=\"false\">Back to the tour, then.</line></scene></conversation>";
+		"<scene name=\"run\"><triggerEvent name=\"truck-tour-lights-on\"/><triggerEvent name=\"truck-tour-start-engine\"/><triggerEvent name=\"truck-tour-wipers-on\"/><triggerEvent name=\"play-dispatcher-1\"/><triggerEvent name=\"truck-tour-zoom\"/>" +
+		"<setGameVar name=\"distillery-truck-examined-headlights\" value=\"true\"/><setGameVar name=\"distillery-truck-examined-wipers\" value=\"true\"/>" +
+		"<line speaker=\"Doolittle\" pause=\"false\">Lights, engine, wipers.</line><option goto=\"back\">Round the back.</option></scene>" +
+		"<scene name=\"back\"><triggerEvent name=\"truck-tour-move-back\"/><triggerEvent name=\"truck-tour-hazards-on\"/><triggerEvent name=\"vignette-darken\"/><triggerEvent name=\"truck-tour-zoom\"/>" +
+		"<setGameVar name=\"distillery-truck-examined-back\" value=\"true\"/><line speaker=\"Doolittle\" pause=\"false\">The hazards still blink.</line><option goto=\"tires\">The tires?</option></scene>" +
+		"<scene name=\"tires\"><triggerEvent name=\"truck-tour-hazards-off\"/><triggerEvent name=\"truck-tour-move-tires\"/><triggerEvent name=\"truck-tour-zoom\"/>" +
+		"<setGameVar name=\"distillery-truck-examined-tires\" value=\"true\"/><line speaker=\"Doolittle\" pause=\"false\">Good rubber yet.</line><option goto=\"radio\">And the radio?</option></scene>" +
+		"<scene name=\"radio\"><triggerEvent name=\"truck-tour-move-radio\"/><triggerEvent name=\"truck-tour-cab-lights-on\"/><triggerEvent name=\"play-dispatcher-2\"/><triggerEvent name=\"vignette-darken\"/><triggerEvent name=\"truck-tour-zoom\"/>" +
+		"<setGameVar name=\"distillery-used-truck-radio\" value=\"true\"/><line speaker=\"Doolittle\" pause=\"false\">Dispatch is still calling.</line><option goto=\"call\">Call them back.</option></scene>" +
+		"<scene name=\"call\"><triggerEvent name=\"play-driver-1\"/><triggerEvent name=\"truck-tour-zoom\"/><setGameVar name=\"distillery-used-truck-radio-second-call\" value=\"true\"/>" +
+		"<line speaker=\"Doolittle\" pause=\"false\">No answer. Never is.</line><option goto=\"front\">Round the front.</option></scene>" +
+		"<scene name=\"front\"><triggerEvent name=\"stop-cb-radio\"/><triggerEvent name=\"truck-tour-cab-lights-off\"/><triggerEvent name=\"truck-tour-move-front\"/><triggerEvent name=\"truck-tour-zoom\"/>" +
+		"<triggerEvent name=\"truck-tour-lights-off\"/><triggerEvent name=\"truck-tour-wipers-off\"/><triggerEvent name=\"truck-tour-stop-engine\"/><triggerEvent name=\"vignette-darken\"/><triggerEvent name=\"truck-tour-exit\"/>" +
+		"<line speaker=\"Doolittle\" pause=\"false\">She ran this route forty years.</line><option goto=\"done\">That'll do.</option></scene>" +
+		"<scene name=\"done\" nextScene=\"end\"><triggerEvent name=\"truck-tour-zoom\"/><triggerEvent name=\"tear-down-truck-tour\"/><triggerEvent name=\"truck-tour-move-after\"/>" +
+		"<line speaker=\"Doolittle\" pause=\"false\">Back to the tour, then.</line></scene></conversation>";
 	public const string SkeletonConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Skeleton\">...the static's gone. Thank you.</line></scene></conversation>";
 	public const string GraveyardArrivalConversation = "<conversation endingEvent=\"end-arrival-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
 		"<line speaker=\"Ezra\">You found the graveyard.</line></scene></conversation>";
@@ -1219,6 +1237,10 @@ public static partial class ScenesActThree
 		voices.driverClip1 = new AudioClip("cb-driver-1", 3f);
 		voices.driverClip2 = new AudioClip("cb-driver-2", 3f);
 		Attach(cameraRig.truckOffset, truckGo.transform);
+		// The tour's view, whose field of view the tour narrows from 3 to 1.75 degrees: from far off, at the truck.
+		cameraRig.truckOffset.Find("Truck").localPosition = new Vector3(0f, 0f, 240f);
+		// A blink of the hazards each half second.
+		truck.hazardsTimeScale = 2f;
 		Talker("TruckActor", truckGo, new Vector3(3f, 0f, 0f), "Truck", "Tour", TruckTourConversation);
 		// The truck is placed once its parts and spots are made, so that they keep their places on it.
 		truckGo.transform.position = new Vector3(-4f, 0f, 17f);

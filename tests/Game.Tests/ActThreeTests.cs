@@ -512,35 +512,89 @@ public class ActThreeTests : GameTest
 	}
 
 	[Fact]
-	public void TheTruckTourWalksDoolittleIntoTheCabRunsTheTruckAndEndsWithTheSequenceDone()
+	public void TheTruckTourTakesThePartyRoundTheTruckWhileTheViewFollowsAndEndsOutOfTheCab()
 	{
 		Level(GameStateManager.Act.ActThree);
-		ScenesActThree.Distillery();
+		// The shuttle stands at the Shipping stop by the truck.
+		foreach (string done in new[] { "distillery-met-doolittle", "distillery-saw-carts", "distillery-saw-storage" })
+			GameStateManager.main.SetGameVar(done, "true");
+		GameStateManager.main.SetGameVar("distillery-shuttle-waypoint", "Shipping");
+		GameStateManager.main.Save();
+		EngineHost.LoadScene("Distillery");
 		var heard = Heard("truck-tour-wiper-stroke", "enable-degauss");
-		Wait(1f);
+		Wait(2f);
 		var truck = DistilleryTruckTour.main;
 		var doolittle = GameObject.Find("Doolittle");
-		EventManager.TriggerEvent("start-truck-tour");
+		var conway = GameObject.Find("Conway");
+		var view = CameraRig.main.controls["Truck"];
+		// At each stop the view turns toward Conway's bearing from the truck (the pivot, twice the bearing's share
+		// along the view's own heading, takes 15 degrees off its 45 a unit): from far off, looking at the truck.
+		float last = 0f;
+		System.Action<Transform> followed = stop => {
+			WaitFor(() => Vector3.Distance(conway.transform.position, stop.position) < 0.3f, 20f);
+			Wait(5f);
+			Vector3 bearing = conway.transform.position - truck.transform.position;
+			bearing.y = 0f;
+			float toward = Vector3.Dot(Quaternion.Euler(0f, -45f, 0f) * Vector3.forward, bearing.normalized * 2f);
+			float pivot = DistilleryCameraRig.main.pivot;
+			Assert.True(Mathf.Abs(toward - pivot) < Mathf.Abs(toward - last), stop.name + " " + pivot + " " + last + " " + toward);
+			Vector3 at = truck.transform.position + Quaternion.Euler(-20f, 45f - pivot * 15f, 0f) * Vector3.forward * 240f;
+			Assert.True(Vector3.Distance(Camera.main.transform.position, at) < 0.5f, stop.name + " " + Camera.main.transform.position + " " + at);
+			Assert.True(Vector3.Angle(Camera.main.transform.forward, truck.transform.position - Camera.main.transform.position) < 0.5f);
+			Assert.Equal(view.fieldOfView, Camera.main.fieldOfView, 3);
+			last = pivot;
+		};
+		Assert.Equal("(walked to Truck)", Commands.Run("click Truck"));
+		Play("click Tour");
+		// Doolittle climbs into the cab and starts her up before the party at the front.
+		Answer("Start her up.");
 		Assert.True(truck.tourActive);
 		Assert.True(truck.shuttleInteractionActor.suppress);
-		EventManager.TriggerEvent("truck-tour-enter");
-		Wait(30f);
+		last = DistilleryCameraRig.main.pivot;
+		Wait(20f);
 		Assert.True(truck.doolittleInside);
 		Assert.Equal(1.1f, truck.door.localPosition.y, 2);
 		Assert.True(Vector3.Distance(doolittle.transform.position, truck.insideStand.position) < 0.5f);
-
-		foreach (var e in new[] { "truck-tour-lights-on", "truck-tour-start-engine", "truck-tour-wipers-on" }) EventManager.TriggerEvent(e);
-		Wait(3f);
 		Assert.Equal(2f, truck.lightSource.intensity);
 		Assert.Contains("truck-tour-wiper-stroke", heard);
-		Assert.True(truck.audio.isPlaying);
+		followed(truck.frontOfTruckPosition);
 
-		EventManager.TriggerEvent("tear-down-truck-tour");
+		Answer("Round the back.");
+		followed(truck.backOfTruckPosition);
+		float blinks = 0f;
+		for (int i = 0; i < 20; i++) { Wait(0.1f); blinks = Mathf.Max(blinks, truck.hazards.renderer.material.GetFloat("_Albedo")); }
+		Assert.Equal(1f, blinks);
+		Assert.Equal("20", Var("distillery-darkness"));
+		Answer("The tires?");
+		followed(truck.tiresPosition);
+		Answer("And the radio?");
+		followed(truck.radioPosition);
+		Assert.Equal(1f, truck.cab.renderer.material.GetFloat("_Emit"));
+		Assert.Equal("40", Var("distillery-darkness"));
+		Answer("Call them back.");
+		Answer("Round the front.");
+		followed(truck.frontOfTruckPosition);
+		Assert.Equal(0f, truck.cab.renderer.material.GetFloat("_Emit"));
+		// The view has closed in a sixth of the way from 3 toward 1.75 degrees for each of six stops so far.
+		Assert.True(Camera.main.fieldOfView < 3f);
+		// There Doolittle switches her off, and the lights going out leave the distillery dark.
+		Assert.Equal(0f, truck.lightSource.intensity);
+		Assert.Equal("100", Var("distillery-darkness"));
+
+		// He climbs out of the cab, and the party steps away; the view goes back to the shuttle's.
+		Answer("That'll do.");
+		Answer("×", 15f);
 		Wait(10f);
 		Assert.False(truck.insideTruck);
+		Assert.False(truck.doolittleInside);
 		Assert.Equal(0f, truck.door.localPosition.y, 2);
-		Assert.Equal(0f, truck.lightSource.intensity);
-		EventManager.TriggerEvent("end-truck-tour");
+		Assert.Equal(0f, truck.body.localPosition.y);
+		Assert.Equal(0f, view.weight);
+		Assert.True(Vector3.Distance(Camera.main.transform.position, view.transform.position) > 100f);
+		Assert.Equal("100", Var("distillery-darkness"));
+		foreach (string seen in new[] { "back", "headlights", "tires", "wipers" })
+			Assert.True(GameStateManager.main.CheckCondition("distillery-truck-examined-" + seen));
+		Assert.True(GameStateManager.main.CheckCondition("distillery-used-truck-radio+distillery-used-truck-radio-second-call"));
 		Assert.True(GameStateManager.main.CheckCondition("distillery-completed-truck-sequence"));
 		Assert.Equal("enable-degauss", heard[heard.Count - 1]);
 		Assert.False(truck.shuttleInteractionActor.suppress);
