@@ -955,12 +955,14 @@ public static partial class ScenesActThree
 	public const string PewDownConversation = "<conversation><scene name=\"intro\" waitForEvent=\"pew-reached-bottom\" nextScene=\"arrive\">" +
 		"<triggerEvent name=\"elevator-rumble\"/><triggerEvent name=\"pew-move-to-bottom\"/><line speaker=\"Conway\" pause=\"false\">The pew is sinking.</line></scene>" +
 		"<scene name=\"arrive\" nextScene=\"end\"><triggerEvent name=\"pew-release-passengers\"/><triggerEvent name=\"start-tv-hum\"/><setGameVar name=\"distillery-met-doolittle\" value=\"true\"/>" +
-		"<setGameVar name=\"distillery-saw-carts\" value=\"true\"/><line speaker=\"Doolittle\" pause=\"false\">Welcome. The shuttle is parked by the altar.</line></scene></conversation>";
+		"<setGameVar name=\"distillery-saw-carts\" value=\"true\"/><line speaker=\"Doolittle\" pause=\"false\">Welcome. The shuttle is parked by the altar.</line>" +
+		"<line speaker=\"Doolittle\" pause=\"false\" event=\"look-at-grist-mill\">There's the grist mill,</line><line speaker=\"Doolittle\" pause=\"false\" event=\"look-at-still-neck\">the neck of the still,</line>" +
+		"<line speaker=\"Doolittle\" pause=\"false\" event=\"look-at-still-condenser\">its condenser,</line><line speaker=\"Doolittle\" pause=\"false\" event=\"look-at-power-transformers\">and the transformers that power it all.</line></scene></conversation>";
 	public const string PewConversation = "<conversation><scene name=\"intro\" waitForEvent=\"pew-passengers-seated\" nextScene=\"up\">" +
 		"<triggerEvent name=\"pew-collect-passengers\"/><line speaker=\"Shannon\" pause=\"false\">Let's sit.</line></scene>" +
 		"<scene name=\"up\" waitForEvent=\"pew-reached-top\" nextScene=\"home\"><triggerEvent name=\"pew-move-to-top\"/>" +
 		"<line speaker=\"Conway\" pause=\"false\">Back up we go.</line></scene>" +
-		"<scene name=\"home\" nextScene=\"end\"><triggerEvent name=\"pew-release-passengers\"/><line speaker=\"Shannon\" pause=\"false\">Fresh air.</line></scene></conversation>";
+		"<scene name=\"home\" nextScene=\"end\"><triggerEvent name=\"pew-release-passengers\"/><triggerEvent name=\"ensure-darken-lights\"/><line speaker=\"Shannon\" pause=\"false\">Fresh air.</line></scene></conversation>";
 	// The truck tour: Doolittle climbs into the cab and starts her up while the party stands at the front (lights,
 	// engine, wipers), then the party walks round the back (the hazards), the tires, the cab's side (the CB radio,
 	// with the cab lit) and back to the front, where he switches everything off and climbs out (the tour still on, so
@@ -985,7 +987,8 @@ public static partial class ScenesActThree
 		"<line speaker=\"Doolittle\" pause=\"false\">She ran this route forty years.</line><option goto=\"done\">That'll do.</option></scene>" +
 		"<scene name=\"done\" nextScene=\"end\"><triggerEvent name=\"truck-tour-zoom\"/><triggerEvent name=\"tear-down-truck-tour\"/><triggerEvent name=\"truck-tour-move-after\"/>" +
 		"<line speaker=\"Doolittle\" pause=\"false\">Back to the tour, then.</line></scene></conversation>";
-	public const string SkeletonConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><line speaker=\"Skeleton\">...the static's gone. Thank you.</line></scene></conversation>";
+	// A skeleton quieted by the degausser speaks as a tape plays: the tape runs while it talks.
+	public const string SkeletonConversation = "<conversation endingEvent=\"stop-tape\"><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\"start-tape\"/><line speaker=\"Skeleton\">...the static's gone. Thank you.</line></scene></conversation>";
 	public const string GraveyardArrivalConversation = "<conversation endingEvent=\"end-arrival-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
 		"<line speaker=\"Ezra\">You found the graveyard.</line></scene></conversation>";
 	public const string MausoleumConversation = "<conversation endingEvent=\"conway-and-shannon-return\"><scene name=\"intro\" nextScene=\"end\">" +

@@ -92,6 +92,8 @@ public static partial class ScenesActThree
 		home.homeObstacle = Scenes.Make("HomeObstacle", home.gameObject).transform;
 		home.homeObstacle.gameObject.AddComponent<NavMeshObstacle>();
 		home.returnActor = parked;
+		// Driving the shuttle back to this stop parks it at home.
+		parked.GetComponent<DistilleryWaypointAction>().releaseEvent = "park-shuttle";
 	}
 
 	/// <summary>The church above: its interior, where the outside footsteps fade, the camera hint and the gravel
@@ -137,6 +139,10 @@ public static partial class ScenesActThree
 		mill.wheel = Part("Wheel", mill.gameObject);
 		mill.wheelSpinSpeed = 20f; mill.wheelWobbleSpeed = 1f; mill.wheelWobbleMagnitude = 2f;
 		cameraRig.gristMillFocusTransform = mill.transform;
+		// The still's neck and condenser and the power transformers, which Doolittle's welcome points out.
+		cameraRig.stillNeckFocusTransform = Spot("StillNeck", root, new Vector3(10f, 6f, 18f));
+		cameraRig.stillCondenserFocusTransform = Spot("StillCondenser", root, new Vector3(13f, 3f, 18f));
+		cameraRig.powerTransformersFocusTransform = Spot("PowerTransformers", root, new Vector3(-8f, 2f, 30f));
 		// The mill's catwalk is walkable only while the player stands at its stairs.
 		var stairs = Zone("MillStairs", root, mill.transform.position, new Vector3(6f, 4f, 6f)).AddComponent<DistilleryShuttleMarkerToggle>();
 		stairs.enabledTriggers = new[] { Floor("MillCatwalk", root, mill.transform.position + Vector3.up * 3f, 4f, 4f) };
@@ -232,9 +238,9 @@ public static partial class ScenesActThree
 	public const string HardhatsConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><setGameVar name=\"distillery-saw-storage\" value=\"true\"/>" +
 		"<triggerEvent name=\"enter-personnel-storage\"/><line speaker=\"Doolittle\">Hardhats, please. Regulations.</line></scene></conversation>";
 	public const string ReturnHardhatsConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><setGameVar name=\"distillery-returned-hardhats\" value=\"true\"/>" +
-		"<triggerEvent name=\"take-off-hardhats\"/><line speaker=\"Doolittle\">Hats back on the rack.</line></scene></conversation>";
+		"<triggerEvent name=\"take-off-hardhats\"/><triggerEvent name=\"stand-outside-personnel-storage\"/><line speaker=\"Doolittle\">Hats back on the rack.</line></scene></conversation>";
 	public const string EndTourConversation = "<conversation endingEvent=\"end-tour-end-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
-		"<setGameVar name=\"distillery-tour-completed\" value=\"true\"/><triggerEvent name=\"end-of-tour-conversation\"/>" +
+		"<setGameVar name=\"distillery-tour-completed\" value=\"true\"/><triggerEvent name=\"end-of-tour-conversation\"/><triggerEvent name=\"total-darkness\"/>" +
 		"<line speaker=\"Doolittle\">That's the tour. There's a drink for you on the altar.</line></scene></conversation>";
 	public const string AltarConversation = "<conversation endingEvent=\"ready-to-drink\"><scene name=\"intro\" nextScene=\"end\"><triggerEvent name=\"ending-blocking\"/>" +
 		"<line speaker=\"Doolittle\">One last glass, from the first barrel.</line></scene></conversation>";

@@ -157,9 +157,14 @@ public static class ScenesParts
 
 	/// <summary>The distillery's surface and underground sounds: each on an object that an EventConditionalObject
 	/// shows and hides on the enable-/disable- events DistilleryStaging fires as the party goes between the surface
-	/// and the underground.</summary>
+	/// and the underground; and the tape that runs while a quieted skeleton talks (DistillerySounds).</summary>
 	static void DistillerySounds()
 	{
+		var tape = Scenes.Make("_Sounds").AddComponent<DistillerySounds>();
+		tape.tapeRunningClip = new AudioClip("tape-running", 4);
+		tape.tapeStartClip = new AudioClip("tape-start", 0.5f);
+		tape.tapeStopClip = new AudioClip("tape-stop", 0.5f);
+		tape.gameObject.SetActive(true);
 		foreach (string place in new[] { "surface", "underground" })
 		{
 			var sounds = Scenes.Make(place == "surface" ? "SurfaceSounds" : "UndergroundSounds");

@@ -365,7 +365,12 @@ public class ActThreeTests : GameTest
 		Assert.Equal("(walked to Pew)", Commands.Run("click Pew"));
 		Play("click Sit", "wait 50");
 		Assert.Equal("Player", GameObject.Find("Doolittle").tag);
+		// Doolittle's welcome turns the view's focus to the mill, the still and, last, the power transformers.
+		var focus = GameObject.Find("PowerTransformers").transform;
+		Assert.Same(focus, DistilleryCameraRig.main.shuttleFocusTransform);
+		Assert.True(Vector3.Distance(DistilleryCameraRig.main.shuttleFocus.position, focus.position) < 0.5f);
 		Answer("×");
+		Assert.Null(DistilleryCameraRig.main.shuttleFocusTransform);
 		Play("wait 2", "click Mount", "wait 15");
 		Assert.True(DistilleryShuttle.main.drivable);
 		Play("click Drive", "wait 25");
@@ -373,16 +378,24 @@ public class ActThreeTests : GameTest
 		Assert.False(DistilleryShuttle.main.drivable);
 		Assert.Equal("(walked to Truck)", Commands.Run("click Truck"));
 		Play("click Tour");
-		Answer("Start her up.");
-		Answer("That'll do.");
-		Answer("×");
+		foreach (string option in new[] { "Start her up.", "Round the back.", "The tires?", "And the radio?", "Call them back.", "Round the front.", "That'll do.", "×" })
+			Answer(option);
 		Assert.True(GameStateManager.main.CheckCondition("distillery-completed-truck-sequence"));
 		Play("wait 10", "click Degauss", "wait 5");
 		Assert.Equal("(walked to Skeleton)", Commands.Run("click Skeleton"));
 		Assert.Equal("Skeleton", Commands.VisibleActions().Replace("Mount, ", ""));
+		// The quieted skeleton talks as a tape runs, which stops when it has done.
+		Play("click Skeleton", "wait 4");
+		var tape = GameObject.Find("Sound tape-running").GetComponent<AudioSource>();
+		Assert.Equal(0.7f, tape.volume, 2);
+		Answer("×");
+		Wait(3f);
+		Assert.Equal(0f, tape.volume);
 		Assert.Equal("(walked to Pew)", Commands.Run("click Pew"));
 		Play("click Sit", "wait 50");
 		Answer("×");
+		// Up from the tour, the distillery stays dark.
+		Assert.Equal("100", Var("distillery-darkness"));
 		Assert.Equal(new[] { "pew-reached-bottom", "shuttle-passengers-dismounted", "end-truck-tour", "degauss", "pew-reached-top" }, heard);
 		Assert.Equal("Player", GameObject.Find("Shannon").tag);
 
