@@ -504,14 +504,26 @@ public class ActThreeTests : GameTest
 	public void AfterTheTruckTheEndOfTheTourLeadsToConwaysDrinkAtTheAltarAndTheBureau()
 	{
 		Level(GameStateManager.Act.ActThree);
-		foreach (string done in new[] { "distillery-met-doolittle", "distillery-saw-carts", "distillery-completed-truck-sequence" })
+		foreach (string done in new[] { "distillery-met-doolittle", "distillery-saw-carts", "distillery-saw-storage", "distillery-completed-truck-sequence" })
 			GameStateManager.main.SetGameVar(done, "true");
-		ScenesActThree.Distillery();
+		// The shuttle stands at the Shipping stop by the truck, turned back toward the altar.
+		GameStateManager.main.SetGameVar("distillery-shuttle-waypoint", "Shipping");
+		GameStateManager.main.SetGameVar("distillery-shuttle-yaw", "150");
+		GameStateManager.main.Save();
+		EngineHost.LoadScene("Distillery");
 		Wait(2f);
-		// Dismounting the shuttle after the truck, Doolittle ends the tour; back at the altar the ending begins.
-		Play("click Mount", "wait 15", "click Dismount");
+		// Driven back to the stop by the altar, the shuttle parks at home, slowly; dismounting there after the truck,
+		// Doolittle ends the tour and the lights go out; back at the altar the ending begins.
+		Play("click Mount", "wait 15", "click Drive", "wait 2");
+		var shuttle = DistilleryShuttle.main;
+		Assert.Equal(4f, shuttle.maxSpeed);
+		Assert.True(shuttle.ignoreClearance);
+		var home = DistilleryReturnShuttleTriggerZone.main.homePosition;
+		WaitFor(() => !shuttle.drivable, 40f);
+		Assert.True(Vector3.Distance(shuttle.transform.position, home.position) < DistilleryWaypoint.proximity);
 		Answer("×", 15f);
 		Assert.True(GameStateManager.main.CheckCondition("distillery-tour-completed"));
+		Assert.Equal("100", Var("distillery-darkness"));
 		Wait(2f);
 		Assert.Equal("(walked toward Drink; it offers nothing now)", Commands.Run("click Drink"));
 		Assert.True(DistilleryEnding.main.endingHasStarted);
