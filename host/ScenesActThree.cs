@@ -474,9 +474,10 @@ public static partial class ScenesActThree
 		junebug.SetActive(true);
 
 		Motorcycle(root, bikeCamera.transform);
-		// Debris by the road, which the bike kicks aside as it meets it.
+		// Debris on the road just ahead of the bike's front as it stands at load; the close-up's drift brings the
+		// bike forward onto it some 20 s in, and it kicks it aside.
 		var debris = Scenes.Make("Debris");
-		debris.transform.position = new Vector3(0.4f, 0.2f, 1.2f);
+		debris.transform.position = new Vector3(0.4f, 0.2f, 1.9f);
 		debris.layer = 2;
 		Scenes.Trigger(debris).size = new Vector3(0.5f, 0.5f, 0.5f);
 		var debrisClip = Scenes.Anim(debris, 2f, "BreakdownDebris");

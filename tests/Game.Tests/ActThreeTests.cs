@@ -283,11 +283,14 @@ public class ActThreeTests : GameTest
 	{
 		EngineHost.LoadScene("Breakdown");
 		Wait(3f);
+		var can = GameObject.Find("Can").transform;
+		Assert.Equal(Vector3.zero, can.localPosition);
 		foreach (var view in new[] { new { side = "Front", yaw = 180f, detail = "Headlight" }, new { side = "Back", yaw = 0f, detail = "" },
 			new { side = "Junebug's side", yaw = 90f, detail = "Sidecar" }, new { side = "Johnny's side", yaw = 270f, detail = "Sidecar" } })
 		{
 			Play("click " + view.side, "wait 30");
 			Assert.True(Mathf.Abs(Mathf.DeltaAngle(view.yaw, BreakdownBikeCameraOrigin.main.transform.eulerAngles.y)) < 1f, view.side);
+			if (view.side == "Front") Assert.Equal(new Vector3(1f, 0f, -0.5f), can.localPosition);
 			if (view.detail == "") continue;
 			Play("click Look");
 			WaitFor(() => Commands.VisibleOptions() != "", 10f);
