@@ -4,8 +4,9 @@ using System.Collections;
 /// <summary>
 /// The counterpart of MuseumParkingConwaySwitchZone: while Conway is the player and stays in this
 /// zone for timeoutBeforeSwitch seconds, the camera actor glides from Conway to Ezra and control
-/// passes to Ezra, who stops playing. isEzra says which of the two is the player; it starts from
-/// the scene, true when Ezra carries the Player tag.
+/// passes to Ezra, who stops playing; once per entry, so control handed back stays with Conway.
+/// isEzra says which of the two is the player; it starts from the scene, true when Ezra carries the
+/// Player tag.
 /// </summary>
 public class MuseumParkingEzraSwitchZone : MonoBehaviour
 {
@@ -64,6 +65,9 @@ public class MuseumParkingEzraSwitchZone : MonoBehaviour
 	IEnumerator SwitchToEzra()
 	{
 		timer = 0;
+		// Conway stops inside the zone; unlike Ezra in the Conway zone he doesn't play his way out, so
+		// he counts again only once he walks out and back in.
+		hasPlayer = false;
 
 		// The camera follows Ezra from here on.
 		cameraActor.parent = ezra.transform;

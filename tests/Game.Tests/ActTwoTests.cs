@@ -272,6 +272,11 @@ public class ActTwoTests : GameTest
 		Assert.Equal(2, heard.Count);
 		Assert.True(MuseumParkingEzraSwitchZone.isEzra);
 		Assert.Equal("Player", Find("Ezra").tag);
+		// Ezra walked back to the truck's zone hands Conway the player for good, though Conway still
+		// stands in Ezra's zone.
+		Play("click ConwaySwitchZone", "wait 10");
+		Assert.Equal(3, heard.Count);
+		Assert.Equal("Player", Find("Conway").tag);
 		Assert.Equal("(walked to Museum)", Play("click Museum"));
 		Play("click Enter");
 		WaitFor(() => EngineHost.loadedLevel == "Museum", 15);
