@@ -146,7 +146,13 @@ public static class ScenesActOne
 		Prefabs.Blank("glasses", bone);
 		joseph.AddComponent<GasStationJoseph>();
 
+		// Joseph's lamp brightens while Conway is near him: its trigger box spans where Joseph is talked to and where
+		// the companions wait by him.
 		var josephLamp = Obj("JosephLamp");
+		josephLamp.layer = 2;
+		var josephLampBox = Scenes.Trigger(josephLamp);
+		josephLampBox.size = new Vector3(4, 3, 3);
+		josephLampBox.center = new Vector3(-1, 0, 2.5f);
 		Prefabs.Blank("Lamp", josephLamp);
 		Prefabs.Blank("LampFlare", josephLamp);
 		Prefabs.Blank("LampLines", josephLamp);

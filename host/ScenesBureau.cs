@@ -99,7 +99,8 @@ public static class ScenesBureau
 			Scenes.Anim(body, 2f, "DeskWorkerWait")["DeskWorkerWait"].wrapMode = WrapMode.Loop;
 			body.AddComponent<CharacterPointOfInterest>();
 			var worker = body.AddComponent<BureauSittingWorker>();
-			worker.defaultTarget = Point("Desk", body, new Vector3(0, 1, 1));
+			// The desk stays put in the room, so the clerk turns back to it once the visitor has gone.
+			worker.defaultTarget = Point("Desk", seated, body.transform.localPosition + new Vector3(0, 1, 1));
 			sittingWorkers.Add(worker);
 		}
 		var watch = seated.AddComponent<BureauWorkerTrigger>();

@@ -26,7 +26,10 @@ public class ActOneTests : GameTest
 		// Conway, who steps on the grass.
 		// His talk, the story of the way down, holds off the road's traffic until its end.
 		var traffic = GameObject.Find("GasStationTraffic");
-		Play("click Joseph", "click Talk", "wait 8");
+		// Near him Joseph's lamp brightens (it is out before, and goes to Conway in the talk).
+		Play("click Joseph");
+		Assert.InRange(GameObject.Find("JosephLamp").transform.Find("Lamp").renderer.material.GetFloat("_Albedo"), 0.1f, 1f);
+		Play("click Talk", "wait 8");
 		Assert.False(traffic.activeSelf);
 		Play("click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 1");
 		Assert.True(traffic.activeSelf);

@@ -69,11 +69,15 @@ public class ActTwoTests : GameTest
 		Assert.True(recordPlayer.suppress);
 		Assert.False(PauseMenu.main.canSave);
 		Assert.Equal("(walked toward Ed; it offers nothing now)", Play("click Ed"));
+		// The seated clerks turn to Conway as he lingers by them, and back to their desks once he has gone.
+		Play("click BureauSittingWorkers", "wait 25");
 		foreach (string clerk in new[] { "Rebecca", "Ed", "Ellen", "Lula" })
 		{
 			Assert.Equal("(walked to " + clerk + ")", Play("click " + clerk));
 			Play("click Talk", "wait 5", "click ×", "wait 1");
 		}
+		foreach (var seated in Find("BureauSittingWorkers").GetComponent<BureauWorkerTrigger>().workers)
+			Assert.InRange(Vector3.Angle(seated.transform.forward, Vector3.forward), 0f, 1f);
 		// Saving comes back after Lula's conversation, and the organ stops.
 		Assert.True(PauseMenu.main.canSave);
 		Assert.False(recordPlayer.suppress);
