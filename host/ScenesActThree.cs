@@ -1284,7 +1284,7 @@ public static partial class ScenesActThree
 
 		BottlingLine(root);
 		ShuttleParts(root, shuttleGo, parked.GetComponent<Actor>());
-		SurfaceParts(root, surface, shannon, cameraRig);
+		SurfaceParts(root, surface, shannon, cameraRig, staging);
 		UndergroundParts(root, pew, doolittle, shannon, conway, cameraRig);
 		TapeRecorder(doolittle);
 		PersonnelStorage(root, doolittle, conway, shannon);

@@ -18,6 +18,13 @@ public static partial class ScenesActThree
 		return go;
 	}
 
+	static void Relay(GameObject zone, DistilleryStaging staging, string suffix)
+	{
+		var relay = zone.AddComponent<TriggerMessageRelay>();
+		relay.target = staging.gameObject;
+		relay.suffix = suffix;
+	}
+
 	static AudioSource Sound(GameObject go, string clip, bool loop)
 	{
 		var source = go.AddComponent<AudioSource>();
@@ -97,15 +104,19 @@ public static partial class ScenesActThree
 	}
 
 	/// <summary>The church above: its interior, where the outside footsteps fade, the camera hint and the gravel
-	/// of the graveyard outside (Shannon's footsteps and Conway's), and the leaves that face the camera.</summary>
-	static void SurfaceParts(GameObject root, float surface, CharacterManager shannon, DistilleryCameraRig cameraRig)
+	/// of the graveyard outside (Shannon's footsteps and Conway's), and the leaves that face the camera. The
+	/// interior and the gravel pass their trigger messages on to the staging as the church's and the outside's.</summary>
+	static void SurfaceParts(GameObject root, float surface, CharacterManager shannon, DistilleryCameraRig cameraRig, DistilleryStaging staging)
 	{
-		Zone("ChurchInterior", root, new Vector3(0f, surface + 1f, 0f), new Vector3(14f, 4f, 14f)).AddComponent<DistilleryChurchInteriorAudioTrigger>();
+		var church = Zone("ChurchInterior", root, new Vector3(0f, surface + 1f, 0f), new Vector3(14f, 4f, 14f));
+		church.AddComponent<DistilleryChurchInteriorAudioTrigger>();
+		Relay(church, staging, "Church");
 		var hint = Zone("OutsideHint", root, new Vector3(12f, surface + 1f, 12f), new Vector3(12f, 4f, 12f)).AddComponent<DistilleryCameraHint>();
 		hint.usePivot = true; hint.pivotOffset = 20f; hint.useHeight = true; hint.heightOffset = 2f;
 		cameraRig.outsideHint = hint;
 		var steps = Zone("Gravel", root, new Vector3(13f, surface + 1f, 12f), new Vector3(12f, 4f, 12f)).AddComponent<DistilleryFootstepSwitchArea>();
 		steps.shannonFootsteps = shannon.GetComponent<CharacterFootsteps>();
+		Relay(steps.gameObject, staging, "Outside");
 		foreach (var at in new[] { new Vector3(14f, surface + 2f, 14f), new Vector3(10f, surface + 2f, 16f) })
 			Part("Leaves", root).gameObject.AddComponent<DistilleryLeaves>().transform.position = at;
 	}

@@ -447,10 +447,16 @@ public class ActThreeTests : GameTest
 		Assert.Equal("100", Var("distillery-darkness"));
 		Assert.Equal(new[] { "pew-reached-bottom", "shuttle-passengers-dismounted", "end-truck-tour", "degauss", "pew-reached-top" }, heard);
 		Assert.Equal("Player", GameObject.Find("Shannon").tag);
+		// In the church its bed plays, the outside haze shows and the church light is on.
+		Assert.True(AudioEventManager.main.GetClip("ominous-church").volume > 0f);
+		Assert.True(GameObject.Find("OutsideHaze").renderer.enabled && GameObject.Find("ChurchLight").GetComponent<Light>().enabled);
 
 		Play("wait 2", "click Leave");
 		Answer("×", 15f);
 		Assert.Equal("Player", GameObject.Find("Ezra").tag);
+		// Out of the church its bed has faded out, and the player in the graveyard is outside.
+		Assert.Equal(0f, AudioEventManager.main.GetClip("ominous-church").volume);
+		Assert.True((bool)typeof(DistilleryStaging).GetField("havePlayerOutside", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(DistilleryStaging.main));
 		Play("wait 5", "click Look");
 		Answer("×");
 		Answer("×", 15f);
