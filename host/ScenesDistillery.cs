@@ -144,7 +144,7 @@ public static partial class ScenesActThree
 		cameraRig.stillCondenserFocusTransform = Spot("StillCondenser", root, new Vector3(13f, 3f, 18f));
 		cameraRig.powerTransformersFocusTransform = Spot("PowerTransformers", root, new Vector3(-8f, 2f, 30f));
 		// The mill's catwalk is walkable only while the player stands at its stairs.
-		var stairs = Zone("MillStairs", root, mill.transform.position, new Vector3(6f, 4f, 6f)).AddComponent<DistilleryShuttleMarkerToggle>();
+		var stairs = Zone("MillStairs", root, mill.transform.position, new Vector3(6f, 10f, 6f)).AddComponent<DistilleryShuttleMarkerToggle>();
 		stairs.enabledTriggers = new[] { Floor("MillCatwalk", root, mill.transform.position + Vector3.up * 3f, 4f, 4f) };
 		stairs.disabledTriggers = new MarkerTrigger[0];
 
@@ -222,11 +222,11 @@ public static partial class ScenesActThree
 	/// hats on as Doolittle leaves it, and the hats on Conway's and Shannon's heads.</summary>
 	static void PersonnelStorage(GameObject root, CharacterManager doolittle, params CharacterManager[] wearers)
 	{
-		var door = Zone("PersonnelStorageDoor", root, new Vector3(-16f, 1f, 0f), new Vector3(2f, 4f, 4f)).AddComponent<DistilleryPersonnelStorageTrigger>();
+		var door = Zone("PersonnelStorageDoor", root, new Vector3(-10f, 1f, -10f), new Vector3(4f, 4f, 2f)).AddComponent<DistilleryPersonnelStorageTrigger>();
 		door.conversation = new TextAsset(HardhatsConversation) { name = "Hardhats" };
 		door.returnConversation = new TextAsset(ReturnHardhatsConversation) { name = "ReturnHardhats" };
 		door.doolittle = doolittle.transform;
-		Zone("PersonnelStorage", root, new Vector3(-20f, 1f, 0f), new Vector3(5f, 4f, 5f)).AddComponent<DistilleryHardhatArea>();
+		Zone("PersonnelStorage", root, new Vector3(-11f, 1f, -15f), new Vector3(8f, 4f, 8f)).AddComponent<DistilleryHardhatArea>();
 		foreach (var wearer in wearers)
 		{
 			var hat = Part("Hardhat", wearer.gameObject);
@@ -235,10 +235,10 @@ public static partial class ScenesActThree
 		}
 	}
 
-	public const string HardhatsConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><setGameVar name=\"distillery-saw-storage\" value=\"true\"/>" +
-		"<triggerEvent name=\"enter-personnel-storage\"/><line speaker=\"Doolittle\">Hardhats, please. Regulations.</line></scene></conversation>";
-	public const string ReturnHardhatsConversation = "<conversation><scene name=\"intro\" nextScene=\"end\"><setGameVar name=\"distillery-returned-hardhats\" value=\"true\"/>" +
-		"<triggerEvent name=\"take-off-hardhats\"/><triggerEvent name=\"stand-outside-personnel-storage\"/><line speaker=\"Doolittle\">Hats back on the rack.</line></scene></conversation>";
+	public const string HardhatsConversation = "<conversation endingEvent=\"enter-personnel-storage\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<setGameVar name=\"distillery-saw-storage\" value=\"true\"/><line speaker=\"Doolittle\">Hardhats, please. Regulations.</line></scene></conversation>";
+	public const string ReturnHardhatsConversation = "<conversation endingEvent=\"enter-personnel-storage\"><scene name=\"intro\" nextScene=\"end\">" +
+		"<setGameVar name=\"distillery-returned-hardhats\" value=\"true\"/><triggerEvent name=\"stand-outside-personnel-storage\"/><line speaker=\"Doolittle\">Hats back on the rack.</line></scene></conversation>";
 	public const string EndTourConversation = "<conversation endingEvent=\"end-tour-end-conversation\"><scene name=\"intro\" nextScene=\"end\">" +
 		"<setGameVar name=\"distillery-tour-completed\" value=\"true\"/><triggerEvent name=\"end-of-tour-conversation\"/><triggerEvent name=\"total-darkness\"/>" +
 		"<line speaker=\"Doolittle\">That's the tour. There's a drink for you on the altar.</line></scene></conversation>";

@@ -420,7 +420,24 @@ public class ActThreeTests : GameTest
 		Assert.True(Vector3.Distance(DistilleryCameraRig.main.shuttleFocus.position, focus.position) < 0.5f);
 		Answer("×");
 		Assert.Null(DistilleryCameraRig.main.shuttleFocusTransform);
-		Play("wait 2", "click Mount", "wait 15");
+		// At the personnel storage's door Doolittle asks for hardhats; the party goes in and comes out wearing them.
+		Play("wait 2", "click PersonnelStorageDoor", "wait 10");
+		Answer("×");
+		Wait(10f);
+		Assert.True(DistilleryHardhat.wearingThem);
+		Assert.True(Marker.main.unlocked);
+		// The mill's catwalk is walkable while the player stands at its stairs or on it, and not once he walks down.
+		Play("click MillStairs", "wait 6");
+		var catwalk = GameObject.Find("MillCatwalk");
+		var doolittle = GameObject.Find("Doolittle").transform;
+		Play("click MillCatwalk", "wait 5");
+		Assert.True(catwalk.activeSelf);
+		Assert.Equal(3f, doolittle.position.y, 1);
+		Assert.Equal("(walked to Pew)", Commands.Run("click Pew"));
+		Play("wait 2");
+		Assert.False(catwalk.activeSelf);
+		Assert.Equal(0f, doolittle.position.y, 1);
+		Play("click Mount", "wait 15");
 		Assert.True(DistilleryShuttle.main.drivable);
 		Play("click Drive", "wait 25");
 		Assert.Equal("Shipping", DistilleryShuttleWaypoint.GetClosestWaypoint().name);
@@ -574,6 +591,13 @@ public class ActThreeTests : GameTest
 		Assert.True(GameStateManager.main.CheckCondition("distillery-tour-completed"));
 		Assert.Equal("100", Var("distillery-darkness"));
 		Wait(2f);
+		// The hats go back: the return talk, the party in and out of the storage bareheaded, Doolittle left outside.
+		Play("click PersonnelStorageDoor", "wait 10");
+		Answer("×");
+		Wait(10f);
+		Assert.False(DistilleryHardhat.wearingThem);
+		Assert.True(GameStateManager.main.CheckCondition("distillery-returned-hardhats"));
+		Assert.True(Vector3.Distance(GameObject.Find("Doolittle").transform.position, GameObject.Find("StorageOutside").transform.position) < 1f);
 		Assert.Equal("(walked toward Drink; it offers nothing now)", Commands.Run("click Drink"));
 		Assert.True(DistilleryEnding.main.endingHasStarted);
 		Play("wait 3", "click Look");
