@@ -1207,8 +1207,8 @@ public static partial class ScenesActThree
 		blocking.skeletonPoi = Scenes.Make("SkeletonPoi", root).transform;
 		blocking.asideDialogHint = cameraRig.asideDialogHint;
 		blocking.altarStand = Spot("AltarStand", root, altar.transform.position + Vector3.right);
-		blocking.doolittleInsideStoragePosition = Spot("StorageInside", root, new Vector3(-11f, 0f, -16f));
-		blocking.doolittleOutsideStoragePosition = Spot("StorageOutside", root, new Vector3(-10f, 0f, -7f));
+		blocking.doolittleInsideStoragePosition = Spot("StorageInside", root, new Vector3(19f, 0f, 13f));
+		blocking.doolittleOutsideStoragePosition = Spot("StorageOutside", root, new Vector3(8f, 0f, 12f));
 
 		var interactionGo = Scenes.Make("ShuttleInteraction", shuttleGo);
 		interactionGo.layer = 2;

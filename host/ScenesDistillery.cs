@@ -222,11 +222,11 @@ public static partial class ScenesActThree
 	/// hats on as Doolittle leaves it, and the hats on Conway's and Shannon's heads.</summary>
 	static void PersonnelStorage(GameObject root, CharacterManager doolittle, params CharacterManager[] wearers)
 	{
-		var door = Zone("PersonnelStorageDoor", root, new Vector3(-10f, 1f, -10f), new Vector3(4f, 4f, 2f)).AddComponent<DistilleryPersonnelStorageTrigger>();
+		var door = Zone("PersonnelStorageDoor", root, new Vector3(12f, 1f, 12f), new Vector3(6f, 4f, 6f)).AddComponent<DistilleryPersonnelStorageTrigger>();
 		door.conversation = new TextAsset(HardhatsConversation) { name = "Hardhats" };
 		door.returnConversation = new TextAsset(ReturnHardhatsConversation) { name = "ReturnHardhats" };
 		door.doolittle = doolittle.transform;
-		Zone("PersonnelStorage", root, new Vector3(-11f, 1f, -15f), new Vector3(8f, 4f, 8f)).AddComponent<DistilleryHardhatArea>();
+		Zone("PersonnelStorage", root, new Vector3(19f, 1f, 12f), new Vector3(8f, 4f, 8f)).AddComponent<DistilleryHardhatArea>();
 		foreach (var wearer in wearers)
 		{
 			var hat = Part("Hardhat", wearer.gameObject);
