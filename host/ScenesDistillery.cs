@@ -143,7 +143,7 @@ public static partial class ScenesActThree
 		cameraRig.stillNeckFocusTransform = Spot("StillNeck", root, new Vector3(10f, 6f, 18f));
 		cameraRig.stillCondenserFocusTransform = Spot("StillCondenser", root, new Vector3(13f, 3f, 18f));
 		cameraRig.powerTransformersFocusTransform = Spot("PowerTransformers", root, new Vector3(-8f, 2f, 30f));
-		// The mill's catwalk is walkable only while the player stands at its stairs.
+		// The mill's catwalk is walkable only while the player stands at its stairs or on it (the zone reaches up to it).
 		var stairs = Zone("MillStairs", root, mill.transform.position, new Vector3(6f, 10f, 6f)).AddComponent<DistilleryShuttleMarkerToggle>();
 		stairs.enabledTriggers = new[] { Floor("MillCatwalk", root, mill.transform.position + Vector3.up * 3f, 4f, 4f) };
 		stairs.disabledTriggers = new MarkerTrigger[0];
@@ -219,7 +219,9 @@ public static partial class ScenesActThree
 
 	/// <summary>The personnel storage by the blocking's storage spots: the trigger at its door that starts the
 	/// hardhat conversation (or, after the tour, the one that returns them), the area inside that puts the
-	/// hats on as Doolittle leaves it, and the hats on Conway's and Shannon's heads.</summary>
+	/// hats on as Doolittle leaves it (and off on the return), and the hats on Conway's and Shannon's heads. Each
+	/// talk's end takes the party in (enter-personnel-storage). It stands east of the shuttle's home, where the way
+	/// from either end of the tour (the Parked and the Shipping stop) passes clear of the altar's ending zone.</summary>
 	static void PersonnelStorage(GameObject root, CharacterManager doolittle, params CharacterManager[] wearers)
 	{
 		var door = Zone("PersonnelStorageDoor", root, new Vector3(12f, 1f, 12f), new Vector3(6f, 4f, 6f)).AddComponent<DistilleryPersonnelStorageTrigger>();
