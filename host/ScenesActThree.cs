@@ -1208,8 +1208,8 @@ public static partial class ScenesActThree
 		blocking.skeletonPoi = Scenes.Make("SkeletonPoi", root).transform;
 		blocking.asideDialogHint = cameraRig.asideDialogHint;
 		blocking.altarStand = Spot("AltarStand", root, altar.transform.position + Vector3.right);
-		blocking.doolittleInsideStoragePosition = Spot("StorageInside", root, new Vector3(-20f, 0f, 0f));
-		blocking.doolittleOutsideStoragePosition = Spot("StorageOutside", root, new Vector3(-16f, 0f, 0f));
+		blocking.doolittleInsideStoragePosition = Spot("StorageInside", root, new Vector3(19f, 0f, 13f));
+		blocking.doolittleOutsideStoragePosition = Spot("StorageOutside", root, new Vector3(8f, 0f, 12f));
 
 		var interactionGo = Scenes.Make("ShuttleInteraction", shuttleGo);
 		interactionGo.layer = 2;
