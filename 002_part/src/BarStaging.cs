@@ -133,7 +133,7 @@ public class BarStaging : MonoBehaviour {
 		if (BarCeiling.main.time < 0.25f) {
 			lightTime = Lerp.Linear(0.0f, 0.4f, BarCeiling.main.time*4.0f);
 		} else {
-			lightTime = Lerp.Linear(0.4f, 1.0f, (BarCeiling.main.time-0.25f)*(4.0f/3.0f), 0.0f, 0.02f);
+			lightTime = Lerp.Linear(0.4f, 1.0f, (BarCeiling.main.time-0.25f)*(4.0f/3.0f));
 		}
 		
 		// At 0.5 the main light jumps from the overhead rig to the stage rig; the cosine below is
