@@ -58,6 +58,7 @@ public class BaseDialogDisplayObject {
 
 	public void DisplayTextInstantly () {
 		TextRenderer tr = GetTextRenderer ();
+		tr.Clear();
 		tr.Parse (text);
 
 		currentText = text;
