@@ -402,12 +402,12 @@ public class BureauElevator : MonoBehaviour
 		}
 
 		if (passengers.Count > 0) {
-			// Ground forces upward travel; Top sets 0, which the search below treats as downward.
+			// Ground forces upward travel; Top forces downward travel.
 			if (lastFloor == BureauElevatorFloor.Ground) {
 				direction = 1;
 			}
 			if (lastFloor == BureauElevatorFloor.Top) {
-				direction = 0;
+				direction = -1;
 			}
 
 			// Sized for six floors; floor numbers at 6 or above would overflow it.
