@@ -38,6 +38,8 @@ public class BureauStandingWorker : BureauWorker {
 				euler.x = -(360 - euler.x);
 			}
 			euler.x = Mathf.Clamp(euler.x, -watchTurnAngle, watchTurnAngle);
+		} else if ( euler.x > 180 ) {
+			euler.x -= 360;
 		}
 			
 		// SmoothDamps every axis, including y and z, to the euler pose over about 1 s.
