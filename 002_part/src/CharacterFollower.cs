@@ -115,6 +115,7 @@ public class CharacterFollower : MonoBehaviour {
 			// How far away to place point from stopped target
 			avoidanceDestination = projectStickyToAvoidance + crossToTargetDirection * crossSign * minRange;
 			// Avoiding is entered from any state, overriding the switch below for this frame.
+			agent.Resume();
 			state = CharacterFollowerState.Avoiding;
 		}
 		
@@ -125,6 +126,8 @@ public class CharacterFollower : MonoBehaviour {
 		case CharacterFollowerState.Idling:
 			// Check to see if we should start moving
 			if (distanceToTarget > maxRange) {
+				followerIdleTime = 0f;
+				agent.Resume();
 				agent.SetDestination(stickyDestination);
 				state = CharacterFollowerState.Following;
 			}

@@ -161,6 +161,11 @@ namespace UnityEngine
 			currentVelocity = Vector3.zero;
 		}
 
+		public void Resume()
+		{
+			stopped = false;
+		}
+
 		// As in Unity, an agent switched off loses its path: switched on again it stands where it is.
 		private void OnEnable()
 		{
