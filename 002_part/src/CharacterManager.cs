@@ -248,7 +248,7 @@ if (d > minDistance || angle > minAngle) {
 movingToDestination = true;
 agent.SetDestination(targetPosition);
 // Reset the platform parameters to prevent snapping.
-platformAutoRotate = platform.autoRotate;
+if (!isMoving) platformAutoRotate = platform.autoRotate;
 platform.autoRotate = false;
 // Save inital parameters for the move to (workaround).
 timeSpentNotMoving = 0.0f;
@@ -426,10 +426,11 @@ agent.Stop();
 /// </summary>
 protected void Dispatch ()
 {
-if (targetAction != null) {
-targetAction();
-}
-// The action is cleared after the call, so a later Dispatch does not run it again.
+Action action = targetAction;
+// The action is cleared before the call, so a later Dispatch does not run it again.
 targetAction = null;
+if (action != null) {
+action();
+}
 }
 }
