@@ -47,8 +47,8 @@ public class DialogAudioFadeEvent {
 			audioFadeEvent.direction = FadeDirection.fadeOut;
 		} else if (audioFadeEventNode.Attributes ["direction"].Value == "to") {
 			audioFadeEvent.direction = FadeDirection.fadeTo;
-			// target is read only for "to". Convert.ToSingle parses with the current culture.
-			audioFadeEvent.target = System.Convert.ToSingle (audioFadeEventNode.Attributes ["target"].Value);
+			// target is read only for "to". Convert.ToSingle parses with the invariant culture.
+			audioFadeEvent.target = System.Convert.ToSingle (audioFadeEventNode.Attributes ["target"].Value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		if (audioFadeEventNode.Attributes ["destroy"] != null) {
@@ -64,7 +64,7 @@ public class DialogAudioFadeEvent {
 
 
 		if (audioFadeEventNode.Attributes ["time"] != null) {
-			float t = System.Convert.ToSingle (audioFadeEventNode.Attributes ["time"].Value);
+			float t = System.Convert.ToSingle (audioFadeEventNode.Attributes ["time"].Value, System.Globalization.CultureInfo.InvariantCulture);
 			// Prevent divide-by-zero error
 			if (t == 0) {
 				t = 0.001f;
@@ -81,7 +81,7 @@ public class DialogAudioFadeEvent {
 				audioFadeEvent.speed = 0.125f;
 				break;
 			default:
-				audioFadeEvent.speed = System.Convert.ToSingle (tmp);
+				audioFadeEvent.speed = System.Convert.ToSingle (tmp, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			}
 		}
