@@ -38,7 +38,7 @@ public class DistilleryBlocking : MonoBehaviour {
     public bool isUnderground {
         // The 30-unit height splits the level; WarpTo and SetSurfaceState test y < 30 against the
         // same boundary, so change all three together.
-        get { return shannon.transform.position.y > 30f; }
+        get { return shannon.transform.position.y < 30f; }
     }
 
     public void Awake() {
