@@ -317,6 +317,8 @@ public void Update () {
 
 	if (drivable) {
 		agent.enabled = true;
+		// Keep the agent's simulated position on the shuttle, since it does not move the transform.
+		agent.nextPosition = transform.position;
 
 		// The order matters: clearance feeds the reverse and brake choices, the target feeds
 		// steering, steering limits speed, and speed drives the motion.

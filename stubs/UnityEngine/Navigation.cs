@@ -107,6 +107,14 @@ namespace UnityEngine
 			get { return transform.position; }
 		}
 
+		// The agent plans from the transform, so with updatePosition off its simulated position
+		// already stands where the script put the transform.
+		public Vector3 nextPosition
+		{
+			get { return agentPosition; }
+			set { if (updatePositionValue) transform.position = value; }
+		}
+
 		public Vector3 destination
 		{
 			get { return hasTarget ? target : agentPosition; }
