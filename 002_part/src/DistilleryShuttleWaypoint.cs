@@ -42,8 +42,8 @@ public class DistilleryShuttleWaypoint : MonoBehaviour {
 		float angle = parsedAngle;
 		DistilleryShuttleWaypoint waypoint = GetWaypointByName(name);
 		if (waypoint != null) {
-			// The saved yaw is applied on top of the waypoint's own rotation.
-			DistilleryShuttle.main.WarpTo(waypoint.transform.position, Quaternion.Euler(0f, angle, 0f) * waypoint.transform.rotation);
+			// The saved yaw is a world-space facing.
+			DistilleryShuttle.main.WarpTo(waypoint.transform.position, Quaternion.Euler(0f, angle, 0f));
 			return true;
 		}
 
@@ -61,9 +61,9 @@ public class DistilleryShuttleWaypoint : MonoBehaviour {
 		Vector3 shuttleForward = DistilleryShuttle.main.transform.forward;
 		shuttleForward.y = 0f;
 		shuttleForward.Normalize();
-		// Vector3.Angle has no sign, so facing is kept as 0..180 and rounded down to 10 degrees:
+		// Facing is kept as a signed yaw in -180..180 and rounded down to 10 degrees:
 		// 137 becomes 130.
-		int roundedFacing = (int)(Mathf.Floor(Vector3.Angle(Vector3.forward, shuttleForward) / 10f) * 10f);
+		int roundedFacing = (int)(Mathf.Floor(Vector3.SignedAngle(Vector3.forward, shuttleForward, Vector3.up) / 10f) * 10f);
 		// Throws if the scene has no shuttle waypoint.
 		GameStateManager.main.SetGameVar("distillery-shuttle-waypoint", waypoint.gameObject.name);
 		GameStateManager.main.SetGameVar("distillery-shuttle-yaw", roundedFacing.ToString());
