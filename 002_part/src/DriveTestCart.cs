@@ -111,6 +111,7 @@ public class DriveTestCart : MonoBehaviour
         UpdateSpeed();
         UpdateDrive();
         UpdateSurface();
+        agent.nextPosition = transform.position;
         Camera.main.transform.parent.position = transform.position;
     }
 
