@@ -91,7 +91,7 @@ public class ElkhornMinePortal : MonoBehaviour {
         scale = loudspeaker2.localScale;
         scale.y = 1 + vibrate.Linear(Time.time * 9) * .2f * volume;
         loudspeaker2.localScale = scale;
-        rubbleShake.position = rubbleOrigin + (
+        rubbleShake.localPosition = rubbleOrigin + (
             new Vector3(
                 rubbleNoise1.Linear(Time.time * 8) * .1f,
                 rubbleNoise2.Linear(Time.time * 8 + .333f) * .1f,
