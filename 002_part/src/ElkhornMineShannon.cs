@@ -112,7 +112,7 @@ public class ElkhornMineShannon : MonoBehaviour
 	{
 		// A moving tram or a Shannon already off the tram ignores the request, and the callback is
 		// dropped.
-		if(onTram && System.Math.Abs(tram.velocity) == 0.0f)
+		if(onTram && transform.parent == tramMountTransform && System.Math.Abs(tram.velocity) == 0.0f)
 		{
 			mountAction = a;
 			movingFromTram = true;
