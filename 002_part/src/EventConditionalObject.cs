@@ -28,6 +28,7 @@ public class EventConditionalObject : MonoBehaviour {
 	
 	public void OnEnableEvent() {
 		if(actor != null) {
+			StopAllCoroutines();
 			gameObject.SetActive(true);
 			StartCoroutine(TimeUtils.Delay(() => {
 				// Permit the action to be set active only after the object has been fully reanimated

@@ -177,6 +177,12 @@ namespace UnityEngine
 			foreach (var c in coroutines)
 				if (c.methodName == methodName) c.done = true;
 		}
+
+		public void StopAllCoroutines()
+		{
+			foreach (var c in coroutines)
+				c.done = true;
+		}
 	}
 
 	public sealed class GameObject : Object
