@@ -103,14 +103,18 @@ public class GameSettings
 
         if (settings.ContainsKey("cursorSensitivity"))
         {
-            // float.Parse uses the current culture, the same as ToString on save, so a file
-            // written under another locale's decimal separator can fail to parse.
-            cursorSensitivity = float.Parse(settings["cursorSensitivity"]);
+            // float.TryParse uses the current culture, the same as ToString on save; a value
+            // written under another locale's decimal separator that fails to parse keeps its default.
+            float parsedSensitivity;
+            if (float.TryParse(settings["cursorSensitivity"], out parsedSensitivity))
+                cursorSensitivity = parsedSensitivity;
         }
 
         if (settings.ContainsKey("volume"))
         {
-            volume = float.Parse(settings["volume"]);
+            float parsedVolume;
+            if (float.TryParse(settings["volume"], out parsedVolume))
+                volume = parsedVolume;
         }
 
         if (settings.ContainsKey("invertMouse"))
