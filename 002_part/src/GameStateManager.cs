@@ -118,12 +118,13 @@ public class GameStateManager : MonoBehaviour
     /// </summary>
     void UpdateGalleryMode()
     {
-        // lastMousePosition is never updated here, so any position other than the initial zero
-        // vector counts as movement.
+        // lastMousePosition holds the previous frame's position, so any change from it counts as
+        // movement.
         if (Input.mousePosition == lastMousePosition)
             inactivityTimer += Time.deltaTime;
         else
             inactivityTimer = 0.0f;
+        lastMousePosition = Input.mousePosition;
         if (inactivityTimer >= inactivityTimeout)
             GalleryModeReset();
 
