@@ -77,7 +77,7 @@ public class GasStationD20 : MonoBehaviour {
 		if (other.tag == "Player") {
 			playerInRange = true;
 			// Walking in with the lamp on leaves the die hidden.
-			if (!GasStationConway.main.lampEnabled) {
+			if (!GasStationConway.main.lampEnabled && available && !GameStateManager.main.CheckCondition("picked-up-d20") && GameStateManager.main.CheckCondition("met-gamers")) {
 				FadeIn();
 			}
 		}
