@@ -73,13 +73,13 @@ public class JunebugMusicEvent {
 	public string lyricsEntryName = string.Empty;
 	
 	/// <summary>
-	/// Shares the clip's event and cue lists rather than copying them, and names lyrics after the
+	/// Copies the clip's event and cue lists rather than sharing them, and names lyrics after the
 	/// clip.
 	/// </summary>
 	public JunebugMusicEvent(JunebugMusicClip music) {
 		this.music = music;
-		this.clipEvents = music.clipEvents;
-		this.danceCues = music.danceCues;
+		this.clipEvents = music.clipEvents == null ? null : new List<JunebugMusicClipEvent>(music.clipEvents);
+		this.danceCues = music.danceCues == null ? null : new List<JunebugMusicClipDanceCue>(music.danceCues);
 		this.lyricsEntryName = music.name;
 	}
 	
