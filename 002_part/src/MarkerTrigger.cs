@@ -50,11 +50,10 @@ public class MarkerTrigger : MonoBehaviour
                 // If this obj's plane is defined, restrict cursor movement to a ray
                 // coincident with the plane forward, moving through the clicked point
                 var p = new Plane(plane.forward,plane.position);
-                // d is signed; stepping along the plane normal by the distance, in the direction
-                // set by side, brings the point back onto the plane.
+                // d is signed; stepping against the plane normal by the distance
+                // brings the point back onto the plane.
                 float d = p.GetDistanceToPoint(Cursor.main.position);
-                bool below = p.GetSide(Cursor.main.position);
-                point = Cursor.main.position + plane.forward * d * (below ? -1 : 1);
+                point = Cursor.main.position - plane.forward * d;
             } else {
                 point = Cursor.main.position;
             }
