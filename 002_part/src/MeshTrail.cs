@@ -169,6 +169,14 @@ public class MeshTrail : MonoBehaviour
         {
             // Fresh meshes are allocated on each return to view, so earlier baked poses are not
             // reused.
+            if (meshArray != null)
+            {
+                for (var i = 0; i < meshArray.Length; i++)
+                {
+                    if (meshArray[i] != null) Destroy(meshArray[i]);
+                }
+            }
+
             meshArray = new Mesh[frameCount];
 
             for (var i = 0; i < frameCount; i++)
