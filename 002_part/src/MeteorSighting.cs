@@ -13,10 +13,14 @@ public class MeteorSighting : MonoBehaviour
     protected bool hasFallen;
     protected float tailMeteorProp;
     protected Noise1 flicker;
+    private float baseGlowAlbedo;
+    private float baseLightIntensity;
 
     public void Start()
     {
         flicker = new Noise1(32);
+        baseGlowAlbedo = meteorGlow.renderer.material.GetFloat("_Albedo");
+        baseLightIntensity = meteorLight.intensity;
         // Play, Sample and Stop pose the meteor at the clip's first frame without running it.
         base.animation["MeteorSightingMeteorFall"].speed = 0.05f;
         base.animation.Play("MeteorSightingMeteorFall");
@@ -52,10 +56,9 @@ public class MeteorSighting : MonoBehaviour
         }
         float value = Mathf.Lerp(0.5f, 1f, flicker.Linear(Time.time * 0.5f));
         meteor.renderer.material.SetFloat("_Albedo", value);
-        // Albedo and light are multiplied each frame by a flicker from 0.5 to 1, so they compound
-        // downward.
-        meteorGlow.renderer.material.SetFloat("_Albedo", meteorGlow.renderer.material.GetFloat("_Albedo") * value);
-        meteorLight.intensity *= value;
+        // Albedo and light are set each frame to their starting values scaled by a flicker from 0.5 to 1.
+        meteorGlow.renderer.material.SetFloat("_Albedo", baseGlowAlbedo * value);
+        meteorLight.intensity = baseLightIntensity * value;
     }
 
     /// <summary>
