@@ -93,7 +93,9 @@ public class Modal : MonoBehaviour {
 
   public virtual void Update () {
     // Copied every frame so later changes to depthBias reach the trigger.
-    trigger.depthBias = depthBias;
+    if (trigger) {
+      trigger.depthBias = depthBias;
+    }
     
     // While faded out, placement is refreshed here. Once visible it is refreshed in
     // OnWillRenderObject, just before drawing, so it tracks the camera for this frame.
@@ -154,6 +156,8 @@ public class Modal : MonoBehaviour {
       // screenPosition multiply by aspect again.
       alignmentOffset.x = delta.x / aspect;
       alignmentOffset.y = delta.y;
+    } else if (locking != ModalLocking.Free) {
+      alignmentOffset = Vector2.zero;
     }
     
     if (locking != ModalLocking.Free) {
