@@ -7,7 +7,7 @@ public class MuseumHound : MonoBehaviour {
 	protected float minSpeed;
 	protected float maxSpeed;
 	
-	private bool doVisibilityCheck;
+	private bool doVisibilityCheck = true;
 	
 	public void Start() {
 		platform = GetComponent<CharacterPlatformMovement>();
