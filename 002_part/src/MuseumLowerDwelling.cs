@@ -63,9 +63,9 @@ public class MuseumLowerDwelling : MonoBehaviour {
 		foreach(Transform t in fadeoutObjects) {
 			t.renderer.material.SetFloat("_Alpha", 1.0f - intensity);
 			// Fade-out objects are visible only when the dwelling is fully dark.
-			if(intensity == 0 && t.gameObject.activeSelf)
+			if(intensity == 0 && !t.gameObject.activeSelf)
 				t.gameObject.SetActive(true);
-			else if(intensity > 0 && !t.gameObject.activeSelf)
+			else if(intensity > 0 && t.gameObject.activeSelf)
 				t.gameObject.SetActive(false);
 		}
 		
