@@ -94,6 +94,7 @@ public class MuseumUpperDwelling : MonoBehaviour
 			if(phase.label == name)
 			{
 				found = phase;
+				phaseIndex = System.Array.IndexOf(phases, phase);
 				continue;
 			}
 
@@ -133,6 +134,7 @@ public class MuseumUpperDwelling : MonoBehaviour
 			if(i == index)
 			{
 				found = phase;
+				phaseIndex = i;
 				continue;
 			}
 
