@@ -132,7 +132,7 @@ public class MuseumWeather : MonoBehaviour
 			// increasingly modulated by the noise, which gives the flicker.
 			intensity *= Mathf.Lerp(1, noise1.Linear(Time.time * strobe), 1 - intensity);
 			
-			northIntensity = Mathf.Lerp(.5f, 1f, Mathf.Abs(direction / 8 * 2 - 1)) * intensity;
+			northIntensity = Mathf.Lerp(.5f, 1f, Mathf.Abs(direction / 8f * 2 - 1)) * intensity;
 			// The backlight never drops below 0.75.
 			backlightIntensity = Mathf.Lerp(.75f, 1f, intensity);
 			
