@@ -57,6 +57,8 @@ public class OverworldLabel : MonoBehaviour {
 			// Once the last title is popped, the label keeps showing the popped title.
 			if(titleStack.Count > 0) {
 				SetTitle(titleStack[titleStack.Count-1]);
+			} else {
+				currentTitle = string.Empty;
 			}
 		}
 	}
