@@ -52,8 +52,8 @@ public class OverworldRoadmapTitleDisplay : MonoBehaviour {
       titleStack.Add(title);
     }
 
-    // A new title only shows if nothing is shown yet; otherwise it waits on the stack.
-    if(currentTitle == string.Empty) {
+    // A new title only shows if nothing is shown yet, or the shown road was already left; otherwise it waits on the stack.
+    if(currentTitle == string.Empty || !titleStack.Contains(currentTitle)) {
       SetTitle(title);
     }
   }
