@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 /*
  * When the truck drives a certain ways out of Wellsville in level 1 of act 2, it breaks down, and Paul and Crozier must walk back to town.
@@ -63,7 +64,7 @@ public class OverworldTreeEvent : MonoBehaviour {
     GameStateManager.main.SetGameVar("overworld-location", "breakdown");
     
     // The position is stored as "|x,y,z"; the leading bar is part of the format.
-    string stringPositionValue = string.Format("|{0},{1},{2}", truck.position.x, truck.position.y, truck.position.z);
+    string stringPositionValue = string.Format(CultureInfo.InvariantCulture, "|{0},{1},{2}", truck.position.x, truck.position.y, truck.position.z);
     GameStateManager.main.SetGameVar("breakdown-position", stringPositionValue);
     
     SceneChangeManager.main.TravelToScene("Breakdown", true, true, true);
