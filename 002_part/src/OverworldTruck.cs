@@ -6,9 +6,9 @@ using UnityEngine;
 public class OverworldTruck : MonoBehaviour {
 
   /// <summary>
-  /// Turns agent speed into odometer units for each frame; it is not scaled by deltaTime.
+  /// Turns agent speed into odometer units per second: 0.023 a frame at 50 frames a second.
   /// </summary>
-  public static float odometerScale = 0.023f;
+  public static float odometerScale = 1.15f;
 
   public static OverworldTruck main;
 
@@ -68,7 +68,7 @@ public class OverworldTruck : MonoBehaviour {
     if(this.trackOdometer) {
       // relativeOdometer starts at zero in each scene, so it counts only distance driven since the
       // scene loaded.
-      this.odometerThisFrame = magVelocity * OverworldTruck.odometerScale;
+      this.odometerThisFrame = magVelocity * OverworldTruck.odometerScale * Time.deltaTime;
       this.odometer += odometerThisFrame;
       this.relativeOdometer += odometerThisFrame;
     }
