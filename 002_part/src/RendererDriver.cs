@@ -32,7 +32,8 @@ public class RendererDriver : MonoBehaviour
 
     public virtual void Start()
     {
-        children = new List<RendererDriver>();
+        if (children == null)
+            children = new List<RendererDriver>();
 
         // If the source has a driver for the same property, this one becomes its child and gets
         // values pushed instead of reading them.
@@ -44,8 +45,9 @@ public class RendererDriver : MonoBehaviour
             {
                 if (driver.propertyName == input.propertyName)
                 {
-                    // The source's children list must already exist, which depends on its Start
-                    // running first.
+                    // The source's Start may not have run yet, so create its children list if needed.
+                    if (driver.children == null)
+                        driver.children = new List<RendererDriver>();
                     driver.children.Add(this);
                     isChild = true;
                     break;
