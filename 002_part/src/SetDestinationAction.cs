@@ -7,9 +7,10 @@ public class SetDestinationAction : ActorAction
 	
 	public override void OnActionReady()
 	{
-		// Marker.main is used here before the null check below, so that check never protects this
-		// call.
-		Marker.main.Drop(destination.position, true, true);
+		// Marker.main may be absent in some scenes, so it is checked before each use.
+		if (Marker.main != null) {
+			Marker.main.Drop(destination.position, true, true);
+		}
 
 		if (unlockTimeout > 0)
 		{
