@@ -278,6 +278,7 @@ public class TextRenderer : MonoBehaviour
             if (c == '\\' && escaped == false)
             {
                 escaped = true;
+                currentWord += c;
             }
             // if we find a special token, just accept it into the current word, because it is 0 width
             else if (newLayer != null && !escaped)
@@ -293,12 +294,7 @@ public class TextRenderer : MonoBehaviour
 
                 if (c == ' ' || c == '\n')
                 {
-                    if (c == '\n')
-                    {
-                        // An explicit newline resets the line budget instead of using it up.
-                        currentLineWidth = width;
-                    }
-                    else if (currentWordWidth > currentLineWidth)
+                    if (currentWordWidth > currentLineWidth)
                     {
                         newString += '\n';
                         currentLineWidth = width - currentWordWidth;
@@ -306,6 +302,12 @@ public class TextRenderer : MonoBehaviour
                     else
                     {
                         currentLineWidth -= currentWordWidth;
+                    }
+
+                    if (c == '\n')
+                    {
+                        // An explicit newline resets the line budget instead of using it up.
+                        currentLineWidth = width;
                     }
 
                     newString += currentWord;
