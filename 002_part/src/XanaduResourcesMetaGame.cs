@@ -93,7 +93,7 @@ public class XanaduResourcesMetaGame : MonoBehaviour
 		}
 		else {
 			// Throws if nobody is left to hire.
-			new_hire = availableAssistants[0];
+			new_hire = availableAssistants.Find(a => a != "weaver") ?? availableAssistants[0];
 		}
 		
 		//remove the new hire from our list of available assistants
