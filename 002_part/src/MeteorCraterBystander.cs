@@ -40,6 +40,10 @@ public class MeteorCraterBystander : MonoBehaviour
             }
             localEulerAngles.x = Mathf.Clamp(localEulerAngles.x, 0f - watchTurnAngle, watchTurnAngle);
         }
+        else if (localEulerAngles.x > 180f)
+        {
+            localEulerAngles.x -= 360f;
+        }
         turnEulers = Vector3.SmoothDamp(turnEulers, localEulerAngles, ref turnVelocity, 1f);
         torso.localEulerAngles = turnEulers;
     }
