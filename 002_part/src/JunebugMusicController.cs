@@ -181,9 +181,8 @@ public class JunebugMusicController : MonoBehaviour {
 			lyricsTiming[verseName] = new List<JunebugMusicLyricWord>();
 			var wordNodes = node.SelectNodes("word");
 			foreach (XmlNode wordNode in wordNodes) {
-				// Convert.ToSingle uses the current culture, so the times parse differently where
-				// the decimal separator is a comma.
-				lyricsTiming[verseName].Add(new JunebugMusicLyricWord(wordNode.Attributes["word"].Value, Convert.ToSingle(wordNode.Attributes["start"].Value), Convert.ToSingle(wordNode.Attributes["end"].Value)));
+				// Convert.ToSingle parses with the invariant culture, as the times are written with a point.
+				lyricsTiming[verseName].Add(new JunebugMusicLyricWord(wordNode.Attributes["word"].Value, Convert.ToSingle(wordNode.Attributes["start"].Value, System.Globalization.CultureInfo.InvariantCulture), Convert.ToSingle(wordNode.Attributes["end"].Value, System.Globalization.CultureInfo.InvariantCulture)));
 			}
 		}
 	}
