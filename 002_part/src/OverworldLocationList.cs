@@ -48,10 +48,10 @@ public class OverworldLocationList : MonoBehaviour {
 		string breakdownPosition = GameStateManager.main.GetGameVar("breakdown-position").ToString().Replace("|", string.Empty);
 		string[] vars = breakdownPosition.Split(","[0]);
 		
-		// Convert.ToSingle follows the current culture, so the decimal separator must match it.
-		float x = Convert.ToSingle(vars[0]);
-		float y = Convert.ToSingle(vars[1]);
-		float z = Convert.ToSingle(vars[2]);
+		// Convert.ToSingle parses with the invariant culture, as OverworldTreeEvent writes the position.
+		float x = Convert.ToSingle(vars[0], System.Globalization.CultureInfo.InvariantCulture);
+		float y = Convert.ToSingle(vars[1], System.Globalization.CultureInfo.InvariantCulture);
+		float z = Convert.ToSingle(vars[2], System.Globalization.CultureInfo.InvariantCulture);
 		
 		truck.position = new Vector3(x, y, z);
 	}
