@@ -16,9 +16,9 @@ public class RiftTestModal : MonoBehaviour {
 	public void Start()
 	{
 		renderers = GetComponentsInChildren<Renderer>();
-		// RiftTestModalAction adds itself here in its own Start, so this list must exist before
-		// that runs.
-		actions = new List<RiftTestModalAction>();
+		// RiftTestModalAction adds itself here in its own Start, which may run first.
+		if (actions == null)
+			actions = new List<RiftTestModalAction>();
 	}
 	
 	public void Update()

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class RiftTestModalAction : MonoBehaviour {
 	public string message;
@@ -11,6 +12,9 @@ public class RiftTestModalAction : MonoBehaviour {
 	{
 		// Must be a direct child of the RiftTestModal object it registers with.
 		modal = transform.parent.GetComponent<RiftTestModal>();
+		// The modal's Start may not have run yet, so create its list if needed.
+		if (modal.actions == null)
+			modal.actions = new List<RiftTestModalAction>();
 		modal.actions.Add(this);
 	}
 	
