@@ -62,6 +62,9 @@ public class ActOneTests : GameTest
 		// The gamers miss a die; it lies at the foot of the stairs. Then up and away in the truck.
 		Play("click Gamers", "click Talk", "wait 5", "click " + DialogManager.DEFAULT_END_BUTTON_TEXT, "wait 1", "click Die", "click Pick up", "wait 3");
 		Assert.True(GameStateManager.main.CheckCondition("picked-up-d20"));
+		// Picked up, the die stays hidden when the player walks away and back into its trigger with the lamp off.
+		Play("click Breaker box", "wait 3", "click Die", "wait 3");
+		Assert.False(GameObject.Find("ActorD20/Die").renderer.enabled);
 		Play("click Stairs", "click Go upstairs", "wait 8", "click Truck", "click Leave", "wait 5");
 		Assert.Equal("Overworld", EngineHost.loadedLevel);
 		Assert.True(GameStateManager.main.CheckCondition("left-gas-station"));

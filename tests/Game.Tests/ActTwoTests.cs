@@ -211,7 +211,13 @@ public class ActTwoTests : GameTest
 	{
 		Load("Museum");
 		Assert.Equal("lower", Var("museum-floor"));
+		// By the houseboat its dwelling lights up and hides its dark; walked away, it fades back and the dark returns.
+		var dark = Find("HouseboatDwelling").transform.Find("Dark").gameObject;
+		Play("wait 2", "click Houseboat");
+		Assert.False(dark.activeSelf);
 		Assert.Equal("(walked to Elevator)", Play("wait 2", "click Elevator"));
+		Play("wait 3");
+		Assert.True(dark.activeSelf);
 		Play("click Up");
 		var action = Find("UmbrellaButton").GetComponent<MuseumUmbrellaAction>();
 		Assert.False(action.enabled);
