@@ -107,6 +107,14 @@ namespace UnityEngine
 			get { return transform.position; }
 		}
 
+		// The agent plans from the transform, so with updatePosition off its simulated position
+		// already stands where the script put the transform.
+		public Vector3 nextPosition
+		{
+			get { return agentPosition; }
+			set { if (updatePositionValue) transform.position = value; }
+		}
+
 		public Vector3 destination
 		{
 			get { return hasTarget ? target : agentPosition; }
@@ -159,6 +167,11 @@ namespace UnityEngine
 		{
 			stopped = true;
 			currentVelocity = Vector3.zero;
+		}
+
+		public void Resume()
+		{
+			stopped = false;
 		}
 
 		// As in Unity, an agent switched off loses its path: switched on again it stands where it is.
