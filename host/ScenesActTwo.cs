@@ -167,7 +167,7 @@ public static class ScenesActTwo
 			clip.AddEvent(new AnimationEvent { functionName = messages[i], time = marks[i] * clip.length });
 	}
 
-	// Bureau (J29): the elevator with its floors, cab and call/ride actors, the stuck-reset icon, the
+	// Bureau: the elevator with its floors, cab and call/ride actors, the stuck-reset icon, the
 	// runaround's clerks, the receptionist, the record player, the musician, the lights.
 
 	public static readonly float BureauFloorHeight = 6f;
@@ -365,7 +365,7 @@ public static class ScenesActTwo
 		camera.transform.LookAt(new Vector3(0, 0, 0));
 	}
 
-	// Storage (J30): Conway and Shannon, the lights, the janitors, the collapse cutscene; the janitor's
+	// Storage: Conway and Shannon, the lights, the janitors, the collapse cutscene; the janitor's
 	// conversation ends in Conway's collapse, and the collapse conversation in the Underworld. On a later
 	// visit, the way out leads back down to the Underworld.
 
@@ -425,7 +425,7 @@ public static class ScenesActTwo
 		cutscene.janitorByConway.SetActive(false);
 	}
 
-	// Museum (J31): the party, the camera rig, the party elevator and its clip, the weather, the
+	// Museum: the party, the camera rig, the party elevator and its clip, the weather, the
 	// umbrella button, the two floors and their ground, the jump markers the console and a saved upper
 	// floor use, the bird's pick-up that Ezra calls at the top.
 
@@ -805,7 +805,7 @@ public static class ScenesActTwo
 		});
 	}
 
-	// MuseumParking (J31): Ezra playing about the lot, Conway by the truck, the two switch zones, the
+	// MuseumParking: Ezra playing about the lot, Conway by the truck, the two switch zones, the
 	// museum's entrance.
 
 	public static void MuseumParking()
@@ -889,7 +889,7 @@ public static class ScenesActTwo
 		ActivateRoots();
 	}
 
-	// Forest (J32): the kitchen's camera and its clips, Shannon and Ezra, the hypnosis, the ending.
+	// Forest: the kitchen's camera and its clips, Shannon and Ezra, the hypnosis, the ending.
 
 	public static void Forest()
 	{

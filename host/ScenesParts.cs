@@ -1,4 +1,4 @@
-// Parts of the first commit that the other builders' levels hold but do not build themselves (issue 23),
+// Parts of the game's scripts that the other builders' levels hold but do not build themselves,
 // chained onto those levels' contents: each runs after the level's own builder.
 using System;
 using System.Collections.Generic;

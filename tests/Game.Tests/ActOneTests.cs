@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J25–J28, J39: the act one levels and the demo scenes, through their own staging scripts.</summary>
+/// <summary>The act one levels and the demo scenes, through their own staging scripts.</summary>
 public class ActOneTests : GameTest
 {
 	static T Find<T>() where T : Object
@@ -234,7 +234,7 @@ public class ActOneTests : GameTest
 	[Fact]
 	public void ElkhornMineSavedAtTheLeftTunnelsEndContinuesThere()
 	{
-		// Issue 27: each section's box holds its own stretch of rail, so at D the section noted is d.
+		// Each section's box holds its own stretch of rail, so at D the section noted is d.
 		EngineHost.LoadScene("ElkhornMine");
 		var x = DialogManager.DEFAULT_END_BUTTON_TEXT;
 		Play("wait 3", "click " + x, "wait 8", "click SectionTURNTABLE", "wait 6", "click Turn", "wait 6", "click The left tunnel",

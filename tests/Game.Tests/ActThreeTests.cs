@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J33-J37: the Act III scenes run through their own staging scripts.</summary>
+/// <summary>The Act III scenes run through their own staging scripts.</summary>
 public class ActThreeTests : GameTest
 {
 	/// <summary>Runs the travel through the title card and returns the level it ends in.</summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J29 Bureau, J30 Storage, J31 Museum and MuseumParking, the flight map, J32 ForestKitchen: each level
+/// <summary>Bureau, Storage, Museum and MuseumParking, the flight map, ForestKitchen: each level
 /// as the host builds it (host/ScenesActTwo.cs, host/ScenesRoad.cs), played by the host's clicks; a few rules
 /// below the level driven by the events its conversations and clips fire.</summary>
 public class ActTwoTests : GameTest

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J8 (actor action menus), J9 (point and click walking), J10 (companions), J15 (sound fades),
-/// J16 (camera blends and fades), played from the player's side: a click through the game's Cursor.</summary>
+/// <summary>Actor action menus, point and click walking, companions, sound fades,
+/// camera blends and fades, played from the player's side: a click through the game's Cursor.</summary>
 public class ActorTests : GameTest
 {
 	const int IgnoreRaycast = 2;

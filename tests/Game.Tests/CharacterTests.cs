@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J10 (characters): gestures blend, footsteps play on animation events, ledges, lanterns and springs
+/// <summary>Characters: gestures blend, footsteps play on animation events, ledges, lanterns and springs
 /// follow. Companion following is in ActorTests.</summary>
 public class CharacterTests : GameTest
 {

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J6 (events) and J5 (settings): the parts that every scene rests on.</summary>
+/// <summary>Events and settings: the parts that every scene rests on.</summary>
 public class CoreTests : GameTest
 {
 	[Fact]

@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J7 (conversations), J3 (game variables and conditions), J6 (the components that react to
-/// events) and J13 (text rendering).</summary>
+/// <summary>Conversations, game variables and conditions, the components that react to events and text
+/// rendering.</summary>
 public class DialogTests : GameTest
 {
 	static readonly Vector3 Middle = new Vector3(0.5f, 0.5f, 0);

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 22: the stand-in engine's and the host's faults seen in play (clicks that stop short, clips
+/// <summary>The stand-in engine's and the host's faults seen in play (clicks that stop short, clips
 /// that move nothing, icons clicked at the wrong place, companions left behind, undrawn line art), and the
 /// console's and the pause menu's.</summary>
 public class EngineFaultTests : GameTest
@@ -147,7 +147,7 @@ public class EngineFaultTests : GameTest
 	[Fact]
 	public void AfterATurnTheTurntablesOtherOptionsAreTaken()
 	{
-		// Issue 27: each option's box is turned to face the turned camera; a click meets it as that turned box.
+		// Each option's box is turned to face the turned camera; a click meets it as that turned box.
 		EngineHost.LoadScene("ElkhornMine");
 		var x = DialogManager.DEFAULT_END_BUTTON_TEXT;
 		foreach (var line in new[] { "wait 3", "click " + x, "wait 8", "click SectionTURNTABLE", "wait 6", "click Turn", "wait 6",

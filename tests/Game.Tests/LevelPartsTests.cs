@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 23: parts of the first commit placed in the levels the host builds (the assistants game in
+/// <summary>Parts of the game's scripts placed in the levels the host builds (the assistants game in
 /// Xanadu, MIDI, the VR act's gaze and swigs, sounds, text, line art, trails, rain, an area trigger, an action's
 /// camera control), played through the host's commands.</summary>
 public class LevelPartsTests : GameTest
@@ -270,7 +270,7 @@ public class LevelPartsTests : GameTest
 		Assert.NotEqual(y, rain.sheets[0].transform.localPosition.y);
 	}
 
-	/// <summary>Issue 27: the ride holds the camera on the Elevator control, which moves and looks at the platform,
+	/// <summary>The ride holds the camera on the Elevator control, which moves and looks at the platform,
 	/// and hands it to the Top control at the top.</summary>
 	[Fact]
 	public void TheMuseumsElevatorRideCarriesTheCameraOnItsControlToTheTopUnderTheRainsHaze()

@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J21 (the computer game inside the game), J22 (the assistants game), J23 (MIDI), J24 (the VR
-/// act), J14 (line art and effects), J40 (developer test scenes).</summary>
+/// <summary>The computer game inside the game, the assistants game, MIDI, the VR act, line art and
+/// effects, developer test scenes.</summary>
 public class MiscTests : GameTest
 {
 	public MiscTests()

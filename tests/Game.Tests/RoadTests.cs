@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J17 road map, J18 radio, J19 underworld exits, J20 bird flight map, J38 road stops.</summary>
+/// <summary>The road map, radio, underworld exits, bird flight map and road stops.</summary>
 public class RoadTests : GameTest
 {
 	/// <summary>Aims the game's cursor at a point and presses there, as a player would (a press counts

@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J1 (title card, act menu, the older save menu), J2 (travel with the title card), J4 (save and continue),
-/// J11 (pause menu), J12 (developer console), played through the host's scenes and typed commands.
+/// The title card, act menu and the older save menu, travel with the title card, save and continue,
+/// the pause menu and the developer console, played through the host's scenes and typed commands.
 /// </summary>
 public class StartTests : GameTest
 {
