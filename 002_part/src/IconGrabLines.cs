@@ -19,7 +19,7 @@ public class IconGrabLines : GUILine
 	public override void OnDrawLines()
 	{
 		// Mode 1 is GL.LINES: vertices pair up into independent segments, not a connected strip.
-		GL.Begin(1);
+		GL.Begin(GL.LINES);
 		GL.Color(new Color(1f, 1f, 1f, 1f));
 		GL.Vertex3(0.057521f, -0.383861f, 0f);
 		GL.Vertex3(0.060378f, 0.49865f, 0f);

@@ -19,7 +19,7 @@ public class IconLampLines : GUILine
 	{
 		// Line-list mode: each segment needs both endpoints listed, so shared points are written
 		// twice.
-		GL.Begin(1);
+		GL.Begin(GL.LINES);
 		GL.Color(new Color(1f, 1f, 1f, 1f));
 		// Inner circle of radius 0.336 as 16 segments, 22.5° apart; e.g. 0.336·cos22.5° ≈ 0.310424
 		// and 0.336·sin22.5° ≈ 0.128582.

@@ -17,7 +17,7 @@ public class IconLeftLines : GUILine
 
 	public override void OnDrawLines()
 	{
-		GL.Begin(1);
+		GL.Begin(GL.LINES);
 		GL.Color(new Color(1f, 1f, 1f, 1f));
 		// The two head strokes share the tip at (-0.7, 0), then the shaft runs across the full
 		// width.

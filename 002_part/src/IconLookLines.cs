@@ -17,7 +17,7 @@ public class IconLookLines : GUILine
 
 	public override void OnDrawLines()
 	{
-		GL.Begin(1);
+		GL.Begin(GL.LINES);
 		GL.Color(new Color(1f, 1f, 1f, 1f));
 		// Outer eye shape: eight segments through the four extremes and four intermediate points,
 		// closing back at the first vertex.

@@ -17,7 +17,7 @@ public class IconNapLines : GUILine
 	/// </summary>
 	public override void OnDrawLines()
 	{
-		GL.Begin(1);
+		GL.Begin(GL.LINES);
 		GL.Color(new Color(1f, 1f, 1f, 1f));
 		// Each Z takes three segments and repeats the joint vertices because line-list mode needs
 		// explicit pairs.

@@ -14,7 +14,7 @@ public class IconNotesLines : GUILine
 
 	public override void OnDrawLines()
 	{
-		GL.Begin(1);
+		GL.Begin(GL.LINES);
 		GL.Color(new Color(1f, 1f, 1f, 1f));
 		// Open-book outline as a closed loop of ten segments. The last vertex returns to (-0.3,
 		// 0.7) so the outline closes.

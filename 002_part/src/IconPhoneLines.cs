@@ -19,7 +19,7 @@ public class IconPhoneLines : GUILine
 	/// </summary>
 	public override void OnDrawLines()
 	{
-		GL.Begin(1);
+		GL.Begin(GL.LINES);
 		GL.Color(new Color(1f, 1f, 1f, 1f));
 		// The extremes here, x from -0.801914 to 0.721674 and y from -0.702741 to 0.820846, are
 		// the values the two corner methods return.

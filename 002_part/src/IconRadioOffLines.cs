@@ -18,7 +18,7 @@ public class IconRadioOffLines : GUILine
 
 	public override void OnDrawLines()
 	{
-		GL.Begin(1);
+		GL.Begin(GL.LINES);
 		GL.Color(new Color(1f, 1f, 1f, 1f));
 		// Arcs are drawn at 30° steps on radii 0.4, 0.7 and 1. For example, 0.4·cos30° ≈ 0.34641,
 		// 0.7·cos30° ≈ 0.606218 and 1·cos30° ≈ 0.866025. Each radius has one four-segment arc on

@@ -14,7 +14,7 @@ public class IconRightLines : GUILine
 
 	public override void OnDrawLines()
 	{
-		GL.Begin(1);
+		GL.Begin(GL.LINES);
 		GL.Color(new Color(1f, 1f, 1f, 1f));
 		// Mirror of the left arrow: the head strokes meet at (0.7, 0), and the shaft spans -0.7 to
 		// 0.7.
