@@ -514,7 +514,7 @@ public static class ScenesActTwo
 		var elevatorObject = Root("MuseumElevator", new Vector3(6, 0, 0));
 		var elevatorAnimation = Scenes.Anim(elevatorObject, 1f, "MuseumElevatorPlatform");
 		elevatorAnimation.playAutomatically = false;
-		elevatorAnimation["MuseumElevatorPlatform"].clip.SetCurve("Platform", typeof(Transform), "localPosition.y", AnimationCurve.Linear(0, 0, 1, 30));
+		elevatorAnimation["MuseumElevatorPlatform"].clip.SetCurve("Platform", typeof(Transform), "localPosition.y", AnimationCurve.Linear(0, 0, 1, top));
 		var elevator = elevatorObject.AddComponent<MuseumElevator>();
 		elevator.travelDuration = 8f;
 		elevator.platform = Point("Platform", elevatorObject, Vector3.zero);
