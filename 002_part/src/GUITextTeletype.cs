@@ -34,12 +34,12 @@ public class GUITextTeletype : MonoBehaviour
     {
         // Measures one glyph by swapping in a single "*", then restores the text; the shader needs
         // the cell size in pixels.
-        string temp = this.guiText.text;
+        string text = this.guiText.text;
         this.guiText.text = "*";
-        Rect size2 = this.guiText.GetScreenRect();
-        this.guiText.text = temp;
+        Rect glyphRect = this.guiText.GetScreenRect();
+        this.guiText.text = text;
 
-        charSize = new Vector2(size2.width, size2.height);
+        charSize = new Vector2(glyphRect.width, glyphRect.height);
 
         var noise = this.guiText.material.GetTexture("_Noise");
         noiseSize.x = noise.width;

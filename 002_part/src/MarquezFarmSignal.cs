@@ -85,7 +85,7 @@ public class MarquezFarmSignal : MonoBehaviour
         {
             DestroyImmediate(materialReplacement.original);
             DestroyImmediate(materialReplacement.instance);
-            if ((bool)materialReplacement.renderer)
+            if (materialReplacement.renderer)
             {
                 DestroyImmediate(materialReplacement.renderer.material);
                 materialReplacement.renderer.materials = new Material[0];
@@ -104,22 +104,22 @@ public class MarquezFarmSignal : MonoBehaviour
         }
         // At 0.15 per second a full tune from 0 to 1 takes about 6.7 seconds.
         time = Mathf.MoveTowards(time, timeTarget, Time.deltaTime * tuneSpeed);
-        float num = Mathf.Lerp(tuneStart, tuneStop, time);
+        float tune = Mathf.Lerp(tuneStart, tuneStop, time);
         // Tuning toward the cave runs _Tune from 0.4 up to 1.1. Tuning back mirrors it into 2.0 to
         // 2.7, e.g. time 0.5 gives 0.75 forward and 2.4 - 0.75 = 1.65 back.
-        num = ((!(timeTarget == 1f)) ? (2f + tuneStart - num) : num);
+        tune = timeTarget != 1f ? 2f + tuneStart - tune : tune;
         foreach (MarquezFarmSignalMaterialReplacement materialReplacement in materialReplacements)
         {
-            materialReplacement.renderer.material.SetFloat("_Tune", num);
+            materialReplacement.renderer.material.SetFloat("_Tune", tune);
         }
         // At time 1 the leaves reach wind 1 and low 12; at time 0 they return to the captured base
         // values.
-        float value = Mathf.Lerp(baseTreeWind, 1f, time);
-        float value2 = Mathf.Lerp(baseTreeLow, 12f, time);
-        backdropLeaves.material.SetFloat("_Wind", value);
-        backdropLeaves.material.SetFloat("_Low", value2);
-        backdropBranches.material.SetFloat("_Wind", value);
-        backdropBranches.material.SetFloat("_Low", value2);
+        float wind = Mathf.Lerp(baseTreeWind, 1f, time);
+        float low = Mathf.Lerp(baseTreeLow, 12f, time);
+        backdropLeaves.material.SetFloat("_Wind", wind);
+        backdropLeaves.material.SetFloat("_Low", low);
+        backdropBranches.material.SetFloat("_Wind", wind);
+        backdropBranches.material.SetFloat("_Low", low);
         // MoveTowards lands exactly on the target, so these exact comparisons end the tune once
         // the target is reached.
         if (time == 0f && timeTarget == 0f)
@@ -138,10 +138,8 @@ public class MarquezFarmSignal : MonoBehaviour
         {
             // Both materials and material are assigned so the renderer uses the shared instance
             // rather than making a new copy.
-            Material[] array = new Material[1];
-            array[0] = materialReplacement.instance;
-            materialReplacement.renderer.materials = array;
-            materialReplacement.renderer.material = array[0];
+            materialReplacement.renderer.materials = new Material[] { materialReplacement.instance };
+            materialReplacement.renderer.material = materialReplacement.instance;
         }
     }
 
@@ -149,10 +147,8 @@ public class MarquezFarmSignal : MonoBehaviour
     {
         foreach (MarquezFarmSignalMaterialReplacement materialReplacement in materialReplacements)
         {
-            Material[] array = new Material[1];
-            array[0] = materialReplacement.original;
-            materialReplacement.renderer.materials = array;
-            materialReplacement.renderer.material = array[0];
+            materialReplacement.renderer.materials = new Material[] { materialReplacement.original };
+            materialReplacement.renderer.material = materialReplacement.original;
         }
     }
 

@@ -38,7 +38,7 @@ public class MeteorCraterBystander : MonoBehaviour
             {
                 localEulerAngles.x = -(360f - localEulerAngles.x);
             }
-            localEulerAngles.x = Mathf.Clamp(localEulerAngles.x, 0f - watchTurnAngle, watchTurnAngle);
+            localEulerAngles.x = Mathf.Clamp(localEulerAngles.x, -watchTurnAngle, watchTurnAngle);
         }
         else if (localEulerAngles.x > 180f)
         {

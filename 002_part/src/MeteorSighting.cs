@@ -32,16 +32,14 @@ public class MeteorSighting : MonoBehaviour
 
     public void Update()
     {
-        float value = Mathf.Lerp(0.4f, 1f, ambientIntensity);
-        Transform[] array = ambientAlbedoObjects;
-        foreach (Transform transform in array)
+        float intensity = Mathf.Lerp(0.4f, 1f, ambientIntensity);
+        foreach (Transform albedoObject in ambientAlbedoObjects)
         {
-            transform.renderer.material.SetFloat("_Albedo", value);
+            albedoObject.renderer.material.SetFloat("_Albedo", intensity);
         }
-        array = ambientEmitObjects;
-        foreach (Transform transform2 in array)
+        foreach (Transform emitObject in ambientEmitObjects)
         {
-            transform2.renderer.material.SetFloat("_Emit", value);
+            emitObject.renderer.material.SetFloat("_Emit", intensity);
         }
     }
 
@@ -54,11 +52,11 @@ public class MeteorSighting : MonoBehaviour
             tail.renderer.material.SetFloat("_Meteor", tailMeteorProp);
             return;
         }
-        float value = Mathf.Lerp(0.5f, 1f, flicker.Linear(Time.time * 0.5f));
-        meteor.renderer.material.SetFloat("_Albedo", value);
+        float brightness = Mathf.Lerp(0.5f, 1f, flicker.Linear(Time.time * 0.5f));
+        meteor.renderer.material.SetFloat("_Albedo", brightness);
         // Albedo and light are set each frame to their starting values scaled by a flicker from 0.5 to 1.
-        meteorGlow.renderer.material.SetFloat("_Albedo", baseGlowAlbedo * value);
-        meteorLight.intensity = baseLightIntensity * value;
+        meteorGlow.renderer.material.SetFloat("_Albedo", baseGlowAlbedo * brightness);
+        meteorLight.intensity = baseLightIntensity * brightness;
     }
 
     /// <summary>
