@@ -157,14 +157,14 @@ public class ActOneTests : GameTest
 	{
 		EngineHost.LoadScene("ElkhornMinePortal");
 		var portal = Find<ElkhornMinePortal>();
-		var x = DialogManager.DEFAULT_END_BUTTON_TEXT;
+		var end = DialogManager.DEFAULT_END_BUTTON_TEXT;
 
 		// Shannon ends her call as Conway comes up: the camera cuts from her shot to the encounter's view.
-		Play("wait 8", "click " + x, "wait 12");
+		Play("wait 8", "click " + end, "wait 12");
 		Assert.Equal(GameObject.Find("Encounter").transform.position, Camera.main.transform.position);
 
 		// Talking makes them a party; she goes to the arch and the view follows Conway again.
-		Play("click Talk", "wait 5", "click " + x, "wait 6");
+		Play("click Talk", "wait 5", "click " + end, "wait 6");
 		Assert.True(GameStateManager.main.CheckCondition("met-shannon+shannon-companion"));
 		Assert.Equal(GameObject.Find("Follow").transform.position, Camera.main.transform.position);
 
@@ -172,7 +172,7 @@ public class ActOneTests : GameTest
 		Play("click Loudspeaker", "click Call", "wait 8");
 		// Conway's call comes on over the PA's dead air.
 		Assert.Contains(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.isPlaying && a.loop && a.clip.name == "pa-dead-air");
-		Play("click " + x, "wait 2");
+		Play("click " + end, "wait 2");
 		Assert.Equal(0f, portal.portalLights.lightMultiplier);
 		Assert.True(portal.rubble.gameObject.activeSelf);
 		Play("wait 18");
@@ -184,17 +184,17 @@ public class ActOneTests : GameTest
 	public void ElkhornMineTramTurntableDarkAndConwaysEndingByClicks()
 	{
 		EngineHost.LoadScene("ElkhornMine");
-		var x = DialogManager.DEFAULT_END_BUTTON_TEXT;
+		var end = DialogManager.DEFAULT_END_BUTTON_TEXT;
 		var tram = Find<ElkhornMineTram>();
 
 		// The opening powers the tram and marks the collapse as past; a click on the floor by the turntable rides there.
-		Play("wait 3", "click " + x, "wait 8", "click SectionTURNTABLE", "wait 6");
+		Play("wait 3", "click " + end, "wait 8", "click SectionTURNTABLE", "wait 6");
 		Assert.True(GameStateManager.main.CheckCondition("elkhorn-mine-collapse-happened"));
 		Assert.Equal("turntable", Var("elkhorn-mine-section"));
 		Assert.InRange(tram.position.magnitude, 0f, 0.5f);
 
 		// The turntable's conversation picks the right tunnel: the table turns the tram to rail EF.
-		Play("click Turn", "wait 6", "click The right tunnel", "wait 3", "click " + x, "wait 12");
+		Play("click Turn", "wait 6", "click The right tunnel", "wait 3", "click " + end, "wait 12");
 		Assert.Equal(1f, tram.pivot);
 
 		// Lamp off, down the tunnel: the sparks bring the ghosts; at the far end the section is f.
@@ -207,7 +207,7 @@ public class ActOneTests : GameTest
 		Assert.Equal("f", Var("elkhorn-mine-section"));
 
 		// Lamp on, the light ahead: going on alone runs Conway's ending, whose exit leads to the valley.
-		Play("click TramLightAction", "wait 2", "click Go alone", "wait 6", "click " + x, "wait 10");
+		Play("click TramLightAction", "wait 2", "click Go alone", "wait 6", "click " + end, "wait 10");
 		Assert.Contains("elkhorn-mine-section\" value=\"f", SaveFileText());
 		Play("click Leave", "wait 5");
 		Assert.Equal("ElkhornValleyOutro", EngineHost.loadedLevel);
@@ -236,9 +236,9 @@ public class ActOneTests : GameTest
 	{
 		// Each section's box holds its own stretch of rail, so at D the section noted is d.
 		EngineHost.LoadScene("ElkhornMine");
-		var x = DialogManager.DEFAULT_END_BUTTON_TEXT;
-		Play("wait 3", "click " + x, "wait 8", "click SectionTURNTABLE", "wait 6", "click Turn", "wait 6", "click The left tunnel",
-			"wait 3", "click " + x, "wait 12", "click SectionD", "wait 8");
+		var end = DialogManager.DEFAULT_END_BUTTON_TEXT;
+		Play("wait 3", "click " + end, "wait 8", "click SectionTURNTABLE", "wait 6", "click Turn", "wait 6", "click The left tunnel",
+			"wait 3", "click " + end, "wait 12", "click SectionD", "wait 8");
 		Vector3 atD = ElkhornMineTram.main.position;
 		Assert.Equal("d", Var("elkhorn-mine-section"));
 		Play("key Escape", "click Save and Quit", "wait 7", "click Continue Act I", "wait 10");

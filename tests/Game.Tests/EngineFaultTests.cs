@@ -149,14 +149,14 @@ public class EngineFaultTests : GameTest
 	{
 		// Each option's box is turned to face the turned camera; a click meets it as that turned box.
 		EngineHost.LoadScene("ElkhornMine");
-		var x = DialogManager.DEFAULT_END_BUTTON_TEXT;
-		foreach (var line in new[] { "wait 3", "click " + x, "wait 8", "click SectionTURNTABLE", "wait 6", "click Turn", "wait 6",
-			"click The left tunnel", "wait 3", "click " + x, "wait 12", "click Turn", "wait 6" })
+		var end = DialogManager.DEFAULT_END_BUTTON_TEXT;
+		foreach (var line in new[] { "wait 3", "click " + end, "wait 8", "click SectionTURNTABLE", "wait 6", "click Turn", "wait 6",
+			"click The left tunnel", "wait 3", "click " + end, "wait 12", "click Turn", "wait 6" })
 			Commands.Run(line);
 		Assert.Equal(-1f, ElkhornMineTram.main.pivot);
 		Assert.Equal("(clicked Back the way we came)", Commands.Run("click Back the way we came"));
 		Commands.Run("wait 3");
-		Commands.Run("click " + x);
+		Commands.Run("click " + end);
 		Commands.Run("wait 12");
 		Assert.Equal(0f, ElkhornMineTram.main.pivot);
 	}
