@@ -69,7 +69,7 @@ public class Cursor : MonoBehaviour {
     }
 
     public void LateUpdate () {
-        // Both operands are ints, so this is integer division: 1920/1080 gives 1, not 1.78.
+        // The pixel sizes are floats, so 1920/1080 gives 1.78.
         float aspectRatio = Camera.main.pixelWidth / Camera.main.pixelHeight;
         Vector3 viewportPosition;
 

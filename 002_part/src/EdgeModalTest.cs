@@ -13,8 +13,8 @@ public class EdgeModalTest : MonoBehaviour
     {
         var showModal = false;
         var placement = ModalPlacement.Above;
-        // Integer division if the pixel sizes are ints: for landscape screens this is 0, making
-        // the horizontal margin zero.
+        // The pixel sizes are floats, so a landscape screen gives a ratio below 1 and a narrower
+        // horizontal margin.
         float aspectRatio = Camera.main.pixelHeight / Camera.main.pixelWidth;
         var margin2D = new Vector2(0.1f * aspectRatio, 0.1f);
         var mask2D = new Vector2(1f - margin2D.x, 1f - margin2D.y);

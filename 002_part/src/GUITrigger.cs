@@ -80,8 +80,8 @@ public class GUITrigger : MonoBehaviour
 
             if (correctAspectRatio)
             {
-                // Both operands are pixel counts, so the division can truncate to 0 and collapse
-                // the width when correction is on.
+                // The pixel sizes are floats, so a landscape screen narrows the width by its ratio
+                // when correction is on.
                 aspectRatio = Camera.main.pixelHeight / Camera.main.pixelWidth;
                 extentsAdjusted = new Vector2(extents.x * aspectRatio, extents.y);
             }

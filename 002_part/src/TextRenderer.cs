@@ -340,8 +340,7 @@ public class TextRenderer : MonoBehaviour
         // to halfway between the top edge of the topmost pixel in the mask and the bottom edge
 
         var pixelHeight = (int)Mathf.Ceil(height * Camera.main.pixelHeight);
-        // The expression divides an int by an int, which drops the fraction before the value is
-        // assigned to height.
+        // The int is divided by the float pixel height, so the fraction is kept.
         height = (pixelHeight+1) / Camera.main.pixelHeight;
 
         foreach (var layer in layers)

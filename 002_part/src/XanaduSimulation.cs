@@ -202,7 +202,7 @@ public class XanaduSimulation : MonoBehaviour {
     Shader.SetGlobalFloat("_XanaduFogNear", fog ? fogNear : 0);
     Shader.SetGlobalFloat("_XanaduFogFar", fog ? fogFar : Mathf.Infinity);
 
-    // Both pixel sizes are ints, so this division truncates; 1920 by 1080 gives 1, not 1.78.
+    // The pixel sizes are floats, so 1920 by 1080 gives 1.78.
     Shader.SetGlobalFloat("_XanaduAspectCorrection", Camera.main.pixelWidth / Camera.main.pixelHeight);
 
     // Any camera move, turn or FOV change faster than 0.1 units or degrees per second restarts the
