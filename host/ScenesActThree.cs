@@ -658,15 +658,16 @@ public static partial class ScenesActThree
 			Music("verse-1-3", 4f, "end-verse", true), Music("chorus-1", 4f, "end-chorus-1", true),
 			Music("verse-2-1", 4f, "end-verse", true), Music("verse-2-2", 4f, "end-verse", true), Music("chorus-2", 4f, "end-chorus-2", true),
 			Music("verse-3-1", 4f, "end-verse", true), Music("verse-3-2", 4f, "end-verse", true), Music("chorus-3", 8f, "", true) };
-		// A clip's events are heard only until the next clip is scheduled, 2 s before its end. The band comes in
+		// A clip's events are heard until the next clip takes its place, a second before its end. The band comes in
 		// fully a second into the intro, and the stage view starts its sway with it; the third chorus is the
-		// song's last: its bridge is sung, the sway stops and the song ends as it plays.
+		// song's last: its bridge is sung, and the sway stops and the song ends toward its close, after the next
+		// clip is scheduled.
 		controller.musicClips[0].clipEvents.Add(new JunebugMusicClipEvent { name = "intro-full-instrumentation", time = 1f });
 		controller.musicClips[0].clipEvents.Add(new JunebugMusicClipEvent { name = "start-pivot", time = 1f });
 		var lastChorus = controller.musicClips[controller.musicClips.Count - 1];
 		lastChorus.clipEvents.Add(new JunebugMusicClipEvent { name = "sing-bridge", time = 3f });
-		lastChorus.clipEvents.Add(new JunebugMusicClipEvent { name = "stop-pivot", time = 5.5f });
-		lastChorus.clipEvents.Add(new JunebugMusicClipEvent { name = "end-song", time = 5.5f });
+		lastChorus.clipEvents.Add(new JunebugMusicClipEvent { name = "stop-pivot", time = 6.5f });
+		lastChorus.clipEvents.Add(new JunebugMusicClipEvent { name = "end-song", time = 6.5f });
 		var lyrics = music.AddComponent<JunebugLyricsPresentation>();
 		lyrics.songDataXml = new TextAsset(SongData);
 		lyrics.textRendererPrefab = EngineHost.Prefab(() => {

@@ -100,7 +100,7 @@ public class JunebugMusicController : MonoBehaviour {
 				// the foreach would invalidate the enumerator.
 				List<JunebugMusicClipEvent> ces = new List<JunebugMusicClipEvent>();
 				foreach (JunebugMusicClipEvent ce in lastPlayedMusicEvent.clipEvents) {
-					if (sources[flip].time >= ce.time) {
+					if (sources[lyricsFlip].time >= ce.time) {
 						EventManager.TriggerEvent(ce.name);
 						ces.Add(ce);
 					}
@@ -113,7 +113,7 @@ public class JunebugMusicController : MonoBehaviour {
 			if (lastPlayedMusicEvent.danceCues.Count > 0) {
 				List<JunebugMusicClipDanceCue> dcs = new List<JunebugMusicClipDanceCue>();
 				foreach (var cue in lastPlayedMusicEvent.danceCues) {
-					if (sources[flip].time >= cue.time) {
+					if (sources[lyricsFlip].time >= cue.time) {
 						cue.Dance();
 						dcs.Add(cue);
 					}

@@ -198,6 +198,7 @@ public class ActThreeTests : GameTest
 		var lyrics = GameObject.Find("LyricsText(Clone)").GetComponent<TextRenderer>();
 		WaitFor(() => lyrics.layers.Exists(l => l.guiText.text.Contains("road runs out")), 20f);
 		Assert.True(lyrics.layers.Exists(l => l.guiText.text.Contains("road runs out")));
+		// The song's end comes late in its last chorus, after the next clip is scheduled: it is still heard.
 		WaitFor(() => GameStateManager.main.CheckCondition("lower-depths-heard-song"), 60f);
 		Assert.True(GameStateManager.main.CheckCondition("lower-depths-heard-song"));
 		Wait(6f);
